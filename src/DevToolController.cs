@@ -1,0 +1,8 @@
+using UnityEngine;
+using FENVELIX.Common;
+
+/// <summary>
+/// An empty component; it adds nothing beyond its presence in the scene.
+/// </summary>
+public class DevToolController : MonoBehaviour {
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// Image scenes for one event.
+/// </summary>
+public class EventImageEntity : DataRow
+{
+	public int event_id;
+	public EventImageSceneEntity[] data;
+}

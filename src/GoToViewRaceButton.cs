@@ -1,0 +1,26 @@
+using UnityEngine;
+
+/// <summary>
+/// Fetches the race replay by DataManager.raceID and then loads the game-play scene.
+/// </summary>
+public class GoToViewRaceButton : GUIButton
+{
+	public override void OnButtonPress ()
+	{
+		if(!DataManager.isFromBattle)
+		{
+			DataManager.isFromBattle = true;
+		}
+		Debug.Log("Check in button Enter Race is pressed! track" + DataManager.selectedRace.track_name + "---" + DataManager.selectedRace.track);
+		LoadingManager.Instance.Show("Loading data...");
+
+		// The result callback ignores errCode, so the scene loads even when the fetch fails.
+		GameManager.GetViewRaceByID(DataManager.raceID + string.Empty, GetResult);
+	}
+
+	void GetResult(string errCode)
+	{
+		Debug.Log("Load scene gameplay");
+		GameManager.LoadScene(Scene.GamePlay);
+	}
+}

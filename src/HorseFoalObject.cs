@@ -1,0 +1,34 @@
+using UnityEngine;
+
+public class HorseFoalObject : HorseObjectBase
+{
+    /// <summary>
+    /// Decals fill slots from _DecalTex3; back-leg textures only apply while index is below 2,
+    /// which holds only when no front-leg texture was set.
+    /// </summary>
+    public override void UpdateLegPattern(int footFL, int footFR, int footBL, int footBR)
+    {
+        if (horse == null) return;
+        Debug.Log("test foal");
+        int max = 2;
+        int index = 2;
+        int offset = 1;
+        Material mat = horse.materials[1];
+        if (footFL > 0)
+        {
+            mat.SetTexture("_DecalTex" + (offset + index), ResourcesManager.Load<Texture>("Textures/HorseDecal/Leg/FootFL/" + footFL, true)); index++;
+        }
+        if (footFR > 0)
+        {
+            mat.SetTexture("_DecalTex" + (offset + index), ResourcesManager.Load<Texture>("Textures/HorseDecal/Leg/FootFR/" + footFR, true)); index++;
+        }
+        if (footBL > 0 && index < max)
+        {
+            mat.SetTexture("_DecalTex" + (offset + index), ResourcesManager.Load<Texture>("Textures/HorseDecal/Leg/FootBL/" + footBL, true)); index++;
+        }
+        if (footBR > 0 && index < max)
+        {
+            mat.SetTexture("_DecalTex" + (offset + index), ResourcesManager.Load<Texture>("Textures/HorseDecal/Leg/FootBR/" + footBR, true)); index++;
+        }
+    }
+}

@@ -1,0 +1,38 @@
+using UnityEngine;
+
+/// <summary>
+/// Shows targetToggle while selected and hides it otherwise.
+/// </summary>
+public class ScriptToggleButton : MonoBehaviour {
+
+	public Transform targetToggle;
+	public bool isSelected = false;
+	
+	
+	// Use this for initialization
+	void Start () {
+		// Applies the inspector value at start so the target matches isSelected.
+		SetSelected(isSelected);
+	}
+	
+	public void OnClick (){
+		Toggled();
+	}
+
+	public bool GetValue(){
+		return isSelected;
+	}
+	
+	/// <summary>
+	/// Only updates the visual; isSelected is left unchanged, so GetValue can disagree with what is
+	/// shown.
+	/// </summary>
+	public void SetSelected(bool b){
+		targetToggle.gameObject.SetActive (b);
+	}
+
+	public void Toggled(){
+		isSelected = !isSelected;
+		SetSelected (isSelected);
+	}
+}
