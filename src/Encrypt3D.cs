@@ -40,6 +40,7 @@ public class Encrypt3D {
 				tdes.Key = keyArray;
 				tdes.Mode = CipherMode.CBC;
 				tdes.Padding = PaddingMode.PKCS7;
+				tdes.IV = new byte[8];
 
 				ICryptoTransform cTransform = tdes.CreateEncryptor ();
 				byte[] resultArray = cTransform.TransformFinalBlock (toEncryptArray, 0, toEncryptArray.Length);
@@ -57,6 +58,7 @@ public class Encrypt3D {
 				tdes.Key = keyArray;
 				tdes.Mode = CipherMode.CBC;
 				tdes.Padding = PaddingMode.PKCS7;
+				tdes.IV = new byte[8];
 		
 				ICryptoTransform cTransform = tdes.CreateDecryptor ();
 				byte[] resultArray = cTransform.TransformFinalBlock (toEncryptArray, 0, toEncryptArray.Length);
