@@ -115,7 +115,7 @@ public class BadgeNumber : MonoBehaviour
     {
         // Before the menu layout exists or the tutorial is finished, every badge is forced to
         // zero.
-        if(DataManager.menuLayout != null && null == this == false && TutorialControl.currentState >= TutorialState.END) 
+        if(DataManager.menuLayout != null && null == this == false && TutorialControl.currentState >= TutorialControl.TutorialState.END) 
         {
             switch (badgeType)
             {

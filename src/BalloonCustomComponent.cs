@@ -1,5 +1,4 @@
 using FENVELIX;
-using P31RestKit;
 using System;
 using System.Collections;
 using System.Collections.Generic;

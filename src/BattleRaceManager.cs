@@ -460,6 +460,23 @@ public class BattleRaceManager : Singleton<BattleRaceManager> {
 		ScriptBackButtonManager.Remove("BattleRaceEditInfo");
 	}
 
+	/// <summary>
+	/// Shows a race on this row through its RaceInfoBarManager; isShow hides or shows the row.
+	/// </summary>
+	public void Display(bool isShow, RaceEntity race, bool isShowInfo)
+	{
+		gameObject.SetActive(isShow);
+		if (isShowInfo)
+		{
+			GetComponent<RaceInfoBarManager>().SetRaceData(race);
+		}
+	}
+
+	public void DisplayInfoOnly(RaceEntity race)
+	{
+		Display(true, race, true);
+	}
+
 	public void UpdateUserStatus()
 	{
 		ModuleHandler.API.User.GetUserStatus(OnGetUserStatus);

@@ -29,6 +29,8 @@ public class BattleRaceTopView : MonoBehaviour
 		FREE_BATTLE,
 		OFFICIAL_RACE,
 		TOURNAMENT,
+		NORMAL = FREE_BATTLE,
+		BATTLE_RACE = FREE_BATTLE,
 	};
 	
 	///<summary>

@@ -2,8 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using FENVELIX;
-using FENVELIX.Controller;
-using FENVELIX.Core;
 using MiniJSON;
 using UnityEngine;
 
@@ -292,12 +290,12 @@ public class BeforeRaceManager : MonoBehaviour
 
 	private void OnEnable()
 	{
-		HttpError.afterHandleError = (Action<string, bool?, IDictionary>)Delegate.Combine(HttpError.afterHandleError, new Action<string, bool?, IDictionary>(HttpError_afterHandleError));
+		HttpError.afterHandleError += HttpError_afterHandleError;
 	}
 
 	private void OnDisable()
 	{
-		HttpError.afterHandleError = (Action<string, bool?, IDictionary>)Delegate.Remove(HttpError.afterHandleError, new Action<string, bool?, IDictionary>(HttpError_afterHandleError));
+		HttpError.afterHandleError -= HttpError_afterHandleError;
 	}
 
 	private void HttpError_afterHandleError(string error_code, bool? choose, IDictionary dict)

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using SOLTEVEX;
 
 /// <summary>
 /// One bingo board cell: its text, cleared state, clear animation and which lines it belongs to.

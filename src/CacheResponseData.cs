@@ -4,7 +4,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
 using UnityEngine;
-using Elements.PB;
 using FENVELIX.WelleVik;
 
 /// <summary>

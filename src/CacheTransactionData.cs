@@ -5,8 +5,6 @@ using System.Runtime.Serialization;
 
 using AnimationOrTween;
 
-using Elements;
-using Elements.PB;
 using FENVELIX.WelleVik;
 
 /// <summary>

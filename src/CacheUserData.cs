@@ -319,7 +319,7 @@ public class CacheUserData : AbstractDataSerializable<CacheUserData>
     /// ユーザが変わっている場合は確認のポップアップを挟む。
     /// </summary>
     /// <param name="newToken"></param>
-    public void ChangeLocalToken(string newToken, Action onChangeAccount, Action dontChangeAccount)
+    public void ChangeLocalToken(string newToken, Action onChangeAccount, Action dontChangeAccount = null)
     {
         // With no local token yet, the first token is accepted without a prompt.
         bool isChanged = newToken != LocalToken && !string.IsNullOrEmpty(LocalToken);

@@ -66,14 +66,14 @@ public class CallbackToServerManager : Singleton<CallbackToServerManager>
 
 	private void Awake()
 	{
-		SceneManager.activeSceneChanged += new UnityAction<Scene, Scene>(this.SceneManager_activeSceneChanged);
+		UnityEngine.SceneManagement.SceneManager.activeSceneChanged += new UnityAction<Scene, Scene>(this.SceneManager_activeSceneChanged);
 	}
 
 	private void OnDestroy()
 	{
 		// Removal works with a fresh delegate because delegates with the same target and method
 		// compare equal.
-		SceneManager.activeSceneChanged -= new UnityAction<Scene, Scene>(this.SceneManager_activeSceneChanged);
+		UnityEngine.SceneManagement.SceneManager.activeSceneChanged -= new UnityAction<Scene, Scene>(this.SceneManager_activeSceneChanged);
 	}
 
 	private void SceneManager_activeSceneChanged(Scene fromScene, Scene toScene)

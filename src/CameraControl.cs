@@ -414,7 +414,7 @@ public class CameraControl : CameraControllerBase
                 camObject.DisableFog();
                 break;
             case CameraState.Replay:
-                if (DataManager.groundType == GroundType.Land)
+                if (DataManager.groundType == PathParams.GroundType.Soil)
                 {
                     camModel.forwardLookAt = 0;
                     camModel.topExtra = 4;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using CodeStage.PerformanceMonitor;
 
 /// <summary>
 /// Lazily created shared holder for race camera settings. It is not thread-safe, which is fine on

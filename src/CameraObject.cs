@@ -127,7 +127,7 @@ public class CameraObject : CameraBase
         HorseBase firstHorse = GamePlay.Instance.GetFirseHorse();
         // The preview only toggles before the camera reaches its finish state; the showCam2 checks
         // stop repeated calls while the horse stays within range.
-        if (firstHorse != null && CameraControl.Instance.CurrentState < CameraControlState.CameraFinish)
+        if (firstHorse != null && CameraControl.Instance.CurrentState < CameraState.Goal)
         {
             if (Vector3.Distance(onRada.transform.position, firstHorse.Position) < DISTANCE_DETECT_TO_SHOW_CAMERA_PREVIEW && !showCam2)
             {

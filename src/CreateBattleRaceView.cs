@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using System;
 using System.Collections.Generic;
-using Http;
 
 /// <summary>
 /// Screen for creating a player-hosted race. Show fetches the allowed options,

@@ -1,10 +1,8 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using CodeStage.PerformanceMonitor;
 using UnityEngine;
 using SoundSystem;
-using XLSHARE;
 
 /// <summary>
 /// Static session state shared across scenes. Values persist until they are overwritten or the app
@@ -12,6 +10,18 @@ using XLSHARE;
 /// </summary>
 public class DataManager
 {
+    /// Horse types as the arena lists them; an arena horse is a saved racing horse.
+    public enum PlayerHorseType { ArenaHorse = Define.HORSE_TYPE.RACING_HORSE_SAVE }
+
+    /// A horse's flow after the confirm step, as RetireFlow numbers it: ceremony flows, or back to breeding.
+    public static class flowOfAction
+    {
+        public const int Breeding = (int)RetireFlow.None;
+        public const int RetireTop = (int)RetireFlow.Full;
+        public const int Demise = (int)RetireFlow.WinG1;
+        public const int RetireBottom = (int)RetireFlow.Common;
+    }
+
     public static RankingStatusEntity RankAfterRace = null;
     public static BundleVersionInfo bundleVersionInfo = null;
     public static List<LoadingScreenEntity> LoadingAnimationList = null;

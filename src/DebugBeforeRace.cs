@@ -1,5 +1,5 @@
+using Meta.APP.Constants;
 using UnityEngine;
-using CrownAssetBundle;
 
 /// <summary>
 /// On-screen test panel that starts a race with a forced range of finishing places.

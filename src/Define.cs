@@ -181,11 +181,20 @@ public class Define
 		RACING_HORSE_SAVE = 30,
 		FOAL = 2,
 		RACING_HORSE = 3,
+		RACING_HORSE_HAS_JOCKY = 4,
+		RACING_HORSE_DEAD = 5,
 		BLOOD_RETIRE = 11,
 		RETIRE = 12
 	};
 	
 	public const int MAX_LINE = 20;
+
+	/// Lock states of an official race entry (is_cancel_race).
+	public static class VISIBLE_LOCK_TEXT {
+		public const int NORMAL = 0;
+		public const int EDIT_DELETE = 1;
+		public const int LOCK_ONLY = 2;
+	}
 
 	public const int FOUR_WEEK = 4;
 	public const int EIGHT_WEEK = 8;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using FENVELIX.Common;
 
 /// <summary>
 /// An empty component; it adds nothing beyond its presence in the scene.

@@ -1,10 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using FENVELIX.WelleVik.Handlers.Net;
 using FENVELIX.WelleVik.Modules.CacheImage;
-using FENVELIX.Engine;
-using FENVELIX.Engine.DataManager;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
@@ -30,12 +27,12 @@ public class EventImageManager : FENVELIX.Singleton<EventImageManager>
     void Awake()
     {
         GetLatestEvent();
-        SceneManager.activeSceneChanged += SceneManager_activeSceneChanged;
+        UnityEngine.SceneManagement.SceneManager.activeSceneChanged += SceneManager_activeSceneChanged;
     }
 
     private void OnDestroy()
     {
-        SceneManager.activeSceneChanged -= SceneManager_activeSceneChanged;
+        UnityEngine.SceneManagement.SceneManager.activeSceneChanged -= SceneManager_activeSceneChanged;
     }
 
     public void GetLatestEvent()

@@ -2,9 +2,8 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using jallenor;
 
-public class FacilityEntity : P31.DataRow
+public class FacilityEntity : DataRow
 {
 	public const string HAVEST_COOKING_ITEM = "COMBINE_ITEM";
 	public const string HAVEST_PROCESS_TIME = "PROCESS_TIME";

@@ -1,10 +1,7 @@
 using UnityEngine;
 using System.Collections;
-using SmartLib.GameCore;
 using System.Collections.Generic;
-using SmartLib.UI;
 using System.Linq;
-using SmartLib.Horse;
 /// <summary>
 /// Screen where a matured foal is named and given training partners before entering the stable.
 /// onChooseCase tracks the sub-step (name input, partner slots, partner list) and decides what Back

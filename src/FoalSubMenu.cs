@@ -1,5 +1,4 @@
 using UnityEngine;
-using p31.domain;
 
 /// <summary>
 /// Foal submenu; button state is rebuilt each time the user status changes, and the handler is

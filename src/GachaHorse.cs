@@ -1,5 +1,4 @@
 using UnityEngine;
-using NextRace;
 
 
 public class GachaHorse : HorseObjectBase

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 
 using UnityEngine;
 
-using P31RestKit;
 using FENVELIX.WelleVik;
 /// <summary>
 /// Result screen for one draw: pages through the won horses, then shows the list with draw-again,

@@ -1,10 +1,8 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using CodeStage.PerformanceMonitor;
 using SoundSystem;
 using UnityEngine;
-using XLSHARE;
 
 /// <summary>
 /// Base controller for a race: creates, places, ranks and pauses the horses, and records the

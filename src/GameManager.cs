@@ -1,3 +1,4 @@
+using Meta.APP.Constants;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -149,7 +150,7 @@ public class GameManager : MonoBehaviour
     /// <summary>
     /// Moves tutorial progress to nextLvl and hands the raw reply to the caller.
     /// </summary>
-    public static void NextTutorial(int nextLvl, Action<IDictionary> _callback)
+    public static void NextTutorial(int nextLvl, Action<IDictionary> _callback = null)
     {
         Dictionary<string, object> param = new Dictionary<string, object>();
         param.Add("controller", "tutorial");

@@ -1,3 +1,4 @@
+using Meta.APP.Constants;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
@@ -438,7 +439,7 @@ public class GamePlay : GameBase
 				RaceRecordManager.Instance.FinishRecord();
                 // For races whose World is above 1 the result replay is skipped and the game goes
                 // straight to EndGame.
-                if (DataManager.selectedRace.World > 1)
+                if (DataManager.selectedRace.World > RaceTrackType.LOCAL)
                 {
                     ChangeState(GameState.EndGame);
                 }

@@ -1,3 +1,4 @@
+using Meta.APP.Constants;
 using UnityEngine;
 
 /// <summary>

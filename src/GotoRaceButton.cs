@@ -1,6 +1,5 @@
+using Meta.APP.Constants;
 using UnityEngine;
-using P31RestKit;
-using CrownAssetBundle;
 
 /// <summary>
 /// Button that enters a race, or watches one when coming from a battle, after checking race points.

@@ -66,7 +66,7 @@ public class GradeRaceManager : MonoBehaviour {
                 battleRaceGrade.gameObject.SetActive(true);
                 // Mode decides between the free battle and official race sprites; tournament then
                 // overrides either one.
-                battleRaceGrade.spriteName = FENVELIX.Singleton<BattleRaceManager>.Instance.OnChooceModeRace == BattleRaceManager.MODE_RACE.FREE ? TextDefine.FREE_BATTLE : TextDefine.OFFICIAL_RACE;
+                battleRaceGrade.spriteName = FENVELIX.Singleton<BattleRaceManager>.Instance.OnChooceModeRace == BattleRaceTopView.MODE_RACE.FREE_BATTLE ? TextDefine.FREE_BATTLE : TextDefine.OFFICIAL_RACE;
                 if(DataManager.isFromTournament)
                 {
                     battleRaceGrade.spriteName = CUP;

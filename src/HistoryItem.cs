@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using Message;
 
 /// <summary>
 /// One row of the claimed-gift history list.

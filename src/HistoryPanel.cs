@@ -60,7 +60,7 @@ public class HistoryPanel : MonoBehaviour {
 			CurrentPage ++;
 		}
 
-        ModuleHandler.API.Present.GetUserListHistory(1, CurrentPage, PresentBoxManager_New.Instance.OnReceiveListHistory);
+        ModuleHandler.API.Present.GetUserListPresents(1, CurrentPage, null, PresentBoxManager_New.Instance.OnReceiveListHistory);
 		
 		ShowPaging ();
 	}
@@ -71,7 +71,7 @@ public class HistoryPanel : MonoBehaviour {
 			CurrentPage --;
 		}
 
-        ModuleHandler.API.Present.GetUserListHistory(1, CurrentPage, PresentBoxManager_New.Instance.OnReceiveListHistory);
+        ModuleHandler.API.Present.GetUserListPresents(1, CurrentPage, null, PresentBoxManager_New.Instance.OnReceiveListHistory);
 		
 		ShowPaging ();
 	}

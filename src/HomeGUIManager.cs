@@ -1,11 +1,7 @@
-using FENVELIX.Common.View;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using DataTable;
 using UnityEngine;
-using TutorialResult = TutorialEntity.TutorialResult;
-using APIPath = DefinitionAPI.APIPath;
 
 /// <summary>
 /// Owns the home-screen popup stack: popupSequences records the path of states so BackToBefore can

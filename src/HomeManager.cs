@@ -4,10 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 using FENVELIX;
-using FENVELIX.Dependency;
 
-using ModuleHandler.API;
-using P31RestKit.DataParser;
 
 /// <summary>
 /// Controls the farm screen. It loads a farm's facilities, open squares and horses from the server.
@@ -17,6 +14,8 @@ using P31RestKit.DataParser;
 /// </summary>
 public class HomeManager : MonoBehaviour
 {
+    private static FENVELIX.WelleVik.API.FarmAPI Farm { get { return ModuleHandler.API.Farm; } }
+
     public bool isTest = false;
     public enum State
     {
@@ -219,7 +218,7 @@ public class HomeManager : MonoBehaviour
                 topTitleFriendObject.SetActive(false);
             }
 
-            FENVELIX.RaceCampaignManager.Instance.SetEnable(!IsShowingFarmFriend);
+            RaceCampaignManager.Instance.SetEnable(!IsShowingFarmFriend);
         }
     }
 
@@ -455,7 +454,7 @@ public class HomeManager : MonoBehaviour
     void DoActionPrevScreen()
     {
         if (DataManager.mustAction != null && DataManager.mustAction.next != null &&
-            DataManager.mustAction.next.sceneName == EnumScene.Farm.ToString())
+            DataManager.mustAction.next.sceneName == SCENE.Farm)
         {
             if (!string.IsNullOrEmpty(DataManager.mustAction.next.actionParam))
             {
@@ -1885,7 +1884,7 @@ public class HomeManager : MonoBehaviour
         this.GoToFarmName = _farmName;
         MessageBoxCommon.Instance.Show(MessageBoxCommon.MessageType.YES_NO, 
                                        string.Format(TextDefine.TEXT_DETAIL_VIEW_FRIEND_CONFIRM_POPUP, nickName),  
-                                       OnBackClick, OnConfirmClick);
+                                       OnBackClick, OnConfirmClick, null);
     }
 
     public void SwitchToFriendFarm()

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Models;
 
 public class HorseBasicInfoTab : MonoBehaviour {
 	public static HorseBasicInfoTab Instance;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using P31;
 
 [FENVELIX.Resource("Prefabs/HorseBloodLineObj", IsDontDestroy = false, IsChildOfUIRoot = true)]
 public class HorseBloodLineTab : FENVELIX.Singleton<HorseBloodLineTab>

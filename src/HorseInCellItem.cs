@@ -47,7 +47,7 @@ public class HorseInCellItem : MonoBehaviour
 	private void OnClick()
 	{
 			// Taps are ignored while the stable is in any state other than None.
-			if(StableManager.Instance.CurrentState != StableManager.State.None)
+			if(StableManager.Instance.CurrentState != StableManager.STABLE_GUI_STATE.Normal)
 				return;
 			if (spriteBackground.spriteName == SPRITE_ITEM_LOCK)
 			{

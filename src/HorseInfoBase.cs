@@ -736,16 +736,16 @@ public class HorseInfoBase : MonoBehaviour
 		if((Define.HORSE_TYPE)currentHorseData.Type == Define.HORSE_TYPE.BLOOD_RETIRE
 		   ||
 		   (Define.HORSE_TYPE)currentHorseData.Type == Define.HORSE_TYPE.RETIRE){
-			ListItemForHorseManager.Instance.GetListItemForHorse(LIST_ITEM_MODE.HORSE_RETIRE, currentHorseData.user_card_id, currentHorseData.type);
+			ListItemForHorseManager.Instance.GetListItemForHorse((int)ListItemForHorseManager.PushType.VIEW_FROM_RETIRE_HORSE, currentHorseData.user_card_id, currentHorseData.type);
 
 		}
 
 		if((Define.HORSE_TYPE)currentHorseData.Type == Define.HORSE_TYPE.FOAL){
-			ListItemForHorseManager.Instance.GetListItemForHorse(LIST_ITEM_MODE.HORSE_FOAL, currentHorseData.horse_id, currentHorseData.type);
+			ListItemForHorseManager.Instance.GetListItemForHorse((int)ListItemForHorseManager.PushType.VIEW_FROM_FORAL, currentHorseData.horse_id, currentHorseData.type);
 		}
 
 		if((Define.HORSE_TYPE)currentHorseData.Type == Define.HORSE_TYPE.RACING_HORSE_SAVE){
-			ListItemForHorseManager.Instance.GetListItemForHorse(LIST_ITEM_MODE.HORSE_SAVE, currentHorseData.id, currentHorseData.type);
+			ListItemForHorseManager.Instance.GetListItemForHorse((int)ListItemForHorseManager.PushType.VIEW_FROM_SAVE_HORSE, currentHorseData.id, currentHorseData.type);
 		}
 
 		ListItemForHorseManager.Instance.initHideHorseDetail();

@@ -1,11 +1,5 @@
 using System.Collections.Generic;
-using DataContracts.Api.Result;
-using DataContracts.Dto;
-using GameSettings;
-using p31.Log;
-using P31RestKit;
 using UnityEngine;
-using Base.Toast;
 
 public class HorseInfoItemManager : GUIButton
 {
@@ -300,7 +294,7 @@ public class HorseInfoItemManager : GUIButton
     /// Set horse data and refresh the item
     /// </summary>
     /// <param name="pHorseData">horse informations</param>
-    public void SetHorseData(HorseEntity pHorseData, HORSE_CHOOSE_CASE pHorseChooseCase, int pNumInList, bool pIsLeader, bool pIsFromHorseDetail)
+    public void SetHorseData(HorseEntity pHorseData, HORSE_CHOOSE_CASE pHorseChooseCase, int pNumInList = 0, bool pIsLeader = false, bool pIsFromHorseDetail = false)
     {
         // Order matters here. BeforeSetHorseData compares the old horseData with the new one, so
         // it must run before the field is overwritten.
@@ -931,7 +925,7 @@ public class HorseInfoItemManager : GUIButton
 
         //Check can_join_race when battlerace scene
         if (!horseData.can_join_race &&
-            "BattleRace" == FENVELIX.SceneManager.Instance.currentScene && null != FENVELIX.BattleRaceManager.Instance)
+            "BattleRace" == SceneManager.Instance.currentScene && null != BattleRaceManager.Instance)
         {
             SetLockItem(TextDefine.LABEL_LOCK_CAN_NOT_JOIN_BATTLE_RACE);
         }
@@ -988,7 +982,7 @@ public class HorseInfoItemManager : GUIButton
                         // Register race
                         else if (BattleRaceTopView.Instance.OnChooseMode == BattleRaceTopView.ON_MODE.REGISTER_BATTLE_RACE)
                         {
-                            FENVELIX.BattleRaceManager.Instance.horseOnChoose = horseData;
+                            BattleRaceManager.Instance.horseOnChoose = horseData;
                             ListBattleRaceView.Instance.ReceiveHorseSaveForBattle(horseData);
                         }
                     }
@@ -1001,11 +995,11 @@ public class HorseInfoItemManager : GUIButton
                     ListCarryHorseManager.Instance.ShowHorseInformation(horseData);
                 }
             }
-            else if (FENVELIX.SceneManager.Instance.currentScene == "ListCarryHorse")
+            else if (SceneManager.Instance.currentScene == "ListCarryHorse")
             {
                 OnPressItemInSceneListCarryHorse();
             }
-            else if (FENVELIX.SceneManager.Instance.currentScene == "Mating_New")
+            else if (SceneManager.Instance.currentScene == "Mating_New")
             {
                 DataManager.selectedHorse = horseData;
                 HorseListItemMatingManagar.Instance.ShowHorseInformationMating(horseData);
@@ -1478,7 +1472,7 @@ public class HorseInfoItemManager : GUIButton
             }
 
             // The detail scene never shows the zero-breeding lock panel.
-            if (FENVELIX.SceneManager.Instance.currentScene == "HorseInformationDetail")
+            if (SceneManager.Instance.currentScene == "HorseInformationDetail")
             {
                 panelLock.gameObject.SetActive(false);
             }
@@ -1494,7 +1488,7 @@ public class HorseInfoItemManager : GUIButton
 
         // The temp-lock label is used only when no other lock panel is already active in
         // ListCarryHorse.
-        if (horseData.lock_temp && !horseData.is_locked && FENVELIX.SceneManager.Instance.currentScene == "ListCarryHorse" && !panelLock.gameObject.activeInHierarchy)
+        if (horseData.lock_temp && !horseData.is_locked && SceneManager.Instance.currentScene == "ListCarryHorse" && !panelLock.gameObject.activeInHierarchy)
         {
             SetLockItem(TextDefine.MESSAGE_LOCK_HORSE_TEMP);
         }
@@ -1521,8 +1515,8 @@ public class HorseInfoItemManager : GUIButton
                     horseData.can_join_race)
             {
                 DataManager.selectedHorse = horseData;
-                FENVELIX.BattleRaceManager.Instance.horseOnChoose = horseData;
-                FENVELIX.BattleRaceManager.Instance.OnPressHorseBattleRaceItem();
+                BattleRaceManager.Instance.horseOnChoose = horseData;
+                BattleRaceManager.Instance.OnPressHorseBattleRaceItem();
             }
         }
     }

@@ -1,3 +1,4 @@
+using Meta.APP.Constants;
 using System;
 using System.Collections;
 using System.Collections.Generic;

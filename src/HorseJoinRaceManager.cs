@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System;
-using P31RestKit;
-using Elements.PB;
 
 /// <summary>
 /// One row of the race entry list. SetData must run before Display, since Display reads horseData,

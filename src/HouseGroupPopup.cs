@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using P31RestKit;
 
 /// <summary>
 /// Popup listing building groups; the fetched list is kept in a static field so reopening can reuse

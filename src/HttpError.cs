@@ -294,11 +294,11 @@ public class HttpError
                         // the same type falls back to the plain two-button box above.
                         if (errorEntity.Dialog == HttpError.ErrorEntity.DialogType.Yes_No_Character)
 						{
-							MessageBoxCommon.Instance.ShowWithCharacter(MessageBoxCommon.MessageType.YES_NO_CHARACTER, errorEntity.message_error, errorEntity.OnClickNo, errorEntity.OnClickYes, errorEntity.OnClickCancel, errorEntity.char_img_url);
+							MessageBoxCommon.Instance.Show(MessageBoxCommon.MessageType.YES_NO_CHARACTER, errorEntity.message_error, errorEntity.OnClickNo, errorEntity.OnClickYes, errorEntity.OnClickCancel, errorEntity.char_img_url);
 						}
 						else
 						{
-                        	MessageBoxCommon.Instance.ShowWithCharacter(errorEntity.Dialog == HttpError.ErrorEntity.DialogType.Yes ? MessageBoxCommon.MessageType.YES : MessageBoxCommon.MessageType.YES_NO, errorEntity.message_error, errorEntity.OnClickNo, errorEntity.OnClickYes, errorEntity.OnClickCancel, errorEntity.char_img_url);
+                        	MessageBoxCommon.Instance.Show(errorEntity.Dialog == HttpError.ErrorEntity.DialogType.Yes ? MessageBoxCommon.MessageType.YES : MessageBoxCommon.MessageType.YES_NO, errorEntity.message_error, errorEntity.OnClickNo, errorEntity.OnClickYes, errorEntity.OnClickCancel, errorEntity.char_img_url);
                     	}
                     }
                     

@@ -3,8 +3,6 @@ using System.Collections;
 using System;
 using UnityEngine;
 using FENVELIX;
-using FENVELIX.Services;
-using RestClient;
 
 
 /// <summary>

@@ -248,7 +248,7 @@ public class HttpSSLRequest : IHttp
     /// Both checks accept a certificate only when no problem is reported: problem 0, or
     /// SslPolicyErrors.None.
     /// </summary>
-    public class TrustAllCertificatePolicy : ICertificatePolicy
+    public class TrustAllCertificatePolicy
     {
         public TrustAllCertificatePolicy()
         {

@@ -604,7 +604,7 @@ public class IntroManager : MonoBehaviour
 
             FENVELIX.Singleton<SmartBeatManager>.Instance.SetUserId(newUserEntity.id.ToString());
 
-            FENVELIX.Singleton<EventImageManager>.Instance.Load();
+            FENVELIX.Singleton<EventImageManager>.Instance.GetLatestEvent();
             FENVELIX.Singleton<TickerMessageManager>.Instance.Load();
             ModuleHandler.API.Gacha.GetAllGachaBaseTimer();
             FENVELIX.Singleton<CallbackToServerManager>.Instance.StartCheckTimeCallBackToServer();

@@ -1,5 +1,4 @@
 using UnityEngine;
-using P31RestKit;
 
 /// <summary>
 /// Confirmation popup for a recipe chosen at the selected building; reads

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Linq;
 using System.Collections.Generic;
 using MiniJSON;
-using UnityConstant;
 
 /// <summary>
 /// Scrollable card list of a player's saved horses. It serves three modes: delete management,
@@ -517,7 +516,7 @@ public class ListCardHorseObjectManager : ListDataFilterAbstract
             }
             else
             {
-                if(FENVELIX.Singleton<BattleRaceManager>.Instance.OnChooceModeRace == BattleRaceManager.CHOOSE_MODE_RACE.FREE_BATTLE)
+                if(FENVELIX.Singleton<BattleRaceManager>.Instance.OnChooceModeRace == BattleRaceTopView.MODE_RACE.FREE_BATTLE)
                 {
                     BattleRaceTopView.Instance.BackToFreeBattleMenu();
                 }
@@ -822,7 +821,7 @@ public class ListCardHorseObjectManager : ListDataFilterAbstract
         // window stays in step.
         if (ScrollBarValue > 0.5f)
         {
-            SetDragCount(removeHorseCnt);
+            SetDragCount(removeHorseCnt, -1);
         }
         // FOR RESET POSITION HORSE SAVE LIST
         if (listAllHorseSave.Count == 0)
@@ -942,7 +941,7 @@ public class ListCardHorseObjectManager : ListDataFilterAbstract
             //BATTLE RACE
             if (null != FENVELIX.Singleton<BattleRaceManager>.Instance && Application.loadedLevelName == "BattleRace")
             {
-                if (FENVELIX.Singleton<BattleRaceManager>.Instance.OnChooceModeRace == BattleRaceManager.CHOOSE_MODE_RACE.FREE_BATTLE)
+                if (FENVELIX.Singleton<BattleRaceManager>.Instance.OnChooceModeRace == BattleRaceTopView.MODE_RACE.FREE_BATTLE)
                 {
                     DataManager.selectedHorse = null;
 
@@ -975,7 +974,7 @@ public class ListCardHorseObjectManager : ListDataFilterAbstract
         {
             if (null != FENVELIX.Singleton<BattleRaceManager>.Instance && Application.loadedLevelName == "BattleRace")
             {
-                if (FENVELIX.Singleton<BattleRaceManager>.Instance.OnChooceModeRace == BattleRaceManager.CHOOSE_MODE_RACE.FREE_BATTLE)
+                if (FENVELIX.Singleton<BattleRaceManager>.Instance.OnChooceModeRace == BattleRaceTopView.MODE_RACE.FREE_BATTLE)
                 {
                     DataManager.selectedHorse = null;
 

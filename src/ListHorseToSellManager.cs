@@ -1,11 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Gacha;
-using DentedPixel;
-using Datas;
-using Datas.HorseDisplay;
-using Galvitia;
-using MeigewwwParam;
 
 /// <summary>
 /// Confirmation popup for selling horses or cards. It shows counts before and after, the money
@@ -239,7 +233,7 @@ public class ListHorseToSellManager : MonoBehaviour
         // Chooses which carry-list tab is shown when the user returns.
         if (listHorseData.Count > 0)
         {
-            DataManager.onTabCarryListButton = listHorseData[0].Type == Define.HORSE_TYPE.FOAL ? ListCarryHorseManager.HORSE_KIND_TAB.HORSE_FOAL : ListCarryHorseManager.HORSE_KIND_TAB.HORSE_SPARE;
+            DataManager.onTabCarryListButton = listHorseData[0].Type == Define.HORSE_TYPE.FOAL ? ListCarryHorseManager.HORSE_KIND_TAB.FOAL : ListCarryHorseManager.HORSE_KIND_TAB.HORSE_BREED;
         }
         else
         {

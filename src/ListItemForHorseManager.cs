@@ -1,11 +1,18 @@
 using System;
 using System.Collections.Generic;
-using CallbackDefs;
-using Gallop;
 using UnityEngine;
 
 public class ListItemForHorseManager : MonoBehaviour
 {
+	/// Which horse the item list is opened for, sent as get_item_by_type's item type (52 is a card).
+	public enum PushType
+	{
+		VIEW_FROM_RACE_HORSE = 51,
+		VIEW_FROM_RETIRE_HORSE = 52,
+		VIEW_FROM_FORAL = 53,
+		VIEW_FROM_SAVE_HORSE = 54
+	}
+
 	private Action<object> onChoose;
 
 	private static ListItemForHorseManager instance;

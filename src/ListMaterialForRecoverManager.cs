@@ -1,13 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Gacha;
-using DentedPixel;
-using jalraria.upgradeHorse;
-using jalraria.upgradeHorse.spec;
-using Datas;
-using Datas.HorseDisplay;
-using Galvitia;
-using MeigewwwParam;
 
 /// <summary>
 /// Confirmation popup listing materials to be consumed, used for mating-count recovery, rarity
@@ -222,7 +214,7 @@ public class ListMaterialForRecoverManager : MonoBehaviour
         Hide();
     }
 
-    void CardCombinationRariry(string errorCode, string message, Datas.DataRow data)
+    void CardCombinationRariry(string errorCode, string message, DataRow data)
     {
         if (string.IsNullOrEmpty(errorCode))
         {

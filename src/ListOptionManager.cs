@@ -1,9 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System;
-using P31.Linq.Xml;
 using System.Xml.XPath;
-using ModuleHandler;
 
 /// <summary>
 /// Popup list of race-setting choices; each instance shows one list and destroys itself once a

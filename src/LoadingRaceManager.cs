@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using System;
-using ModuleHandler;
 
 [ExecuteInEditMode]
 public class LoadingRaceManager : MonoBehaviour {
@@ -344,9 +343,9 @@ public class LoadingRaceManager : MonoBehaviour {
 			{
 			// Grades 1–3 map to background textures G1–G3; every other grade keeps index 0, the
 			// normal background.
-			case (int)Define.RaceGradeType.grade_1: currentGradeIndex = 1; break;
-			case (int)Define.RaceGradeType.grade_2: currentGradeIndex = 2; break;
-			case (int)Define.RaceGradeType.grade_3: currentGradeIndex = 3; break;
+			case (int)RaceGradeType.grade_1: currentGradeIndex = 1; break;
+			case (int)RaceGradeType.grade_2: currentGradeIndex = 2; break;
+			case (int)RaceGradeType.grade_3: currentGradeIndex = 3; break;
 
 			default: break;
 			}
@@ -386,7 +385,7 @@ public class LoadingRaceManager : MonoBehaviour {
                 if (!isHaveForeignBg) {
 				    raceGradeSprite.gameObject.SetActive(true);
                     raceForeignIcon.gameObject.SetActive(false);
-                    string textIcon = (FENVELIX.Singleton<BattleRaceManager>.Instance.OnChooceModeRace == BattleRaceManager.BattleRaceMode.FREE_RACE) ?
+                    string textIcon = (FENVELIX.Singleton<BattleRaceManager>.Instance.OnChooceModeRace == BattleRaceTopView.MODE_RACE.FREE_BATTLE) ?
 			            TextDefine.FREE_BATTLE :
 			            TextDefine.OFFICIAL_RACE;
 				      raceGradeSprite.spriteName = textIcon;
@@ -403,7 +402,7 @@ public class LoadingRaceManager : MonoBehaviour {
                 }
                 else {
 					raceGradeForeignSprite.spriteName =
-						(FENVELIX.Singleton<BattleRaceManager>.Instance.OnChooceModeRace == BattleRaceManager.BattleRaceMode.FREE_RACE) ?
+						(FENVELIX.Singleton<BattleRaceManager>.Instance.OnChooceModeRace == BattleRaceTopView.MODE_RACE.FREE_BATTLE) ?
 					    TextDefine.FREE_BATTLE :
 					    TextDefine.OFFICIAL_RACE;
 

@@ -161,7 +161,7 @@ public class LoginStampPanelManager : FENVELIX.Singleton<LoginStampPanelManager>
     /// With news to show, the news web view is chained after the caller's callback, so it opens
     /// only after the panel has faded out.
     /// </summary>
-    public void LoadLoginStampData(LoginStampEntity data , System.Action callback)
+    public void LoadLoginStampData(LoginStampEntity data , System.Action callback = null)
     {
         completedLoginstampCallback = callback;
         if (DataManager.newsCountOnInitDevice > 0)

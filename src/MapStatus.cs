@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-public class MapStatus : P31.DataRow
+public class MapStatus : DataRow
 {
 	public int max_width = 14;
 	public int max_height = 14;

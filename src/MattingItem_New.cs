@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 
-using GameDataEditor;
 
 /// <summary>
 /// Card for one breeding candidate. SetDataFromEntity fills every widget, and the card is locked

@@ -160,6 +160,12 @@ public class MessageBoxCommon : MonoBehaviour
             Hide, onYesButton, Hide, characterUrl, characterName, boxPos);
     }
 
+    public void Show(MessageType type, string message,
+                    System.Action onNoButton, System.Action onYesButton, System.Action onCloseButton, string characterUrl)
+    {
+        ShowWithCharacter(type, message, onNoButton, onYesButton, onCloseButton, characterUrl, string.Empty, MessagePos.MIDDLE);
+    }
+
     void SetButtonTemplate(MessageBoxYesNo.Template templateIndex)
     {
         messageBoxYesNo.SetButtonTemplate(templateIndex);

@@ -1,3 +1,4 @@
+using Meta.APP.Constants;
 using UnityEngine;
 
 public class NaviPattern5 : NaviPattern1
@@ -58,7 +59,7 @@ public class NaviPattern5 : NaviPattern1
 				GameManager.LoadScene(Scene.RetireCeremony);
 				break;
 			case DataManager.flowOfAction.Breeding:
-				GameManager.LoadScene(Scene.Office);
+				GameManager.LoadScene(Scene.Farm);
 				break;
 			}
         }else

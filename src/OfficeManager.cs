@@ -7,11 +7,11 @@ public class OfficeManager : MonoBehaviour
     {
         // The tutorial states are compared by order: up to SKIP_END the breeding tutorial plays,
         // and up to HORSE_LIST_END the horse list button is highlighted.
-        if (TutorialControl.currentState <= TutorialState.SKIP_END)
+        if (TutorialControl.currentState <= TutorialControl.TutorialState.SKIP_END)
         {
             TutorialControl.Instance.ShowTutorial(TutorialPharse.HORSE_BREED);
         }
-        else if (TutorialControl.currentState <= TutorialState.HORSE_LIST_END)
+        else if (TutorialControl.currentState <= TutorialControl.TutorialState.HORSE_LIST_END)
         {
             TutorialButton.Instance(ButtonID.MENU_HORSE_LIST).Show();
         }

@@ -1,5 +1,4 @@
 using UnityEngine;
-using FENVELIXTicker;
 using FENVELIX;
 
 /// <summary>

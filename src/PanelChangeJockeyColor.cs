@@ -193,7 +193,7 @@ public class PanelChangeJockeyColor : MonoBehaviour
 	/// On success the selected horse gets the same values before the confirm step, so its display
 	/// matches the server.
 	/// </summary>
-	private void OnChangColorJockey(string errCode, string messageCode, FENVELIX.WelleVik.DataRow data){
+	private void OnChangColorJockey(string errCode, string messageCode, DataRow data){
 		if (string.IsNullOrEmpty (errCode)) {
 			JockeySkillEntity info = (JockeySkillEntity)data;
 			if (DataManager.selectedHorse != null) {
@@ -218,7 +218,7 @@ public class PanelChangeJockeyColor : MonoBehaviour
 		ModuleHandler.API.Horse.ConfirmAction (confirm_key, ConfirmActionInfo);
 	}
 	
-	private void ConfirmActionInfo (string errorCode, string errorMessage, FENVELIX.WelleVik.DataRow data) {
+	private void ConfirmActionInfo (string errorCode, string errorMessage, DataRow data) {
 		if (string.IsNullOrEmpty (errorCode)) {
 
 			ProfileManager.Instance.OnClickClosePanelChangeJockey();

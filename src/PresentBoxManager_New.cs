@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System;
-using Message;
 
 /// <summary>
 /// Gift box screen: lists unclaimed gifts, claims them, plays a rarity-up animation for each

@@ -93,7 +93,7 @@ public class ProfileEditFamilyName : MonoBehaviour {
 	/// <summary>
 	/// Errors are not shown here, so a failed request leaves the panel open with no message.
 	/// </summary>
-	private void OnReciveCallback(string errorCode, string messgeCode, FENVELIX.WelleVik.DataRow data){
+	private void OnReciveCallback(string errorCode, string messgeCode, DataRow data){
 		if (string.IsNullOrEmpty (errorCode)) {
 			UserEntity user_entity = (UserEntity)data;			
 			ConfirmAction(user_entity.userStatus.confirm_key);
@@ -104,7 +104,7 @@ public class ProfileEditFamilyName : MonoBehaviour {
 		ModuleHandler.API.Horse.ConfirmAction (confirm_key, ConfirmActionInfo);
 	}
 	
-	private void ConfirmActionInfo (string errorCode, string errorMessage, FENVELIX.WelleVik.DataRow data) {
+	private void ConfirmActionInfo (string errorCode, string errorMessage, DataRow data) {
 		if (string.IsNullOrEmpty (errorCode)) {
 			ProfileManager.Instance.OnClickCloseEditFamily();
 		} else {

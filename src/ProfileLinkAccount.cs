@@ -60,7 +60,7 @@ public class ProfileLinkAccount : MonoBehaviour
 		ModuleHandler.API.User.LinkFacebook(LoginFacebook.Instance.accessToken, CallbackLinkedFacebook);
 	}
 	
-	private void CallbackLinkedFacebook (string errCode, string errMessage, FENVELIX.WelleVik.DataRow data)
+	private void CallbackLinkedFacebook (string errCode, string errMessage, DataRow data)
 	{
 		if (string.IsNullOrEmpty (errCode)) {
 			this.gameObject.SetActive (false);
@@ -70,7 +70,7 @@ public class ProfileLinkAccount : MonoBehaviour
 		}
 	}
 
-	private void CallbackUnLinkedFacebook (string errCode, string errMessage, FENVELIX.WelleVik.DataRow data)
+	private void CallbackUnLinkedFacebook (string errCode, string errMessage, DataRow data)
 	{
 		if (string.IsNullOrEmpty (errCode)) {
 			this.gameObject.SetActive (false);
@@ -81,7 +81,7 @@ public class ProfileLinkAccount : MonoBehaviour
 	/// Stores the new token locally before reporting success, so later requests use the linked
 	/// account. Unlike the social links, this path keeps the panel open.
 	/// </summary>
-	private void CallbackLinkedEmail (string errCode, string errMessage, FENVELIX.WelleVik.DataRow data)
+	private void CallbackLinkedEmail (string errCode, string errMessage, DataRow data)
 	{
 		if (string.IsNullOrEmpty (errCode)) {
 			CacheUserData.Instance.ChangeLocalToken (((UserEntity)data).token, delegate() {
@@ -97,7 +97,7 @@ public class ProfileLinkAccount : MonoBehaviour
 		ModuleHandler.API.User.LinkTwitter(LoginTwitter.Instance.userID, CallbackLinkedTwitter);
 	}
 	
-	private void CallbackLinkedTwitter (string errCode, string errMessage, FENVELIX.WelleVik.DataRow data)
+	private void CallbackLinkedTwitter (string errCode, string errMessage, DataRow data)
 	{
 		if (string.IsNullOrEmpty (errCode)) {
 			this.gameObject.SetActive (false);

@@ -44,7 +44,7 @@ public class ProfileLinkDevice : MonoBehaviour
 		ModuleHandler.API.User.RestoreDevice(txtUserName.value, OnRestoreDevice);
 	}
 	
-	private void OnRestoreDevice (string errCode, string errMessage, FENVELIX.WelleVik.DataRow data)
+	private void OnRestoreDevice (string errCode, string errMessage, DataRow data)
 	{
 		if (string.IsNullOrEmpty (errCode)) {
 			// Saves the restored token before resetting the horse selection and reloading Login,

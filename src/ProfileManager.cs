@@ -1,6 +1,5 @@
 using UnityEngine;
 using FENVELIX.WelleVik;
-using FENVELIX.UI;
 
 /// <summary>
 /// Profile screen singleton; one instance lives under the UI root and is destroyed on close, so
@@ -312,7 +311,7 @@ public class ProfileManager : MonoBehaviour
 	void OnSendGiftCode (string errorCode, string errorMessage, DataRow data)
 	{
 		if (string.IsNullOrEmpty (errorCode) && data != null) {
-			FENVELIX.WelleVik.FriendEntity entity = (FENVELIX.WelleVik.FriendEntity)data;
+			FriendEntity entity = (FriendEntity)data;
 			ConfirmAction (entity.confirm_key);
 		}
 	}

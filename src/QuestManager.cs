@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System;
-using P31RestKit;
 
 /// <summary>
 /// One popup holds the four quest tabs; Instance creates it from a prefab under UIRoot when none

@@ -3,7 +3,6 @@ using System.Linq;
 using System.Collections.Generic;
 using FENVELIX;
 using UnityEngine;
-using Gallop;
 
 [Resource("Prefabs/RaceCampaign/RaceCampaignPrefab", IsChildOfUIRoot = true, IsDontDestroy = false)]
 public class RaceCampaignManager : Singleton<RaceCampaignManager>

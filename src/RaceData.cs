@@ -4,7 +4,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using System;
 using System.Collections;
-using FENVELIX.Common;
 
 /// <summary>
 /// 報酬対象情報.

@@ -1,5 +1,4 @@
 using UnityEngine;
-using P31RestKit;
 
 /// <summary>
 /// One row of a horse's race history; rows with even index show the background, giving alternate

@@ -1,3 +1,4 @@
+using Meta.APP.Constants;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -214,7 +215,7 @@ public class RaceHistoryScript : MonoBehaviour
 			// The world is 2 for track 20 and above, 0 for tracks 1 to 10, and 1 otherwise, so
 			// tracks 14 to 19 get 1.
 			DataManager.selectedRace.world = track >= 20 ? 2 : (track > 0 && track <= 10 ? 0 : 1);
-			DataManager.groundType = popupGround.value == "Grass" ? PathParams.GroundType.Grass : PathParams.GroundType.Dirt;
+			DataManager.groundType = popupGround.value == "Grass" ? PathParams.GroundType.Grass : PathParams.GroundType.Soil;
 			DataManager.raceDistance = distance;
 			GameManager.LoadScene(Scene.GamePlay);
 

@@ -99,7 +99,7 @@ public class RaceInfoInGamePlayManager : MonoBehaviour
         }
 
         // Ground icon comes from DataManager.groundType, not from the race passed in.
-        if (DataManager.groundType == RaceGroundType.Grass)
+        if (DataManager.groundType == PathParams.GroundType.Grass)
         {
             grassIcon.gameObject.SetActive(true);
             dirtIcon.gameObject.SetActive(false);

@@ -839,7 +839,7 @@ public class RaceRegisterManager : MonoBehaviour {
 		}
 	}
 
-	public void SetRaceJoinDetailActive(bool isActive, RaceEntity raceData)
+	public void SetRaceJoinDetailActive(bool isActive, RaceEntity raceData = null)
 	{
 		RaceDetail.gameObject.SetActive(isActive);
 		if (isActive)

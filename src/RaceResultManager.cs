@@ -1,3 +1,4 @@
+using Meta.APP.Constants;
 using UnityEngine;
 using System.Collections.Generic;
 using System;
@@ -492,7 +493,7 @@ public class RaceResultManager : MonoBehaviour
             }
             else
             {
-                if (FENVELIX.Singleton<BattleRaceManager>.Instance.OnChooceModeRace == BattleRaceManager.MODE_CHOOSE_RACE.BATTLE_RACE_TAB)
+                if (FENVELIX.Singleton<BattleRaceManager>.Instance.OnChooceModeRace == BattleRaceTopView.MODE_RACE.FREE_BATTLE)
                 {
                     FENVELIX.Singleton<BattleRaceManager>.Instance.OnChooseModeView = BattleRaceTopView.ON_MODE.TOP_MENU;
                 }

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using MsgPack;
 
 /// <summary>
 /// Ranking screen: tier buttons 1..3, level buttons 1..3, and tier 0 with level 0 as "around my own

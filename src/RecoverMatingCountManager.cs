@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.Collections;
 using MiniJSON;
-using P31;
 
 /// <summary>
 /// Screen that restores a base horse's breeding count by consuming retired horses as materials,

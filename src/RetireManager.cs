@@ -719,7 +719,7 @@ public class RetireManager : GameBase
                     trophyNameLabel.text = DataManager.selectedHorse.history.tropy.trophy_name;
                     retireTextAnimator.SetTrigger("retire_getTitle");
                 }
-                else if (DataManager.selectedHorse.Rarity == RareType.Normal)
+                else if (DataManager.selectedHorse.Rarity == HorseEntity.RarityType.Normal)
                 {
                     retireTextAnimator.SetTrigger("retire_rare");
                 }

@@ -68,7 +68,7 @@ public class SceneManager : Singleton<SceneManager>
         }
 
         // With an empty stack, "Office" is the fallback.
-        return "Office";
+        return SCENE.Office;
     }
 
     /// <summary>

@@ -1,6 +1,5 @@
 using UnityEngine;
 using FENVELIX;
-using RestClient;
 
 public class SceneRetireLoader : SceneLoader
 {

@@ -2,8 +2,6 @@ using UnityEngine;
 using MiniJSON;
 using FENVELIX.WelleVik.Network.Http;
 using System;
-using CommonPopup;
-using App.Window;
 
 public partial class ScreenRecord : FENVELIX.Singleton<ScreenRecord>
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using P31;
 
 /// <summary>
 /// One skill row in the skill picker; pressing it toggles between kept and marked for removal.

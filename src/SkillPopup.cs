@@ -1,8 +1,5 @@
 using UnityEngine;
 using FENVELIX;
-using FENVELIX.Response;
-using UI.Message;
-using UI.Common;
 using FENVELIX.WelleVik.Modules;
 
 /// <summary>

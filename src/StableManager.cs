@@ -1,4 +1,3 @@
-using FENVELIXHelper;
 using System;
 using System.Collections;
 using System.Collections.Generic;

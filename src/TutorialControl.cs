@@ -1,8 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using APP;
-using APP.API;
-using Lib;
 using System;
 using FENVELIX.WelleVik;
 using System.Collections.Generic;
@@ -48,6 +45,17 @@ public class TutorialControl : MonoBehaviour {
         }
     }
     #endregion
+
+    /// Older tutorial state names, kept as the phases they stand for.
+    public static class TutorialState
+    {
+        public const TutorialPharse OPEN_GACHA = TutorialPharse.HORSE_GACHA_FINISH;
+        public const TutorialPharse SKIP_END = TutorialPharse.HORSE_GACHA_FINISH;
+        public const TutorialPharse HORSE_LIST_END = TutorialPharse.HORSE_BREED;
+        public const TutorialPharse RunFiveRace = TutorialPharse.COMPLETE;
+        public const TutorialPharse STABLE_STABLE_CLEANING = TutorialPharse.COMPLETE;
+        public const TutorialPharse END = TutorialPharse.FINISH;
+    }
 
     void Update() {
         

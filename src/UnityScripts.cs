@@ -1,5 +1,5 @@
 using System;
-using ModuleHandler;
+using static ModuleHandler;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using p31.domain;
 
 /// <summary>
 /// Popup that lets the player finish the selected facility's build, restore or level-up early by

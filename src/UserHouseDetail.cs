@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using p31.domain;
 
 /// <summary>
 /// Detail popup for the selected facility, offering edit, reserve, single and multi level-up, and

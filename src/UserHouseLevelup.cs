@@ -1,5 +1,4 @@
 using UnityEngine;
-using p31.domain;
 
 /// <summary>
 /// Level-up confirmation popup, showing either a money cost with build time or a premium-point

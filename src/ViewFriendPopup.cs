@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using UnityEngine;
-using p31.domain;
 
 /// <summary>
 /// Overlay shown while visiting a friend's farm; Instance points to the most recently enabled copy.

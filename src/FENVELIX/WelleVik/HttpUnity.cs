@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 
 using FENVELIX.WelleVik;
-using RestKit;
 using UnityEngine;
 
 namespace FENVELIX.WelleVik

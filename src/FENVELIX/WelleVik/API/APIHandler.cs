@@ -117,6 +117,8 @@ namespace FENVELIX.WelleVik.API
 		/// </summary>
 		private BingoAPI _bingo;
 
+		private UserBattleAPI __userBattle;
+
 		#endregion
 
 		#region MemberFunctions
@@ -497,6 +499,19 @@ namespace FENVELIX.WelleVik.API
 				}
 
 				return _bingo;
+			}
+		}
+
+		public UserBattleAPI UserBattle
+		{
+			get
+			{
+				if (__userBattle == null)
+				{
+					__userBattle = new UserBattleAPI();
+				}
+
+				return __userBattle;
 			}
 		}
 

@@ -13,6 +13,10 @@ namespace FENVELIX.WelleVik.API
 	{
 		#region Properties
 
+		protected const string KEY_CONTROLLER = "controller";
+
+		protected const string KEY_FUNCTION = "function";
+
 		#endregion
 
 		#region MemberFunctions

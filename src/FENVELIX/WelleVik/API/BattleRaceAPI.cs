@@ -1,7 +1,6 @@
 using FENVELIX;
 using FENVELIX.WelleVik.API;
 using UnityEngine;
-using Utils = FENVELIX.WelleVik.Utils;
 using MiniJSON;
 using System.Collections;
 using System.Collections.Generic;
@@ -345,7 +344,7 @@ public sealed class BattleRaceAPI : AbstractAPI
 		Dictionary<string, object> parameters = new Dictionary<string, object> ();
 		parameters.Add ("controller", "battle_race");
 		parameters.Add ("function", "tips");
-		base.Request (parameters);
+		base.Request (parameters, (DelegateHttpCallbackDictionary)null);
 	}
 
 	public void GetTournamentTopInformation(DelegateHttpCallback callback){

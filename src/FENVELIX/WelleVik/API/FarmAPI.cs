@@ -2,8 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using FENVELIX.API;
-using P31RestKit;
 using UnityEngine;
 
 

@@ -61,7 +61,7 @@ namespace FENVELIX.WelleVik.API
             Request(data, OnGetAllGachaBase, callback);
         }
 
-        public void GetAllGachaBaseTimer(DelegateHttpCallback<GachaEntity> callback)
+        public void GetAllGachaBaseTimer(DelegateHttpCallback<GachaEntity> callback = null)
         {
             Dictionary<string, object> data = new Dictionary<string, object>();
 

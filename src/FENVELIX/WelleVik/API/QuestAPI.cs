@@ -56,7 +56,7 @@ namespace FENVELIX.WelleVik.API {
         /// Records when the quest list was checked and the shortest positive remaining time, so
         /// callers know when to refresh next.
         /// </summary>
-        public void GetAllQuestBaseTimer(DelegateHttpCallback <QuestEntity> callback) {
+        public void GetAllQuestBaseTimer(DelegateHttpCallback <QuestEntity> callback = null) {
             var http_request_data = new Dictionary <string, object>();
 
             http_request_data.Add(AbstractAPI.KEY_CONTROLLER, "quest");

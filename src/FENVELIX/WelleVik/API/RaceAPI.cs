@@ -14,7 +14,7 @@ namespace FENVELIX.WelleVik.API
         {
         }
 
-		public void GetListCampaign(DelegateHttpCallback<RaceCampaignEntity> callback)
+		public void GetListCampaign(DelegateHttpCallback<RaceCampaignEntity> callback = null)
 		{
 			Dictionary<string, object> param = new Dictionary<string, object>();
 

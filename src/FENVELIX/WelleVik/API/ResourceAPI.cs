@@ -3,12 +3,10 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 
-using FENVELIX.WelleVik.Factories;
 using FENVELIX.WelleVik.Modules;
 
 using MiniJSON;
 
-using P31.Http;
 
 using UnityEngine;
 
@@ -301,7 +299,7 @@ namespace FENVELIX.WelleVik.API
 			Request(_url, callback);
 		}
 
-		public void UpdateUserMenu (DelegateHttpCallback callback)
+		public void UpdateUserMenu (DelegateHttpCallback callback = null)
 		{
 			Dictionary<string, object> _url = new Dictionary<string, object>();
 			_url.Add("controller", "startup");

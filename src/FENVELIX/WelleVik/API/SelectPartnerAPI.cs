@@ -1,11 +1,9 @@
 using System.Collections;
 using System.Collections.Generic;
 
-using FENVELIX.WelleVik.Factories;
 
 using MiniJSON;
 
-using P31.Http;
 
 using UnityEngine;
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 
 using MiniJSON;
 
-using P31.Http;
 
 using UnityEngine;
 

@@ -117,7 +117,7 @@ namespace FENVELIX.WelleVik.API{
 			DispatchToDataRow<PaymentStatusEntity> (json, callback);
 		}
 		//特売用タイマーの取得
-		public void GetSaleTimeShopItem(DelegateHttpCallback callback){
+		public void GetSaleTimeShopItem(DelegateHttpCallback callback = null){
 			Dictionary<string,object> param = new Dictionary<string, object> ();
 			param.Add ("controller","shop_item");
 			param.Add ("function","get_sale_time");

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Collections;
 using FENVELIX.WelleVik.AdvertisingID;
 using FENVELIX.WelleVik.API;
+using UnityEngine;
 
 namespace FENVELIX.WelleVik.API
 {
@@ -128,7 +129,7 @@ namespace FENVELIX.WelleVik.API
 		}
 
         //---------------------------------------------------------------------------
-        public void GetUserAssets(DelegateHttpCallback callback)
+        public void GetUserAssets(DelegateHttpCallback callback = null)
         {
             Dictionary<string, object> requestDictionary = new Dictionary<string, object>()
             {
@@ -474,7 +475,7 @@ namespace FENVELIX.WelleVik.API
         /// <summary>
         /// ChangeUserSetting
         /// </summary>
-        public void ChangeUserSetting(Boolean notificationEnable, DelegateHttpCallback callback)
+        public void ChangeUserSetting(Boolean notificationEnable, DelegateHttpCallback callback = null)
         {
             // The bool is sent as 1 or 0, not as true/false.
             Dictionary<string, object> requestDictionary = new Dictionary<string, object>()
@@ -491,7 +492,7 @@ namespace FENVELIX.WelleVik.API
         /// <summary>
         /// ChangeAutoCombination
         /// </summary>
-        public void ChangeAutoCombination(int orderIndex, Boolean autoCombinationEnable, DelegateHttpCallback callback)
+        public void ChangeAutoCombination(int orderIndex, Boolean autoCombinationEnable, DelegateHttpCallback callback = null)
         {
             Dictionary<string, object> requestDictionary = new Dictionary<string, object>()
             {

@@ -227,7 +227,7 @@ namespace FENVELIX.WelleVik.API
             {
                 BeforeBattleRaceEntity beforeBattleRaceEntity = new BeforeBattleRaceEntity();
                 IDictionary raceArray = (IDictionary)data["race_array"];
-                beforeBattleRaceEntity.userBattleRaceEntity = Utils.GetObject<RaceEntity>(raceArray);
+                beforeBattleRaceEntity.battleRaceEntity = Utils.GetObject<RaceEntity>(raceArray);
 
                 IList horseComs = (IList)data["horse_coms"];
 

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using MiniJSON;
-using App.Window;
 using System.Collections.Generic;
 
 namespace FENVELIX.WelleVik.Network.Http
