@@ -525,10 +525,10 @@ public class BeforeRaceManager : MonoBehaviour
 		{
 			// The tactic button is turned off while the select icon and tutorial navigation are
 			// set up, then turned back on.
-			ownerHorse.ActiveButtonChooseTactic(active: false);
+			ownerHorse.ActiveButtonChooseTactic(isActive: false);
 			if (TutorialControl.currentState == TutorialPharse.TACTICS)
 			{
-				ownerHorse.ShowSelectIcon(show: true);
+				ownerHorse.ShowSelectIcon(isActive: true);
 				NaviManager.Instance.Show(NaviState.TUTORIAL_RECOMMEND_7, NaviPatternType.PATTERN_1, delegate
 				{
 					TutorialButton.Instance(ButtonID.RACE_CONFIRM).Show();
@@ -536,9 +536,9 @@ public class BeforeRaceManager : MonoBehaviour
 			}
 			else
 			{
-				ownerHorse.ShowSelectIcon(show: false);
+				ownerHorse.ShowSelectIcon(isActive: false);
 			}
-			ownerHorse.ActiveButtonChooseTactic(active: true);
+			ownerHorse.ActiveButtonChooseTactic(isActive: true);
 		}
 		// The fade and loading prolong started before the request are only closed here, so an
 		// error response leaves both running.
@@ -548,7 +548,7 @@ public class BeforeRaceManager : MonoBehaviour
 		{
 			// The jockey bonus animation waits until a navigation popup changes state; the handler
 			// unsubscribes itself once it has run.
-			PopupManager.onNaviPopupChange = (Action<bool>)Delegate.Combine(PopupManager.onNaviPopupChange, new Action<bool>(PopupManager_onNaviPopupChange));
+			PopupManager.onNaviPopupChange += PopupManager_onNaviPopupChange;
 		}
 	}
 
@@ -559,7 +559,7 @@ public class BeforeRaceManager : MonoBehaviour
 		if (!PopupManager.ForceMute)
 		{
 			GetJockeyEffect();
-			PopupManager.onNaviPopupChange = (Action<bool>)Delegate.Remove(PopupManager.onNaviPopupChange, new Action<bool>(PopupManager_onNaviPopupChange));
+			PopupManager.onNaviPopupChange -= PopupManager_onNaviPopupChange;
 		}
 	}
 

@@ -120,7 +120,7 @@ public class CallbackToServerManager : Singleton<CallbackToServerManager>
 	/// </summary>
 	private void CheckToShowLunchGachaAnimInFarmOrStables()
 	{
-		string name = SceneManager.GetActiveScene().name;
+		string name = UnityEngine.SceneManagement.SceneManager.GetActiveScene().name;
 		if (name == "Farm" || name == "Stables")
 		{
 			if (!PopupManager.ForceMute && DataManager.lunchGachaEntity != null && !DataManager.lunchGachaEntity.animation && DataManager.isLuchGacha && TutorialControl.currentState == TutorialPharse.COMPLETE)

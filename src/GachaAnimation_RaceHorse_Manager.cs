@@ -420,7 +420,7 @@ public class GachaAnimation_RaceHorse_Manager : MonoBehaviour
         yield return new WaitForSeconds(1.5f);
         // Low quality never plays a cut-in; clearing the URL also stops UpdateShowHorseInfo from
         // firing CutinEnd.
-        if (SaveGameSetting.CurrentQuality == Define.QUALITY.LOW)
+        if (SaveGameSetting.CurrentQuality == SaveGameSetting.QUALITY_MIN)
         {
             horseCurrent.card_video_url = string.Empty;
             Hide();
@@ -439,7 +439,7 @@ public class GachaAnimation_RaceHorse_Manager : MonoBehaviour
 
     public void CutinAnimationStart()
     {
-        if (SaveGameSetting.CurrentQuality != Define.QUALITY.LOW)
+        if (SaveGameSetting.CurrentQuality != SaveGameSetting.QUALITY_MIN)
         {
             bgTranparent.gameObject.SetActive(true);
             skipSceneBtn.gameObject.SetActive(true);

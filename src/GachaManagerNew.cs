@@ -966,11 +966,11 @@ public class GachaManagerNew : MonoBehaviour
         // Retry gachas and resumed pending draws send buy_times so the server can continue the
         // same purchase. Other draws do not send a count.
         if (listGacha[onChooseMenu].SuperGacha == SuperGacha.RETRY || _penddingTime) {
-			ModuleHandler.API.Gacha.GetPlayGachaBase(gachaID, kindGachaSet, buytime, OnGetDrawGachaInfo);
+			ModuleHandler.API.Gacha.GetPlayGachaBase(gachaID, kindGachaSet, buytime, (e, m, d) => OnGetDrawGachaInfo(e, m, d));
 		}
 		else
 		{
-			ModuleHandler.API.Gacha.GetPlayGachaBase(gachaID, kindGachaSet, OnGetDrawGachaInfo);
+			ModuleHandler.API.Gacha.GetPlayGachaBase(gachaID, kindGachaSet, (e, m, d) => OnGetDrawGachaInfo(e, m, d));
 		}
 	}
 
@@ -1108,7 +1108,7 @@ public class GachaManagerNew : MonoBehaviour
 
 	public void ConfirmAction(string confirm_key)
 	{
-		ModuleHandler.API.Horse.ConfirmAction(confirm_key, ConfirmActionInfo);
+		ModuleHandler.API.Horse.ConfirmAction(confirm_key, (e, m, d) => ConfirmActionInfo(e, m, d));
 	}
 
 	private void ConfirmActionInfo(string errorCode, string errorMessage, DataRow data, bool updateUserStatus = true)
@@ -1268,6 +1268,11 @@ public class GachaManagerNew : MonoBehaviour
 		// The whole NGUI root is hidden while the draw animation plays. Whatever ends the
 		// animation must turn it back on.
 		uiRoot.gameObject.SetActive(false);
+    }
+
+    public void ShowResult()
+    {
+        gachaResult.CreateListResutlt(listHorseResult);
     }
 
     public void DisableFilterTexture()

@@ -509,7 +509,7 @@ public class GamePlay : GameBase
         ChangeState(GameState.Playing);
 
         yield return new WaitForSeconds(0.25f);
-        AudioSource sound = SoundList.playSe(SoundList.Se.HORSE_STEP_RACE, true);
+        int sound = SoundList.playSe(SoundList.Se.HORSE_STEP_RACE, true);
         SoundList.SetVolume(sound, 0.5f);
     }
 
@@ -600,7 +600,7 @@ public class GamePlay : GameBase
         Debug.Log("time comment " + GameManager.totalTime + "   " + timeComment);
         SoundList.stopAll();
         SoundList.playSe(SoundList.Se.FUN_VOICE_1, true);
-        AudioSource sound = SoundList.playSe(SoundList.Se.HORSE_STEP_RACE, true);
+        int sound = SoundList.playSe(SoundList.Se.HORSE_STEP_RACE, true);
         SoundList.SetVolume(sound, 0.5f);
     }
 

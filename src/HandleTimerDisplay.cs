@@ -44,8 +44,8 @@ public class HandleTimerDisplay : MonoBehaviour
 
         if (gachaMenu != null && gachaMenu.gameObject.activeInHierarchy)
         {
-            // FREE layout only when the lunch gacha is active and still buyable; otherwise PAID.
-            ScriptTimerDisplayController.StdLayout style = DataManager.isLuchGacha && DataManager.lunchGachaEntity.can_buy ? ScriptTimerDisplayController.StdLayout.FREE : ScriptTimerDisplayController.StdLayout.PAID;
+            // Lunch layout only when the lunch gacha is active and still buyable; otherwise countdown.
+            ScriptTimerDisplayController.StdLayout style = DataManager.isLuchGacha && DataManager.lunchGachaEntity.can_buy ? ScriptTimerDisplayController.StdLayout.LUCH_GACHA : ScriptTimerDisplayController.StdLayout.COUNTDOWN;
 
             ScriptTimerDisplayController.AddTimer(gachaMenu, DataManager.lastGachaListUpdateMin - ((Time.realtimeSinceStartup - DataManager.lastMenuLayoutUpdate) / 60.0f), postionTimeGacha, style);
         }

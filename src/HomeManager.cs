@@ -2006,7 +2006,7 @@ public class HomeManager : MonoBehaviour
 
         DragObject dragObj = gameObj.GetComponent<DragObject>();
         dragObj.hasShowEffectWithoutData = true;
-        dragObj.ShowEffect("UnderConstructionNoStar");
+        dragObj.ShowEffect("UnderConstructionNoStar", float.MaxValue);
 
         constructionObjects.Add(dragObj);
 

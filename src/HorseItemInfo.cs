@@ -77,12 +77,12 @@ public class HorseItemInfo : GUIButton
         }
 
         // Other sex values leave the gender label unchanged.
-        if (this.data.sex == (int)Define.HorseSex.Stallion)//性別が2牡
+        if (this.data.sex == Define.HorseSex.MALE)//性別が2牡
         {
             lblHorseGender.text = TextDefine.LABEL_MALE;
         }
 
-        if (this.data.sex == (int)Define.HorseSex.Mare)//性別が1牝
+        if (this.data.sex == Define.HorseSex.FEMALE)//性別が1牝
         {
             lblHorseGender.text = TextDefine.LABEL_FEMALE;
         }

@@ -262,7 +262,7 @@ public class IntroManager : MonoBehaviour
         if (TutorialControl.currentState > TutorialPharse.START
                     && !string.IsNullOrEmpty(currentToken))
         {
-            if (SaveGameSetting.CurrentQuality != SaveGameSetting.QualityType.Low)
+            if (SaveGameSetting.CurrentQuality != SaveGameSetting.QualityType.Fastest)
             {
                 InitDevice();
             }
@@ -284,7 +284,7 @@ public class IntroManager : MonoBehaviour
                 // launch.
                 CacheUserData.Instance.LastIntroTime = DateTime.Today.DayOfYear;
 
-                if (SaveGameSetting.CurrentQuality != SaveGameSetting.QualityType.Low)
+                if (SaveGameSetting.CurrentQuality != SaveGameSetting.QualityType.Fastest)
                 {
                     // The handler unsubscribes itself when it runs, so this subscription cannot
                     // stack over repeated calls.
@@ -753,7 +753,7 @@ public class IntroManager : MonoBehaviour
         // key), and when quality is not already Simple.
         if ((CacheUserData.Instance.CheckAgreement == Define.KEY_AGREE_ON) && !PlayerPrefs.HasKey("FIRST_SETTING") && SaveGameSetting.CurrentQuality != SaveGameSetting.QualityType.Simple)
         {
-            msg = SaveGameSetting.CurrentQuality == SaveGameSetting.QualityType.Low ?
+            msg = SaveGameSetting.CurrentQuality == SaveGameSetting.QualityType.Fastest ?
                 TextDefine.MESSAGE_QUANTITY_SETING_MIN : TextDefine.MESSAGE_QUANTITY_SETING_NORMAL;
             PopupConfirmSetting.Instance.ShowMessageBoxSeting(string.Format(msg, TextDefine.MAX_SETTING), () =>
             {

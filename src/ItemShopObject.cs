@@ -58,7 +58,7 @@ public class ItemShopObject : MonoBehaviour
         lblPrice.text = string.Concat(data.price, Define.REAL_CURRENTCY);
 
         // Limit Shop items Timer
-        ScriptTimerDisplayController.StdLayout type = data.install_day > 0 ? ScriptTimerDisplayController.StdLayout.TIMERING_DDHHMMSS : ScriptTimerDisplayController.StdLayout.TIMERING_HHMMSS;
+        ScriptTimerDisplayController.StdLayout type = data.install_day > 0 ? ScriptTimerDisplayController.StdLayout.COUNTDAY : ScriptTimerDisplayController.StdLayout.COUNTDOWN;
 
         GameObject timer = ScriptTimerDisplayController.AddTimer(this.transform, data.remain_time, timePostion, type);
         if (timer != null)

@@ -204,6 +204,17 @@ public class PresentBoxManager_New : MonoBehaviour
         isChanged = true;
     }
 
+    public void OnReceiveListHistory(string errorCode, string errorMessage, DataRow data)
+    {
+        if (string.IsNullOrEmpty(errorCode))
+        {
+            ResponsePresentEntity entity = (ResponsePresentEntity)data;
+            HistoryPanel.Instance.CurrentPage = entity.current_page;
+            HistoryPanel.Instance.TotalPage = entity.total_page;
+            HistoryPanel.Instance.ShowPaging();
+        }
+    }
+
     /// <summary>
     /// Inits the rarity up effect.
     /// </summary>

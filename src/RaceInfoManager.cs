@@ -55,7 +55,7 @@ public class RaceInfoManager : MonoBehaviour
         {
             raceTropy.spriteName = raceEntry.count_won_this_race > 0 ? TextDefine.SPRITE_NAME_TROPHY_ON : TextDefine.SPRITE_NAME_TROPHY_OFF;
             // GI,GII,GIII,OP,その他の勝利は出走レース画面で表示しない
-            raceTropy.gameObject.SetActive((int)raceEntry.raceGrade >= (int)Define.RACE_GRADE_TYPE.RACE_GRADE_LISTED);
+            raceTropy.gameObject.SetActive((int)raceEntry.raceGrade >= (int)Define.RACE_GRADE_TYPE.RACE_GRADE_CLASS_OP_SP);
         }
 
         if (raceSlope != null)

@@ -110,4 +110,9 @@ public class ShakeDevice : MonoBehaviour {
 		
 	}
 
+	public void SetShakeParameters()
+	{
+		SetShakeParameters(accelerometerUpdateInterval, lowPassKernelWidthInSeconds, shakeDetectionThreshold, TIME_COUNTDOWN);
+	}
+
 }

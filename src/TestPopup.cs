@@ -21,6 +21,6 @@ public class TestPopup : MonoBehaviour {
 		WWW www = new WWW("http://test.example/index.php");
 		yield return www;
 		
-		HttpHandler.testCode(www.text);
+		HttpGlobal.testCode(www.text);
 	}
 }

@@ -775,7 +775,7 @@ public class GachaAnim_RaceHorse_CardAnimManager : MonoBehaviour {
 
             // Streaming video is fetched only for non-low quality and only when the horse has a
             // video URL.
-            if (SaveGameSetting.CurrentQuality != QualityType.QUALITY_LOW && !string.IsNullOrEmpty(horseData.card_video_url))
+            if (SaveGameSetting.CurrentQuality != SaveGameSetting.QUALITY_MIN && !string.IsNullOrEmpty(horseData.card_video_url))
             {
                 GachaAnimation_RaceHorse_Manager.Instance.DownloadStreamingVideo(horseData);
             }

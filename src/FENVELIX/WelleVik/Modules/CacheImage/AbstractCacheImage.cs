@@ -27,6 +27,14 @@ namespace FENVELIX.WelleVik.Modules.CacheImage
         public abstract void Load(string url, UITexture currentTexture, LoadImageCallback callback, float maxHeight = 0, bool isCacheInScene = true);
 
         /// <summary>
+        /// Downloads the image again, keeping it neither on disk nor in the scene cache.
+        /// </summary>
+        public void LoadFromNetwork(string url, UITexture currentTexture, LoadImageCallback callback, float maxHeight = 0)
+        {
+            DownloadImage(url, currentTexture, false, callback, false, maxHeight);
+        }
+
+        /// <summary>
         /// Cache image loaded in Scene
         /// </summary>
         private Dictionary<string, Texture2D> cacheImageInScene = new Dictionary<string, Texture2D>();

@@ -20,8 +20,13 @@ namespace FENVELIX.WelleVik.Modules.CacheImage
             cache.Load(url, texture, maxHeight, isCacheInScene);
         }
 
-        public void Load(UITexture texture, string url, LoadImageCallback callback, float maxHeight = 0, bool isCacheInScene = true)
+        public void Load(UITexture texture, string url, LoadImageCallback callback, float maxHeight = 0, bool isCacheInScene = true, bool fromNetwork = false)
         {
+            if (fromNetwork && cache is AbstractCacheImage)
+            {
+                ((AbstractCacheImage)cache).LoadFromNetwork(url, texture, callback, maxHeight);
+                return;
+            }
             cache.Load(url, texture, callback, maxHeight, isCacheInScene);
         }
 

@@ -1,0 +1,9 @@
+// A farm building's work state.
+public enum BuildingState
+{
+    None,
+    Buiding,
+    Upgrading,
+    Restoring,
+    WaitingFinish
+}

@@ -1,0 +1,31 @@
+// Horse animation clips; each name is the clip name played through Animation[name].
+public enum HorseAnimationState
+{
+    idle,
+    idle_1,
+    idle_2,
+    idle_3,
+    start_run,
+    run_low,
+    run_normal_high,
+    run_high_to_low,
+    run_quick_hand_high,
+    run_normal_after_race,
+    push1,
+    push2,
+    before_turn_left_low,
+    before_turn_left_high,
+    before_turn_right_low,
+    before_turn_right_high,
+    turn_left_low,
+    turn_left_high,
+    turn_right_low,
+    turn_right_high,
+    after_turn_left_low,
+    after_turn_left_high,
+    after_turn_right_low,
+    after_turn_right_high,
+    before_win,
+    win,
+    after_win
+}

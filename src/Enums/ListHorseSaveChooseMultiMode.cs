@@ -1,0 +1,9 @@
+// How a saved-horse list lets the player pick horses.
+public enum ListHorseSaveChooseMultiMode
+{
+    None,
+    ChooseMode,
+    OneChooseMode,
+    MultiChooseMode,
+    DeleteMode
+}

@@ -1,0 +1,6 @@
+// News screen: the list or one article.
+public enum NewsState
+{
+    NewsList,
+    NewsDetail
+}

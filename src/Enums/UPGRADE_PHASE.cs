@@ -1,0 +1,6 @@
+// Rarity upgrade screen phases.
+public enum UPGRADE_PHASE
+{
+    CHOOSE_MATERIALS,
+    CONFIRM
+}
