@@ -304,6 +304,11 @@ public class Define
 	/// </summary>
 	public static string KEY_UIID = "UIID";
 
+	public enum BingoStatus {
+		IsNotFlip = 0,
+		IsFlip = 1,
+	}
+
 	public enum CARD_TYPE {
 		NORMAL = 0,                        // 通常ガチャ
 		BREED_ONLY_GACHA = 1,              // 種牡馬限定ガチャ

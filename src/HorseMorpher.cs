@@ -197,7 +197,7 @@ public class HorseMorpher : HorseStable
 	/// </summary>
 	public override void OnStart ()
 	{
-		if (aniState == HorseStable.AniState.NONE)
+		if (aniState == HorseStable.AniState.None)
 		{
 			StartAnimation (HorseStable.AniState.MORPHER);
 		}

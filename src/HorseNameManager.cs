@@ -44,7 +44,7 @@ public class HorseNameManager : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        if (GamePlay.Instance.CurrentState < GamePlayState.Running)
+        if (GamePlay.Instance.CurrentState < GameState.Playing)
             return;
 
         if (MenuGamePlayManager.Instance.ShowHorseName)

@@ -54,7 +54,7 @@ public class HouseListPopup : PopupBase
 				
 				HouseItem item = prefab.GetComponent<HouseItem>();
 				
-				item.Display(data[i]);
+				item.Display(data[i], false);
 			}
 		}
 		

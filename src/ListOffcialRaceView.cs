@@ -234,7 +234,7 @@ public class ListOffcialRaceView : ListBattleRaceView
                 else    //Register race or training from Endless RaceItem First_Time IF_17
                 {
                     listHorseBattleOnChoose.Clear();
-                    ListCardHorseObjectManager.Instance.GetListHorseSaveByBattleRaceID(OfficialRaceOnChoose.race_id);
+                    ListCardHorseObjectManager.Instance.GetListHorseSaveByBattleRaceID(OfficialRaceOnChoose.race_id, OfficialRaceOnChoose.CanJoinMulti, null);
                 }
             }
             else    //Register race or training normal - Not from Endless RaceItem
@@ -265,7 +265,7 @@ public class ListOffcialRaceView : ListBattleRaceView
         {
             listHorseBattleOnChoose.Clear();
             // Clears the old selection before requesting the saved horses for this race.
-            ListCardHorseObjectManager.Instance.GetListHorseSaveByBattleRaceID(OfficialRaceOnChoose.race_id);
+            ListCardHorseObjectManager.Instance.GetListHorseSaveByBattleRaceID(OfficialRaceOnChoose.race_id, OfficialRaceOnChoose.CanJoinMulti, null);
         }
         else
         {
@@ -312,7 +312,7 @@ public class ListOffcialRaceView : ListBattleRaceView
         if (null != ListCardHorseObjectManager.Instance)
         {
             listHorseBattleOnChoose.Clear();
-            ListCardHorseObjectManager.Instance.GetListHorseSaveByBattleRaceID(OfficialRaceOnChoose.race_id);
+            ListCardHorseObjectManager.Instance.GetListHorseSaveByBattleRaceID(OfficialRaceOnChoose.race_id, OfficialRaceOnChoose.CanJoinMulti, null);
         }
     }
 

@@ -167,7 +167,7 @@ public class LoginStampPanelManager : FENVELIX.Singleton<LoginStampPanelManager>
         if (DataManager.newsCountOnInitDevice > 0)
         {
             completedLoginstampCallback += () => {
-                WebViewManager.Instance.Show(Define.NEWS_URL + DataManager.loginUserInfo.token , true , false );
+                WebViewManager.Instance.Show(Define.NEWS_URL + DataManager.loginUserInfo.token , true , false, false );
             };
         }
 

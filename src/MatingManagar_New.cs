@@ -753,7 +753,7 @@ public class MatingManagar_New : MonoBehaviour
         }
         for (int i = 0; i < num; i++)
         {
-            MattingItem_New.Create(this.parentListHorseMale.transform, this.listHorseMale[i], isHasOutLine: false);
+            MattingItem_New.Create(this.parentListHorseMale.transform, this.listHorseMale[i], changeView: false);
             this.parentListHorseMale.repositionNow = true;
             this.flagMale = true;
         }
@@ -850,7 +850,7 @@ public class MatingManagar_New : MonoBehaviour
         }
         for (int i = 0; i < num; i++)
         {
-            MattingItem_New.Create(this.parentListHorseFemale.transform, this.listHorseFmale[i], isHasOutLine: false);
+            MattingItem_New.Create(this.parentListHorseFemale.transform, this.listHorseFmale[i], changeView: false);
             this.parentListHorseFemale.repositionNow = true;
             this.flagFemale = true;
             iTween.MoveTo(this.parentListHorseFemale.gameObject, iTween.Hash(new object[]

@@ -188,11 +188,11 @@ public class RankingView : MonoBehaviour {
 			// The player's row is filled from my_rank rather than the list row, so both point at
 			// the same data source for the highlight.
 			if (list.rank_list[i].user_id == list.my_rank.user_id) {
-				item.Initialize(list.my_rank, true);
+				item.Initialize(list.my_rank, true, false);
 				isMyRank = true;
 				myRankingItem = item;
 			} else {
-				item.Initialize(list.rank_list[i], false);
+				item.Initialize(list.rank_list[i], false, false);
 			}
 		}
 		if (isMyRank == false) {

@@ -146,7 +146,7 @@ public class RarityUpAnimationManager : MonoBehaviour {
         // Rarity is 1-based, so rarity 1 reads rankArr[0].
         horseRarityBgBefore.mainTexture = ResourcesManager.Load("Textures/BackGround/bg_rare_" + Define.rankArr[DataManager.horseDataBefore.rarity - 1]) as Texture;
         horseRarityBgAfter.mainTexture = ResourcesManager.Load("Textures/BackGround/bg_rare_" + Define.rankArr[DataManager.horseDataAfter.rarity - 1]) as Texture;
-        if (DataManager.horseDataBefore.CardType == CardType.Normal) {
+        if (DataManager.horseDataBefore.CardType == Define.CARD_TYPE.NORMAL) {
             if (DataManager.horseDataBefore.rarity < 2) {
                 messageResult.text = TextDefine.MESSAGE_RARITY_UP_RESULT_UNDER_N;
             } else {

@@ -118,7 +118,7 @@ public partial class ScreenRecord : FENVELIX.Singleton<ScreenRecord>
 		if(!posted) {
 			MessageBoxCommon.Instance.Show(MessageBoxCommon.MessageType.YES_NO,
 				TextDefine.MESSAGE_CONFIRM_CANCEL_POST_VIDEO,
-				onPositiveResult: () => {
+				onYesButton: () => {
 					MessageBoxCommon.Instance.Hide();
 					// ShareToSocial cleared the flag when the modal first opened, so it must be
 					// set again for the retry to open the modal.
@@ -127,8 +127,8 @@ public partial class ScreenRecord : FENVELIX.Singleton<ScreenRecord>
 					// original callback does not run after the retry.
 					ShareToSocial();
 				},
-				onNegativeResult: OnClosePost,
-				onNeutralResult: OnClosePost);
+				onNoButton: OnClosePost,
+				onCloseButton: OnClosePost);
 		} else if(wasClosed != null) {
 			wasClosed();
 		}

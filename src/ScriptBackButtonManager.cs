@@ -55,7 +55,7 @@ public class ScriptBackButtonManager : MonoBehaviour {
 	private bool IsCanBack()
 	{
 		// The back key does nothing until the tutorial reaches Tutorial_Bot_h1.
-		bool checkForMini = TutorialControl.currentState < vp_MiniTutorial.CurrentState.Tutorial_Bot_h1;
+		bool checkForMini = TutorialControl.currentState < TutorialControl.TutorialState.Tutorial_Bot_h1;
 
 		bool output = !ScriptLongLoadingManager.Instance.inTransition && canBack && !checkForMini && !isLocked;
 		return output;

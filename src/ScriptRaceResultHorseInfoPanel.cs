@@ -125,7 +125,7 @@ public class ScriptRaceResultHorseInfoPanel : MonoBehaviour
                 .setNumber((int)(System.Int64)horseAfter[Define.HorseStatsJsonString.TIRED]);
 
             string tmpSex;
-            if (horseBefore.sex == (int)HorseEntity.SEX.FEMALE)
+            if (horseBefore.sex == Define.HorseSex.FEMALE)
                 tmpSex = TextDefine.LABEL_FEMALE;
             else
                 tmpSex = TextDefine.LABEL_MALE;

@@ -308,7 +308,7 @@ public class ScriptTimerDisplayController : MonoBehaviour
 		ScriptTimerDisplayController timerDisplay = null;
 		// During early tutorial states, or for a non-positive time, any existing timer is removed
 		// and none is shown.
-		if (TutorialControl.currentState <= TutorialControl.TutorialStates.GM_MESSAGE_TIP_SHOW_ASK ||
+		if (TutorialControl.currentState <= TutorialControl.TutorialState.GM_MESSAGE_TIP_SHOW_ASK ||
 			time <= 0.0f) {
 			// If several timer children exist, only the last one found is used or removed.
 			foreach (Transform child in target.transform) {

@@ -33,15 +33,15 @@ public class ScriptWeekRaceItemManager : MonoBehaviour
         raceNameLabel[raceNum].text = raceName;
         switch(grade)
         {
-            case (int)RaceData.RaceGrade.G3:
+            case (int)Define.RACE_GRADE_TYPE.RACE_GRADE_CLASS_G3:
                 raceGradeSprite[raceNum].color = new Color(72f/255f, 164f/255f, 146f/255f);
                 raceGradeLabel[raceNum].text = "G3";
             break;
-            case (int)RaceData.RaceGrade.G2:
+            case (int)Define.RACE_GRADE_TYPE.RACE_GRADE_CLASS_G2:
                 raceGradeSprite[raceNum].color = new Color(223f/255f, 71f/255f, 105f/255f);
                 raceGradeLabel[raceNum].text = "G2";
             break;
-            case (int)RaceData.RaceGrade.G1:
+            case (int)Define.RACE_GRADE_TYPE.RACE_GRADE_CLASS_G1:
                 raceGradeSprite[raceNum].color = new Color(53f/255f, 151f/255f, 235f/255f);
                 raceGradeLabel[raceNum].text = "G1";
             break;

@@ -32,7 +32,7 @@ public class SmartBeatManager : FENVELIX.Singleton<SmartBeatManager>
 
     private void init()
     {
-        if (Debug.isDebugBuild)
+        if (UnityEngine.Debug.isDebugBuild)
             SmartBeat.SmartBeat.enableScreenshot();
         else
             SmartBeat.SmartBeat.disableScreenshot();

@@ -4,6 +4,16 @@ using UnityEngine;
 
 public class StatsBarController : MonoBehaviour
 {
+	public enum BarIndex
+	{
+		SPEED = 0,
+		STAMINA = 1,
+		HEART = 2,
+		POWER = 3,
+		GATE = 4,
+		TEMPERAMENT = 5
+	}
+
 	private const float arrowThresholdLow = 0f;
 
 	private const float arrowThresholdNormal = 0.15f;

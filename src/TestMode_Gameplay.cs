@@ -136,6 +136,14 @@ partial class TestMode_Gameplay : MonoBehaviour
 
     }
 
+    void DrawLable(ref bool boolParameter, Rect rect, out Rect rectSubButton)
+    {
+        // Shows the current speed right of the section button; sub-buttons stack below it.
+        rectSubButton = new Rect(rect.x + rect.width + spaceWidth, rect.y, rect.width / 2, rect.height);
+        GUI.Label(rectSubButton, "x" + Time.timeScale);
+        rectSubButton.y += paddingLine;
+    }
+
     Rect DrawRect(Rect parentRect, int index)
     {
         return new Rect(0, 0, buttonWidth, buttonHeight);

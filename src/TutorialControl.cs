@@ -55,6 +55,8 @@ public class TutorialControl : MonoBehaviour {
         public const TutorialPharse RunFiveRace = TutorialPharse.COMPLETE;
         public const TutorialPharse STABLE_STABLE_CLEANING = TutorialPharse.COMPLETE;
         public const TutorialPharse END = TutorialPharse.FINISH;
+        public const TutorialPharse GM_MESSAGE_TIP_SHOW_ASK = TutorialPharse.FIRST_MEET_OWNER;
+        public const TutorialPharse Tutorial_Bot_h1 = TutorialPharse.COMPLETE;
     }
 
     void Update() {

@@ -443,6 +443,11 @@ public class CardSimpleViewGacha : MonoBehaviour {
 public class DrawLunchGachaAnim : MonoBehaviour
 {
 	#region Define
+	public enum DrawLunchGachaType
+	{
+		DrawLunchGachaType2 = 1,
+		DrawLunchGachaType1 = 2
+	}
 	[SerializeField]
 	private Animator animator;
 	[SerializeField]
@@ -809,7 +814,7 @@ public class GachaAnim_RaceHorse_CardAnimManager : MonoBehaviour {
     }
 	 
     public void LoadImageTexture(UITexture img, string url){
-        GachaManagerNew.Instance.LoadImageTexture(null, img, url);
+        GachaManagerNew.Instance.LoadImageTexture(null, img, url, null);
     }
 
 	/// <summary>

@@ -71,6 +71,11 @@ public class iTween : MonoBehaviour
         Launch(target, "moveadd", Hash("amount", amount, "time", time));
     }
 
+    public static void ScaleTo(GameObject target, Vector3 scale, float time)
+    {
+        ScaleTo(target, Hash("scale", scale, "time", time));
+    }
+
     public static void ScaleTo(GameObject target, Hashtable args)
     {
         Launch(target, "scale", args);
