@@ -210,7 +210,7 @@ namespace UnityEngine
                 return null;
             }
             Attach(go, c);
-            if (go.m_SceneObject || go.m_Placeholder) Placeholders.Fill(c);
+            Placeholders.Fill(c);
             MonoBehaviour b = c as MonoBehaviour;
             if (b != null && go.activeInHierarchy)
             {

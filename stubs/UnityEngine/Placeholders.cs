@@ -70,8 +70,23 @@ namespace UnityEngine
                         for (int i = 0; i < n; i++) list.Add(MakeChild(go, f.Name, ft.GetGenericArguments()[0]));
                         f.SetValue(c, list);
                     }
+                    else if (value == null)
+                    {
+                        f.SetValue(c, Blank(ft));
+                    }
                 }
             }
+        }
+
+        // Unity never leaves a serialized string, array, list or [Serializable] class null
+        static object Blank(Type t)
+        {
+            if (t == typeof(string)) return "";
+            if (t.IsArray) return Array.CreateInstance(t.GetElementType(), 0);
+            if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return Activator.CreateInstance(t);
+            if (t.IsClass && t.IsSerializable && !typeof(Object).IsAssignableFrom(t) && !typeof(Delegate).IsAssignableFrom(t)
+                && IsGameType(t) && t.Assembly != typeof(object).Assembly && !t.IsAbstract && t.GetConstructor(Type.EmptyTypes) != null) return Activator.CreateInstance(t);
+            return null;
         }
 
         static object MakeChild(GameObject parent, string name, Type type)

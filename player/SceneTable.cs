@@ -1,0 +1,79 @@
+// The scene table: Unity builds each scene from its scene file; here each scene name the code loads names the game's root classes.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+
+public static class SceneTable
+{
+    public static void Register()
+    {
+        Engine.RegisterScene("Splash", typeof(SplashManager), typeof(GAWrapper), typeof(AdjustWrapper), typeof(ScriptBackButtonManager), typeof(TouchManager));
+        Engine.RegisterScene("Login", typeof(IntroManager));
+        Engine.RegisterScene("Farm", typeof(MainMenuManager), typeof(HomeManager), typeof(HomeGUIManager), typeof(HomeCamera), typeof(MapManager), typeof(SceneParts));
+        Engine.RegisterScene("Stables", typeof(StableManager), typeof(StableGUIManager), typeof(HorseInfoPanel), typeof(StableCamera), typeof(HorseInCellManager));
+        Engine.RegisterScene("TrainingAnimation", typeof(ScriptTrainingAnimationManager));
+        Engine.RegisterScene("ListCarryHorse", typeof(ListCarryHorseManager));
+        Engine.RegisterScene("HorseInformationDetail", typeof(HorseInformationDetailManager));
+        Engine.RegisterScene("Mating_New", typeof(MatingManagar_New));
+        Engine.RegisterScene("GachaFinal", typeof(GachaManagerNew));
+        Engine.RegisterScene("RaceRegister", typeof(RaceRegisterManager));
+        Engine.RegisterScene("RaceDetail", typeof(RaceDetailManager));
+        Engine.RegisterScene("BeforeRace", typeof(BeforeRaceManager));
+        Engine.RegisterScene("GamePlay", typeof(SceneLoader), typeof(GamePlay), typeof(PathManager), typeof(CameraObject), typeof(CommentaryManager),
+            typeof(RaceSettingManager), typeof(RaceInfoInGamePlayManager), typeof(RaceRecordManager), typeof(HorseNameManager), typeof(RadaManager),
+            typeof(EboardManager), typeof(GoalManager), typeof(GoalInfo), typeof(HorseIconManager), typeof(WeatherManager), typeof(GradeRaceManager),
+            typeof(LineSeperateCameras));
+        Engine.RegisterScene("RaceResultFinal", typeof(RaceResultManager));
+        Engine.RegisterScene("RaceHistory", typeof(RaceHistoryScript));
+        Engine.RegisterScene("RetireCeremony", typeof(RetireManager), typeof(CameraRetire));
+        Engine.RegisterScene("BattleRace", typeof(BattleRaceTopView), typeof(BattleRaceManager));
+        Engine.RegisterScene("UserBattle", typeof(UserBattleManager));
+        Engine.RegisterScene("BattlePreparation", typeof(ScriptBattlePreparationManager));
+        Engine.RegisterScene("BattleRegister", typeof(UserBattleRegisterManager));
+        Engine.RegisterScene("BattleView", typeof(BattleViewManager));
+        Engine.RegisterScene("ChooseBattleByHorseSave", typeof(ChooseBattleByHorseSaveManager));
+        Engine.RegisterScene("ChangeJockeyColor", typeof(PanelChangeJockeyColor));
+        foreach (string empty in new[] { "MainScene", "Event", "Notification_New", "Wall", "ListHorses", "ListCard", "HorseDetail",
+            "HorseRaceHistory", "HorseClub", "TradingScene", "SelectPartner", "BattleResult", "GamePlay Kyoto", "Shop", "PresentBox",
+            "News", "Quest", "UserProfileFinal", "TrainingPreparationBeta" })
+        {
+            Engine.RegisterScene(empty);
+        }
+        int grounds = Enum.GetValues(typeof(PathParams.GroundType)).Length;
+        Engine.SetArraySize(typeof(HomeManager), "selectedSymbols", 5);
+        Engine.SetArraySize(typeof(HorseInCellManager), "cellItems", 10);
+        Engine.SetArraySize(typeof(ScriptTrainingAnimationManager), "target", 5);
+        Engine.SetArraySize(typeof(HorseInformationDetailManager), "listMenu", 5);
+        Engine.SetArraySize(typeof(BeforeRaceManager), "raceInfoBackgroundArr", 4);
+        Engine.SetArraySize(typeof(CameraObject), "winnerPos", grounds);
+        Engine.SetArraySize(typeof(GoalManager), "goals", grounds);
+        Engine.SetArraySize(typeof(RadaManager), "passTime", 5);
+        Engine.SetArraySize(typeof(RarityUpgradeManager), "rankStar", 5);
+        Engine.SetArraySize(typeof(GachaResultManagerNew), "rarityBackgrounds", 5);
+        Engine.SetArraySize(typeof(PartnerInfoTab), "listPartnerObj", 5);
+        SceneParts.Add(typeof(HomeGUIManager), "popups", FarmPopups());
+    }
+
+    static Type[] FarmPopups()
+    {
+        Dictionary<string, Type> byState = new Dictionary<string, Type>
+        {
+            { "Farm", typeof(BottomButtonsPopup) }, { "Home", typeof(HomePopup) }, { "HouseGroup", typeof(HouseGroupPopup) },
+            { "HouseList", typeof(HouseListPopup) }, { "DetailShopHouse", typeof(ShopHouseDetail) }, { "ConfirmPanel", typeof(ConfirmButtonsPopup) },
+            { "UserHouseDetail", typeof(UserHouseDetail) }, { "HouseDetail", typeof(UserHouseLevelup) }, { "UserHouseLevelUp", typeof(UserHouseLevelup) },
+            { "HouseNextInfo", typeof(UserHouseDetail) }, { "UserFinish", typeof(UserFinishPopup) }, { "RemoveBlock", typeof(RemoveBlockPopup) },
+            { "BuyBuilerInfo", typeof(BuilderInfoPopup) }, { "ViewFarmFriend", typeof(ViewFriendPopup) },
+            { "ItemComposeList", typeof(ItemComposeListPopup) }, { "ItemComposeConfirm", typeof(ItemComposeConfirmPopup) }
+        };
+        Type[] parts = Enumerable.Repeat(typeof(PopupBase), Enum.GetValues(typeof(FARM_GUI_STATE)).Cast<int>().Max() + 1).ToArray();
+        foreach (FARM_GUI_STATE state in Enum.GetValues(typeof(FARM_GUI_STATE)))
+        {
+            if ((int)state >= 0 && byState.TryGetValue(state.ToString(), out Type type))
+            {
+                parts[(int)state] = type;
+            }
+        }
+        return parts;
+    }
+}

@@ -1,0 +1,249 @@
+// Stand-in for the game's server: farm requests (facilities, builders, harvest, cooking, farm horses).
+using System;
+using System.Linq;
+using System.Text.Json.Nodes;
+
+namespace GameServer
+{
+    public static partial class Routes
+    {
+        private static Reply NotEnough()
+        {
+            return Reply.Error("CUS_CP_PAID_COIN_NOT_ENOUGH", "コインが足りません。", "yes/no");
+        }
+
+        private static bool SpendMoney(World w, int money)
+        {
+            JsonObject s = (JsonObject)w.User["user_status"];
+            long have = long.Parse((string)s["user_money"]);
+            if (have < money)
+            {
+                return false;
+            }
+            s["user_money"] = (have - money).ToString();
+            return true;
+        }
+
+        private static JsonObject Facility(Request r, int paramIndex)
+        {
+            return r.World.Find("facilities", "id", r.P(paramIndex));
+        }
+
+        private static object Farm()
+        {
+            Add("facility/user_facility_list", r => new JsonObject
+            {
+                ["data"] = new JsonArray(r.World.Arr("facilities").Where(f => (int)f["reserve_flg"] == 0).Select(C).ToArray()),
+                ["map_status"] = C(r.World.Root["map_status"]), ["direction"] = 0, ["trophy_url"] = ""
+            });
+            Add("facility/group_list", r => C(r.World.Root["facility_groups"]));
+            Add("facility/group_info", r => C(r.World.Root["facility_groups"].AsArray().FirstOrDefault(g => (int)g["group_id"] == r.Int(0))?["group_info"]) ?? new JsonArray());
+            Add("facility/next_effect_info", r => new JsonObject
+            {
+                ["facility_type"] = r.Int(0), ["unit"] = "%",
+                ["data"] = new JsonArray(r.World.Arr("facilities").Where(f => (int)f["facility_type"] == r.Int(0)).Select(f => (JsonNode)new JsonObject
+                {
+                    ["facility_id"] = C(f["id"]),
+                    ["data"] = new JsonArray(new JsonObject { ["level"] = (int)f["facility_level"] + 1, ["effect"] = "+5%", ["office_level"] = 1, ["status"] = true, ["active"] = false })
+                }).ToArray())
+            });
+            Add("facility/build", r =>
+            {
+                JsonObject shop = r.World.Root["facility_groups"].AsArray().SelectMany(g => g["group_info"].AsArray())
+                    .OfType<JsonObject>().FirstOrDefault(f => (int)f["facility_type"] == r.Int(3));
+                if (shop == null)
+                {
+                    return Reply.Error("FACILITY_NOT_FOUND", "この施設は建てられません。");
+                }
+                if (!SpendMoney(r.World, int.Parse((string)shop["money"])))
+                {
+                    return Reply.Error("CUS_MONEY_NOT_ENOUGH", "資金が足りません。");
+                }
+                JsonObject f = (JsonObject)shop.DeepClone();
+                f["id"] = r.World.NextId();
+                f["facility_x"] = r.Int(0);
+                f["facility_y"] = r.Int(1);
+                f["facility_rotate"] = r.Int(2);
+                f["facility_level"] = 1;
+                f["unfinished_flg"] = 0;
+                f["removing_flg"] = 0;
+                f["reserve_flg"] = 0;
+                r.World.Arr("facilities").Add(f);
+                shop["count_built"] = (int)shop["count_built"] + 1;
+                return Confirmed(r.World, C(f));
+            });
+            Add("facility/rotate", r =>
+            {
+                JsonObject f = Facility(r, 0);
+                if (f != null)
+                {
+                    f["facility_rotate"] = r.Int(1);
+                }
+                return new JsonObject();
+            });
+            Add("facility/move", r =>
+            {
+                JsonObject f = Facility(r, 2);
+                if (f != null)
+                {
+                    f["facility_x"] = r.Int(0);
+                    f["facility_y"] = r.Int(1);
+                }
+                return new JsonObject();
+            });
+            Add("facility/update_map", r =>
+            {
+                JsonNode moves = null;
+                try { moves = JsonNode.Parse(r.P(0) ?? "[]"); } catch (Exception) { }
+                foreach (JsonObject m in (moves as JsonArray ?? new JsonArray()).OfType<JsonObject>())
+                {
+                    JsonObject f = r.World.Find("facilities", "id", m["id"]);
+                    foreach (string key in new[] { "facility_x", "facility_y", "facility_rotate", "x", "y", "rotate" })
+                    {
+                        if (f != null && m[key] != null)
+                        {
+                            f[key.StartsWith("facility_") ? key : "facility_" + key] = C(m[key]);
+                        }
+                    }
+                }
+                return Confirmed(r.World);
+            });
+            Add("facility/level_up", r =>
+            {
+                JsonObject f = Facility(r, 0);
+                if (f == null)
+                {
+                    return Reply.Error("FACILITY_NOT_FOUND", "施設が見つかりません。");
+                }
+                f["facility_level"] = Math.Min((int)f["facility_level"] + Math.Max(1, r.Int(1, 1)), (int)f["level_max"]);
+                return Confirmed(r.World, C(f));
+            });
+            Func<Request, object> finishByCoins = r =>
+            {
+                JsonObject f = Facility(r, 0);
+                if (f == null)
+                {
+                    return Reply.Error("FACILITY_NOT_FOUND", "施設が見つかりません。");
+                }
+                if (!r.World.Spend((int)f["charge_point"]))
+                {
+                    return NotEnough();
+                }
+                f["unfinished_flg"] = 0;
+                f["time_remain"] = 0;
+                return Confirmed(r.World, r.Route.Contains("upgrade")
+                    ? new JsonObject { ["data"] = C(f), ["map_status"] = C(r.World.Root["map_status"]) } : C(f));
+            };
+            Add("facility/auto_finish_build_by_cp", finishByCoins);
+            Add("facility/auto_finish_upgrade_by_cp", finishByCoins);
+            Add("facility/auto_finish_restore_by_cp", finishByCoins);
+            Add("facility/auto_finish_info", r => C(Facility(r, 0)) ?? new JsonObject());
+            Add("facility/enter_reserving", r =>
+            {
+                JsonObject f = Facility(r, 0);
+                if (f != null)
+                {
+                    f["reserve_flg"] = 1;
+                }
+                return Confirmed(r.World, C(f) ?? new JsonObject());
+            });
+            Add("facility/exit_reserving", r =>
+            {
+                JsonObject f = Facility(r, 3);
+                if (f != null)
+                {
+                    f["reserve_flg"] = 0;
+                    f["facility_x"] = r.Int(0);
+                    f["facility_y"] = r.Int(1);
+                    f["facility_rotate"] = r.Int(2);
+                }
+                return Confirmed(r.World, C(f) ?? new JsonObject());
+            });
+            Add("facility/remove", r =>
+            {
+                JsonObject f = Facility(r, 0);
+                if (f != null)
+                {
+                    r.World.Arr("facilities").Remove(f);
+                }
+                return Confirmed(r.World, f ?? new JsonObject());
+            });
+            Add("facility/builder_info", r => C(r.World.Root["builders"]));
+            Add("facility/add_max_building_number", r =>
+            {
+                JsonObject b = (JsonObject)r.World.Root["builders"];
+                if ((int)b["builder_number"] >= (int)b["limited_builder_number"])
+                {
+                    return Reply.Error("BUILDER_LIMIT", "これ以上増やせません。");
+                }
+                if (!r.World.Spend((int)b["builder_price"]))
+                {
+                    return NotEnough();
+                }
+                b["builder_number"] = (int)b["builder_number"] + 1;
+                b["charge_point"] = C(r.World.User["user_status"]["charge_point"]);
+                return Confirmed(r.World, C(b));
+            });
+            Add("facility/havest", r => Confirmed(r.World, Harvest(r.World, Facility(r, 0))));
+            Add("facility/harvest_all", r => Confirmed(r.World, new JsonArray(r.World.Arr("facilities")
+                .Where(f => !string.IsNullOrEmpty((string)f["havest_type"])).Select(f => (JsonNode)Harvest(r.World, (JsonObject)f)).ToArray())));
+            Add("cooking/user_cook_list", r => C(r.World.Root["recipes"]));
+            Add("cooking/cooking", r =>
+            {
+                JsonObject recipe = r.World.Find("recipes", "cooking_id", r.P(1));
+                if (recipe == null)
+                {
+                    return Reply.Error("RECIPE_NOT_FOUND", "レシピが見つかりません。");
+                }
+                foreach (JsonObject m in recipe["source_item"].AsArray().OfType<JsonObject>())
+                {
+                    JsonObject item = r.World.Find("items", "item_id", m["item_id"]);
+                    if (item == null || (int)item["amount"] < (int)m["amount"])
+                    {
+                        return Reply.Error("ITEM_NOT_ENOUGH", "材料が足りません。");
+                    }
+                }
+                foreach (JsonObject m in recipe["source_item"].AsArray().OfType<JsonObject>())
+                {
+                    JsonObject item = r.World.Find("items", "item_id", m["item_id"]);
+                    item["amount"] = (int)item["amount"] - (int)m["amount"];
+                }
+                recipe["having"] = (int)recipe["having"] + 1;
+                return Confirmed(r.World, new JsonObject
+                {
+                    ["cooking_id"] = C(recipe["cooking_id"]), ["success"] = true, ["item_id"] = C(recipe["item_id"]), ["user_facility_id"] = r.Int(0),
+                    ["img_url"] = C(recipe["img_url"]), ["title"] = C(recipe["title"]), ["description"] = C(recipe["description"]),
+                    ["amount"] = 1, ["time"] = 0, ["finished"] = true, ["process_time"] = 0
+                });
+            });
+            Add("farm/list_farm_horses", r => new JsonArray(r.World.Arr("horses").Select(C).ToArray()));
+            return null;
+        }
+
+        private static JsonObject Harvest(World w, JsonObject f)
+        {
+            if (f == null)
+            {
+                return new JsonObject();
+            }
+            int add = Math.Max(1, (int)f["max_storage"]);
+            if ((string)f["havest_type"] == "money")
+            {
+                SpendMoney(w, -add);
+            }
+            else
+            {
+                JsonObject item = w.Find("items", "item_id", f["item_type"]);
+                if (item != null)
+                {
+                    item["amount"] = (int)item["amount"] + add;
+                }
+            }
+            return new JsonObject
+            {
+                ["id"] = C(f["id"]), ["item_id"] = (string)f["item_type"] ?? "", ["add"] = add, ["type"] = C(f["havest_type"]),
+                ["process_time"] = 0, ["amount"] = add, ["status"] = true, ["img_url"] = "item/harvest.png"
+            };
+        }
+    }
+}

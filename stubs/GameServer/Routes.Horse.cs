@@ -1,0 +1,150 @@
+// Stand-in for the game's server: stable, horse lists and details, saved horses, naming, selling, retiring and race registration.
+using System;
+using System.Linq;
+using System.Text.Json.Nodes;
+
+namespace GameServer
+{
+    public static partial class Routes
+    {
+        private static JsonArray Horses(World w, params string[] kinds)
+        {
+            return Where(w, "horses", h => kinds.Contains((string)h["kind"]));
+        }
+
+        private static JsonObject HorseList(World w, JsonArray list)
+        {
+            return new JsonObject
+            {
+                ["horses"] = list, ["total_count"] = list.Count, ["list_total_count"] = list.Count, ["max_space"] = 10, ["cache_key"] = "",
+                ["male_count"] = list.Count(h => (int)h["sex"] == 1), ["female_count"] = list.Count(h => (int)h["sex"] == 2),
+                ["foal_count"] = list.Count(h => (string)h["kind"] == "foal"), ["max_horse_save_entry"] = 10
+            };
+        }
+
+        private static JsonObject Horse(Request r, int index)
+        {
+            return r.World.Find("horses", "id", r.P(index)) ?? r.World.Find("horses", "user_card_id", r.P(index));
+        }
+
+        private static object HorseRoutes()
+        {
+            string[][] modes = { new[] { "race", "stallion", "mare", "foal" }, new[] { "race", "stallion", "mare" }, new[] { "stallion", "mare" }, new[] { "foal" }, new[] { "retired" } };
+            Add("horse/horse_list", r => HorseList(r.World, Horses(r.World, "race")));
+            Add("horse/custom_list", r =>
+            {
+                JsonArray list = Horses(r.World, modes[Math.Clamp(r.Int(0), 0, 4)]);
+                int sex = r.Int(1);
+                return HorseList(r.World, sex > 0 ? new JsonArray(list.Where(h => (int)h["sex"] == sex).Select(C).ToArray()) : list);
+            });
+            Add("horse/base_cards_same_horses_list", r => HorseList(r.World, Horses(r.World, "race", "stallion", "mare")));
+            Add("horse_save/horse_list", r => HorseList(r.World, Horses(r.World, "saved")));
+            Add("horse_save/save", r =>
+            {
+                JsonObject h = Horse(r, 0);
+                if (h == null)
+                {
+                    return Reply.Error("HORSE_NOT_FOUND", "馬が見つかりません。");
+                }
+                JsonObject saved = (JsonObject)h.DeepClone();
+                saved["id"] = r.World.NextId();
+                saved["horse_save_id"] = C(saved["id"]);
+                saved["kind"] = "saved";
+                r.World.Arr("horses").Add(saved);
+                r.World.User["user_status"]["horse_save"] = r.World.Arr("horses").Count(x => (string)x["kind"] == "saved");
+                return Confirmed(r.World, C(saved));
+            });
+            Add("horse_save/remove", r =>
+            {
+                JsonObject h = r.World.Find("horses", "horse_save_id", r.P(0));
+                if (h != null)
+                {
+                    r.World.Arr("horses").Remove(h);
+                }
+                return Confirmed(r.World);
+            });
+            Add("card/lock_card", r =>
+            {
+                JsonObject h = Horse(r, 0);
+                if (h != null)
+                {
+                    h["is_locked"] = r.P(1) == "1" || r.P(1) == "True" || r.P(1) == "true";
+                }
+                return C(h) ?? new JsonObject();
+            });
+            Add("horse/horse_name", r =>
+            {
+                JsonObject h = Horse(r, 0);
+                if (h == null)
+                {
+                    return Reply.Error("HORSE_NOT_FOUND", "馬が見つかりません。");
+                }
+                h["name"] = r.P(1);
+                h["horse_name"] = r.P(1);
+                return new JsonObject();
+            });
+            Add("horse/auto_name", r => new JsonObject { ["name"] = "ミドリノツバサ", ["horse_name"] = "ミドリノツバサ" });
+            Func<Request, object> sell = r =>
+            {
+                int money = 0;
+                foreach (string id in r.Params)
+                {
+                    JsonObject h = r.World.Find("horses", "id", id);
+                    if (h != null && !(bool)h["is_locked"])
+                    {
+                        money += 1000 * (int)h["rarity"];
+                        r.World.Arr("horses").Remove(h);
+                    }
+                }
+                SpendMoney(r.World, -money);
+                return Confirmed(r.World, new JsonObject { ["get_money"] = money, ["user_money"] = C(r.World.User["user_status"]["user_money"]) });
+            };
+            Add("horse/sell_horse", sell);
+            Add("card/sell_card", sell);
+            Func<Request, object> detail = r => C(Horse(r, 0)) ?? C(r.World.Arr("horses")[0]);
+            foreach (string route in new[] { "horse/race_horse_detail", "horse_save/detail", "horse/foal_horse_detail", "horse/real_horse_detail",
+                "horse/retired_horse_detail", "horse/horsedetail", "horse_save/view_full", "horse/partner_info" })
+            {
+                Add(route, detail);
+            }
+            Add("horse/race_history", r => new JsonObject { ["data"] = C(r.World.Root["race_history"]) ?? new JsonArray() });
+            Add("horse/blood_info", r => new JsonObject { ["blood"] = new JsonArray() });
+            Func<Request, object> retire = r =>
+            {
+                JsonObject h = Horse(r, 0);
+                if (h == null)
+                {
+                    return Reply.Error("HORSE_NOT_FOUND", "馬が見つかりません。");
+                }
+                h["kind"] = "retired";
+                h["type"] = 12;
+                return Confirmed(r.World, C(h));
+            };
+            Add("care/retire", retire);
+            Add("farm/retire", retire);
+            Add("race/super_recommend", r => new JsonObject { ["races"] = new JsonArray(new JsonObject { ["month"] = C(r.World.User["turn"]["month"]), ["week"] = C(r.World.User["turn"]["week"]), ["race_list"] = C(r.World.Arr("races")) }) });
+            Add("race/recommend_race_detail", r => C(r.World.Find("races", "race_id", r.P(1)) ?? r.World.Arr("races")[0]));
+            Add("jockey/list_jockey", r => new JsonObject { ["jockey_list"] = C(r.World.Root["jockeys"]) ?? new JsonArray() });
+            Add("race/register", r =>
+            {
+                JsonObject h = Horse(r, 0);
+                JsonObject race = r.World.Find("races", "race_id", r.P(1));
+                if (h == null || race == null)
+                {
+                    return Reply.Error("RACE_NOT_FOUND", "このレースには登録できません。");
+                }
+                h["race_registered_id"] = C(race["race_id"]);
+                h["raceRegistered"] = C(race);
+                return Confirmed(r.World, new JsonObject { ["race_id"] = C(race["race_id"]), ["horse_id"] = C(h["id"]), ["race_name"] = C(race["race_name"]) });
+            });
+            Add("race/cancel", r =>
+            {
+                JsonObject h = r.World.Arr("horses").OfType<JsonObject>().FirstOrDefault(x => x["race_registered_id"]?.ToString() == r.P(0) || x["id"].ToString() == r.P(0));
+                h?.Remove("race_registered_id");
+                h?.Remove("raceRegistered");
+                return Confirmed(r.World);
+            });
+            return null;
+        }
+    }
+}
