@@ -10,12 +10,11 @@ namespace GameServer
     public static partial class Routes
     {
         // Text sent as the game's safe Base64 (no padding, '-' and '_').
-        private static string FromSafeBase64(string text)
+        internal static string FromSafeBase64(string text)
         {
             try
             {
-                string b = (text ?? "").Replace('-', '+').Replace('_', '/');
-                return Encoding.UTF8.GetString(Convert.FromBase64String(b.PadRight(b.Length + (4 - b.Length % 4) % 4, '=')));
+                return Utils.DecodeSafeFromBase64(text ?? "");
             }
             catch (FormatException)
             {
@@ -269,7 +268,8 @@ namespace GameServer
                 {
                     return Reply.Error("RESTORE_FAILED", "アカウントが見つかりません。");
                 }
-                u["token"] = "tok-" + r.World.NextId();
+                u["device_id"] = r.DeviceId;
+                u["token"] = NewToken(r);
                 return new JsonObject { ["action"] = "LOGIN_OK", ["user"] = C(u), ["token"] = C(u["token"]), ["turn_key"] = C(u["turn_key"]) };
             };
             Add("startup/restore_mailpass", r => restore(r, true));

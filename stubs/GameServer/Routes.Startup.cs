@@ -20,6 +20,12 @@ namespace GameServer
             };
         }
 
+        // A token as the game reads it: its user_id inside the encrypted JSON.
+        private static string NewToken(Request r)
+        {
+            return CacheUserData.GenerateToken((int)r.World.User["id"], "key-" + r.World.NextId());
+        }
+
         private static JsonObject RacePoint(JsonObject u)
         {
             return new JsonObject { ["point"] = C(u["turn"]["point"]), ["point_max"] = C(u["turn"]["point_max"]) };
@@ -45,7 +51,7 @@ namespace GameServer
             Add("startup/check_token", r =>
             {
                 JsonObject u = r.World.User;
-                if (string.IsNullOrEmpty((string)u["token"]))
+                if (string.IsNullOrEmpty((string)u["token"]) || (string)u["device_id"] != r.DeviceId)
                 {
                     return new JsonObject();
                 }
@@ -58,7 +64,8 @@ namespace GameServer
             Add("startup/new_game", r =>
             {
                 JsonObject u = r.World.User;
-                u["token"] = "tok-" + r.World.NextId();
+                u["device_id"] = r.DeviceId;
+                u["token"] = NewToken(r);
                 u["nickname"] = r.P(0) ?? "GUEST";
                 u["user_status"]["nickname"] = C(u["nickname"]);
                 u["user_status"]["tutorial_level"] = 0;

@@ -19,6 +19,7 @@ namespace GameServer
         public string[] Params;
         public Dictionary<string, string> Form;
         public World World;
+        public string DeviceId;
 
         public string P(int i) { return i < Params.Length ? Params[i] : null; }
         public int Int(int i, int fallback = 0) { return int.TryParse(P(i), out int v) ? v : fallback; }
@@ -148,8 +149,9 @@ namespace GameServer
         // Decrypts "controller/function/param1/.../:deviceId", runs the route and encrypts the reply.
         public string Answer(string encryptedPath, Dictionary<string, string> form)
         {
-            string[] parts = Encrypt3D.Decrypt(encryptedPath).Split('/', StringSplitOptions.RemoveEmptyEntries)
-                .Where(s => !s.StartsWith(":")).ToArray();
+            string[] all = Encrypt3D.Decrypt(encryptedPath).Split('/', StringSplitOptions.RemoveEmptyEntries);
+            string[] parts = all.Where(s => !s.StartsWith(":")).ToArray();
+            string device = all.Where(s => s.StartsWith(":")).Select(s => Routes.FromSafeBase64(s.Substring(1))).FirstOrDefault();
             string route = null;
             Func<Request, object> handler = null;
             for (int n = Math.Min(3, parts.Length); n > 0 && handler == null; n--)
@@ -157,7 +159,7 @@ namespace GameServer
                 route = string.Join("/", parts.Take(n));
                 Routes.Table.TryGetValue(route, out handler);
             }
-            Request request = new Request { Route = route, Form = form, World = World };
+            Request request = new Request { Route = route, Form = form, World = World, DeviceId = device };
             request.Params = handler == null ? Array.Empty<string>() : parts.Skip(route.Split('/').Length).ToArray();
             object result;
             if (handler == null)
