@@ -53,6 +53,7 @@ public static class SceneTable
         Engine.SetArraySize(typeof(GachaResultManagerNew), "rarityBackgrounds", 5);
         Engine.SetArraySize(typeof(PartnerInfoTab), "listPartnerObj", 5);
         SceneParts.Add(typeof(HomeGUIManager), "popups", FarmPopups());
+        SceneWiring.Register();
     }
 
     static Type[] FarmPopups()

@@ -25,6 +25,8 @@ namespace UnityEngine
 
         public static void RegisterScene(string name, params Type[] rootTypes) { Scenes.Register(name, rootTypes); }
         public static void SetArraySize(Type owner, string field, int count) { Placeholders.SetArraySize(owner, field, count); }
+        // after AddComponent fills a component: the start lays in what scene and prefab files would hold (button targets)
+        public static event Action<Component> ComponentAdded;
 
         public static string DataFolder
         {
@@ -211,6 +213,7 @@ namespace UnityEngine
             }
             Attach(go, c);
             Placeholders.Fill(c);
+            if (ComponentAdded != null) ComponentAdded(c);
             MonoBehaviour b = c as MonoBehaviour;
             if (b != null && go.activeInHierarchy)
             {

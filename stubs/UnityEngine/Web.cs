@@ -32,9 +32,9 @@ namespace UnityEngine
         static readonly HttpClient s_Client = new HttpClient { Timeout = TimeSpan.FromSeconds(60) };
 
         readonly string m_Url;
-        volatile bool m_Done;
-        byte[] m_Bytes = new byte[0];
-        string m_Error;
+        bool m_Done;
+        volatile byte[] m_Bytes = new byte[0];
+        volatile string m_Error;
         Texture2D m_Texture;
 
         public WWW(string url) : this(url, (byte[])null, null) { }
@@ -50,34 +50,39 @@ namespace UnityEngine
                 req.Content = new ByteArrayContent(post);
                 req.Content.Headers.TryAddWithoutValidation("Content-Type", contentType);
             }
-            Task.Run(async () =>
+            // a reply counts as arrived a fixed number of frames after the request (the phone's round trip), so a run
+            // sees the same order of replies whatever the machine's speed
+            m_DueFrame = Time.frameCount + LatencyFrames;
+            m_Task = Task.Run(async () =>
             {
-                byte[] body = null;
-                string error = null;
                 try
                 {
                     using (HttpResponseMessage resp = await s_Client.SendAsync(req))
                     {
-                        body = await resp.Content.ReadAsByteArrayAsync();
-                        if (!resp.IsSuccessStatusCode) error = (int)resp.StatusCode + " " + resp.ReasonPhrase;
+                        m_Bytes = await resp.Content.ReadAsByteArrayAsync();
+                        if (!resp.IsSuccessStatusCode) m_Error = (int)resp.StatusCode + " " + resp.ReasonPhrase;
                     }
                 }
                 catch (Exception e)
                 {
-                    error = e.InnerException != null ? e.InnerException.Message : e.Message;
+                    m_Error = e.InnerException != null ? e.InnerException.Message : e.Message;
                 }
-                Engine.Post(() =>
-                {
-                    m_Bytes = body ?? new byte[0];
-                    m_Error = error;
-                    m_Done = true;
-                });
             });
         }
 
+        const int LatencyFrames = 6;
+        readonly int m_DueFrame;
+        readonly Task m_Task;
+
+        bool Arrived()
+        {
+            if (!m_Done && Time.frameCount >= m_DueFrame && m_Task.Wait(TimeSpan.FromSeconds(65))) m_Done = true;
+            return m_Done;
+        }
+
         public string url { get { return m_Url; } }
-        public bool isDone { get { return m_Done; } }
-        public float progress { get { return m_Done ? 1f : 0f; } }
+        public bool isDone { get { return Arrived(); } }
+        public float progress { get { return Arrived() ? 1f : 0f; } }
         public string error { get { return m_Error; } }
         public byte[] bytes { get { return m_Bytes; } }
         public string text { get { return Encoding.UTF8.GetString(m_Bytes); } }
@@ -93,7 +98,7 @@ namespace UnityEngine
                 return m_Texture;
             }
         }
-        public override bool keepWaiting { get { return !m_Done; } }
+        public override bool keepWaiting { get { return !Arrived(); } }
 
         public static string EscapeURL(string s) { return Uri.EscapeDataString(s ?? "").Replace("%20", "+"); }
 

@@ -1,6 +1,7 @@
 // Test harness: the server stand-in on a free loopback port and the game started through the player's scene table.
 using System;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
@@ -42,6 +43,30 @@ public sealed class GameHarness : IDisposable
         Application.LoadLevel(firstScene);
     }
 
+    // The device the world's user belongs to logs in past the finished tutorial and lands on the Farm.
+    public void LogIn()
+    {
+        Server.World.User["device_id"] = SystemInfo.deviceUniqueIdentifier;
+        Scene("Login", 6000);
+        RunUntil(() => IntroManager.Instance != null, 300, "IntroManager");
+        if (Find<PopupConfirmSetting>() != null)
+        {
+            Tap("PopupConfirmSetting/okButton");
+        }
+        Tap("btnStart");
+        // the agreement, and the prompt to log in with the account this device already has
+        string[] prompts = { "PopupAgreement/agreeButton", "messageBoxYesNo/buttonYes" };
+        for (int i = 0; i < 6000 && Application.loadedLevelName == "Login"; i++)
+        {
+            Frames(1);
+            foreach (string button in prompts.Where(b => Find(b) != null))
+            {
+                Tap(button);
+            }
+        }
+        Scene("Farm", 6000);
+    }
+
     public void Frames(int n)
     {
         for (int i = 0; i < n; i++)
@@ -74,9 +99,11 @@ public sealed class GameHarness : IDisposable
         return UnityEngine.Object.FindObjectOfType<T>();
     }
 
+    // A player looks at the screen a moment before tapping it.
     public void Tap(string name, int maxFrames = 300)
     {
         RunUntil(() => Find(name) != null, maxFrames, "object " + name);
+        Frames(45);
         UICamera.Tap(Find(name));
         Engine.Frame();
     }

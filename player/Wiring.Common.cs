@@ -1,0 +1,10 @@
+// Button targets of the shared message boxes.
+public static partial class SceneWiring
+{
+    static void WireCommon()
+    {
+        Wire(typeof(MessageBoxYesNo), "buttonYes", "OnClickYesButton", typeof(MessageBoxCommon));
+        Wire(typeof(MessageBoxYesNo), "buttonYesPurchase", "OnClickYesButton", typeof(MessageBoxCommon));
+        Wire(typeof(MessageBoxYesNo), "buttonNo", "OnClickNoButton", typeof(MessageBoxCommon));
+    }
+}
