@@ -112,7 +112,7 @@ namespace GameServer
                     string text;
                     lock (World)
                     {
-                        text = Answer(Uri.UnescapeDataString(path.Substring(path.IndexOf('/', 1) + 1)), ReadForm(context.Request));
+                        text = Answer(Uri.UnescapeDataString(path.Substring(path.IndexOf('/', 1) + 1)), ReadForm(context.Request), Base(context));
                     }
                     body = Encoding.UTF8.GetBytes(text);
                 }
@@ -124,7 +124,7 @@ namespace GameServer
                 else if (path.StartsWith("/resource/"))
                 {
                     JsonNode file = World.Root["resources"]?[Path.GetFileName(path)];
-                    body = Encoding.UTF8.GetBytes(file == null ? "{\"data\":[]}" : file.ToJsonString(Json));
+                    body = Encoding.UTF8.GetBytes(file == null ? "{\"data\":[]}" : Absolute(file.ToJsonString(Json), Base(context)));
                 }
                 else
                 {
@@ -147,7 +147,7 @@ namespace GameServer
         }
 
         // Decrypts "controller/function/param1/.../:deviceId", runs the route and encrypts the reply.
-        public string Answer(string encryptedPath, Dictionary<string, string> form)
+        public string Answer(string encryptedPath, Dictionary<string, string> form, string baseUrl = "")
         {
             string[] all = Encrypt3D.Decrypt(encryptedPath).Split('/', StringSplitOptions.RemoveEmptyEntries);
             string[] parts = all.Where(s => !s.StartsWith(":")).ToArray();
@@ -172,8 +172,19 @@ namespace GameServer
                 result = handler(request);
             }
             Reply reply = result as Reply ?? Reply.Ok(result);
-            string json = reply.Payload.ToJsonString(Json);
+            string json = Absolute(reply.Payload.ToJsonString(Json), baseUrl);
             return new JsonObject { ["res"] = Encrypt3D.Encrypt(json) }.ToJsonString();
+        }
+
+        private static string Base(HttpListenerContext context)
+        {
+            return "http://" + context.Request.Url.Authority;
+        }
+
+        // The world names its images by path; the client downloads them from this server.
+        private static string Absolute(string json, string baseUrl)
+        {
+            return Regex.Replace(json, "\"/?([^\":\\\\]+\\.(?:png|jpe?g))\"", m => "\"" + baseUrl + "/" + m.Groups[1].Value + "\"", RegexOptions.IgnoreCase);
         }
 
         private static Dictionary<string, string> ReadForm(HttpListenerRequest request)
