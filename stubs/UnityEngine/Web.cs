@@ -45,6 +45,7 @@ namespace UnityEngine
         {
             m_Url = url;
             HttpRequestMessage req = new HttpRequestMessage(post == null ? HttpMethod.Get : HttpMethod.Post, url);
+            req.Headers.ConnectionClose = true;
             if (post != null)
             {
                 req.Content = new ByteArrayContent(post);

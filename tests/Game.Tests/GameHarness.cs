@@ -1,5 +1,8 @@
 // Test harness: the server stand-in on a free loopback port and the game started through the player's scene table.
 using System;
+using System.Collections.Generic;
+using System.Reflection;
+using System.Runtime.CompilerServices;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -38,9 +41,65 @@ public sealed class GameHarness : IDisposable
         Directory.CreateDirectory(DataFolder);
         Environment.SetEnvironmentVariable("GAME_DATA_DIR", DataFolder);
         Engine.Reset();
+        ResetStatics();
         Engine.DataFolder = DataFolder;
         SceneTable.Register();
         Application.LoadLevel(firstScene);
+    }
+
+    // Each test starts the program anew: the game's, NGUI's and the plug-ins' static fields get back the values they had
+    // before the first test ran (a type's initializer runs only once in a process, so they are kept from then).
+    static List<(FieldInfo field, object value)> statics;
+
+    static void ResetStatics()
+    {
+        if (statics == null)
+        {
+            statics = new List<(FieldInfo, object)>();
+            HashSet<Type> types = new HashSet<Type>();
+            foreach (Assembly assembly in new[] { typeof(IntroManager).Assembly, typeof(UILabel).Assembly, typeof(iTween).Assembly })
+            {
+                foreach (Type type in assembly.GetTypes())
+                {
+                    for (Type t = type; t != null && t.Assembly != typeof(object).Assembly; t = t.BaseType)
+                    {
+                        types.Add(t);
+                    }
+                }
+            }
+            foreach (Type type in types.Where(t => !t.ContainsGenericParameters && t.Assembly != typeof(UnityEngine.Object).Assembly))
+            {
+                RuntimeHelpers.RunClassConstructor(type.TypeHandle);
+                foreach (FieldInfo f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (!f.IsLiteral && !f.IsInitOnly)
+                    {
+                        statics.Add((f, Copy(f.GetValue(null))));
+                    }
+                }
+            }
+        }
+        foreach ((FieldInfo field, object value) in statics)
+        {
+            field.SetValue(null, Copy(value));
+        }
+    }
+
+    static object Copy(object value)
+    {
+        if (value == null || value is string || value is Delegate || value is Type || value.GetType().IsValueType || value is UnityEngine.Object)
+        {
+            return value;
+        }
+        if (value is Array array)
+        {
+            return array.Clone();
+        }
+        if (value is System.Collections.IEnumerable)
+        {
+            return Activator.CreateInstance(value.GetType(), value);
+        }
+        return typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(value, null);
     }
 
     // The device the world's user belongs to logs in past the finished tutorial and lands on the Farm.
@@ -65,6 +124,20 @@ public sealed class GameHarness : IDisposable
             }
         }
         Scene("Farm", 6000);
+    }
+
+    // The server goes down and comes back on the same address, with the same world.
+    public void StopServer()
+    {
+        server.Stop();
+    }
+
+    public void StartServer()
+    {
+        GameServer.World world = server.World;
+        server = GameServer.Server.Start(server.Port);
+        server.World = world;
+        server.Log = s => { };
     }
 
     public void Frames(int n)
