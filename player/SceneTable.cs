@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 
 public static class SceneTable
@@ -18,7 +19,7 @@ public static class SceneTable
         Engine.RegisterScene("Mating_New", typeof(MatingManagar_New));
         Engine.RegisterScene("GachaFinal", typeof(GachaManagerNew));
         Engine.RegisterScene("RaceRegister", typeof(RaceRegisterManager));
-        Engine.RegisterScene("RaceDetail", typeof(RaceDetailManager));
+        Engine.RegisterScene("RaceDetail", typeof(RaceInfoManager_New));
         Engine.RegisterScene("BeforeRace", typeof(BeforeRaceManager));
         Engine.RegisterScene("GamePlay", typeof(SceneLoader), typeof(GamePlay), typeof(PathManager), typeof(CameraObject), typeof(CommentaryManager),
             typeof(RaceSettingManager), typeof(RaceInfoInGamePlayManager), typeof(RaceRecordManager), typeof(HorseNameManager), typeof(RadaManager),
@@ -44,16 +45,39 @@ public static class SceneTable
         Engine.SetArraySize(typeof(HomeManager), "selectedSymbols", 5);
         Engine.SetArraySize(typeof(HorseInCellManager), "cellItems", 10);
         Engine.SetArraySize(typeof(ScriptTrainingAnimationManager), "target", 5);
+        Engine.SetArraySize(typeof(ScriptRaceWeekChooseDifficultyManager), "listButton", 3);
         Engine.SetArraySize(typeof(HorseInformationDetailManager), "listMenu", 5);
         Engine.SetArraySize(typeof(BeforeRaceManager), "raceInfoBackgroundArr", 4);
+        Engine.SetArraySize(typeof(HorseInfoItemManager), "infoPages", Enum.GetValues(typeof(HorseInfoPage)).Length);
+        Engine.SetArraySize(typeof(BeforeRaceManager), "listEmotionTexture", 5);
+        Engine.SetArraySize(typeof(RaceInfoManager_New), "listBackground", 4);
         Engine.SetArraySize(typeof(CameraObject), "winnerPos", grounds);
         Engine.SetArraySize(typeof(GoalManager), "goals", grounds);
         Engine.SetArraySize(typeof(RadaManager), "passTime", 5);
         Engine.SetArraySize(typeof(RarityUpgradeManager), "rankStar", 5);
         Engine.SetArraySize(typeof(GachaResultManagerNew), "rarityBackgrounds", 5);
         Engine.SetArraySize(typeof(PartnerInfoTab), "listPartnerObj", 5);
+        Engine.SetArraySize(typeof(OptionSortHorse), "spriteNameButton", 2);
+        Engine.SetArraySize(typeof(OptionMultiFilterHorse), "spriteNameButton", 2);
+        foreach (string house in new[] { "Level", "Undercontruct", "Trees" })
+        {
+            Engine.RegisterPrefab("Prefabs/Home/Houses/" + house, typeof(HouseScript));
+        }
         SceneParts.Add(typeof(HomeGUIManager), "popups", FarmPopups());
+        Engine.RegisterAsset("Sounds/", typeof(AudioClip));
+        Engine.RegisterAsset("Textures/", typeof(Texture2D));
         SceneWiring.Register();
+        Engine.ComponentAdded -= PrefabValues;
+        Engine.ComponentAdded += PrefabValues;
+    }
+
+    // Serialized values a prefab would hold: a model loader names its model.
+    static void PrefabValues(Component c)
+    {
+        if (c is ModelLoader)
+        {
+            typeof(ModelLoader).GetField("modelPath", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(c, "Models/" + c.name);
+        }
     }
 
     static Type[] FarmPopups()

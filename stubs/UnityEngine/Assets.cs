@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine: Resources, AsyncOperation, TextAsset, asset bundles
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Text;
 
@@ -59,6 +60,8 @@ namespace UnityEngine
     public static class Resources
     {
         static readonly string[] s_TextExtensions = { ".json", ".txt", ".bytes", ".xml", ".csv" };
+        internal static readonly Dictionary<string, Type[]> s_Prefabs = new Dictionary<string, Type[]>();
+        internal static readonly Dictionary<string, Type> s_Assets = new Dictionary<string, Type>();
 
         static string Folder { get { return Path.Combine(AppContext.BaseDirectory, "Resources"); } }
 
@@ -79,11 +82,23 @@ namespace UnityEngine
             if (string.IsNullOrEmpty(path)) return null;
             string name = Path.GetFileName(path);
             string file = FindFile(path);
+            foreach (KeyValuePair<string, Type> asset in s_Assets)
+            {
+                if (systemTypeInstance == typeof(Object) && path.StartsWith(asset.Key)) systemTypeInstance = asset.Value;
+            }
             if (file != null && (systemTypeInstance == typeof(Object) || systemTypeInstance == typeof(TextAsset)))
             {
                 return new TextAsset(File.ReadAllBytes(file)) { name = name };
             }
-            return Blank(systemTypeInstance, name);
+            Object blank = Blank(systemTypeInstance, name);
+            foreach (KeyValuePair<string, Type[]> prefab in s_Prefabs)
+            {
+                if (blank is GameObject go && path.StartsWith(prefab.Key))
+                {
+                    Array.ForEach(prefab.Value, t => go.AddComponent(t));
+                }
+            }
+            return blank;
         }
 
         internal static Object Blank(Type type, string name)

@@ -25,6 +25,10 @@ namespace UnityEngine
 
         public static void RegisterScene(string name, params Type[] rootTypes) { Scenes.Register(name, rootTypes); }
         public static void SetArraySize(Type owner, string field, int count) { Placeholders.SetArraySize(owner, field, count); }
+        // a prefab file's own components: Resources.Load of a path under pathPrefix gives a blank prefab holding them
+        public static void RegisterPrefab(string pathPrefix, params Type[] components) { Resources.s_Prefabs[pathPrefix] = components; }
+        // the kind of asset (AudioClip, Texture2D...) that a Resources folder holds, for loads that do not name a type
+        public static void RegisterAsset(string pathPrefix, Type assetType) { Resources.s_Assets[pathPrefix] = assetType; }
         // after AddComponent fills a component: the start lays in what scene and prefab files would hold (button targets)
         public static event Action<Component> ComponentAdded;
 
