@@ -23,8 +23,10 @@ public sealed class GameHarness : IDisposable
 
     public GameServer.Server Server { get { return server; } }
     public string DataFolder { get; }
+    public bool KeepData { get; set; }
 
-    public GameHarness(string firstScene = "Splash")
+    // dataFolder: the folder of an earlier run to start again on (its PlayerPrefs, caches and saved data).
+    public GameHarness(string firstScene = "Splash", string dataFolder = null)
     {
         if (server == null)
         {
@@ -37,7 +39,7 @@ public sealed class GameHarness : IDisposable
             Environment.SetEnvironmentVariable("GAME_SERVER_URL", "http://127.0.0.1:" + port);
         }
         server.World = GameServer.World.Load();
-        DataFolder = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+        DataFolder = dataFolder ?? Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(DataFolder);
         Environment.SetEnvironmentVariable("GAME_DATA_DIR", DataFolder);
         Engine.Reset();
@@ -208,7 +210,10 @@ public sealed class GameHarness : IDisposable
         Engine.Reset();
         try
         {
-            Directory.Delete(DataFolder, true);
+            if (!KeepData)
+            {
+                Directory.Delete(DataFolder, true);
+            }
         }
         catch (IOException)
         {
