@@ -35,21 +35,29 @@ public static class SceneTable
         Engine.RegisterScene("BattleView", typeof(BattleViewManager));
         Engine.RegisterScene("ChooseBattleByHorseSave", typeof(ChooseBattleByHorseSaveManager));
         Engine.RegisterScene("ChangeJockeyColor", typeof(PanelChangeJockeyColor));
+        Engine.RegisterScene("News", typeof(NewsManager), typeof(NewsDetail), typeof(TopBarManager));
         foreach (string empty in new[] { "MainScene", "Event", "Notification_New", "Wall", "ListHorses", "ListCard", "HorseDetail",
             "HorseRaceHistory", "HorseClub", "TradingScene", "SelectPartner", "BattleResult", "GamePlay Kyoto", "Shop", "PresentBox",
-            "News", "Quest", "UserProfileFinal", "TrainingPreparationBeta" })
+            "Quest", "UserProfileFinal", "TrainingPreparationBeta" })
         {
             Engine.RegisterScene(empty);
         }
         int grounds = Enum.GetValues(typeof(PathParams.GroundType)).Length;
         Engine.SetArraySize(typeof(HomeManager), "selectedSymbols", 5);
+        Engine.SetArraySize(typeof(HouseGroupItem), "listTextureOn", 5);
+        Engine.SetArraySize(typeof(HouseGroupItem), "listTextureOff", 5);
         Engine.SetArraySize(typeof(HorseInCellManager), "cellItems", 10);
         Engine.SetArraySize(typeof(ScriptTrainingAnimationManager), "target", 5);
         Engine.SetArraySize(typeof(ScriptRaceWeekChooseDifficultyManager), "listButton", 3);
+        Engine.SetArraySize(typeof(StatsBarController), "bars", Enum.GetValues(typeof(StatsBarController.BarIndex)).Length);
         Engine.SetArraySize(typeof(HorseInformationDetailManager), "listMenu", 5);
         Engine.SetArraySize(typeof(BeforeRaceManager), "raceInfoBackgroundArr", 4);
         Engine.SetArraySize(typeof(HorseInfoItemManager), "infoPages", Enum.GetValues(typeof(HorseInfoPage)).Length);
         Engine.SetArraySize(typeof(BeforeRaceManager), "listEmotionTexture", 5);
+        Engine.SetArraySize(typeof(RaceInfoBarManager), "raceInfoBackgroundArr", 4);
+        Engine.SetArraySize(typeof(JockeyObjectManager), "listSkill", 3);
+        Engine.SetArraySize(typeof(HorseJoinRaceManager), "listYosou", 5);
+        Engine.SetArraySize(typeof(HorseJoinRaceManager), "listTacticsSprite", 4);
         Engine.SetArraySize(typeof(RaceInfoManager_New), "listBackground", 4);
         Engine.SetArraySize(typeof(CameraObject), "winnerPos", grounds);
         Engine.SetArraySize(typeof(GoalManager), "goals", grounds);

@@ -280,7 +280,8 @@ public class HomeManager : MonoBehaviour
                 GameObject gameObject = (GameObject)Object.Instantiate(resource);
 
                 DragObject dragObject = gameObject.GetComponent<DragObject>();
-                dragObject.SetCorner(new Vector2(square.x, square.y));
+                dragObject.CornerSquare = new Vector2(square.x, square.y);
+                dragObject.transform.position = GetPosition(dragObject.CornerSquare, dragObject.SquareSize);
 
                 this.openSquares.Add(dragObject);
             }

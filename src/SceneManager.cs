@@ -67,7 +67,7 @@ public class SceneManager : Singleton<SceneManager>
             return scenes[scenes.Count - 1];
         }
 
-        // With an empty stack, "Office" is the fallback.
+        // With an empty stack, SCENE.Office (the Farm) is the fallback.
         return SCENE.Office;
     }
 

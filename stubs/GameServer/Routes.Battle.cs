@@ -25,7 +25,7 @@ namespace GameServer
         private static JsonArray Options(params string[] values)
         {
             JsonArray list = new JsonArray(values.Select((v, i) => (JsonNode)new JsonObject { ["key"] = i + 1, ["value"] = v }).ToArray());
-            list.Add(new JsonObject { ["default"] = 0 });
+            list.Add(new JsonObject { ["default"] = 1 });
             return list;
         }
 
@@ -55,6 +55,7 @@ namespace GameServer
                     race["entries"] = race["entries"] as JsonArray ?? new JsonArray();
                     race["entries"].AsArray().Add(C(h["id"]));
                     race["total_horse_join"] = race["entries"].AsArray().Count;
+                    race["count_owner_horses"] = race["entries"].AsArray().Count;
                     race["is_entry"] = true;
                 }
             }
@@ -88,7 +89,7 @@ namespace GameServer
                 ["enable_tournament"] = true, ["enable_free_battle"] = true, ["message_tournament"] = "", ["message_freebattle"] = "", ["is_tip_webview"] = false,
                 ["tip_url"] = "", ["tip_official_race_url"] = "", ["rank_status"] = RankStatus(r.World), ["remain_create_on_day_official_race"] = 3
             });
-            Add("battle_race/entry_race_list", r => RaceList(r.World, b => (r.P(2) == "1") == (bool)b["is_official_race"] && b["entries"] != null));
+            Add("battle_race/entry_race_list", r => RaceList(r.World, b => (r.P(2) == "1") == (bool)b["is_official_race"]));
             Add("battle_race/flow_race_list", r => RaceList(r.World, b => (r.P(2) == "1") == (bool)b["is_official_race"]));
             Add("battle_race/view_race_list", r => RaceList(r.World, b => !(bool)b["is_official_race"]));
             Add("battle_race/entry_race_recommend", r => RaceList(r.World, b => !(bool)b["is_official_race"]));
@@ -127,11 +128,11 @@ namespace GameServer
             });
             Add("battle_race/create_race_options", r =>
             {
-                JsonArray grass = new JsonArray(1200, 1600, 2000, 2400, new JsonObject { ["default"] = 1 });
-                JsonArray dirt = new JsonArray(1200, 1800, new JsonObject { ["default"] = 0 });
+                JsonArray grass = new JsonArray(1200, 1600, 2000, 2400, new JsonObject { ["default"] = 1600 });
+                JsonArray dirt = new JsonArray(1200, 1800, new JsonObject { ["default"] = 1200 });
                 JsonArray tracks = new JsonArray(
                     new JsonObject { ["key"] = 1, ["value"] = "東京", ["img_url"] = "track/1.png", ["distance"] = new JsonObject { ["1"] = C(grass), ["2"] = C(dirt) } },
-                    new JsonObject { ["default"] = 0 });
+                    new JsonObject { ["default"] = 1 });
                 return new JsonObject
                 {
                     ["distance_list"] = new JsonObject { ["1"] = grass, ["2"] = dirt }, ["track_list"] = tracks, ["ground"] = Options("芝", "ダート"),

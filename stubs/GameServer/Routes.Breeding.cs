@@ -27,6 +27,13 @@ namespace GameServer
             return male == null || female == null ? 0 : Math.Min(100, (Rating(w, male) + Rating(w, female)) / 2 + 10 * ((int)male["rarity"] + (int)female["rarity"]) / 2 - 20);
         }
 
+        // A gacha's highlighted horse, by its card id, for the breeding simulation.
+        private static JsonObject GachaCard(World w, string cardId)
+        {
+            return w.Arr("gachas").OfType<JsonObject>().SelectMany(g => g["highlight_horses"].AsArray().OfType<JsonObject>())
+                .FirstOrDefault(h => h["card_id"]?.ToString() == cardId);
+        }
+
         private static JsonObject MatingEffect(World w, JsonObject male, JsonObject female)
         {
             int score = MatingScore(w, male, female);
@@ -97,7 +104,7 @@ namespace GameServer
         {
             return new JsonObject
             {
-                ["sort_option"] = new JsonObject { ["name"] = "all", ["key"] = new JsonArray("rarity", "age", "name"), ["display"] = new JsonArray("レア度", "年齢", "名前"), ["default_key"] = "rarity" },
+                ["sort_option"] = new JsonObject { ["name"] = "sort", ["key"] = new JsonArray("rarity", "age", "name"), ["display"] = new JsonArray("レア度", "年齢", "名前"), ["default_key"] = "rarity" },
                 ["filter_option"] = new JsonArray(
                     new JsonObject { ["name"] = "all", ["key"] = new JsonArray("all"), ["display"] = new JsonArray("すべて") },
                     new JsonObject { ["name"] = "sex", ["key"] = new JsonArray("male", "female"), ["display"] = new JsonArray("牡", "牝") }),
@@ -110,29 +117,30 @@ namespace GameServer
             Add("breeding/index/horse_horse_effect", r => MatingEffect(r.World, r.World.Find("horses", "id", r.P(1)), r.World.Find("horses", "id", r.P(3))));
             Add("gacha_base/horse_horse_effect", r =>
             {
-                JsonObject reply = MatingEffect(r.World, Horse(r, 0), Horse(r, 1));
+                JsonObject reply = MatingEffect(r.World, GachaCard(r.World, r.P(0)), Horse(r, 1));
                 reply["card_gacha_info"] = new JsonObject { ["list_rarities"] = new JsonArray(3, 4, 5), ["rarity_choose"] = 3, ["rankup_star"] = 0, ["card_type"] = 1 };
                 return reply;
             });
-            Func<Request, object> sorted = r =>
+            // the other sex's horses, best match with the partner (a user's horse or a gacha card) first
+            Func<World, JsonObject, object> sorted = (w, partner) =>
             {
-                JsonObject reply = HorseList(r.World, Horses(r.World, "stallion", "mare", "race"));
-                reply["horses"] = new JsonArray(reply["horses"].AsArray().OfType<JsonObject>().OrderByDescending(h => (int)h["rarity"]).Select(C).ToArray());
-                return reply;
+                JsonArray list = Horses(w, "stallion", "mare", "race");
+                return HorseList(w, new JsonArray(list.OfType<JsonObject>().Where(h => partner == null || (int)h["sex"] != (int)partner["sex"])
+                    .OrderByDescending(h => MatingScore(w, h, partner)).Select(C).ToArray()));
             };
-            Add("breeding/index/horses_sort_by_mating_evaluation", sorted);
-            Add("gacha_base/horses_sort_by_mating_evaluation", sorted);
+            Add("breeding/index/horses_sort_by_mating_evaluation", r => sorted(r.World, r.World.Find("horses", "user_card_id", r.P(0))));
+            Add("gacha_base/horses_sort_by_mating_evaluation", r => sorted(r.World, GachaCard(r.World, r.P(0))));
             Add("breeding/breed/horse_to_horse", r =>
             {
                 JsonObject male = r.World.Find("horses", "id", r.P(1)), female = r.World.Find("horses", "id", r.P(3));
-                if (male == null || female == null || (int)male["sex"] == (int)female["sex"])
+                if (male == null || female == null || (int)male["sex"] == (int)female["sex"] || r.World.Int(male, "count_breeding") <= 0 || r.World.Int(female, "count_breeding") <= 0)
                 {
                     return Reply.Error("BREED_INVALID", "この組み合わせでは配合できません。");
                 }
                 JsonObject foal = Foal(r.World, male, female, true);
                 r.World.Arr("horses").Add(foal);
-                male["count_breeding"] = r.World.Int(male, "count_breeding") + 1;
-                female["count_breeding"] = r.World.Int(female, "count_breeding") + 1;
+                male["count_breeding"] = r.World.Int(male, "count_breeding") - 1;
+                female["count_breeding"] = r.World.Int(female, "count_breeding") - 1;
                 return Confirmed(r.World, C(foal));
             });
             Add("breeding/blood", r => new JsonObject

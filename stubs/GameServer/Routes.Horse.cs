@@ -1,4 +1,4 @@
-// Stand-in for the game's server: stable, horse lists and details, saved horses, naming, selling, retiring and race registration.
+// Stand-in for the game's server: stable, horse lists and details, saved horses, naming, selling and retiring.
 using System;
 using System.Linq;
 using System.Text.Json.Nodes;
@@ -17,9 +17,26 @@ namespace GameServer
             return new JsonObject
             {
                 ["horses"] = list, ["total_count"] = list.Count, ["list_total_count"] = list.Count, ["max_space"] = 10, ["cache_key"] = "",
-                ["male_count"] = list.Count(h => (int)h["sex"] == 1), ["female_count"] = list.Count(h => (int)h["sex"] == 2),
+                ["male_count"] = list.Count(h => (int)h["sex"] == 2), ["female_count"] = list.Count(h => (int)h["sex"] == 1),
                 ["foal_count"] = list.Count(h => (string)h["kind"] == "foal"), ["max_horse_save_entry"] = 10
             };
+        }
+
+        // A list as the sort/filter panel asks for it: the post fields sort_option, filter_option ("sex male") and limit_option.
+        private static JsonObject SortFiltered(Request r, JsonArray list)
+        {
+            Func<string, JsonNode> field = key => r.F(key) == null ? null : JsonNode.Parse(FromSafeBase64(r.F(key)));
+            string[] filters = field("filter_option")?.AsArray().Select(f => (string)f).ToArray() ?? Array.Empty<string>();
+            int[] sexes = filters.Select(f => f == "sex male" ? 2 : f == "sex female" ? 1 : 0).Where(x => x > 0).ToArray();
+            string sort = (string)field("sort_option") ?? "rarity";
+            JsonObject[] all = list.OfType<JsonObject>().Where(h => sexes.Length == 0 || sexes.Contains((int)h["sex"])).ToArray();
+            all = (sort == "name" ? all.OrderBy(h => (string)h["name"]) : sort == "age" ? all.OrderBy(h => r.World.Int((JsonObject)h["age"], "year"))
+                : all.OrderByDescending(h => (int)h["rarity"])).ToArray();
+            JsonObject limit = field("limit_option") as JsonObject;
+            int from = limit == null ? 0 : int.Parse((string)limit["from"]), to = limit == null ? all.Length - 1 : int.Parse((string)limit["to"]);
+            JsonObject reply = HorseList(r.World, new JsonArray(all.Skip(from).Take(Math.Max(0, to - from + 1)).Select(C).ToArray()));
+            reply["list_total_count"] = all.Length;
+            return reply;
         }
 
         private static JsonObject Horse(Request r, int index)
@@ -29,15 +46,15 @@ namespace GameServer
 
         private static object HorseRoutes()
         {
-            string[][] modes = { new[] { "race", "stallion", "mare", "foal" }, new[] { "race", "stallion", "mare" }, new[] { "stallion", "mare" }, new[] { "foal" }, new[] { "retired" } };
-            Add("horse/horse_list", r => HorseList(r.World, Horses(r.World, "race")));
+            string[][] modes = { new[] { "race", "stallion", "mare", "foal" }, new[] { "stallion", "mare" }, new[] { "stallion", "mare" }, new[] { "foal" }, new[] { "foal" } };
+            Add("horse/horse_list", r => StableHorses(r.World));
             Add("horse/custom_list", r =>
             {
                 JsonArray list = Horses(r.World, modes[Math.Clamp(r.Int(0), 0, 4)]);
                 int sex = r.Int(1);
-                return HorseList(r.World, sex > 0 ? new JsonArray(list.Where(h => (int)h["sex"] == sex).Select(C).ToArray()) : list);
+                return SortFiltered(r, sex > 0 ? new JsonArray(list.Where(h => (int)h["sex"] == sex).Select(C).ToArray()) : list);
             });
-            Add("horse/base_cards_same_horses_list", r => HorseList(r.World, Horses(r.World, "race", "stallion", "mare")));
+            Add("horse/base_cards_same_horses_list", r => SortFiltered(r, Horses(r.World, "stallion", "mare")));
             Add("horse_save/horse_list", r => HorseList(r.World, Horses(r.World, "saved")));
             Add("horse_save/save", r =>
             {
@@ -122,28 +139,6 @@ namespace GameServer
             };
             Add("care/retire", retire);
             Add("farm/retire", retire);
-            Add("race/super_recommend", r => new JsonObject { ["races"] = new JsonArray(new JsonObject { ["month"] = C(r.World.User["turn"]["month"]), ["week"] = C(r.World.User["turn"]["week"]), ["race_list"] = C(r.World.Arr("races")) }) });
-            Add("race/recommend_race_detail", r => C(r.World.Find("races", "race_id", r.P(1)) ?? r.World.Arr("races")[0]));
-            Add("jockey/list_jockey", r => new JsonObject { ["jockey_list"] = C(r.World.Root["jockeys"]) ?? new JsonArray() });
-            Add("race/register", r =>
-            {
-                JsonObject h = Horse(r, 0);
-                JsonObject race = r.World.Find("races", "race_id", r.P(1));
-                if (h == null || race == null)
-                {
-                    return Reply.Error("RACE_NOT_FOUND", "このレースには登録できません。");
-                }
-                h["race_registered_id"] = C(race["race_id"]);
-                h["raceRegistered"] = C(race);
-                return Confirmed(r.World, new JsonObject { ["race_id"] = C(race["race_id"]), ["horse_id"] = C(h["id"]), ["race_name"] = C(race["race_name"]) });
-            });
-            Add("race/cancel", r =>
-            {
-                JsonObject h = r.World.Arr("horses").OfType<JsonObject>().FirstOrDefault(x => x["race_registered_id"]?.ToString() == r.P(0) || x["id"].ToString() == r.P(0));
-                h?.Remove("race_registered_id");
-                h?.Remove("raceRegistered");
-                return Confirmed(r.World);
-            });
             return null;
         }
     }

@@ -152,8 +152,89 @@ namespace GameServer
             };
         }
 
+        // Weeks from the current turn to the race's week.
+        private static int WeeksTo(World w, JsonObject race)
+        {
+            return (w.Int(race, "month") - (int)Turn(w)["month"]) * 4 + w.Int(race, "week") - (int)Turn(w)["week"];
+        }
+
+        // A month-and-week block of the race calendar, as the recommend list reads it.
+        private static JsonObject RaceWeek(World w, IEnumerable<JsonObject> races, int month, int week)
+        {
+            JsonObject first = races.FirstOrDefault();
+            return new JsonObject
+            {
+                ["turn"] = C(Turn(w)["turn"]), ["year"] = C(Turn(w)["year"]), ["month"] = month, ["week"] = week, ["weather"] = "fine", ["is_weather"] = true,
+                ["change_week"] = first == null ? 0 : WeeksTo(w, first), ["race_list"] = new JsonArray(races.Select(x => C(x)).ToArray())
+            };
+        }
+
+        // The runners with their gate and the paper's marks.
+        private static JsonArray Entrants(World w, JsonObject race, JsonObject own)
+        {
+            return new JsonArray(Runners(w, race, own).Select((x, i) =>
+            {
+                JsonObject c = (JsonObject)x.DeepClone();
+                c["gate_no"] = i + 1;
+                c["yosou"] = new JsonArray("◎", "○", "▲", "△", "×");
+                return (JsonNode)c;
+            }).ToArray());
+        }
+
         private static object Races()
         {
+            Add("race/super_recommend", r =>
+            {
+                JsonObject t = Turn(r.World);
+                List<JsonObject> races = r.World.Arr("races").OfType<JsonObject>().Where(x => WeeksTo(r.World, x) >= 0).ToList();
+                JsonObject reply = RaceWeek(r.World, races.Take(1), (int)t["month"], (int)t["week"]);
+                reply.Remove("race_list");
+                reply["super_recommend_race"] = RaceWeek(r.World, races.Take(1), (int)t["month"], (int)t["week"]);
+                reply["races"] = new JsonArray(r.Int(1, 1) > 1 ? Array.Empty<JsonNode>() : races.GroupBy(x => (w: r.World.Int(x, "month"), k: r.World.Int(x, "week")))
+                    .Select(g => (JsonNode)RaceWeek(r.World, g, g.Key.w, g.Key.k)).ToArray());
+                return reply;
+            });
+            Add("race/recommend_race_detail", r =>
+            {
+                JsonObject race = RaceOf(r.World, r.P(1));
+                return new JsonObject { ["race_data"] = RaceInfo(r.World, race), ["com_list"] = Entrants(r.World, race, Horse(r, 0)) };
+            });
+            Add("jockey/list_jockey", r => new JsonObject
+            {
+                ["jockey_list"] = new JsonArray(r.World.Arr("jockeys").OfType<JsonObject>().Select(j =>
+                {
+                    JsonObject c = (JsonObject)j.DeepClone();
+                    c["is_free"] = r.World.Int(j, "price") == 0;
+                    return (JsonNode)c;
+                }).ToArray())
+            });
+            Add("race/register", r =>
+            {
+                JsonObject h = Horse(r, 1);
+                JsonObject race = r.World.Find("races", "race_id", r.P(0));
+                if (h == null || race == null || h["racebook"] != null)
+                {
+                    return Reply.Error("RACE_NOT_FOUND", "このレースには登録できません。");
+                }
+                JsonObject book = (JsonObject)race.DeepClone();
+                book["turn_left"] = WeeksTo(r.World, race);
+                book["race_week"] = C(race["week"]);
+                book["race_month"] = C(race["month"]);
+                book["race_weather"] = "fine";
+                book["jockey_id"] = r.Int(2);
+                h["racebook"] = book;
+                return Confirmed(r.World, new JsonObject { ["result"] = "OK", ["paid_money"] = "0", ["discount"] = 0 });
+            });
+            Add("race/cancel", r =>
+            {
+                JsonObject h = Horse(r, 0);
+                if (h == null || h["racebook"] == null)
+                {
+                    return Reply.Error("RACE_NOT_FOUND", "登録中のレースがありません。");
+                }
+                h.Remove("racebook");
+                return Confirmed(r.World);
+            });
             Add("race/entry", r =>
             {
                 JsonObject race = RaceOf(r.World, r.P(0));
@@ -189,8 +270,7 @@ namespace GameServer
                 SpendMoney(r.World, -(int)prize);
                 h["race_count"] = r.World.Int(h, "race_count") + 1;
                 h["win_count"] = r.World.Int(h, "win_count") + (place == 1 ? 1 : 0);
-                h.Remove("raceRegistered");
-                h.Remove("race_registered_id");
+                h.Remove("racebook");
                 Status(h)["raceview"] = 1;
                 run["final_money"] = prize.ToString();
                 r.World.Arr("race_history").Add(new JsonObject

@@ -7,6 +7,7 @@ namespace GameServer
 {
     public static partial class Routes
     {
+        // A draw: the set (param2) names the count and price; a retry gacha keeps its draw pending until confirmed.
         private static object Gacha(Request r, bool charge)
         {
             JsonObject g = r.World.Find("gachas", "gacha_id", r.P(0));
@@ -14,29 +15,61 @@ namespace GameServer
             {
                 return Reply.Error("GACHA_NOT_FOUND", "このガチャは終了しました。");
             }
-            int times = Math.Max(1, r.Int(2, 1));
-            if (charge && !r.World.Spend((int)g["payment_amount"] * times))
+            JsonObject set = g["gacha_set"].AsArray().OfType<JsonObject>().FirstOrDefault(s => (string)s["gacha_set"] == r.P(1)) ?? (JsonObject)g["gacha_set"][0];
+            bool retry = (int)g["super_gacha"] == 6;
+            JsonObject pending = r.World.Root["gacha_pending"] as JsonObject;
+            if (!charge)
             {
-                return NotEnough();
+                return pending == null ? Reply.Error("GACHA_NOT_FOUND", "このガチャは終了しました。") : Confirmed(r.World, C(pending["result"]));
+            }
+            bool free = retry && pending != null && r.Route == "gacha_base/play_gacha_retry";
+            if (!free && !r.World.Spend((int)set["current_price"]))
+            {
+                Reply shortOf = Reply.Error("CUS_CP_PAID_COIN_NOT_ENOUGH", "コインが足りません。ショップで購入しますか？", "yes/no/character");
+                shortOf.Payload["error"]["char_img_url"] = "navi/1.png";
+                shortOf.Payload["error"]["action_yes"] = "goto";
+                shortOf.Payload["error"]["goto"] = "Shop";
+                return shortOf;
             }
             JsonArray pool = g["highlight_horses"].AsArray();
             JsonArray won = new JsonArray();
-            for (int i = 0; i < times; i++)
+            for (int i = 0, times = int.Parse((string)set["gacha_set"]); i < times; i++)
             {
-                JsonObject h = (JsonObject)pool[(r.World.NextId() + i) % pool.Count].DeepClone();
+                JsonObject h = (JsonObject)pool[r.World.NextId() % pool.Count].DeepClone();
                 int id = r.World.NextId();
                 h["id"] = id;
                 h["horse_id"] = id;
                 h["user_card_id"] = id;
                 h["kind"] = "race";
-                r.World.Arr("horses").Add(h);
+                if (!retry)
+                {
+                    r.World.Arr("horses").Add(h);
+                }
                 won.Add(C(h));
             }
-            return Confirmed(r.World, new JsonObject
+            int buyTimes = free ? (int)pending["result"]["buy_times"] + 1 : 1;
+            g["remain_buy_times"] = Math.Max(0, (int)g["remain_buy_times"] - (free ? 0 : 1));
+            JsonObject result = new JsonObject
             {
-                ["horse"] = won, ["list_omake"] = new JsonArray(), ["next_price"] = C(g["payment_amount"]), ["retry"] = false,
-                ["buy_times"] = times, ["remain_buy_times"] = 99
-            });
+                ["horse"] = won, ["list_omake"] = new JsonArray(), ["next_price"] = retry ? -1 : C(set["current_price"]), ["retry"] = retry,
+                ["buy_times"] = buyTimes, ["remain_buy_times"] = C(g["remain_buy_times"])
+            };
+            r.World.Root["gacha_pending"] = retry ? new JsonObject { ["gacha_id"] = r.P(0), ["gacha_set"] = C(set["gacha_set"]), ["result"] = C(result) } : null;
+            return Confirmed(r.World, result);
+        }
+
+        // The gachas with the set of a pending retry draw marked, so the client resumes it.
+        private static JsonArray Gachas(World w)
+        {
+            JsonArray list = (JsonArray)w.Arr("gachas").DeepClone();
+            JsonObject pending = w.Root["gacha_pending"] as JsonObject;
+            foreach (JsonObject set in list.OfType<JsonObject>().Where(g => pending != null && g["gacha_id"].ToString() == (string)pending["gacha_id"])
+                .SelectMany(g => g["gacha_set"].AsArray().OfType<JsonObject>()).Where(s => (string)s["gacha_set"] == (string)pending["gacha_set"]))
+            {
+                set["pendding_times"] = true;
+                set["buy_times"] = C(pending["result"]["buy_times"]);
+            }
+            return list;
         }
 
         private static object Shop()
@@ -66,17 +99,26 @@ namespace GameServer
             });
             Add("gacha_base/all_gachas", r => new JsonObject
             {
-                ["best_card_owner"] = new JsonArray(), ["gachas"] = C(r.World.Arr("gachas")),
+                ["best_card_owner"] = new JsonArray(), ["gachas"] = Gachas(r.World),
                 ["img_animation"] = new JsonObject { ["normal"] = new JsonArray("gacha/normal.png"), ["rare"] = new JsonArray("gacha/rare.png"), ["line"] = new JsonArray("gacha/line.png") }
             });
             Add("gacha_base/play_gacha", r => Gacha(r, true));
             Add("gacha_base/play_gacha_retry", r => Gacha(r, true));
             Add("gacha_base/view_result_pendding_retry", r => Gacha(r, false));
-            Add("gacha_base/confirmed_result_retry", r => Confirmed(r.World));
+            Add("gacha_base/confirmed_result_retry", r =>
+            {
+                JsonObject pending = r.World.Root["gacha_pending"] as JsonObject;
+                foreach (JsonNode h in pending?["result"]["horse"].AsArray() ?? new JsonArray())
+                {
+                    r.World.Arr("horses").Add(C(h));
+                }
+                r.World.Root["gacha_pending"] = null;
+                return Confirmed(r.World);
+            });
             Add("gacha_base/in_gacha_horses", r => C(r.World.Find("gachas", "gacha_id", r.P(0))?["highlight_horses"]) ?? new JsonArray());
             Add("recommend/character_serif", r => Reply.Ok(new JsonObject(), new JsonObject
             {
-                ["header"] = new JsonObject { ["popup"] = new JsonArray(C(r.World.Arr("serifs")[r.World.NextId() % Math.Max(1, r.World.Arr("serifs").Count)])) }
+                ["header"] = (r.P(0) == "home" ? TutorialHeader(r.World, "naming") : null) ?? new JsonObject { ["popup"] = new JsonArray(C(r.World.Arr("serifs")[r.World.NextId() % Math.Max(1, r.World.Arr("serifs").Count)])) }
             }));
             Add("event/story", r => C(r.World.Root["story"]) ?? new JsonObject());
             Add("event/show_ticker", r => new JsonObject { ["ticker_list"] = C(r.World.Root["tickers"]) ?? new JsonArray() });

@@ -15,7 +15,7 @@ namespace GameServer
 
         private static JsonObject Page(JsonArray list)
         {
-            return new JsonObject { ["data"] = list, ["total"] = list.Count, ["page"] = 1, ["total_page"] = 1, ["current_page"] = 1 };
+            return new JsonObject { ["data"] = list, ["total_records"] = list.Count, ["page"] = 1, ["total_page"] = 1, ["current_page"] = 1 };
         }
 
         private static object TakePresents(World w, Func<JsonObject, bool> pick)
@@ -53,9 +53,10 @@ namespace GameServer
             Add("present/index", r =>
             {
                 JsonArray list = Where(r.World, "presents", p => (int)p["status"] == r.Int(1));
+                int pages = Math.Max(1, (list.Count + 9) / 10), page = Math.Clamp(r.Int(2, 1), 1, pages);
                 return new JsonObject
                 {
-                    ["presents"] = list, ["current_page"] = Math.Max(1, r.Int(2, 1)), ["total_page"] = 1,
+                    ["presents"] = new JsonArray(list.Skip((page - 1) * 10).Take(10).Select(C).ToArray()), ["current_page"] = page, ["total_page"] = pages,
                     ["present_count"] = r.World.Arr("presents").Count(p => (int)p["status"] == 0), ["list_total_count"] = list.Count, ["cache_key"] = ""
                 };
             });
@@ -74,15 +75,24 @@ namespace GameServer
                     ["quests"] = list, ["duration_time"] = "", ["max_receive"] = 10, ["max_level"] = 5, ["quest_count"] = list.Count, ["page"] = 1, ["page_count"] = 1
                 };
             });
-            Add("quest/detail", r => new JsonObject { ["quest"] = C(r.World.Find("quests", "quest_id", r.P(0))) ?? new JsonObject() });
+            Add("quest/detail", r =>
+            {
+                JsonObject q = r.World.Find("quests", "quest_id", r.P(0));
+                if (q == null)
+                {
+                    return Reply.Error("QUEST_NOT_FOUND", "クエストが見つかりません。");
+                }
+                q["new_quest"] = 0;
+                return new JsonObject { ["quest"] = C(q) };
+            });
             Add("quest/gift", r =>
             {
                 JsonObject q = r.World.Find("quests", "quest_id", r.P(0));
-                if (q == null || (int)q["status"] != 1)
+                if (q == null || (int)q["status"] != 10)
                 {
                     return Reply.Error("QUEST_NOT_CLEARED", "まだ達成していません。");
                 }
-                q["status"] = 2;
+                q["status"] = 9;
                 r.World.Arr("presents").Add(new JsonObject
                 {
                     ["id"] = r.World.NextId(), ["to_user_id"] = 1, ["type"] = 1, ["item_id"] = 0, ["amount"] = C(q["point"]), ["from_user_id"] = 0, ["status"] = 0,
@@ -96,7 +106,11 @@ namespace GameServer
             Add("friend/list_request", r => Page(Where(r.World, "friends", f => (string)f["relation"] == "request_in")));
             Add("friend/list_request_out_coming", r => Page(Where(r.World, "friends", f => (string)f["relation"] == "request_out")));
             Add("friend/list_users", r => Page(Where(r.World, "friends", f => (string)f["relation"] == "none")));
-            Add("friend/find_user", r => Page(Where(r.World, "friends", f => f["user_id"].ToString() == r.P(0) || (string)f["invite_code"] == r.P(0))));
+            Add("friend/find_user", r =>
+            {
+                JsonArray found = Where(r.World, "friends", f => (string)f["relation"] == "none" && ((string)f["nickname"] == r.P(0) || (string)f["invite_code"] == r.P(0)));
+                return found.Count == 0 ? new JsonObject() : Page(found);
+            });
             Func<string, string, Func<Request, object>> relate = (from, to) => r =>
             {
                 JsonObject f = Friend(r, 0);
@@ -106,7 +120,7 @@ namespace GameServer
                 }
                 f["relation"] = to;
                 r.World.User["user_status"]["owner_friend"] = r.World.Arr("friends").Count(x => (string)x["relation"] == "friend");
-                return Confirmed(r.World, C(f));
+                return Confirmed(r.World, new JsonObject { ["data"] = C(f), ["full_friend"] = false });
             };
             Add("friend/invite_by_id", relate("none", "request_out"));
             Add("friend/approved_friend", relate("request_in", "friend"));

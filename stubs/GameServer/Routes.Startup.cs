@@ -31,6 +31,12 @@ namespace GameServer
             return new JsonObject { ["point"] = C(u["turn"]["point"]), ["point_max"] = C(u["turn"]["point_max"]) };
         }
 
+        // While the tutorial waits at its naming step (FINISH), the guide's popup for that moment.
+        private static JsonObject TutorialHeader(World w, string moment)
+        {
+            return (string)w.User["client_tutorial_level"] != "FINISH" ? null : new JsonObject { ["popup"] = C(w.Root["tutorial_popups"][moment]) };
+        }
+
         private static object Confirmed(World w, object data = null)
         {
             return Reply.Ok(data ?? new JsonObject(), new JsonObject { ["confirm_key"] = "confirm-" + w.NextId() });
@@ -76,10 +82,21 @@ namespace GameServer
             {
                 ["news_count"] = r.World.Arr("news").Count, ["login_stamp_rally"] = C(r.World.User["login_stamp_rally"])
             });
-            Add("startup/view_login_stamp", r => new JsonObject { ["login_stamp_rally"] = C(r.World.User["login_stamp_rally"]) });
+            Add("startup/view_login_stamp", r =>
+            {
+                JsonObject stamp = C(r.World.User["login_stamp_rally"]).AsObject();
+                stamp["current_view"] = r.Int(0) > 0 ? r.Int(0) : C(stamp["current_card"]);
+                return new JsonObject { ["login_stamp_rally"] = stamp };
+            });
             Add("startup/login_bonus", r => new JsonObject { ["login_stamp_rally"] = C(r.World.User["login_stamp_rally"]) });
             Add("user/status", r => UserReply(r.World));
-            Add("user/turn_refresh", r => new JsonObject { ["turn"] = C(r.World.User["turn"]), ["racepoint"] = RacePoint(r.World.User) });
+            Add("user/turn_refresh", r =>
+            {
+                JsonObject turn = C(r.World.User["turn"]).AsObject();
+                turn["next_bonus"] = 300;
+                turn["bonus_period"] = 600;
+                return new JsonObject { ["turn"] = turn, ["racepoint"] = RacePoint(r.World.User) };
+            });
             Add("user/assets", r => new JsonObject
             {
                 ["tips"] = C(r.World.Root["tips"]),
@@ -101,10 +118,7 @@ namespace GameServer
             Add("user/change_auto_card_combination", r =>
             {
                 string[] keys = { "auto_card_combination_n", "auto_card_combination_r", "auto_card_combination_sr", "auto_card_combination_ur" };
-                for (int i = 0; i < keys.Length && i < r.Params.Length; i++)
-                {
-                    r.World.User["settings"][keys[i]] = r.P(i) == "1" || r.P(i) == "true" || r.P(i) == "True";
-                }
+                r.World.User["settings"][keys[Math.Clamp(r.Int(0), 0, keys.Length - 1)]] = r.P(1) == "1";
                 return C(r.World.User["settings"]);
             });
             Add("gacha_base/check_remain_time", r => new JsonArray(r.World.Arr("gachas").Select(g => C(g)).ToArray()));
@@ -139,7 +153,8 @@ namespace GameServer
                         s["farm_name"] = r.P(2);
                     }
                 }
-                return Confirmed(r.World, C(s));
+                JsonObject header = TutorialHeader(r.World, "named");
+                return header == null ? Confirmed(r.World, C(s)) : Reply.Ok(C(s), new JsonObject { ["confirm_key"] = "confirm-" + r.World.NextId(), ["header"] = header });
             });
         }
     }

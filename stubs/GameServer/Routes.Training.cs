@@ -109,6 +109,17 @@ namespace GameServer
             };
         }
 
+        // The stable's racing horses, with the flags that ask the client to move on a turn by itself.
+        private static JsonObject StableHorses(World w)
+        {
+            JsonObject reply = HorseList(w, Horses(w, "race"));
+            foreach (string flag in new[] { "auto_next_turn_to_may", "auto_next_turn_trained", "auto_next_turn_raced" })
+            {
+                reply[flag] = w.User[flag] != null && (bool)w.User[flag];
+            }
+            return reply;
+        }
+
         private static JsonObject Turn(World w)
         {
             return (JsonObject)w.User["turn"];

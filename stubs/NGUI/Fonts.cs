@@ -11,7 +11,7 @@ public class UISpriteData
 
 public class UIAtlas : MonoBehaviour
 {
-    public Material spriteMaterial;
+    public Material spriteMaterial = new Material((Shader)null);
     public List<UISpriteData> spriteList = new List<UISpriteData>();
 
     // The atlas art is not here: a name it does not hold gets a blank (0 x 0) entry.

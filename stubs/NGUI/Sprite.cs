@@ -22,9 +22,14 @@ public class UISprite : UIBasicSprite
     UIAtlas mAtlas;
     string mSpriteName;
 
+    // A scene's sprite names its atlas; that art is not here, so a sprite given none reads a blank atlas asset.
     public UIAtlas atlas
     {
-        get { return mAtlas; }
+        get
+        {
+            if (mAtlas == null) mAtlas = Resources.Load<UIAtlas>("Atlas");
+            return mAtlas;
+        }
         set { mAtlas = value; }
     }
 

@@ -8,7 +8,7 @@ namespace UnityEngine
 {
     static class Placeholders
     {
-        const int MaxDepth = 3;
+        const int MaxDepth = 6;
         static readonly Dictionary<(Type, string), int> s_ArraySizes = new Dictionary<(Type, string), int>();
 
         internal static void SetArraySize(Type owner, string field, int count) { s_ArraySizes[(owner, field)] = count; }
@@ -52,9 +52,13 @@ namespace UnityEngine
                     object value = f.GetValue(c);
                     if (IsFillable(ft))
                     {
-                        if (!Object.Alive(value as Object)) f.SetValue(c, MakeChild(go, f.Name, ft));
+                        if (!Object.Alive(value as Object)) f.SetValue(c, Owner(go, ft) ?? MakeChild(go, f.Name, ft));
                     }
-                    else if (ft.IsArray && ft.GetArrayRank() == 1 && IsFillable(ft.GetElementType()))
+                    else if (ft.IsAbstract && typeof(Component).IsAssignableFrom(ft))
+                    {
+                        if (!Object.Alive(value as Object)) f.SetValue(c, Linked(c, ft));
+                    }
+                    else if (ft.IsArray && ft.GetArrayRank() == 1 && (IsFillable(ft.GetElementType()) || ft.GetElementType() == typeof(Texture)))
                     {
                         if (value != null && ((Array)value).Length > 0) continue;
                         int n = ArraySize(c.GetType(), f.Name);
@@ -62,7 +66,7 @@ namespace UnityEngine
                         for (int i = 0; i < n; i++) arr.SetValue(MakeChild(go, f.Name, ft.GetElementType()), i);
                         f.SetValue(c, arr);
                     }
-                    else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) && IsFillable(ft.GetGenericArguments()[0]))
+                    else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) && (IsFillable(ft.GetGenericArguments()[0]) || ft.GetGenericArguments()[0] == typeof(Texture)))
                     {
                         if (value != null && ((IList)value).Count > 0) continue;
                         int n = ArraySize(c.GetType(), f.Name);
@@ -72,7 +76,7 @@ namespace UnityEngine
                     }
                     else if (value == null)
                     {
-                        f.SetValue(c, Blank(ft));
+                        f.SetValue(c, ft == typeof(string[]) ? Array.ConvertAll(new string[ArraySize(c.GetType(), f.Name)], e => "") : Blank(ft));
                     }
                 }
             }
@@ -89,8 +93,34 @@ namespace UnityEngine
             return null;
         }
 
+        // an abstract-typed field (a list's container) points at the part of that kind the same object already holds, as the prefab would
+        static Component Linked(Component c, Type type)
+        {
+            for (Type t = c.GetType(); t != null && IsGameType(t); t = t.BaseType)
+            {
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (IsSerialized(f) && f.GetValue(c) is Component part && type.IsInstanceOfType(part) && Object.Alive(part)) return part;
+                }
+            }
+            return null;
+        }
+
+        // a game part's reference to the part that holds it (its manager above it) points there, as the prefab would
+        static Component Owner(GameObject go, Type type)
+        {
+            if (!IsGameType(type)) return null;
+            for (Transform t = go.transform.m_Parent; t != null; t = t.m_Parent)
+            {
+                Component c = t.m_GameObject.FindComponent(type);
+                if (c != null) return c;
+            }
+            return null;
+        }
+
         static object MakeChild(GameObject parent, string name, Type type)
         {
+            if (type == typeof(Texture)) return new Texture { name = name };  // a prefab's list of textures (faces, backgrounds)
             GameObject child = new GameObject(name, parent.m_Asset);
             child.m_Placeholder = true;
             child.m_Depth = parent.m_Depth + 1;

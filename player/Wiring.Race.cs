@@ -1,0 +1,27 @@
+// Button targets and prefab parts of the race screens: the race detail's next button, the registered race's cancel
+// button, the skip button of the before-race screen.
+using UnityEngine;
+
+public static partial class SceneWiring
+{
+    static void WireRace()
+    {
+        Wire(typeof(RaceDetailManager), "gotoNextButton", "OnClickNext");
+        Engine.ComponentAdded -= AddRaceParts;
+        Engine.ComponentAdded += AddRaceParts;
+    }
+
+    static void AddRaceParts(Component c)
+    {
+        if (c is RaceInfoManager_New info)
+        {
+            GameObject cancel = new GameObject("cancelRaceButton");
+            cancel.transform.SetParent(info.transform, false);
+            EventDelegate.Add(cancel.AddComponent<UIButton>().onClick, info.OnClickCancelRace);
+        }
+        else if (c.GetType() == typeof(BeforeRaceManager))
+        {
+            ((BeforeRaceManager)c).skipRaceButton.isSkip = true;
+        }
+    }
+}

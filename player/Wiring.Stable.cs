@@ -1,0 +1,95 @@
+// Button targets and prefab parts of the stable: stalls, feeding, grazing and hot spring, training.
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+
+public static partial class SceneWiring
+{
+    // owner type -> (field, the named children its prefab holds under it)
+    static readonly Dictionary<Type, List<(string field, string[] children)>> stableParts = new Dictionary<Type, List<(string, string[])>>();
+
+    static void WireStable()
+    {
+        Wire(typeof(StableManager), "trainingBtn", "OnClickTraining");
+        Wire(typeof(StableManager), "ButtonGrazing", "OnShowGrazing");
+        Wire(typeof(StableManager), "reportButton", "OnClickReport");
+        Wire(typeof(ScriptTrainingPrepareManager), "TrainingButton", "OnClickTraining");
+        stableParts.Clear();
+        stableParts[typeof(StableManager)] = new List<(string, string[])> { ("trainingBtn", new[] { "Viewed" }), ("raceBtn", new[] { "Viewed" }) };
+        Engine.ComponentAdded -= AddStableParts;
+        Engine.ComponentAdded += AddStableParts;
+    }
+
+    // The stable scene keeps its managers under "Managers" the camera's zoom path, the track carousel, a stat bar's three sliders, the training formations; the named children the code looks up.
+    static void AddStableParts(Component c)
+    {
+        if (c is StableManager && c.transform.parent == null)
+        {
+            c.transform.SetParent(new GameObject("Managers").transform, false);
+        }
+        if (c is StableCamera && c.GetComponent<iTweenPath>() == null)
+        {
+            AddPath(c, "CamPath", new Vector3(14.66f, 2.2f, -9f), new Vector3(14f, 2.4f, -7f), new Vector3(13.5f, 2.6f, -5.5f));
+        }
+        if (c is TrainingChooseRaceManager track)
+        {
+            UIScrollView scroll = track.GetComponent<UIScrollView>() ?? track.gameObject.AddComponent<UIScrollView>();
+            scroll.centerOnChild = scroll.centerOnChild ?? track.Grid.gameObject.AddComponent<UICenterOnChild>();
+        }
+        if (c is ScriptImpromentBarManager bar && c.GetComponents<UISlider>().Length == 0)
+        {
+            foreach (UISprite sprite in new[] { bar.GroundBack, bar.GroundFront, bar.GroundCap })
+            {
+                c.gameObject.AddComponent<UISlider>().foregroundWidget = sprite;
+            }
+        }
+        if (c is ScriptTrainingAnimationManager animation)
+        {
+            // the formations of 1 to 5 horses: formation n holds the n places the horses stand on
+            Transform group = (Transform)typeof(ScriptTrainingAnimationManager).GetField("formationGroup", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(animation);
+            for (int n = 1; n <= 5 && group.Find(n.ToString()) == null; n++)
+            {
+                Transform formation = new GameObject(n.ToString()).transform;
+                formation.SetParent(group, false);
+                for (int i = 0; i < n; i++)
+                {
+                    new GameObject("Place" + i).transform.SetParent(formation, false);
+                    formation.GetChild(i).localPosition = new Vector3(2f * i, 0f, -1.5f * (i % 2));
+                }
+            }
+        }
+        if (c is ScriptTrainingAnimationManager && c.GetComponent<iTweenPath>() == null)
+        {
+            // each track's run and camera paths (the tracks are 9 to 20)
+            for (int n = 9; n <= 20; n++)
+            {
+                AddPath(c, "Track" + n, new Vector3(0f, 0f, 0f), new Vector3(0f, 0f, 50f), new Vector3(0f, 0f, 100f));
+                AddPath(c, "Camera" + n, new Vector3(8f, 3f, -5f), new Vector3(8f, 3f, 50f), new Vector3(8f, 3f, 105f));
+            }
+        }
+        if (!stableParts.TryGetValue(c.GetType(), out List<(string field, string[] children)> rows))
+        {
+            return;
+        }
+        foreach ((string field, string[] children) row in rows)
+        {
+            object value = c.GetType().GetField(row.field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(c);
+            GameObject go = value is Component comp ? comp.gameObject : value as GameObject;
+            foreach (string child in row.children)
+            {
+                if (go.transform.Find(child) == null)
+                {
+                    new GameObject(child).transform.SetParent(go.transform, false);
+                }
+            }
+        }
+    }
+
+    static void AddPath(Component c, string name, params Vector3[] nodes)
+    {
+        iTweenPath path = c.gameObject.AddComponent<iTweenPath>();
+        path.pathName = name;
+        path.nodes.AddRange(nodes);
+    }
+}

@@ -1,0 +1,43 @@
+// Stable jobs: the stable screen, feeding, grazing and the hot spring, training.
+using UnityEngine;
+using Xunit;
+
+[Collection("game")]
+public class StableTests
+{
+    [Fact]
+    public void Scratch()
+    {
+        var w = new System.IO.StreamWriter("/tmp/jstable-log.txt") { AutoFlush = true }; System.Console.SetOut(w);
+        using (GameHarness game = new GameHarness())
+        {
+            game.LogIn();
+            System.Console.WriteLine("FARMOBJECTS " + Object.FindObjectsOfType<Transform>().Length);
+            game.Load("Stables");
+            game.Frames(600);
+            foreach (ColorNumber cn in Object.FindObjectsOfType<ColorNumber>())
+            {
+                string p = cn.name; for (Transform t = cn.transform.parent; t != null; t = t.parent) p = t.name + "/" + p;
+                System.Console.WriteLine("CN " + p + " sample=" + (typeof(ColorNumber).GetField("sample", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).GetValue(cn) != null));
+            }
+            System.Console.WriteLine("=== STABLE\n" + game.Screen());
+            System.Console.WriteLine("OBJECTS " + Object.FindObjectsOfType<Transform>().Length);
+            game.Tap("trainingBtn");
+            game.Frames(300);
+            System.Console.WriteLine("=== TRAINING\n" + game.Screen());
+            var tm = ScriptTrainingPrepareManager.Instance;
+            var bf = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+            System.Console.WriteLine("same=" + ((object)typeof(StableManager).GetField("trainingManager", bf).GetValue(StableManager.Instance) == tm) + " fd=" + typeof(StableManager).GetField("facilityData", bf).GetValue(StableManager.Instance) + " sel=" + DataManager.selectedHorse + " count=" + Object.FindObjectsOfType<ScriptTrainingPrepareManager>().Length);
+            System.Console.WriteLine("TM ready=" + tm.readyToNext + " grid=" + tm.ChooseTrack.Grid.transform.childCount + " bonus=" + (DataManager.trainingBonus != null) + " state=" + StableManager.Instance.CurrentState);
+            for (int i = 0; i < tm.ChooseTrack.Grid.transform.childCount; i++) { var c = tm.ChooseTrack.Grid.transform.GetChild(i); System.Console.WriteLine("  track " + c.name + " active=" + c.gameObject.activeSelf); }
+            System.Console.WriteLine("TRACK " + DataManager.TrainingTrack + " diff " + DataManager.TrainingDifficulty);
+            game.Tap("TrainingButton");
+            game.Scene("TrainingAnimation");
+            game.Frames(300);
+            System.Console.WriteLine("=== ANIM\n" + game.Screen());
+            game.Scene("Stables", 3000);
+            game.Frames(300);
+            System.Console.WriteLine("=== BACK\n" + game.Screen());
+        }
+    }
+}
