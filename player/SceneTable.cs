@@ -44,6 +44,7 @@ public static class SceneTable
         }
         int grounds = Enum.GetValues(typeof(PathParams.GroundType)).Length;
         Engine.SetArraySize(typeof(HomeManager), "selectedSymbols", 5);
+        Engine.SetArraySize(typeof(DragObject), "objectsCollider", 1);
         Engine.SetArraySize(typeof(HouseGroupItem), "listTextureOn", 5);
         Engine.SetArraySize(typeof(HouseGroupItem), "listTextureOff", 5);
         Engine.SetArraySize(typeof(HorseInCellManager), "cellItems", 10);
@@ -55,6 +56,10 @@ public static class SceneTable
         Engine.SetArraySize(typeof(HorseInfoItemManager), "infoPages", Enum.GetValues(typeof(HorseInfoPage)).Length);
         Engine.SetArraySize(typeof(BeforeRaceManager), "listEmotionTexture", 5);
         Engine.SetArraySize(typeof(RaceInfoBarManager), "raceInfoBackgroundArr", 4);
+        Engine.SetArraySize(typeof(RaceObjectManager), "raceInfoBgArr", 4);
+        Engine.SetArraySize(typeof(HorseItemInfo), "listYosou", 5);
+        Engine.SetArraySize(typeof(HorseItemInfo), "listTactics", 4);
+        Engine.SetArraySize(typeof(HorseItemInfo), "EmotionStatus", 5);
         Engine.SetArraySize(typeof(JockeyObjectManager), "listSkill", 3);
         Engine.SetArraySize(typeof(HorseJoinRaceManager), "listYosou", 5);
         Engine.SetArraySize(typeof(HorseJoinRaceManager), "listTacticsSprite", 4);
@@ -65,6 +70,10 @@ public static class SceneTable
         Engine.SetArraySize(typeof(RarityUpgradeManager), "rankStar", 5);
         Engine.SetArraySize(typeof(GachaResultManagerNew), "rarityBackgrounds", 5);
         Engine.SetArraySize(typeof(PartnerInfoTab), "listPartnerObj", 5);
+        Engine.SetArraySize(typeof(ScriptHorseInfoSimple), "rarityBackgrounds", 5);
+        Engine.SetArraySize(typeof(ScriptHorseInfoSimple), "rankupStars", 5);
+        Engine.SetArraySize(typeof(ScriptHorseInfoSimple), "listStarRankUp", 5);
+        Engine.SetArraySize(typeof(HorseInfoBase), "listSkills", 3);
         Engine.SetArraySize(typeof(OptionSortHorse), "spriteNameButton", 2);
         Engine.SetArraySize(typeof(OptionMultiFilterHorse), "spriteNameButton", 2);
         foreach (string house in new[] { "Level", "Undercontruct", "Trees" })
@@ -79,9 +88,24 @@ public static class SceneTable
         Engine.ComponentAdded += PrefabValues;
     }
 
-    // Serialized values a prefab would hold: a model loader names its model.
+    // Serialized values a prefab would hold: a model loader names its model; the farm's ground takes taps on its layer.
     static void PrefabValues(Component c)
     {
+        if (c is HomeCamera)
+        {
+            Camera camera = c.gameObject.AddComponent<Camera>();
+            camera.orthographic = true;
+            camera.orthographicSize = 5f;
+            c.gameObject.tag = "MainCamera";
+            c.transform.position = new Vector3(0f, 20f, 0f);
+            c.transform.eulerAngles = new Vector3(45f, 45f, 0f);
+        }
+        if (c is MapManager)
+        {
+            GameObject ground = ((Component)typeof(MapManager).GetField("farmBackground", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(c)).gameObject;
+            ground.layer = Define.GROUND_LAYER;
+            ground.AddComponent<BoxCollider>().size = new Vector3(100f, 0.01f, 100f);
+        }
         if (c is ModelLoader)
         {
             typeof(ModelLoader).GetField("modelPath", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(c, "Models/" + c.name);

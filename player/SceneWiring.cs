@@ -13,6 +13,7 @@ public static partial class SceneWiring
     public static void Register()
     {
         table.Clear();
+        menuPrefabs.Clear();
         foreach (MethodInfo m in typeof(SceneWiring).GetMethods(BindingFlags.Static | BindingFlags.NonPublic).Where(m => m.Name.StartsWith("Wire") && m.Name != "Wire"))
         {
             m.Invoke(null, null);

@@ -6,5 +6,6 @@ public static partial class SceneWiring
         Wire(typeof(MessageBoxYesNo), "buttonYes", "OnClickYesButton", typeof(MessageBoxCommon));
         Wire(typeof(MessageBoxYesNo), "buttonYesPurchase", "OnClickYesButton", typeof(MessageBoxCommon));
         Wire(typeof(MessageBoxYesNo), "buttonNo", "OnClickNoButton", typeof(MessageBoxCommon));
+        Wire(typeof(MessageBoxCommon), "buttonYes", "OnClickYesButton");
     }
 }

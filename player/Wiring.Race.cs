@@ -1,5 +1,5 @@
 // Button targets and prefab parts of the race screens: the race detail's next button, the registered race's cancel
-// button, the skip button of the before-race screen.
+// button, the before-race screen's skip button and its recovery window (closed until needed).
 using UnityEngine;
 
 public static partial class SceneWiring
@@ -21,7 +21,9 @@ public static partial class SceneWiring
         }
         else if (c.GetType() == typeof(BeforeRaceManager))
         {
-            ((BeforeRaceManager)c).skipRaceButton.isSkip = true;
+            BeforeRaceManager before = (BeforeRaceManager)c;
+            before.skipRaceButton.isSkip = true;
+            before.windowPopup.gameObject.SetActive(false);
         }
     }
 }

@@ -61,11 +61,29 @@ public static partial class SceneWiring
         }
         if (c is ScriptTrainingAnimationManager && c.GetComponent<iTweenPath>() == null)
         {
-            // each track's run and camera paths (the tracks are 9 to 20)
+            // each track's run and camera paths and its fixed camera mounts (the tracks are 9 to 20)
+            Transform cameras = new GameObject("StaticCameras").transform;
+            cameras.SetParent(c.transform, false);
             for (int n = 9; n <= 20; n++)
             {
+                for (int k = 0; k < 8; k++)
+                {
+                    GameObject mount = new GameObject("StaticCamera" + n + "," + k);
+                    mount.tag = "StaticCamera";
+                    mount.transform.SetParent(cameras, false);
+                }
                 AddPath(c, "Track" + n, new Vector3(0f, 0f, 0f), new Vector3(0f, 0f, 50f), new Vector3(0f, 0f, 100f));
                 AddPath(c, "Camera" + n, new Vector3(8f, 3f, -5f), new Vector3(8f, 3f, 50f), new Vector3(8f, 3f, 105f));
+            }
+        }
+        if (c is StatsBarController)
+        {
+            // the level up and down effects are prefabs, not children beside the bars
+            foreach (string name in new[] { "levelUpPrefab", "levelDownPrefab" })
+            {
+                FieldInfo field = typeof(StatsBarController).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic);
+                UnityEngine.Object.DestroyImmediate(((Transform)field.GetValue(c)).gameObject);
+                field.SetValue(c, Resources.Load<GameObject>(name).transform);
             }
         }
         if (!stableParts.TryGetValue(c.GetType(), out List<(string field, string[] children)> rows))

@@ -158,7 +158,7 @@ namespace GameServer
                 {
                     ["race_id"] = id, ["id"] = id, ["race_code"] = "B" + id, ["race_name"] = name, ["race_distance"] = r.Int(0, 1600), ["race_ground"] = r.Int(1, 1),
                     ["track_id"] = r.Int(6, 1), ["track_name"] = "東京", ["race_grade"] = 6, ["race_no"] = 11, ["prize"] = 0, ["list_prize"] = new JsonArray(0, 0, 0, 0, 0),
-                    ["fullgate"] = 8, ["access_type"] = r.Int(4), ["is_official_race"] = false, ["race_owner_id"] = C(r.World.User["id"]),
+                    ["fullgate"] = 8, ["access_type"] = r.Int(4), ["race_sex"] = r.Int(7) == 2 ? "牝馬限定" : "", ["is_official_race"] = false, ["race_owner_id"] = C(r.World.User["id"]),
                     ["race_owner_name"] = C(r.World.User["nickname"]), ["start_time"] = "", ["remain_time"] = 1800, ["entries"] = new JsonArray()
                 };
                 r.World.Arr("battle_races").Add(race);

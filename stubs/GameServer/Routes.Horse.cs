@@ -12,8 +12,18 @@ namespace GameServer
             return Where(w, "horses", h => kinds.Contains((string)h["kind"]));
         }
 
+        private static int Price(JsonObject h)
+        {
+            return 1000 * (int)h["rarity"];
+        }
+
         private static JsonObject HorseList(World w, JsonArray list)
         {
+            foreach (JsonObject h in list.OfType<JsonObject>())
+            {
+                h["price"] = Price(h);
+                h["from_card"] = (string)h["kind"] == "stallion" || (string)h["kind"] == "mare";
+            }
             return new JsonObject
             {
                 ["horses"] = list, ["total_count"] = list.Count, ["list_total_count"] = list.Count, ["max_space"] = 10, ["cache_key"] = "",
@@ -85,7 +95,7 @@ namespace GameServer
                 JsonObject h = Horse(r, 0);
                 if (h != null)
                 {
-                    h["is_locked"] = r.P(1) == "1" || r.P(1) == "True" || r.P(1) == "true";
+                    h["lock_temp"] = r.P(1) == "1";
                 }
                 return C(h) ?? new JsonObject();
             });
@@ -104,14 +114,18 @@ namespace GameServer
             Func<Request, object> sell = r =>
             {
                 int money = 0;
-                foreach (string id in r.Params)
+                JsonObject status = (JsonObject)r.World.User["user_status"];
+                foreach (string id in (r.P(0) ?? "").Split(',', StringSplitOptions.RemoveEmptyEntries))
                 {
-                    JsonObject h = r.World.Find("horses", "id", id);
-                    if (h != null && !(bool)h["is_locked"])
+                    JsonObject h = r.Route == "card/sell_card" ? r.World.Find("horses", "user_card_id", id) : r.World.Find("horses", "id", id);
+                    if (h == null || (bool)h["is_locked"] || h["lock_temp"] != null && (bool)h["lock_temp"])
                     {
-                        money += 1000 * (int)h["rarity"];
-                        r.World.Arr("horses").Remove(h);
+                        return Reply.Error("HORSE_CANNOT_SELL", "この馬は売却できません。");
                     }
+                    money += Price(h);
+                    r.World.Arr("horses").Remove(h);
+                    string count = (string)h["kind"] == "foal" ? "owner_horse_foal" : (int)h["sex"] == 2 ? "owner_card_male" : "owner_card_female";
+                    status[count] = r.World.Int(status, count) - 1;
                 }
                 SpendMoney(r.World, -money);
                 return Confirmed(r.World, new JsonObject { ["get_money"] = money, ["user_money"] = C(r.World.User["user_status"]["user_money"]) });

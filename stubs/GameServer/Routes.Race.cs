@@ -136,18 +136,12 @@ namespace GameServer
         private static JsonObject BeforeRace(World w, JsonObject race, JsonObject h)
         {
             JsonObject info = RaceInfo(w, race);
-            JsonArray coms = new JsonArray(Runners(w, race, h).Select((x, i) =>
-            {
-                JsonObject c = (JsonObject)x.DeepClone();
-                c["gate_no"] = i + 1;
-                c["yosou"] = new JsonArray("◎", "○", "▲", "△", "×");
-                return (JsonNode)c;
-            }).ToArray());
+            JsonArray coms = Entrants(w, race, h);
             JsonObject horse = (JsonObject)(C(h) ?? new JsonObject());
             horse["horse_skills"] = C(h?["skill"]) ?? new JsonArray();
             return new JsonObject
             {
-                ["race_array"] = info, ["horse_array"] = horse, ["jockey_array"] = C(w.Arr("jockeys").FirstOrDefault()) ?? new JsonObject(),
+                ["race_array"] = info, ["horse_array"] = horse, ["jockey_array"] = C(w.Find("jockeys", "id", h?["racebook"]?["jockey_id"]) ?? w.Arr("jockeys").FirstOrDefault()) ?? new JsonObject(),
                 ["horse_coms"] = coms, ["minusrace_point"] = 1, ["need_point"] = Math.Max(0, 1 - (int)Turn(w)["point"]), ["point_after_recover"] = C(Turn(w)["point_max"])
             };
         }
@@ -177,6 +171,7 @@ namespace GameServer
                 JsonObject c = (JsonObject)x.DeepClone();
                 c["gate_no"] = i + 1;
                 c["yosou"] = new JsonArray("◎", "○", "▲", "△", "×");
+                c["best_tactic"] = C(x["best_tactic"]) ?? 1 + i % 4;
                 return (JsonNode)c;
             }).ToArray());
         }

@@ -2,6 +2,7 @@
 using System;
 using System.Linq;
 using System.Text.Json.Nodes;
+using System.Text.RegularExpressions;
 
 namespace GameServer
 {
@@ -74,14 +75,21 @@ namespace GameServer
 
         private static object Shop()
         {
-            Add("shop/list_products", r => new JsonObject { ["product_list"] = C(r.World.Root["products"]), ["campaign_list"] = new JsonArray() });
+            Add("shop/list_products", r => new JsonObject { ["product_list"] = C(r.World.Root["products"]), ["campaign_list"] = C(r.World.Root["shop_campaigns"]) ?? new JsonArray() });
             Add("shop/payment_status", r => new JsonObject { ["payment_server_isvalid"] = true, ["error"] = "" });
             Add("shop/buy_product", r =>
             {
-                JsonObject p = r.World.Find("products", "platform_product_id", r.P(0)) ?? r.World.Find("products", "id", r.P(0));
-                if (p == null || string.IsNullOrEmpty(r.F("receipt") ?? r.F("recept") ?? r.P(1)))
+                JsonObject p = r.World.Arr("products").Concat(r.World.Arr("shop_campaigns").SelectMany(c => c["product_list"].AsArray()))
+                    .OfType<JsonObject>().FirstOrDefault(i => (string)i["id"] == r.P(0));
+                string order = Regex.Match(FromSafeBase64(r.F("receipt")), "\"orderId\"\\s*:\\s*\"([^\"]+)\"").Groups[1].Value;
+                if (p == null || order == "" || r.World.Root["refuse_next_receipt"] != null)
                 {
+                    r.World.Root["refuse_next_receipt"] = null;
                     return Reply.Error("PAYMENT_INVALID", "購入を確認できませんでした。");
+                }
+                if ((int)p["limit_sale"] > 0)
+                {
+                    p["remaining_number"] = Math.Max(0, (int)p["remaining_number"] - 1);
                 }
                 JsonObject s = (JsonObject)r.World.User["user_status"];
                 s["charge_point_paid"] = (int)s["charge_point_paid"] + (int)p["point"];
@@ -89,13 +97,19 @@ namespace GameServer
                 r.World.Arr("payments").Add(new JsonObject
                 {
                     ["id"] = r.World.NextId().ToString(), ["user_id"] = "1", ["product_id"] = C(p["id"]), ["product_name"] = C(p["name"]), ["name"] = C(p["name"]),
-                    ["point"] = C(p["point"]), ["point_total"] = C(s["charge_point"]), ["type"] = 1, ["status"] = 1, ["created"] = "2024-04-08 09:00:00", ["type_name"] = "購入"
+                    ["point"] = C(p["point"]), ["point_total"] = C(s["charge_point"]), ["type"] = 1, ["status"] = 1, ["created"] = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"), ["type_name"] = "購入"
                 });
-                return new JsonObject { ["charge_point"] = C(s["charge_point"]), ["transaction_code"] = "T" + r.World.NextId(), ["adjust_token"] = "" };
+                return new JsonObject { ["charge_point"] = C(s["charge_point"]), ["transaction_code"] = order, ["adjust_token"] = "" };
             });
-            Add("shop/payment_log", r => new JsonObject
+            Add("shop/payment_log", r =>
             {
-                ["payment_list"] = C(r.World.Arr("payments")), ["page"] = 1, ["page_count"] = 1, ["payment_count"] = r.World.Arr("payments").Count
+                // newest first, five a page
+                JsonNode[] all = r.World.Arr("payments").Reverse().ToArray();
+                int pages = Math.Max(1, (all.Length + 4) / 5), page = Math.Clamp(r.Int(0, 1), 1, pages);
+                return new JsonObject
+                {
+                    ["payment_list"] = new JsonArray(all.Skip(page * 5 - 5).Take(5).Select(C).ToArray()), ["page"] = page, ["page_count"] = pages, ["payment_count"] = all.Length
+                };
             });
             Add("gacha_base/all_gachas", r => new JsonObject
             {
@@ -121,9 +135,25 @@ namespace GameServer
                 ["header"] = (r.P(0) == "home" ? TutorialHeader(r.World, "naming") : null) ?? new JsonObject { ["popup"] = new JsonArray(C(r.World.Arr("serifs")[r.World.NextId() % Math.Max(1, r.World.Arr("serifs").Count)])) }
             }));
             Add("event/story", r => C(r.World.Root["story"]) ?? new JsonObject());
-            Add("event/show_ticker", r => new JsonObject { ["ticker_list"] = C(r.World.Root["tickers"]) ?? new JsonArray() });
-            Add("event/icon/get_event_icon", r => new JsonObject { ["event_id"] = 1, ["event_data"] = new JsonArray() });
-            Add("event/bingo/get_bingo_info", r => C(r.World.Root["bingo"]) ?? new JsonObject());
+            // a screen's tickers, or every ticker for no screen
+            Add("event/show_ticker", r => new JsonObject
+            {
+                ["ticker_list"] = new JsonArray(r.World.Arr("tickers").Where(t => string.IsNullOrEmpty(r.P(0)) || (string)t["screen"] == r.P(0)).Select(C).ToArray())
+            });
+            Add("event/icon/get_event_icon", r => new JsonObject { ["event_id"] = 1, ["event_data"] = C(r.World.Root["event_icons"]) ?? new JsonArray() });
+            // the flips are shown once: afterwards their cells stay cleared and the sheet is unchanged
+            Add("event/bingo/get_bingo_info", r =>
+            {
+                JsonObject b = (JsonObject)r.World.Root["bingo"];
+                JsonObject reply = (JsonObject)b.DeepClone();
+                foreach (JsonNode f in b["flip_cell"].AsArray())
+                {
+                    b["layout"].AsArray().OfType<JsonObject>().First(c => (int)c["id"] == (int)f["id"])["status"] = 1;
+                }
+                b["flip_cell"] = new JsonArray();
+                b["changed"] = false;
+                return Confirmed(r.World, reply);
+            });
             return null;
         }
     }

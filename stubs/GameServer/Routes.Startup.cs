@@ -126,7 +126,18 @@ namespace GameServer
             Add("startup/check_time_open", r => new JsonObject());
             Add("cache/create", r => new JsonObject());
             Add("shop_item/get_sale_time", r => new JsonObject { ["sale_status"] = false, ["sale_time"] = 0, ["sale_items"] = new JsonArray() });
-            Add("campaign/list_race_campaign", r => C(r.World.Root["campaigns"]) ?? new JsonArray());
+            // the server counts each campaign down from the first request; ended ones drop out
+            Add("campaign/list_race_campaign", r =>
+            {
+                r.World.Root["campaign_clock"] ??= DateTime.Now.Ticks;
+                double gone = (DateTime.Now - new DateTime((long)r.World.Root["campaign_clock"])).TotalSeconds;
+                return new JsonArray(r.World.Arr("campaigns").OfType<JsonObject>().Where(c => double.Parse(c["time_to_end_dt"].ToString()) > gone).Select(c =>
+                {
+                    JsonNode live = C(c);
+                    live["time_to_end_dt"] = Math.Ceiling(double.Parse(c["time_to_end_dt"].ToString()) - gone);
+                    return live;
+                }).ToArray());
+            });
             Add("confirmation/get", r => C(r.World.Root["crashes"]));
             Add("confirmation/confirm", r => new JsonObject());
             Add("tutorial/next_tutorial", r =>

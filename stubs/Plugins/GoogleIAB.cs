@@ -71,9 +71,10 @@ public static class GoogleIAB
     {
     }
 
+    // billing is there (init reports it supported); purchases still fail unless a test allows one
     public static bool areSubscriptionsSupported()
     {
-        return false;
+        return true;
     }
 
     public static void queryInventory(string[] skus)

@@ -343,6 +343,8 @@ namespace UnityEngine
             if (go.m_Destroyed) return;
             foreach (Component c in go.m_Components.ToArray()) if (!(c is Transform)) DestroyComponent(c);
             foreach (Transform t in go.transform.m_Children.ToArray()) DestroyTree(t.m_GameObject);
+            // a component added while the object was going (by an OnDisable/OnDestroy) goes with it
+            foreach (Component c in go.m_Components.ToArray()) if (!(c is Transform)) DestroyComponent(c);
             go.transform.m_Destroyed = true;
             go.m_Destroyed = true;
         }

@@ -77,8 +77,21 @@ namespace UnityEngine
                     else if (value == null)
                     {
                         f.SetValue(c, ft == typeof(string[]) ? Array.ConvertAll(new string[ArraySize(c.GetType(), f.Name)], e => "") : Blank(ft));
+                        FillNested(go, f.GetValue(c));
                     }
                 }
+            }
+        }
+
+        // a [Serializable] class's own part fields point at blank children too, as the prefab would
+        static void FillNested(GameObject go, object value)
+        {
+            if (value == null || value is string || value is Array || value is IList || !IsGameType(value.GetType())) return;
+            foreach (FieldInfo f in value.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+            {
+                if (!IsSerialized(f)) continue;
+                if (IsFillable(f.FieldType) && !Object.Alive(f.GetValue(value) as Object)) f.SetValue(value, MakeChild(go, f.Name, f.FieldType));
+                else if (f.GetValue(value) == null && !typeof(Object).IsAssignableFrom(f.FieldType)) f.SetValue(value, Blank(f.FieldType));
             }
         }
 
@@ -118,7 +131,7 @@ namespace UnityEngine
             return null;
         }
 
-        static object MakeChild(GameObject parent, string name, Type type)
+        internal static object MakeChild(GameObject parent, string name, Type type)
         {
             if (type == typeof(Texture)) return new Texture { name = name };  // a prefab's list of textures (faces, backgrounds)
             GameObject child = new GameObject(name, parent.m_Asset);

@@ -50,7 +50,12 @@ namespace UnityEngine
             }
         }
         public int childCount { get { return m_Children.Count; } }
-        public Transform GetChild(int index) { return m_Children[index]; }
+        public Transform GetChild(int index)
+        {
+            // a placeholder holds the children its prefab would: a blank one is made when asked for
+            while (index >= m_Children.Count && m_GameObject.m_Placeholder) Placeholders.MakeChild(m_GameObject, "child" + m_Children.Count, typeof(GameObject));
+            return m_Children[index];
+        }
 
         public void SetParent(Transform p) { SetParent(p, true); }
         public void SetParent(Transform p, bool worldPositionStays)

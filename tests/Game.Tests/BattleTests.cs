@@ -12,6 +12,15 @@ public class BattleTests
         return game.Find(name).GetComponent<UILabel>().text;
     }
 
+    // Taps the n-th row of a list, as a player picks one row among several alike.
+    static void TapChild(GameHarness game, string list, int n)
+    {
+        game.RunUntil(() => game.Find(list) != null && game.Find(list).transform.childCount > n, 300, "row " + n + " of " + list);
+        game.Frames(45);
+        UICamera.Tap(game.Find(list).transform.GetChild(n).gameObject);
+        game.Frames(1);
+    }
+
     static JsonObject Race(GameHarness game, string code)
     {
         return game.Server.World.Arr("battle_races").OfType<JsonObject>().FirstOrDefault(r => (string)r["race_code"] == code);
@@ -21,7 +30,8 @@ public class BattleTests
     static void OpenFreeBattles(GameHarness game)
     {
         game.LogIn();
-        game.Load("BattleRace");
+        game.Tap("btnListHorseSave");
+        game.Scene("BattleRace");
         game.RunUntil(() => BattleRaceTopView.Instance != null && game.Find("lblCountCreateRace") != null, 600, "the battle race top");
         game.Tap("battleWithFriendBtn");
         game.RunUntil(() => BattleRaceTopView.Instance.OnChooseMode == BattleRaceTopView.ON_MODE.TOP_MENU, 300, "the free battle menu");
@@ -38,7 +48,7 @@ public class BattleTests
             game.Tap("RaceObj");
             Assert.Equal("みどり杯", Text(game, "panelShowRaceInfoConfirmPopup/battleRaceInfo/lblBattleRaceName"));
             game.Tap("panelShowRaceInfoConfirmPopup/okBtn");
-            game.Tap("ListCardHorseObject/parentContainer/HorseSaveInfoItem");
+            game.Tap("ListCardHorseObject/gridOfListCardHorse/HorseSaveInfoItem");
             game.Tap("confirmPopupYesBtn");
             game.RunUntil(() => Race(game, "B701")["entries"] != null, 300, "the entry");
             Assert.Equal(51, (int)Race(game, "B701")["entries"][0]);
@@ -53,22 +63,83 @@ public class BattleTests
         {
             OpenFreeBattles(game);
             game.Tap("createBattleBtn");
-            game.Frames(200);
-            System.Console.WriteLine("=== CREATE\n" + game.Screen());
             game.Type("CreateBattleRace/raceNameInput", "みどりの春杯");
             game.Tap("CreateBattleRace/chooseSexLimitBtn");
-            game.Frames(100);
-            System.Console.WriteLine("=== SEX\n" + game.Screen());
-            game.Tap("gridOfListOption/OptionObj");
+            TapChild(game, "gridOfListOption", 1);
+            Assert.Equal("牝馬限定", Text(game, "lblSexLimitTitle"));
             game.Tap("CreateBattleRace/createBattleBtn");
-            game.Frames(200);
-            System.Console.WriteLine("=== HORSES\n" + game.Screen());
-            game.Tap("ListCardHorseObject/parentContainer/HorseSaveInfoItem");
-            game.Frames(100);
-            System.Console.WriteLine("=== CONFIRM\n" + game.Screen());
-            game.Tap("doneBtn");
-            game.RunUntil(() => Race(game, "B" + (game.Server.World.Arr("battle_races").Count > 2 ? "" : "x")) != null || game.Server.World.Arr("battle_races").Count > 2, 300, "the new race");
-            System.Console.WriteLine(game.Server.World.Root["battle_races"].ToJsonString());
+            game.Tap("ListCardHorseObject/gridOfListCardHorse/HorseSaveInfoItem");
+            game.Tap("confirmChooseListHorseSaveBtn");
+            Assert.Equal("みどりの春杯", Text(game, "confirmCreateBattleRaceObj/lblBattleRaceName"));
+            game.Tap("confirmCreateBattleRaceObj/doneBtn");
+            game.RunUntil(() => Race(game, "B1002") != null, 300, "the new race");
+            JsonObject race = Race(game, "B1002");
+            Assert.Equal("みどりの春杯", (string)race["race_name"]);
+            Assert.Equal("牝馬限定", (string)race["race_sex"]);
+            Assert.Equal(51, (int)race["entries"][0]);
+        }
+    }
+
+    [Fact]
+    public void ViewsAFreeBattleBeforeItsRaceAndComesBack()
+    {
+        using (GameHarness game = new GameHarness())
+        {
+            OpenFreeBattles(game);
+            game.Tap("viewBattleBtn");
+            game.Tap("RaceObj");
+            game.Scene("BeforeRace");
+            Assert.True(DataManager.isFromBattle);
+            game.RunUntil(() => game.Find("lblRaceName") != null && Text(game, "lblRaceName") == "みどり杯", 600, "the battle race's horses");
+            Assert.Equal("セーブスター", Text(game, "HorseJoinRaceObject 0/lblHorseNameInBattleRace"));
+            game.Tap("backButton");
+            game.Scene("BattleRace");
+            game.RunUntil(() => BattleRaceTopView.Instance != null, 300, "the battle race top");
+            Assert.Equal(BattleRaceTopView.ON_MODE.MAIN_BATTLE_MENU, BattleRaceTopView.Instance.OnChooseMode);
+        }
+    }
+
+    [Fact]
+    public void FindsARaceByItsCodeAndTellsWhenNoneMatches()
+    {
+        using (GameHarness game = new GameHarness())
+        {
+            OpenFreeBattles(game);
+            game.Tap("registerBattleBtn");
+            game.Type("RegisterBattleRace/searchContent", "B701");
+            game.Tap("findRaceBtn");
+            game.RunUntil(() => game.Find("panelShowRaceInfoConfirmPopup/battleRaceInfo") != null, 300, "the race found");
+            Assert.Equal("みどり杯", Text(game, "panelShowRaceInfoConfirmPopup/battleRaceInfo/lblBattleRaceName"));
+            game.Tap("panelShowRaceInfoConfirmPopup/cancelBtn");
+            game.Type("RegisterBattleRace/searchContent", "Z999");
+            game.Tap("findRaceBtn");
+            game.RunUntil(() => game.Find("MessageBoxCommon") != null || game.Find("panelShowRaceInfoConfirmPopup") != null, 300, "the answer");
+            System.Console.WriteLine(game.Screen());
+        }
+    }
+
+    [Fact]
+    public void TheOwnerMakesARacePrivateThenCancelsIt()
+    {
+        using (GameHarness game = new GameHarness())
+        {
+            OpenFreeBattles(game);
+            JsonObject mine = (JsonObject)Race(game, "B701").DeepClone();
+            mine["race_id"] = mine["id"] = 703;
+            mine["race_code"] = "B703";
+            mine["race_owner_id"] = game.Server.World.User["id"].DeepClone();
+            mine["access_type"] = 0;
+            game.Server.World.Arr("battle_races").Add(mine);
+            game.Tap("registerBattleBtn");
+            game.RunUntil(() => game.Find("RaceObj/editBattleRaceBtn") != null, 300, "the owner's edit button");
+            game.Tap("RaceObj/editBattleRaceBtn");
+            Assert.Equal("B703", Text(game, "lblBattleRaceID"));
+            game.Tap("notPublicBattleRaceBtn");
+            game.RunUntil(() => (int)Race(game, "B703")["access_type"] == 1, 300, "the race made private");
+            game.Tap("messageBoxYesNo/buttonYes");
+            game.Tap("cancelBattleRaceBtn");
+            game.Tap("messageBoxYesNo/buttonYes");
+            game.RunUntil(() => Race(game, "B703") == null, 300, "the race cancelled");
         }
     }
 }

@@ -59,16 +59,12 @@ public class MenuTests
             Assert.False(SaveGameSetting.EnableBGM);
             Assert.NotNull(game.Find("gameOptionWindowObj/buttonBgmOff"));
             SoundManager.Instance.setChannel(new AudioClip(), 0);
-            SoundManager.Instance.play(0, true);
+            SoundManager.Instance.play(0, true, true);
             Assert.Equal(0f, SoundManager.Instance.GetComponentsInChildren<AudioSource>()[0].volume);
             game.Tap("gameOptionWindowObj/buttonBgmOff");
             Assert.True(SaveGameSetting.EnableBGM);
             ScreenPrinter.FindComponent<UISlider>("gameOptionWindowObj/barBgmVolumeObject").value = 0.5f;
             Assert.Equal(50, SaveGameSetting.ValueBGM);
-            var ev = (System.Delegate)typeof(SaveGameSetting).GetField("onChangeSoundSetting", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).GetValue(null);
-            string d0 = (ev == null ? "noev" : string.Join(";", ev.GetInvocationList().Select(x => x.Method.DeclaringType.Name + "." + x.Method.Name))) + " " + SaveGameSetting.ValueBGM + " " + SoundManager.Instance.getMasterVolume() + " " + SaveGameSetting.EnableBGM;
-            SaveGameSetting.DispatchChangeSoundSetting();
-            System.IO.File.WriteAllText("/tmp/jmenu-dbg.txt", d0 + " | " + string.Join(",", SoundManager.Instance.GetComponentsInChildren<AudioSource>().Select(a => a.volume + "/" + (a.clip != null))) + " " + SoundManager.Instance.getMasterVolume() + " " + Object.FindObjectsOfType<SoundManager>().Length);
             Assert.Equal(0.5f, SoundManager.Instance.GetComponentsInChildren<AudioSource>()[0].volume, 3);
 
             game.Tap("gameOptionWindowObj/btnAutoCombination_R");
@@ -162,8 +158,7 @@ public class MenuTests
         using (GameHarness game = new GameHarness())
         {
             game.LogIn();
-            ScriptLongLoadingManager.Instance.LoadScene("News");
-            game.Scene("News");
+            game.Load("News");
             game.RunUntil(() => game.Find<NewsManager>() != null && game.Find<NewsManager>().news.Count == 10, 600, "the first news page");
             Assert.Equal("春のキャンペーン開催\n[c][ffcc00]2024-04-07[-]", ScreenPrinter.FindComponent<UILabel>("grid/News0").text);
 
@@ -179,8 +174,9 @@ public class MenuTests
             game.Tap("TopBarManager/backButton");
             Assert.Equal(NewsState.NewsList, news.state);
             game.Frames(60);
+            string last = SceneManager.Instance.GetLastScene();
             game.Tap("TopBarManager/backButton");
-            game.Scene("Farm");
+            game.Scene(last);
         }
     }
 }

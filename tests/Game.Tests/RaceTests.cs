@@ -24,6 +24,7 @@ public class RaceTests
         book["turn_left"] = 0;
         book["race_week"] = 2;
         book["race_month"] = 4;
+        book["race_weather"] = "fine";
         game.Server.World.Find("horses", "id", 11)["racebook"] = book;
     }
 
@@ -48,24 +49,81 @@ public class RaceTests
     }
 
     [Fact]
-    public void Scratch()
+    public void RegisteredRaceIsShownAndCancelled()
     {
-        var w = new System.IO.StreamWriter("/tmp/jrace-log.txt") { AutoFlush = true }; System.Console.SetOut(w);
         using (GameHarness game = new GameHarness())
         {
             game.LogIn();
             Book(game);
             PickHorse(game, 11);
-            System.Console.WriteLine("=== SEL");
             game.Load("RaceDetail");
-            game.Frames(300);
-            System.Console.WriteLine("=== INFO\n" + game.Screen());
+            game.RunUntil(() => game.Find("girdRace/HorseJoinRaceInfo2(Clone)") != null, 300, "the entrants");
+            Assert.Equal("春風ステークス", game.Find("raceObject/lblRaceName").GetComponent<UILabel>().text);
             game.Tap("cancelRaceButton");
-            game.Frames(50);
-            System.Console.WriteLine("=== CANCEL\n" + game.Screen());
             game.Tap("messageBoxYesNo/buttonYes");
             game.Scene("Stables", 1000);
-            System.Console.WriteLine("=== BOOK " + game.Server.World.Find("horses", "id", 11)["racebook"]);
+            Assert.Null(game.Server.World.Find("horses", "id", 11)["racebook"]);
+        }
+    }
+
+    // The stable hands the registered race to the before-race screen: go runs the race on the server and loads GamePlay.
+    [Fact]
+    public void BeforeRaceShowsTheFieldAndGoesToTheRace()
+    {
+        using (GameHarness game = new GameHarness())
+        {
+            game.LogIn();
+            Book(game);
+            DataManager.raceID = PickHorse(game, 11).raceRegistered.race_id;
+            game.Load("BeforeRace");
+            game.RunUntil(() => game.Find("HorseJoinRaceObject 7") != null, 300, "the entrants");
+            Assert.Equal("春風ステークス", BeforeRaceManager.Instance.lblRaceName.text);
+            Assert.Equal("ミドリノカゼ", BeforeRaceManager.Instance.ownerHorse.lblHorseName.text);
+            game.Tap("gotoRaceButton");
+            game.Scene("GamePlay", 1000);
+            Assert.Equal(7, (int)game.Server.World.User["turn"]["point"]);
+            Assert.Null(game.Server.World.Find("horses", "id", 11)["racebook"]);
+        }
+    }
+
+    // Too few race points: go opens the recovery window and sends no race.
+    [Fact]
+    public void TooFewRacePointsOpenTheRecoveryWindow()
+    {
+        using (GameHarness game = new GameHarness())
+        {
+            game.Server.World.User["turn"]["point"] = 0;
+            game.LogIn();
+            Book(game);
+            DataManager.raceID = PickHorse(game, 11).raceRegistered.race_id;
+            game.Load("BeforeRace");
+            game.RunUntil(() => game.Find("HorseJoinRaceObject 7") != null, 300, "the entrants");
+            Assert.False(BeforeRaceManager.Instance.windowPopup.gameObject.activeSelf);
+            game.Tap("gotoRaceButton");
+            game.RunUntil(() => BeforeRaceManager.Instance.windowPopup.gameObject.activeSelf, 100, "the recovery window");
+            game.Frames(100);
+            Assert.Equal("BeforeRace", Application.loadedLevelName);
+            Assert.NotNull(game.Server.World.Find("horses", "id", 11)["racebook"]);
+        }
+    }
+
+    // A horse already registered for a race is refused a second registration: the server's error box shows.
+    [Fact]
+    public void SecondRegistrationIsRefused()
+    {
+        using (GameHarness game = new GameHarness())
+        {
+            game.LogIn();
+            Book(game);
+            PickHorse(game, 11);
+            game.Load("RaceRegister");
+            game.Tap("gridOfListRace/raceInfoBarObject(Clone)0");
+            game.Tap("gotoNextButton");
+            game.Tap("gridOfListJockey/JockeyObject(Clone)0");
+            game.Tap("registerBtn");
+            game.RunUntil(() => game.Screen().Contains("このレースには登録できません。"), 300, "the error box");
+            Assert.Equal("RaceRegister", Application.loadedLevelName);
+            Assert.Equal(302, (int)game.Server.World.Find("horses", "id", 11)["racebook"]["race_id"]);
         }
     }
 }

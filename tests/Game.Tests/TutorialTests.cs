@@ -1,31 +1,109 @@
-// The tutorial: a new device's first steps, and the farm's naming panel that ends it with the login bonus.
+// The tutorial: a new device's highlighted first gacha, and the farm's naming panel that ends it with the login bonus.
 using UnityEngine;
 using Xunit;
 
 [Collection("game")]
 public class TutorialTests
 {
+    static string Box()
+    {
+        UILabel text = ScreenPrinter.FindComponent<UILabel>("messageBoxYesNo/textContent");
+        return text == null ? null : text.text;
+    }
+
+    // Today's stamp shows in steps (the popup's button moves on) until the panel's next button closes it.
+    internal static void CloseLoginStamp(GameHarness game)
+    {
+        game.RunUntil(() => game.Find<LoginStampPanelManager>() != null, 600, "the login stamp panel");
+        for (int i = 0; i < 10 && game.Find("LoginStampPanelManager/nextBtn") == null; i++)
+        {
+            game.Tap("LoginStampPanelManager/popupBtn");
+        }
+        game.Tap("LoginStampPanelManager/nextBtn");
+        game.RunUntil(() => game.Find<LoginStampPanelManager>() == null, 300, "the stamp panel closed");
+    }
+
+    // The account stands at the tutorial's last step: the Farm, the guide's line, then the naming panel.
+    static void ReachNamingPanel(GameHarness game)
+    {
+        game.Server.World.User["client_tutorial_level"] = "FINISH";
+        game.LogIn();
+        Assert.Equal(TutorialPharse.FINISH, TutorialControl.currentState);
+        CloseLoginStamp(game);
+        Assert.Null(game.Find("changeNamePanel"));
+        game.Tap("PopupSelif(Clone)");
+        game.RunUntil(() => game.Find("changeNamePanel") != null, 300, "the naming panel");
+    }
+
+    [Fact]
+    public void NewDeviceDrawsTheHighlightedGachaAndMovesOnToTheHorseList()
+    {
+        using (GameHarness game = new GameHarness())
+        {
+            game.Scene("Login", 6000);
+            game.RunUntil(() => IntroManager.Instance != null, 300, "IntroManager");
+            if (game.Find<PopupConfirmSetting>() != null)
+            {
+                game.Tap("PopupConfirmSetting/okButton");
+            }
+            game.Tap("btnStart");
+            game.Tap("PopupAgreement/agreeButton", 600);
+            game.Scene("GachaFinal", 6000);
+            game.RunUntil(() => TutorialButton.isShowing, 600, "the highlighted gacha button");
+            Assert.Equal("TutorialBox(Clone)", game.Find("onceGachaBtn").transform.parent.name);
+
+            game.Tap("onceGachaBtn");
+            game.RunUntil(() => game.Find("yesButton")?.transform.parent.name == "TutorialBox(Clone)", 300, "the highlighted confirm button");
+            game.Tap("yesButton");
+            game.RunUntil(() => game.Server.World.User["client_tutorial_level"].ToString() == "HORSE_GACHA_FINISH", 600, "the next tutorial step");
+            Assert.Equal((int)TutorialPharse.HORSE_GACHA_FINISH, (int)game.Server.World.User["user_status"]["tutorial_level"]);
+            game.RunUntil(() => game.Find("GachaAnimation_Racehorse") != null, 600, "the draw animation");
+            game.Frames(60);
+            FingerGestures.RaiseTap(Vector2.zero, true);
+            game.RunUntil(() => game.Find("btnShowGachaTop2")?.transform.parent.name == "TutorialBox(Clone)", 600, "the highlighted finish button");
+            game.Tap("btnShowGachaTop2");
+            game.Scene("ListCarryHorse");
+            Assert.Equal(TutorialPharse.HORSE_BREED, TutorialControl.currentState);
+        }
+    }
+
     [Fact]
     public void NamingPanelEndsTheTutorialWithTheLoginBonus()
     {
-        var w = new System.IO.StreamWriter("/tmp/jtut-log2.txt") { AutoFlush = true }; System.Console.SetOut(w);
         using (GameHarness game = new GameHarness())
         {
-            game.Server.Log = System.Console.WriteLine;
-            game.Server.World.User["client_tutorial_level"] = "FINISH";
-            game.LogIn();
-            game.Tap("LoginStampPanelManager/nextBtn");
-            game.Tap("PopupSelif(Clone)");
-            game.RunUntil(() => game.Find("changeNamePanel") != null, 300, "naming panel");
-            System.Console.WriteLine("SCREEN1\n" + game.Screen());
+            ReachNamingPanel(game);
             game.Type("txtUserName", "ハヤテ");
             game.Tap("btnChangeName");
-            game.Frames(200);
-            System.Console.WriteLine("SCREEN2\n" + game.Screen());
+            game.RunUntil(() => game.Find("changeNamePanel") == null, 300, "the naming panel closed");
+            Assert.Equal("ハヤテ", (string)game.Server.World.User["nickname"]);
+            Assert.Equal("ハヤテ", DataManager.loginUserInfo.nickname);
+            Assert.Equal("ハヤテ", game.Find("MainMenuManager/userName").GetComponent<UILabel>().text);
+            Assert.Equal(TutorialPharse.COMPLETE, TutorialControl.currentState);
+
             game.Tap("PopupSelif(Clone)");
-            game.Frames(300);
-            System.Console.WriteLine("STATE " + TutorialControl.currentState);
-            System.Console.WriteLine("SCREEN3\n" + game.Screen());
+            game.RunUntil(() => game.Find<LoginStampPanelManager>() != null, 600, "the login bonus stamps");
+            Assert.Equal("COMPLETE", (string)game.Server.World.User["client_tutorial_level"]);
+            CloseLoginStamp(game);
+            MenuTests.OpenMenuItem(game, MenuItemType.profile);
+            game.RunUntil(() => ScreenPrinter.FindComponent<UILabel>("GeneralProfile/lblName")?.text == "ハヤテ", 600, "the name on the profile");
+        }
+    }
+
+    [Fact]
+    public void AnEmptyNameIsRefusedWithoutARequest()
+    {
+        using (GameHarness game = new GameHarness())
+        {
+            ReachNamingPanel(game);
+            string before = (string)game.Server.World.User["nickname"];
+            game.Type("txtUserName", "");
+            game.Tap("btnChangeName");
+            game.RunUntil(() => Box() == TextDefine.USER_NAME_NOT_BE_NULL, 300, "the refusal box");
+            game.Frames(60);
+            Assert.NotNull(game.Find("changeNamePanel"));
+            Assert.Equal(before, (string)game.Server.World.User["nickname"]);
+            Assert.Equal(TutorialPharse.FINISH, TutorialControl.currentState);
         }
     }
 }
