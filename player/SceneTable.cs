@@ -21,7 +21,7 @@ public static class SceneTable
         Engine.RegisterScene("RaceRegister", typeof(RaceRegisterManager));
         Engine.RegisterScene("RaceDetail", typeof(RaceInfoManager_New));
         Engine.RegisterScene("BeforeRace", typeof(BeforeRaceManager));
-        Engine.RegisterScene("GamePlay", typeof(SceneLoader), typeof(GamePlay), typeof(PathManager), typeof(CameraObject), typeof(CommentaryManager),
+        Engine.RegisterScene("GamePlay", typeof(SceneLoader), typeof(PathManager), typeof(GamePlay), typeof(CameraObject), typeof(CommentaryManager),
             typeof(RaceSettingManager), typeof(RaceInfoInGamePlayManager), typeof(RaceRecordManager), typeof(HorseNameManager), typeof(RadaManager),
             typeof(EboardManager), typeof(GoalManager), typeof(GoalInfo), typeof(HorseIconManager), typeof(WeatherManager), typeof(GradeRaceManager),
             typeof(LineSeperateCameras));
@@ -50,6 +50,7 @@ public static class SceneTable
         Engine.SetArraySize(typeof(HorseInCellManager), "cellItems", 10);
         Engine.SetArraySize(typeof(ScriptTrainingAnimationManager), "target", 5);
         Engine.SetArraySize(typeof(ScriptRaceWeekChooseDifficultyManager), "listButton", 3);
+        Engine.SetArraySize(typeof(StableAutoTrainingManager), "trainingItems", 10);
         Engine.SetArraySize(typeof(StatsBarController), "bars", Enum.GetValues(typeof(StatsBarController.BarIndex)).Length);
         Engine.SetArraySize(typeof(HorseInformationDetailManager), "listMenu", 5);
         Engine.SetArraySize(typeof(BeforeRaceManager), "raceInfoBackgroundArr", 4);
@@ -66,6 +67,11 @@ public static class SceneTable
         Engine.SetArraySize(typeof(RaceInfoManager_New), "listBackground", 4);
         Engine.SetArraySize(typeof(CameraObject), "winnerPos", grounds);
         Engine.SetArraySize(typeof(GoalManager), "goals", grounds);
+        Engine.SetArraySize(typeof(SceneLoader), "lineGoals", grounds);
+        Engine.SetArraySize(typeof(CameraBase), "cameraPoints", (int)CameraState.posEnd + 1);
+        Engine.SetArraySize(typeof(ScriptRaceResultItem), "changeBgColorArr", 2);
+        Engine.SetArraySize(typeof(CameraBase), "cornerPoints", (int)CameraState.posEnd + 1);
+        Engine.SetArraySize(typeof(LoadingRaceManager), "horseObjects", 8);
         Engine.SetArraySize(typeof(RadaManager), "passTime", 5);
         Engine.SetArraySize(typeof(RarityUpgradeManager), "rankStar", 5);
         Engine.SetArraySize(typeof(GachaResultManagerNew), "rarityBackgrounds", 5);
@@ -81,6 +87,9 @@ public static class SceneTable
             Engine.RegisterPrefab("Prefabs/Home/Houses/" + house, typeof(HouseScript));
         }
         SceneParts.Add(typeof(HomeGUIManager), "popups", FarmPopups());
+        Engine.RegisterPrefab("Prefabs/Horse/HorseMorpher", typeof(HorseMorpher));
+        Engine.RegisterPrefab("Prefabs/Horse/HorseFoal", typeof(HorseObjectBase));
+        Engine.RegisterPrefab("Prefabs/Horse/HorseRetire", typeof(HorseRetire));
         Engine.RegisterAsset("Sounds/", typeof(AudioClip));
         Engine.RegisterAsset("Textures/", typeof(Texture2D));
         SceneWiring.Register();

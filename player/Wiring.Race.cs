@@ -1,5 +1,8 @@
 // Button targets and prefab parts of the race screens: the race detail's next button, the registered race's cancel
-// button, the before-race screen's skip button and its recovery window (closed until needed).
+// button, the before-race screen's skip button and its recovery window (closed until needed). The race scene's layout:
+// the game-play and setting parts stay off until SceneLoader has the track; the race UI sits under a "UI Root" camera.
+using System;
+using System.Reflection;
 using UnityEngine;
 
 public static partial class SceneWiring
@@ -7,13 +10,61 @@ public static partial class SceneWiring
     static void WireRace()
     {
         Wire(typeof(RaceDetailManager), "gotoNextButton", "OnClickNext");
+        Wire(typeof(RaceResultManager), "OKButton", "OnClickNext");
+        Wire(typeof(RaceResultManager), "NextButton", "OnClickNext");
+        Engine.RegisterPrefab("Prefabs/RaceScenes/SceneTrack", typeof(RacePath));
         Engine.ComponentAdded -= AddRaceParts;
         Engine.ComponentAdded += AddRaceParts;
     }
 
+    static GameObject racePlay, raceSetting;
+    static readonly Type[] racePlayParts = { typeof(PathManager), typeof(GamePlay), typeof(CameraObject), typeof(EboardManager) };
+    static readonly Type[] raceUi = { typeof(RaceSettingManager), typeof(CommentaryManager), typeof(RaceInfoInGamePlayManager), typeof(RadaManager),
+        typeof(HorseIconManager), typeof(LineSeperateCameras), typeof(HorseNameManager) };
+
+    static GameObject LoaderPart(SceneLoader loader, string field)
+    {
+        GameObject part = (GameObject)typeof(SceneLoader).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(loader);
+        part.SetActive(false);
+        return part;
+    }
+
     static void AddRaceParts(Component c)
     {
-        if (c is RaceInfoManager_New info)
+        if (c is SceneLoader loader)
+        {
+            racePlay = LoaderPart(loader, "gamePlay");
+            racePlay.transform.SetParent(null, false);
+            raceSetting = LoaderPart(loader, "setting");
+            raceSetting.transform.SetParent(UIRoot.Instance.transform, false);
+        }
+        else if (Array.IndexOf(racePlayParts, c.GetType()) >= 0 && racePlay != null && c.transform.parent == null)
+        {
+            c.transform.SetParent(racePlay.transform, false);
+        }
+        else if (Array.IndexOf(raceUi, c.GetType()) >= 0 && raceSetting != null && c.transform.parent == null)
+        {
+            c.transform.SetParent(raceSetting.transform, false);
+            if (c is HorseIconManager)
+            {
+                // the icon row's children are its icons only: the scroll bar sits beside it
+                ((Component)typeof(HorseIconManager).GetField("scrollBar", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(c)).transform.SetParent(raceSetting.transform, false);
+            }
+        }
+        else if (c is GradeRaceManager)
+        {
+            c.gameObject.AddComponent<UIWidget>();
+        }
+        else if (c is IFont font)
+        {
+            // the glyph sheet: digits, '.', '/', then the ground and margin characters GoalInfo names
+            font.characters = new Sprite[26];
+            for (int i = 0; i < font.characters.Length; i++)
+            {
+                font.characters[i] = Sprite.Create(new Texture2D(2, 2), new Rect(0f, 0f, 2f, 2f), Vector2.zero);
+            }
+        }
+        else if (c is RaceInfoManager_New info)
         {
             GameObject cancel = new GameObject("cancelRaceButton");
             cancel.transform.SetParent(info.transform, false);

@@ -73,7 +73,10 @@ public static partial class SceneWiring
                     mount.transform.SetParent(cameras, false);
                 }
                 AddPath(c, "Track" + n, new Vector3(0f, 0f, 0f), new Vector3(0f, 0f, 50f), new Vector3(0f, 0f, 100f));
-                AddPath(c, "Camera" + n, new Vector3(8f, 3f, -5f), new Vector3(8f, 3f, 50f), new Vector3(8f, 3f, 105f));
+                foreach (int camera in new[] { n, n * 10, n * 10 + 1 })
+                {
+                    AddPath(c, "Camera" + camera, new Vector3(8f, 3f, -5f), new Vector3(8f, 3f, 50f), new Vector3(8f, 3f, 105f));
+                }
             }
         }
         if (c is StatsBarController)
@@ -85,6 +88,11 @@ public static partial class SceneWiring
                 UnityEngine.Object.DestroyImmediate(((Transform)field.GetValue(c)).gameObject);
                 field.SetValue(c, Resources.Load<GameObject>(name).transform);
             }
+        }
+        if (c is MainMenuManager)
+        {
+            // the menu prefab shows its next-turn button
+            typeof(MainMenuManager).GetField("enableAutoTurnButton", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(c, true);
         }
         if (!stableParts.TryGetValue(c.GetType(), out List<(string field, string[] children)> rows))
         {

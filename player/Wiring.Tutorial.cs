@@ -12,6 +12,7 @@ public static partial class SceneWiring
     {
         tutorialMarks.Clear();
         Engine.RegisterPrefab("Prefabs/Popup/PopupSelif", typeof(PopupSelif));
+        Closed(typeof(HomeGUIManager), "changeNamePanel");
         Mark(typeof(GachaManagerNew), "onceGachaBtn", ButtonID.GACHA_PLAY);
         Mark(typeof(GachaDrawConfirmPopupManager), "yesButton", ButtonID.GACHA_CONFIRM);
         Mark(typeof(GachaResultManagerNew), "btnShowGachaTop2", ButtonID.GACHA_FINISH);

@@ -96,7 +96,7 @@ namespace GameServer
             Add("battle_race/search_race_by_id", r =>
             {
                 JsonObject race = r.World.Find("battle_races", "race_code", r.P(0)) ?? r.World.Find("battle_races", "race_id", r.P(0));
-                return race == null ? Reply.Error("RACE_NOT_FOUND", "レースが見つかりません。") : new JsonObject { ["race"] = C(race) };
+                return race == null ? Reply.Ok(null) : new JsonObject { ["race"] = C(race) };
             });
             Add("battle_race/view_horses_in_race", r =>
             {
@@ -209,7 +209,10 @@ namespace GameServer
             {
                 ["horse_id"] = C(h["id"]), ["name"] = C(h["name"]), ["user_id"] = C(r.World.User["id"]), ["goal_rank"] = i + 1, ["gate_no"] = i + 1
             }).ToArray()));
-            Add("user_battle/status", r => new JsonObject { ["status"] = 1, ["remain_create"] = 3, ["count_entry"] = r.World.Arr("battle_races").Count(b => b["entries"] != null) });
+            Add("user_battle/status", r => new JsonObject
+            {
+                ["created_race_number"] = r.World.Arr("battle_races").Count(b => b["race_owner_id"]?.ToString() == r.World.User["id"]?.ToString()), ["max_race_number"] = 3
+            });
             Add("user_battle/create_race_options", r => Table["battle_race/create_race_options"](r));
             Add("user_battle/create_race", r =>
             {

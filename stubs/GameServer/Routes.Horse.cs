@@ -133,10 +133,27 @@ namespace GameServer
             Add("horse/sell_horse", sell);
             Add("card/sell_card", sell);
             Func<Request, object> detail = r => C(Horse(r, 0)) ?? C(r.World.Arr("horses")[0]);
-            foreach (string route in new[] { "horse/race_horse_detail", "horse_save/detail", "horse/foal_horse_detail", "horse/real_horse_detail",
-                "horse/retired_horse_detail", "horse/horsedetail", "horse_save/view_full", "horse/partner_info" })
+            foreach (string route in new[] { "horse/horsedetail", "horse_save/view_full", "horse/partner_info" })
             {
                 Add(route, detail);
+            }
+            // The detail screen's reply: the horse (basic_info), its partners, its race record and its pedigree.
+            foreach (string route in new[] { "horse/race_horse_detail", "horse_save/detail", "horse/foal_horse_detail", "horse/real_horse_detail", "horse/retired_horse_detail" })
+            {
+                Add(route, r =>
+                {
+                    JsonObject h = Horse(r, 0);
+                    if (h == null)
+                    {
+                        return Reply.Error("HORSE_NOT_FOUND", "馬が見つかりません。");
+                    }
+                    JsonObject basic = (JsonObject)HorseList(r.World, new JsonArray(C(h)))["horses"][0].DeepClone();
+                    return new JsonObject
+                    {
+                        ["basic_info"] = basic, ["partner_info"] = C(h["partners"]) ?? new JsonArray(), ["blood_info"] = Blood(r.World, h),
+                        ["race_history"] = new JsonObject { ["analyst_results"] = new JsonObject { ["race_name"] = "", ["goal_rank"] = "" }, ["race_histories"] = new JsonArray() }
+                    };
+                });
             }
             Add("horse/race_history", r => new JsonObject { ["data"] = C(r.World.Root["race_history"]) ?? new JsonArray() });
             Add("horse/blood_info", r => new JsonObject { ["blood"] = new JsonArray() });

@@ -134,7 +134,8 @@ namespace GameServer
             {
                 ["header"] = (r.P(0) == "home" ? TutorialHeader(r.World, "naming") : null) ?? new JsonObject { ["popup"] = new JsonArray(C(r.World.Arr("serifs")[r.World.NextId() % Math.Max(1, r.World.Arr("serifs").Count)])) }
             }));
-            Add("event/story", r => C(r.World.Root["story"]) ?? new JsonObject());
+            // a guide's lines by name (param2)
+            Add("event/story", r => C(r.World.Root["stories"]?[r.P(1) ?? ""]) ?? new JsonObject { ["name"] = r.P(1), ["comment"] = "", ["data"] = new JsonObject { ["lines"] = new JsonArray() } });
             // a screen's tickers, or every ticker for no screen
             Add("event/show_ticker", r => new JsonObject
             {

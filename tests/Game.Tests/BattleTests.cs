@@ -21,9 +21,9 @@ public class BattleTests
         game.Frames(1);
     }
 
-    static JsonObject Race(GameHarness game, string code)
+    static JsonObject Race(GameHarness game, string code, string key = "race_code")
     {
-        return game.Server.World.Arr("battle_races").OfType<JsonObject>().FirstOrDefault(r => (string)r["race_code"] == code);
+        return game.Server.World.Arr("battle_races").OfType<JsonObject>().FirstOrDefault(r => (string)r[key] == code);
     }
 
     // Logs in, opens the battle race top and its free battle menu.
@@ -40,7 +40,6 @@ public class BattleTests
     [Fact]
     public void EntersAFreeBattleWithASavedHorse()
     {
-        var w = new System.IO.StreamWriter("/tmp/jbattle/log.txt") { AutoFlush = true }; System.Console.SetOut(w);
         using (GameHarness game = new GameHarness())
         {
             OpenFreeBattles(game);
@@ -58,7 +57,6 @@ public class BattleTests
     [Fact]
     public void CreatesAFreeBattleWithTheTypedNameAndChosenOptions()
     {
-        var w = new System.IO.StreamWriter("/tmp/jbattle/log.txt") { AutoFlush = true }; System.Console.SetOut(w);
         using (GameHarness game = new GameHarness())
         {
             OpenFreeBattles(game);
@@ -72,11 +70,28 @@ public class BattleTests
             game.Tap("confirmChooseListHorseSaveBtn");
             Assert.Equal("みどりの春杯", Text(game, "confirmCreateBattleRaceObj/lblBattleRaceName"));
             game.Tap("confirmCreateBattleRaceObj/doneBtn");
-            game.RunUntil(() => Race(game, "B1002") != null, 300, "the new race");
-            JsonObject race = Race(game, "B1002");
-            Assert.Equal("みどりの春杯", (string)race["race_name"]);
+            game.RunUntil(() => Race(game, "みどりの春杯", "race_name") != null, 300, "the new race");
+            JsonObject race = Race(game, "みどりの春杯", "race_name");
             Assert.Equal("牝馬限定", (string)race["race_sex"]);
             Assert.Equal(51, (int)race["entries"][0]);
+        }
+    }
+
+    [Fact]
+    public void AnEmptyRaceNameIsRefusedAndNoRaceIsMade()
+    {
+        var w = new System.IO.StreamWriter("/tmp/jbattle/log.txt") { AutoFlush = true }; System.Console.SetOut(w);
+        using (GameHarness game = new GameHarness())
+        {
+            OpenFreeBattles(game);
+            game.Tap("createBattleBtn");
+            game.RunUntil(() => game.Find("lblTrackTitle") != null && Text(game, "lblTrackTitle") == "東京", 300, "the create options");
+            game.Type("CreateBattleRace/raceNameInput", "");
+            game.Tap("CreateBattleRace/createBattleBtn");
+            game.RunUntil(() => game.Find("MessageBoxCommon") != null, 300, "the error box");
+            System.Console.WriteLine(game.Screen());
+            Assert.Null(game.Find("ListCardHorseObject"));
+            Assert.Equal(2, game.Server.World.Arr("battle_races").Count);
         }
     }
 
@@ -108,13 +123,13 @@ public class BattleTests
             game.Tap("registerBattleBtn");
             game.Type("RegisterBattleRace/searchContent", "B701");
             game.Tap("findRaceBtn");
-            game.RunUntil(() => game.Find("panelShowRaceInfoConfirmPopup/battleRaceInfo") != null, 300, "the race found");
-            Assert.Equal("みどり杯", Text(game, "panelShowRaceInfoConfirmPopup/battleRaceInfo/lblBattleRaceName"));
+            game.RunUntil(() => game.Find("panelShowRaceInfoConfirmPopup/battleRaceInfo") != null
+                && Text(game, "panelShowRaceInfoConfirmPopup/battleRaceInfo/lblBattleRaceName") == "みどり杯", 300, "the race found");
             game.Tap("panelShowRaceInfoConfirmPopup/cancelBtn");
             game.Type("RegisterBattleRace/searchContent", "Z999");
             game.Tap("findRaceBtn");
-            game.RunUntil(() => game.Find("MessageBoxCommon") != null || game.Find("panelShowRaceInfoConfirmPopup") != null, 300, "the answer");
-            System.Console.WriteLine(game.Screen());
+            game.RunUntil(() => game.Find("panelShowRaceInfoConfirmPopup/lblMessageConfirm") != null
+                && Text(game, "panelShowRaceInfoConfirmPopup/lblMessageConfirm") == TextDefine.MESSAGE_CANNOT_FIND_BATTLE_RACE_BY_RACE_CODE, 300, "the not-found message");
         }
     }
 
@@ -125,7 +140,8 @@ public class BattleTests
         {
             OpenFreeBattles(game);
             JsonObject mine = (JsonObject)Race(game, "B701").DeepClone();
-            mine["race_id"] = mine["id"] = 703;
+            mine["race_id"] = 703;
+            mine["id"] = 703;
             mine["race_code"] = "B703";
             mine["race_owner_id"] = game.Server.World.User["id"].DeepClone();
             mine["access_type"] = 0;
@@ -136,7 +152,7 @@ public class BattleTests
             Assert.Equal("B703", Text(game, "lblBattleRaceID"));
             game.Tap("notPublicBattleRaceBtn");
             game.RunUntil(() => (int)Race(game, "B703")["access_type"] == 1, 300, "the race made private");
-            game.Tap("messageBoxYesNo/buttonYes");
+            game.Tap("MessageBoxCommon/buttonYes");
             game.Tap("cancelBattleRaceBtn");
             game.Tap("messageBoxYesNo/buttonYes");
             game.RunUntil(() => Race(game, "B703") == null, 300, "the race cancelled");

@@ -123,7 +123,7 @@ public class EventTests
             game.RunUntil(() => Campaigns().Length == 2, 300, "both campaigns");
             game.RunUntil(() => Campaigns().Length == 1, 6000, "the list after the short campaign ended");
             Assert.Equal("春の賞金アップ", Campaigns()[0]);
-            Assert.Equal(1, DataManager.listRaceCampaign.Count);
+            Assert.Single(DataManager.listRaceCampaign);
         }
     }
 

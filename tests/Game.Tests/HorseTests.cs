@@ -1,4 +1,4 @@
-// Horse jobs: the horse list with its sort and filter, a card's simple view and lock, selling.
+// Horse jobs: the horse list with its sort and filter, a card's simple view and lock, selling, the card detail.
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -32,7 +32,6 @@ public class HorseTests
     [Fact]
     public void HorseListSortsAndFiltersAndKeepsTheChoice()
     {
-        var w = new System.IO.StreamWriter("/tmp/jhorse-log.txt") { AutoFlush = true }; System.Console.SetOut(w);
         using (GameHarness game = new GameHarness())
         {
             OpenList(game);
@@ -101,6 +100,31 @@ public class HorseTests
             Assert.Null(game.Server.World.Find("horses", "id", 31));
             Assert.Equal("504000", (string)game.Server.World.User["user_status"]["user_money"]);
             game.RunUntil(() => DataManager.loginUserInfo.UserMoney == "504000", 300, "the money shown");
+        }
+    }
+
+    [Fact]
+    public void CardDetailShowsItsTabsAndLocksTheCard()
+    {
+        using (GameHarness game = new GameHarness())
+        {
+            OpenList(game);
+            Breeding(game);
+            game.Tap("HorseDetailItem");
+            game.Tap("btDetail");
+            game.Scene("HorseInformationDetail");
+            string Label(string name) => game.Find(name)?.GetComponent<UILabel>().text;
+            game.RunUntil(() => !string.IsNullOrEmpty(Label("horseBasicInfoTab/lblHorseName")), 600, "the detail");
+            Assert.Equal(("ミドリノオウ", "ミドリノハナ", "3"), (Label("horseBasicInfoTab/lblHorseName"), Label("horseBasicInfoTab/lblMotherName"), Label("horseBasicInfoTab/lblCountBreeding")));
+
+            GUIButton[] tabs = (GUIButton[])typeof(HorseInformationDetailManager).GetField("listMenu", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(HorseInformationDetailManager.Instance);
+            game.Frames(45);
+            UICamera.Tap(tabs[3].gameObject);
+            game.RunUntil(() => game.Find("horseBloodLineTab") != null && game.Find("horseBasicInfoTab") == null, 300, "the pedigree tab");
+
+            game.Tap("lockButton");
+            game.RunUntil(() => (bool?)game.Server.World.Find("horses", "id", 31)["lock_temp"] == true, 300, "the lock");
+            Assert.False(game.Find("sellButton").GetComponent<UIButton>().isEnabled);
         }
     }
 }

@@ -1,54 +1,103 @@
-// Stable jobs: the stable screen, feeding, grazing and the hot spring, training.
+// Stable jobs: the stable screen, training with its animation, the next turn with auto training.
+using System.Text.Json.Nodes;
 using UnityEngine;
 using Xunit;
 
 [Collection("game")]
 public class StableTests
 {
-    [Fact]
-    public void Scratch()
+    static string Text(string name)
     {
-        var w = new System.IO.StreamWriter("/tmp/jstable-log.txt") { AutoFlush = true }; System.Console.SetOut(w);
+        UILabel label = ScreenPrinter.FindComponent<UILabel>(name);
+        return label == null ? null : label.text;
+    }
+
+    static JsonObject Horse(GameHarness game, int id)
+    {
+        return game.Server.World.Find("horses", "id", id);
+    }
+
+    // Logged in, in the stable with its horses shown.
+    static void EnterStable(GameHarness game)
+    {
+        game.LogIn();
+        game.Load("Stables");
+        game.RunUntil(() => Text("HorseInfoPanel/nameLabel") == (string)Horse(game, 11)["name"], 1200, "the first horse's info");
+    }
+
+    // Opens training on the selected horse and waits for the track carousel.
+    static void OpenTraining(GameHarness game)
+    {
+        game.Tap("trainingBtn");
+        game.RunUntil(() => ScriptTrainingPrepareManager.Instance.readyToNext && DataManager.trainingBonus != null, 600, "the training tracks and bonuses");
+    }
+
+    [Fact]
+    public void TheStableShowsItsHorsesTheSelectedHorseAndTheWeek()
+    {
         using (GameHarness game = new GameHarness())
         {
-            Engine.ComponentAdded += c => { if (c is ScriptCameraPopup) System.Console.WriteLine("ADDSCP id=" + c.GetHashCode() + " goAlive=" + (c.gameObject != null) + " name=" + c.gameObject.name + " lvl=" + Application.loadedLevelName + "\n" + System.Environment.StackTrace); };
-            game.LogIn();
-            System.Console.WriteLine("FARMOBJECTS " + Object.FindObjectsOfType<Transform>().Length);
-            game.Load("Stables");
-            game.Frames(600);
-            foreach (ColorNumber cn in Object.FindObjectsOfType<ColorNumber>())
-            {
-                string p = cn.name; for (Transform t = cn.transform.parent; t != null; t = t.parent) p = t.name + "/" + p;
-                System.Console.WriteLine("CN " + p + " sample=" + (typeof(ColorNumber).GetField("sample", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).GetValue(cn) != null));
-            }
-            System.Console.WriteLine("=== STABLE\n" + game.Screen());
-            System.Console.WriteLine("OBJECTS " + Object.FindObjectsOfType<Transform>().Length);
-            game.Tap("trainingBtn");
-            game.Frames(300);
-            System.Console.WriteLine("=== TRAINING\n" + game.Screen());
-            var tm = ScriptTrainingPrepareManager.Instance;
-            var bf = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
-            System.Console.WriteLine("same=" + ((object)typeof(StableManager).GetField("trainingManager", bf).GetValue(StableManager.Instance) == tm) + " fd=" + typeof(StableManager).GetField("facilityData", bf).GetValue(StableManager.Instance) + " sel=" + DataManager.selectedHorse + " count=" + Object.FindObjectsOfType<ScriptTrainingPrepareManager>().Length);
-            System.Console.WriteLine("TM ready=" + tm.readyToNext + " grid=" + tm.ChooseTrack.Grid.transform.childCount + " bonus=" + (DataManager.trainingBonus != null) + " state=" + StableManager.Instance.CurrentState);
-            for (int i = 0; i < tm.ChooseTrack.Grid.transform.childCount; i++) { var c = tm.ChooseTrack.Grid.transform.GetChild(i); System.Console.WriteLine("  track " + c.name + " active=" + c.gameObject.activeSelf); }
-            System.Console.WriteLine("TRACK " + DataManager.TrainingTrack + " diff " + DataManager.TrainingDifficulty);
-            { var s0 = ScriptCameraPopup.Instance; System.Console.WriteLine("SCP0 id=" + s0.GetHashCode() + " go=" + (s0.gameObject == null) + " parent=" + s0.transform.parent + " inList=" + s0.gameObject.GetComponents<ScriptCameraPopup>().Length + " dd=" + typeof(GameObject).GetField("m_DontDestroy", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(s0.gameObject)); }
+            EnterStable(game);
+            JsonObject horse = Horse(game, 11);
+            JsonObject turn = (JsonObject)game.Server.World.User["turn"];
+            Assert.Equal(horse["age"]["year"].ToString(), Text("HorseInfoPanel/lblHorseAge"));
+            Assert.Equal(horse["race_count"].ToString(), Text("HorseInfoPanel/lbltime"));
+            Assert.Equal(horse["win_count"].ToString(), Text("HorseInfoPanel/lblWin"));
+            Assert.Equal(turn["week"].ToString(), Text("weekTitleObj/lblWeekTitle"));
+            Assert.Equal(turn["month"].ToString(), Text("weekTitleObj/lblMonthTitle"));
+            Assert.Equal(new[] { "ミドリノカゼ", "アオバスター" }, System.Array.ConvertAll(Object.FindObjectsOfType<HorseInCellItem>(), c => c.GetComponentInChildren<UILabel>().text)[..2]);
+            Assert.Equal(11, DataManager.selectedHorse.horse_id);
+        }
+    }
+
+    [Fact]
+    public void TrainingOnATrackPlaysTheAnimationRaisesTheStatsAndReturnsToTheStable()
+    {
+        using (GameHarness game = new GameHarness())
+        {
+            EnterStable(game);
+            int speed = game.Server.World.Int(Horse(game, 11), "speed_percentage");
+            OpenTraining(game);
+            Assert.Equal(9, DataManager.TrainingTrack);
             game.Tap("TrainingButton");
-            game.Scene("TrainingAnimation");
-            game.Frames(300);
-            System.Console.WriteLine("=== ANIM\n" + game.Screen());
-            var cp = GameObject.Find("CameraPopup"); System.Console.WriteLine("CP " + (cp == null ? "none" : cp.name + " comps=" + string.Join(",", System.Linq.Enumerable.Select(cp.GetComponents<Component>(), x => x.GetType().Name)) + " parent=" + cp.transform.parent));
-            var llm = ScriptLongLoadingManager.Instance; System.Console.WriteLine("LLM " + (typeof(ScriptLongLoadingManager).GetField("blockTargetList", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(llm) == null));
-            var scp = ScriptCameraPopup.Instance; System.Console.WriteLine("SCP id=" + scp.GetHashCode() + " name=" + scp.gameObject.name + " " + ReferenceEquals(scp, null) + " " + (scp == null) + " go=" + ReferenceEquals(scp.gameObject, null) + " " + (scp.gameObject == null) + " asset=" + scp.gameObject.scene.name);
-            cp = GameObject.Find("CameraPopup"); System.Console.WriteLine("CP2 " + (cp == null ? "none" : cp.name + " comps=" + string.Join(",", System.Linq.Enumerable.Select(cp.GetComponents<Component>(), x => x.GetType().Name)) + " parent=" + cp.transform.parent));
-            foreach (Transform t in new[] { UIRoot.Instance.transform, scp.transform })
-            {
-                System.Console.WriteLine("ROOT " + t.name);
-                foreach (Transform ch in t) System.Console.WriteLine("  ch " + (ReferenceEquals(ch, null) ? "NULL" : ch == null ? "DESTROYED " + ch.name : ch.name + " tag=" + ch.tag));
-            }
-            game.Scene("Stables", 3000);
-            game.Frames(300);
-            System.Console.WriteLine("=== BACK\n" + game.Screen());
+            game.Scene("TrainingAnimation", 600);
+            game.RunUntil(() => ScreenPrinter.FindComponent<UISprite>("ScriptTrainingAnimationManager/TitleTrainingTrackName")?.spriteName == "track9", 600, "the track's title");
+            Assert.Equal(1, game.Server.World.Int((JsonObject)Horse(game, 11)["horse_status"], "training"));
+            Assert.True(game.Server.World.Int(Horse(game, 11), "speed_percentage") > speed);
+            game.Scene("Stables", 1200);
+            game.RunUntil(() => Text("trainingBtn") != null && DataManager.selectedHorse != null && DataManager.selectedHorse.horseStatus.training == 1, 1200, "the trained horse in the stable");
+            Assert.False(ScreenPrinter.Find("trainingBtn").GetComponent<UIButton>().isEnabled);
+        }
+    }
+
+    [Fact]
+    public void TrainingAHorseTheServerSaysIsTrainedShowsItsErrorAndStaysInTheStable()
+    {
+        using (GameHarness game = new GameHarness())
+        {
+            EnterStable(game);
+            OpenTraining(game);
+            ((JsonObject)Horse(game, 11)["horse_status"])["training"] = 1;
+            game.Tap("TrainingButton");
+            game.RunUntil(() => Text("messageBoxSimple/textContent") == "この馬は今週もう調教しました。", 600, "the server's refusal");
+            Assert.True(ScriptTrainingPrepareManager.Instance.readyToNext);
+            Assert.Equal("Stables", Application.loadedLevelName);
+        }
+    }
+
+    [Fact]
+    public void NextTurnTrainsTheUntrainedHorsesAndMovesTheCalendarOn()
+    {
+        using (GameHarness game = new GameHarness())
+        {
+            EnterStable(game);
+            int week = (int)game.Server.World.User["turn"]["week"];
+            int speed = game.Server.World.Int(Horse(game, 12), "speed_percentage");
+            game.Tap("autoTurnButton");
+            game.Tap("MessageBoxRemember/btnOk");
+            game.RunUntil(() => (int)game.Server.World.User["turn"]["week"] == week + 1, 1800, "the next turn");
+            Assert.True(game.Server.World.Int(Horse(game, 12), "speed_percentage") > speed);
+            game.RunUntil(() => DataManager.loginUserInfo.turnEntity.week == week + 1, 600, "the client's new week");
         }
     }
 }

@@ -7,7 +7,7 @@ public class TutorialTests
 {
     static string Box()
     {
-        UILabel text = ScreenPrinter.FindComponent<UILabel>("messageBoxYesNo/textContent");
+        UILabel text = ScreenPrinter.FindComponent<UILabel>("MessageBoxCommon/messageBoxSimple/textContent");
         return text == null ? null : text.text;
     }
 
@@ -53,6 +53,8 @@ public class TutorialTests
             Assert.Equal("TutorialBox(Clone)", game.Find("onceGachaBtn").transform.parent.name);
 
             game.Tap("onceGachaBtn");
+            game.Frames(100);
+            System.IO.File.WriteAllText("/tmp/jtut-g.txt", game.Server.World.User["client_tutorial_level"] + " " + GachaManagerNew.Instance.currentGacha.gacha_name + " same=" + (((GUIButton)typeof(GachaManagerNew).GetField("onceGachaBtn", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(GachaManagerNew.Instance)).gameObject == game.Find("onceGachaBtn")) + " fieldOnClick=" + ((GUIButton)typeof(GachaManagerNew).GetField("onceGachaBtn", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(GachaManagerNew.Instance)).onClick + " n=" + Object.FindObjectsOfType<GachaManagerNew>().Length + " price=" + GachaManagerNew.Instance.currentGacha.gachaSet[0].current_price + " st=" + TutorialControl.currentState + " click=" + game.Find("onceGachaBtn").GetComponent<GUIButton>().clickState + " popupAppear=" + GUIButton.isPopupAppear + " " + (game.Find("onceGachaBtn").GetComponent<GUIButton>().onClick?.Method.Name) + "\n" + game.Screen());
             game.RunUntil(() => game.Find("yesButton")?.transform.parent.name == "TutorialBox(Clone)", 300, "the highlighted confirm button");
             game.Tap("yesButton");
             game.RunUntil(() => game.Server.World.User["client_tutorial_level"].ToString() == "HORSE_GACHA_FINISH", 600, "the next tutorial step");
@@ -78,7 +80,7 @@ public class TutorialTests
             game.RunUntil(() => game.Find("changeNamePanel") == null, 300, "the naming panel closed");
             Assert.Equal("ハヤテ", (string)game.Server.World.User["nickname"]);
             Assert.Equal("ハヤテ", DataManager.loginUserInfo.nickname);
-            Assert.Equal("ハヤテ", game.Find("MainMenuManager/userName").GetComponent<UILabel>().text);
+            game.RunUntil(() => game.Find("MainMenuManager/userName").GetComponent<UILabel>().text == "ハヤテ", 300, "the name on the farm");
             Assert.Equal(TutorialPharse.COMPLETE, TutorialControl.currentState);
 
             game.Tap("PopupSelif(Clone)");
