@@ -13,6 +13,7 @@ public static partial class SceneWiring
         Wire(typeof(RaceResultManager), "OKButton", "OnClickNext");
         Wire(typeof(RaceResultManager), "NextButton", "OnClickNext");
         Engine.RegisterPrefab("Prefabs/RaceScenes/SceneTrack", typeof(RacePath));
+        Engine.RegisterPrefab("Prefabs/ItemMenuQuest", typeof(ButtonMenuQuest), typeof(UILabel));
         Engine.ComponentAdded -= AddRaceParts;
         Engine.ComponentAdded += AddRaceParts;
     }
@@ -50,6 +51,18 @@ public static partial class SceneWiring
                 // the icon row's children are its icons only: the scroll bar sits beside it
                 ((Component)typeof(HorseIconManager).GetField("scrollBar", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(c)).transform.SetParent(raceSetting.transform, false);
             }
+        }
+        else if (c is RaceHistoryScript history)
+        {
+            // the debug menu's courses, seasons and their distances, as the scene holds them
+            UIPopupList courses = (UIPopupList)typeof(RaceHistoryScript).GetField("popupList", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(history);
+            courses.items.AddRange(new[] { "東京", "中山" });
+            ((UIPopupList)typeof(RaceHistoryScript).GetField("popupSeason", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(history)).items
+                .AddRange(new[] { "Spring", "Summer", "Autumn", "Winter", "Night" });
+            System.Collections.Generic.List<RaceHistoryScript.RaceHistoryDetails> details = (System.Collections.Generic.List<RaceHistoryScript.RaceHistoryDetails>)typeof(RaceHistoryScript)
+                .GetField("raceDetails", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(history);
+            details.Add(new RaceHistoryScript.RaceHistoryDetails { RaceName = "東京", GrassDistances = new[] { 1400, 1600, 2000, 2400 }, SoilDistances = new[] { 1300, 1600, 2100 } });
+            details.Add(new RaceHistoryScript.RaceHistoryDetails { RaceName = "中山", GrassDistances = new[] { 1200, 1600, 2000, 2500 }, SoilDistances = new[] { 1200, 1800 } });
         }
         else if (c is GradeRaceManager)
         {

@@ -44,7 +44,8 @@ namespace GameServer
         }
 
         // Runs a race: finish order from the horses' stats and a seeded chance, each runner's distance in centimetres
-        // at every whole second (time_data), finishing at exactly its goal time, and the goal list in that order.
+        // at every whole second (time_data), finishing at exactly its goal time and keeping that order after the goal,
+        // and the goal list in that order.
         private static JsonObject RunRace(World w, JsonObject race, List<JsonObject> runners, int tactic)
         {
             int distance = w.Int(race, "race_distance");
@@ -62,6 +63,8 @@ namespace GameServer
                 tenths[order[p]] = time;
             }
             int samples = tenths.Max() / 10 + 4;
+            // past the goal all run on at the winner's average speed, so the order at the goal holds on the run-out
+            double runOut = distance / (tenths.Min() / 10.0);
             JsonObject horses = new JsonObject(), results = new JsonObject(), times = new JsonObject();
             JsonArray goal = new JsonArray();
             for (int i = 0; i < n; i++)
@@ -73,7 +76,7 @@ namespace GameServer
                 for (int t = 0; t < samples; t++)
                 {
                     double x = t / finish;
-                    double metres = x <= 1 ? distance * (x + pace * Math.Sin(Math.PI * x) / Math.PI) : distance + distance / finish * (1 - pace) * (t - finish);
+                    double metres = x <= 1 ? distance * (x + pace * Math.Sin(Math.PI * x) / Math.PI) : distance + runOut * (t - finish);
                     data.Add((int)Math.Round(metres * 100));
                 }
                 times[gate.ToString()] = data;
@@ -268,6 +271,13 @@ namespace GameServer
                 h.Remove("racebook");
                 Status(h)["raceview"] = 1;
                 run["final_money"] = prize.ToString();
+                // a win's reward: one of the world's first item, into the stock
+                JsonArray rewards = new JsonArray();
+                if (place == 1 && r.World.Arr("items").FirstOrDefault() is JsonObject item)
+                {
+                    item["amount"] = r.World.Int(item, "amount") + 1;
+                    rewards.Add(new JsonObject { ["type"] = C(item["type"]), ["name"] = C(item["name"]), ["quantity"] = 1, ["item_image_url"] = C(item["img_url"]) });
+                }
                 r.World.Arr("race_history").Add(new JsonObject
                 {
                     ["race_id"] = C(race["race_id"]), ["horse_id"] = C(h["id"]), ["race_name"] = C(race["race_name"]), ["rank"] = place,
@@ -276,7 +286,7 @@ namespace GameServer
                 return Confirmed(r.World, new JsonObject
                 {
                     ["racedata"] = run, ["horsedata"] = C(h), ["use_skills"] = new JsonArray(), ["open_skills"] = new JsonArray(),
-                    ["show_button_save"] = true, ["campaign_bonus_money"] = 0
+                    ["show_button_save"] = true, ["campaign_bonus_money"] = 0, ["first_won_bonus"] = rewards
                 });
             });
             Add("race/history", r =>
@@ -284,6 +294,17 @@ namespace GameServer
                 JsonObject past = r.World.Arr("race_history").OfType<JsonObject>().LastOrDefault(x => x["race_id"]?.ToString() == r.P(0) && x["run"] != null);
                 JsonObject race = RaceOf(r.World, r.P(0));
                 return C(past?["run"]) ?? RunRace(r.World, race, Runners(r.World, race, Horse(r, 1) ?? (JsonObject)r.World.Arr("horses")[0]), 1);
+            });
+            // the debug menu's sample race: "result/{0 full gate, 1 turf, 2 dirt}/{distance}" with the field's own horses
+            Add("debug/result", r =>
+            {
+                int distance = int.Parse(new string((r.P(1) ?? "").TakeWhile(char.IsDigit).ToArray()));
+                JsonObject race = new JsonObject
+                {
+                    ["race_no"] = 1, ["race_ground"] = r.Int(0) == 2 ? 2 : 1, ["track_id"] = 5, ["track_name"] = "", ["race_distance"] = distance,
+                    ["race_name"] = "混合 1000万", ["fullgate"] = r.Int(0) == 0 ? 16 : 8
+                };
+                return new JsonObject { ["racedata"] = RunRace(r.World, race, Runners(r.World, race, null), 1) };
             });
             Add("race/recuperate_race_point", r =>
             {

@@ -80,7 +80,6 @@ public class BattleTests
     [Fact]
     public void AnEmptyRaceNameIsRefusedAndNoRaceIsMade()
     {
-        var w = new System.IO.StreamWriter("/tmp/jbattle/log.txt") { AutoFlush = true }; System.Console.SetOut(w);
         using (GameHarness game = new GameHarness())
         {
             OpenFreeBattles(game);
@@ -88,8 +87,8 @@ public class BattleTests
             game.RunUntil(() => game.Find("lblTrackTitle") != null && Text(game, "lblTrackTitle") == "東京", 300, "the create options");
             game.Type("CreateBattleRace/raceNameInput", "");
             game.Tap("CreateBattleRace/createBattleBtn");
-            game.RunUntil(() => game.Find("MessageBoxCommon") != null, 300, "the error box");
-            System.Console.WriteLine(game.Screen());
+            game.RunUntil(() => game.Find("messageBoxSimple/textContent") != null, 300, "the error box");
+            Assert.Equal("レース名を確認してください。", Text(game, "messageBoxSimple/textContent"));
             Assert.Null(game.Find("ListCardHorseObject"));
             Assert.Equal(2, game.Server.World.Arr("battle_races").Count);
         }
