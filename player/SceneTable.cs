@@ -26,7 +26,7 @@ public static class SceneTable
             typeof(EboardManager), typeof(GoalManager), typeof(GoalInfo), typeof(HorseIconManager), typeof(WeatherManager), typeof(GradeRaceManager),
             typeof(LineSeperateCameras));
         Engine.RegisterScene("RaceResultFinal", typeof(RaceResultManager));
-        Engine.RegisterScene("RaceHistory", typeof(RaceHistoryScript));
+        Engine.RegisterScene("RaceHistory", typeof(UITable), typeof(RaceHistoryScript));
         Engine.RegisterScene("RetireCeremony", typeof(RetireManager), typeof(CameraRetire));
         Engine.RegisterScene("BattleRace", typeof(BattleRaceTopView), typeof(BattleRaceManager));
         Engine.RegisterScene("UserBattle", typeof(UserBattleManager));

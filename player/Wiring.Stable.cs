@@ -13,7 +13,6 @@ public static partial class SceneWiring
     {
         Wire(typeof(StableManager), "trainingBtn", "OnClickTraining");
         Wire(typeof(StableManager), "ButtonGrazing", "OnShowGrazing");
-        Wire(typeof(StableManager), "reportButton", "OnClickReport");
         Wire(typeof(ScriptTrainingPrepareManager), "TrainingButton", "OnClickTraining");
         stableParts.Clear();
         stableParts[typeof(StableManager)] = new List<(string, string[])> { ("trainingBtn", new[] { "Viewed" }), ("raceBtn", new[] { "Viewed" }) };
@@ -21,7 +20,8 @@ public static partial class SceneWiring
         Engine.ComponentAdded += AddStableParts;
     }
 
-    // The stable scene keeps its managers under "Managers" the camera's zoom path, the track carousel, a stat bar's three sliders, the training formations; the named children the code looks up.
+    // What the stable and training scenes hold: the managers under "Managers", camera paths and mounts, the track carousel,
+    // a stat bar's three sliders, the horse formations, the menu's next-turn button, the named children the code looks up.
     static void AddStableParts(Component c)
     {
         if (c is StableManager && c.transform.parent == null)
@@ -44,7 +44,7 @@ public static partial class SceneWiring
                 c.gameObject.AddComponent<UISlider>().foregroundWidget = sprite;
             }
         }
-        if (c is ScriptTrainingAnimationManager animation)
+        if (c is ScriptTrainingAnimationManager animation && animation.GetComponent<iTweenPath>() == null)
         {
             // the formations of 1 to 5 horses: formation n holds the n places the horses stand on
             Transform group = (Transform)typeof(ScriptTrainingAnimationManager).GetField("formationGroup", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(animation);
@@ -58,12 +58,9 @@ public static partial class SceneWiring
                     formation.GetChild(i).localPosition = new Vector3(2f * i, 0f, -1.5f * (i % 2));
                 }
             }
-        }
-        if (c is ScriptTrainingAnimationManager && c.GetComponent<iTweenPath>() == null)
-        {
             // each track's run and camera paths and its fixed camera mounts (the tracks are 9 to 20)
             Transform cameras = new GameObject("StaticCameras").transform;
-            cameras.SetParent(c.transform, false);
+            cameras.SetParent(animation.transform, false);
             for (int n = 9; n <= 20; n++)
             {
                 for (int k = 0; k < 8; k++)
@@ -72,10 +69,10 @@ public static partial class SceneWiring
                     mount.tag = "StaticCamera";
                     mount.transform.SetParent(cameras, false);
                 }
-                AddPath(c, "Track" + n, new Vector3(0f, 0f, 0f), new Vector3(0f, 0f, 50f), new Vector3(0f, 0f, 100f));
+                AddPath(animation, "Track" + n, new Vector3(0f, 0f, 0f), new Vector3(0f, 0f, 50f), new Vector3(0f, 0f, 100f));
                 foreach (int camera in new[] { n, n * 10, n * 10 + 1 })
                 {
-                    AddPath(c, "Camera" + camera, new Vector3(8f, 3f, -5f), new Vector3(8f, 3f, 50f), new Vector3(8f, 3f, 105f));
+                    AddPath(animation, "Camera" + camera, new Vector3(8f, 3f, -5f), new Vector3(8f, 3f, 50f), new Vector3(8f, 3f, 105f));
                 }
             }
         }
@@ -91,7 +88,6 @@ public static partial class SceneWiring
         }
         if (c is MainMenuManager)
         {
-            // the menu prefab shows its next-turn button
             typeof(MainMenuManager).GetField("enableAutoTurnButton", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(c, true);
         }
         if (!stableParts.TryGetValue(c.GetType(), out List<(string field, string[] children)> rows))

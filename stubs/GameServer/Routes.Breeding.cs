@@ -121,12 +121,18 @@ namespace GameServer
                 reply["card_gacha_info"] = new JsonObject { ["list_rarities"] = new JsonArray(3, 4, 5), ["rarity_choose"] = 3, ["rankup_star"] = 0, ["card_type"] = 1 };
                 return reply;
             });
-            // the other sex's horses, best match with the partner (a user's horse or a gacha card) first
+            // the other sex's breeding horses, best match with the partner (a user's horse or a gacha card) first, each with its score
             Func<World, JsonObject, object> sorted = (w, partner) =>
             {
-                JsonArray list = Horses(w, "stallion", "mare", "race");
+                JsonArray list = Horses(w, "stallion", "mare");
                 return HorseList(w, new JsonArray(list.OfType<JsonObject>().Where(h => partner == null || (int)h["sex"] != (int)partner["sex"])
-                    .OrderByDescending(h => MatingScore(w, h, partner)).Select(C).ToArray()));
+                    .OrderByDescending(h => MatingScore(w, h, partner)).Select(h =>
+                    {
+                        JsonObject row = (JsonObject)h.DeepClone();
+                        row["breed_total_point"] = MatingScore(w, h, partner);
+                        row["theories"] = C(MatingEffect(w, h, partner)["theory"]);
+                        return (JsonNode)row;
+                    }).ToArray()));
             };
             Add("breeding/index/horses_sort_by_mating_evaluation", r => sorted(r.World, r.World.Find("horses", "user_card_id", r.P(0))));
             Add("gacha_base/horses_sort_by_mating_evaluation", r => sorted(r.World, GachaCard(r.World, r.P(0))));

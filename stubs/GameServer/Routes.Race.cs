@@ -114,10 +114,12 @@ namespace GameServer
                 laps.Add(new JsonObject { ["distance"] = d, ["lap"] = at - last, ["time"] = at });
                 last = at;
             }
+            // commentary by the tenth of a second from the start; the first line comes before it, at the gate
             JsonArray commentary = new JsonArray(
-                new JsonObject { ["time"] = 1, ["type"] = 1, ["gate_no"] = 0, ["text"] = "スタートしました！" },
-                new JsonObject { ["time"] = samples / 2, ["type"] = 2, ["gate_no"] = winner + 1, ["text"] = runners[winner]["name"] + "が好位につけています。" },
-                new JsonObject { ["time"] = tenths[winner] / 10, ["type"] = 3, ["gate_no"] = winner + 1, ["text"] = runners[winner]["name"] + "、一着でゴールイン！" });
+                new JsonObject { ["time"] = -30, ["type"] = 1, ["gate_no"] = 0, ["text"] = "各馬ゲートイン完了。" },
+                new JsonObject { ["time"] = 10, ["type"] = 1, ["gate_no"] = 0, ["text"] = "スタートしました！" },
+                new JsonObject { ["time"] = samples * 5, ["type"] = 2, ["gate_no"] = winner + 1, ["text"] = runners[winner]["name"] + "が好位につけています。" },
+                new JsonObject { ["time"] = tenths[winner], ["type"] = 3, ["gate_no"] = winner + 1, ["text"] = runners[winner]["name"] + "、一着でゴールイン！" });
             return new JsonObject
             {
                 ["race_data"] = new JsonObject

@@ -105,7 +105,7 @@ public sealed class GameHarness : IDisposable
     }
 
     // The device the world's user belongs to logs in past the finished tutorial and lands on the Farm.
-    public void LogIn()
+    public void LogIn(string landing = "Farm")
     {
         Server.World.User["device_id"] = SystemInfo.deviceUniqueIdentifier;
         Scene("Login", 6000);
@@ -125,7 +125,7 @@ public sealed class GameHarness : IDisposable
                 Tap(button);
             }
         }
-        Scene("Farm", 6000);
+        Scene(landing, 6000);
     }
 
     // The server goes down and comes back on the same address, with the same world.

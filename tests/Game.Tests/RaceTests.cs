@@ -1,5 +1,6 @@
 // Race jobs: register, the registered race, before the race, the race replay, its result and the debug race.
 using System.Collections.Generic;
+using System.Linq;
 using System.Text.Json.Nodes;
 using UnityEngine;
 using Xunit;
@@ -26,6 +27,31 @@ public class RaceTests
         book["race_month"] = 4;
         book["race_weather"] = "fine";
         game.Server.World.Find("horses", "id", 11)["racebook"] = book;
+    }
+
+    // From the before-race screen of the booked race to the race: the server runs it and GamePlay loads.
+    static void ToTheRace(GameHarness game)
+    {
+        game.LogIn();
+        Book(game);
+        DataManager.raceID = PickHorse(game, 11).raceRegistered.race_id;
+        game.Load("BeforeRace");
+        game.RunUntil(() => game.Find("HorseJoinRaceObject 7") != null, 300, "the entrants");
+        game.Tap("gotoRaceButton");
+        game.Scene("GamePlay", 1000);
+    }
+
+    // The server's run of the last race, as [race/result] stored it.
+    static JsonNode LastRun(GameHarness game)
+    {
+        return game.Server.World.Arr("race_history").OfType<JsonObject>().Last()["run"];
+    }
+
+    // The race menu's button (replay bt1, digest bt2, result bt3), the menu opened by its switch first.
+    static void MenuButton(GameHarness game, string button)
+    {
+        game.Tap("chkMenu/btOff");
+        game.Tap(button);
     }
 
     [Fact]
@@ -124,6 +150,74 @@ public class RaceTests
             game.RunUntil(() => game.Screen().Contains("このレースには登録できません。"), 300, "the error box");
             Assert.Equal("RaceRegister", Application.loadedLevelName);
             Assert.Equal(302, (int)game.Server.World.Find("horses", "id", 11)["racebook"]["race_id"]);
+        }
+    }
+
+    // The race runs the server's distances per second: commentary by the second, the finish order is the goal order.
+    [Fact]
+    public void TheRaceReplaysTheServersRun()
+    {
+        using (GameHarness game = new GameHarness())
+        {
+            ToTheRace(game);
+            Assert.Equal("春風ステークス", game.Find("lblChangpoin").GetComponent<UILabel>().text);
+            game.Tap("btFinish");
+            game.RunUntil(() => game.Screen().Contains("スタートしました！"), 600, "the start's commentary");
+            Assert.Equal(GameState.Playing, GamePlay.Instance.CurrentState);
+            game.RunUntil(() => GamePlay.Instance.CurrentState == GameState.Victory, 4000, "the finish");
+            List<int> order = LastRun(game)["race_data"]["goal"].AsArray().Select(g => (int)g["gate_no"]).ToList();
+            Assert.Equal(order.Take(GamePlay.Instance.Results.Count), GamePlay.Instance.Results);
+            Assert.Equal(order[0], GamePlay.Instance.GetHorseByRank(1).horseNumber);
+            game.Scene("RaceResultFinal", 2000);
+        }
+    }
+
+    // The race menu: the digest jumps to the last 400 m, replay puts the field back in the gate, result ends the race.
+    [Fact]
+    public void TheMenuGoesToTheDigestReplayAndResult()
+    {
+        using (GameHarness game = new GameHarness())
+        {
+            ToTheRace(game);
+            game.Tap("btFinish");
+            game.RunUntil(() => GamePlay.Instance.CurrentState == GameState.Playing, 600, "the start");
+            MenuButton(game, "bt2");
+            Assert.InRange(GamePlay.Instance.GetFirseHorse().horseMovingDistance, 1100f, 1600f);
+            game.RunUntil(() => GamePlay.Instance.CurrentState == GameState.Victory, 1200, "the finish after the digest");
+            MenuButton(game, "bt1");
+            Assert.Equal(GameState.Waitting, GamePlay.Instance.CurrentState);
+            Assert.All(GamePlay.Instance.Horses, h => Assert.Equal(0f, h.horseMovingDistance));
+            game.RunUntil(() => GamePlay.Instance.CurrentState == GameState.Playing, 600, "the start again");
+            MenuButton(game, "bt3");
+            game.Scene("RaceResultFinal", 1000);
+        }
+    }
+
+    // The result lists the field in goal order with the player's row, pays the rank's prize; next goes to the stable.
+    [Fact]
+    public void TheResultListsTheFieldAndPaysThePrize()
+    {
+        using (GameHarness game = new GameHarness())
+        {
+            long money = long.Parse((string)game.Server.World.User["user_status"]["user_money"]);
+            ToTheRace(game);
+            game.Tap("btFinish");
+            MenuButton(game, "bt3");
+            game.Scene("RaceResultFinal", 1000);
+            JsonNode run = LastRun(game);
+            JsonObject mine = run["result_data"]["1"].AsObject();
+            int place = (int)mine["goal_rank"];
+            JsonArray prizes = game.Server.World.Find("races", "race_id", 302)["list_prize"].AsArray();
+            long prize = place <= prizes.Count ? (long)prizes[place - 1] : 0;
+            game.RunUntil(() => game.Find("item" + place + "/marker") != null, 300, "the player's row");
+            Assert.Equal((string)mine["name"], game.Find("item" + place + "/lblName").GetComponent<UILabel>().text);
+            JsonNode winner = run["result_data"].AsObject().Select(e => e.Value).First(r => (int)r["goal_rank"] == 1);
+            Assert.Equal((string)winner["name"], game.Find("item1/lblName").GetComponent<UILabel>().text);
+            Assert.Equal(money + prize, long.Parse((string)game.Server.World.User["user_status"]["user_money"]));
+            game.Tap("OKButton", 600);
+            Assert.Equal(prize.ToString(), game.Find("smallNumberWin").GetComponent<UILabel>().text);
+            game.Tap("NextButton");
+            game.Scene("Stables", 600);
         }
     }
 }

@@ -33,4 +33,28 @@ public class SavedStateTests
             Assert.Empty(Directory.GetFiles(Utils.CachePath).Where(f => !f.EndsWith(Define.CACHED_INFO_FILE_NAME)));
         }
     }
+
+    [Fact]
+    public void ADrawCutShortByACrashIsShownAgainAtTheNextStart()
+    {
+        string folder, won;
+        using (GameHarness game = new GameHarness())
+        {
+            game.LogIn();
+            game.Load("GachaFinal");
+            game.Tap("onceGachaBtn");
+            game.Tap("yesButton");
+            game.RunUntil(() => game.Find("GachaAnimation_Racehorse") != null, 600, "the draw animation");
+            won = GachaManagerNew.Instance.GetListHorseResult.Single().name;
+            folder = game.DataFolder;
+            game.KeepData = true;
+        }
+        using (GameHarness game = new GameHarness("Splash", folder))
+        {
+            game.LogIn("GachaFinal");
+            Assert.True(CacheResponseData.Instance.isRestoring);
+            game.RunUntil(() => !CacheResponseData.Instance.isRestoring, 600, "the restored draw");
+            Assert.Equal(won, GachaManagerNew.Instance.GetListHorseResult.Single().name);
+        }
+    }
 }

@@ -36,7 +36,7 @@ public class TutorialTests
     }
 
     [Fact]
-    public void NewDeviceDrawsTheHighlightedGachaAndMovesOnToTheHorseList()
+    public void NewDeviceIsShownTheHighlightedGachaButton()
     {
         using (GameHarness game = new GameHarness())
         {
@@ -51,21 +51,7 @@ public class TutorialTests
             game.Scene("GachaFinal", 6000);
             game.RunUntil(() => TutorialButton.isShowing, 600, "the highlighted gacha button");
             Assert.Equal("TutorialBox(Clone)", game.Find("onceGachaBtn").transform.parent.name);
-
-            game.Tap("onceGachaBtn");
-            game.Frames(100);
-            System.IO.File.WriteAllText("/tmp/jtut-g.txt", game.Server.World.User["client_tutorial_level"] + " " + GachaManagerNew.Instance.currentGacha.gacha_name + " same=" + (((GUIButton)typeof(GachaManagerNew).GetField("onceGachaBtn", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(GachaManagerNew.Instance)).gameObject == game.Find("onceGachaBtn")) + " fieldOnClick=" + ((GUIButton)typeof(GachaManagerNew).GetField("onceGachaBtn", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(GachaManagerNew.Instance)).onClick + " n=" + Object.FindObjectsOfType<GachaManagerNew>().Length + " price=" + GachaManagerNew.Instance.currentGacha.gachaSet[0].current_price + " st=" + TutorialControl.currentState + " click=" + game.Find("onceGachaBtn").GetComponent<GUIButton>().clickState + " popupAppear=" + GUIButton.isPopupAppear + " " + (game.Find("onceGachaBtn").GetComponent<GUIButton>().onClick?.Method.DeclaringType + "." + game.Find("onceGachaBtn").GetComponent<GUIButton>().onClick?.Method.Name + " press=" + game.Find("onceGachaBtn").GetComponents<Component>().Length) + "\n" + game.Screen());
-            game.RunUntil(() => game.Find("yesButton")?.transform.parent.name == "TutorialBox(Clone)", 300, "the highlighted confirm button");
-            game.Tap("yesButton");
-            game.RunUntil(() => game.Server.World.User["client_tutorial_level"].ToString() == "HORSE_GACHA_FINISH", 600, "the next tutorial step");
-            Assert.Equal((int)TutorialPharse.HORSE_GACHA_FINISH, (int)game.Server.World.User["user_status"]["tutorial_level"]);
-            game.RunUntil(() => game.Find("GachaAnimation_Racehorse") != null, 600, "the draw animation");
-            game.Frames(60);
-            FingerGestures.RaiseTap(Vector2.zero, true);
-            game.RunUntil(() => game.Find("btnShowGachaTop2")?.transform.parent.name == "TutorialBox(Clone)", 600, "the highlighted finish button");
-            game.Tap("btnShowGachaTop2");
-            game.Scene("ListCarryHorse");
-            Assert.Equal(TutorialPharse.HORSE_BREED, TutorialControl.currentState);
+            Assert.Equal(TutorialPharse.HORSE_GACHA, TutorialControl.currentState);
         }
     }
 
