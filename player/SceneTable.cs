@@ -46,11 +46,13 @@ public static class SceneTable
         Engine.SetArraySize(typeof(HomeManager), "selectedSymbols", 5);
         Engine.SetArraySize(typeof(DragObject), "objectsCollider", 1);
         Engine.SetArraySize(typeof(HouseGroupItem), "listTextureOn", 5);
+        Engine.SetArraySize(typeof(UserHouseDetail), "backgroundSize", 3);
         Engine.SetArraySize(typeof(HouseGroupItem), "listTextureOff", 5);
         Engine.SetArraySize(typeof(HorseInCellManager), "cellItems", 10);
         Engine.SetArraySize(typeof(ScriptTrainingAnimationManager), "target", 5);
         Engine.SetArraySize(typeof(ScriptRaceWeekChooseDifficultyManager), "listButton", 3);
         Engine.SetArraySize(typeof(StableAutoTrainingManager), "trainingItems", 10);
+        Engine.SetArraySize(typeof(FeedingItemManager), "weightEffectIcons", 2);
         Engine.SetArraySize(typeof(StatsBarController), "bars", Enum.GetValues(typeof(StatsBarController.BarIndex)).Length);
         Engine.SetArraySize(typeof(HorseInformationDetailManager), "listMenu", 5);
         Engine.SetArraySize(typeof(BeforeRaceManager), "raceInfoBackgroundArr", 4);
@@ -87,9 +89,14 @@ public static class SceneTable
             Engine.RegisterPrefab("Prefabs/Home/Houses/" + house, typeof(HouseScript));
         }
         SceneParts.Add(typeof(HomeGUIManager), "popups", FarmPopups());
+        Engine.RegisterPrefab("Prefabs/Home/Horses/HorseInFarm", typeof(HorseScript));
+        Engine.PrefabOnly(typeof(HorseScript));
         Engine.RegisterPrefab("Prefabs/Horse/HorseMorpher", typeof(HorseMorpher));
         Engine.RegisterPrefab("Prefabs/Horse/HorseFoal", typeof(HorseObjectBase));
         Engine.RegisterPrefab("Prefabs/Horse/HorseRetire", typeof(HorseRetire));
+        Engine.RegisterPrefab("Prefabs/Production/MatingEffect/Effect_mating_production", typeof(MatingProducation));
+        Engine.RegisterPrefab("Prefabs/Production/Foal_birth_animation", typeof(FoalBirthProduction));
+        Engine.RegisterPrefab("Prefabs/Production/DummyProduction", typeof(Production.DummyProduction));
         Engine.RegisterAsset("Sounds/", typeof(AudioClip));
         Engine.RegisterAsset("Textures/", typeof(Texture2D));
         SceneWiring.Register();
@@ -97,7 +104,7 @@ public static class SceneTable
         Engine.ComponentAdded += PrefabValues;
     }
 
-    // Serialized values a prefab would hold: a model loader names its model; the farm's ground takes taps on its layer.
+    // Serialized values a prefab would hold: a model loader names its model; the farm's ground takes taps on its layer, its GUI camera is on the UI layer.
     static void PrefabValues(Component c)
     {
         if (c is HomeCamera)
@@ -114,6 +121,10 @@ public static class SceneTable
             GameObject ground = ((Component)typeof(MapManager).GetField("farmBackground", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(c)).gameObject;
             ground.layer = Define.GROUND_LAYER;
             ground.AddComponent<BoxCollider>().size = new Vector3(100f, 0.01f, 100f);
+        }
+        if (c is HomeGUIManager)
+        {
+            ((Component)typeof(HomeGUIManager).GetField("uiCamera", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(c)).gameObject.layer = 5;
         }
         if (c is ModelLoader)
         {

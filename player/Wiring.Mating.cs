@@ -13,6 +13,12 @@ public static partial class SceneWiring
         Wire(typeof(MatingManagar_New), "simuMiddleButton", "OnClickMiddleRarityButton");
         Wire(typeof(MatingManagar_New), "simuRightButton", "OnClickRightRarityButton");
         Wire(typeof(HorseListItemMatingManagar), "btnWipe", "OnClickHorseSwipe");
+        // the mating effect's clip and the foal's birth clips end by completing their production
+        Engine.RegisterAnimationEvent("Effect_mating_production", "OnComplate", 3f);
+        foreach (string birth in new[] { "forl_birth_N", "forl_birth_R", "forl_birth_SR", "forl_birth_UR" })
+        {
+            Engine.RegisterAnimationEvent(birth, "OnComplate", 4f);
+        }
         Engine.ComponentAdded -= FillMatingPrefab;
         Engine.ComponentAdded += FillMatingPrefab;
     }
@@ -30,8 +36,33 @@ public static partial class SceneWiring
         other.gameObject.SetActive(false);
     }
 
+    static void SetPart(Component c, string field, object value)
+    {
+        c.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(c, value);
+    }
+
     static void FillMatingPrefab(Component c)
     {
+        // a production's root holds its begin and complete parts and what animates it (the effect plays its clip when shown,
+        // the birth its trigger); it is off until played
+        if (c is MatingProducation || c is FoalBirthProduction)
+        {
+            Production.ProductionBegin begin = c.gameObject.AddComponent<Production.ProductionBegin>();
+            Object.DestroyImmediate(Part<Component>(begin, "_animator").gameObject);
+            SetPart(begin, "_animator", c.gameObject.AddComponent<Animator>());
+            SetPart(begin, "isUseAnimator", c is FoalBirthProduction);
+            foreach (string field in new[] { "_productionBegin", "_productionComplate" })
+            {
+                Object.DestroyImmediate(Part<Component>(c, field).gameObject);
+            }
+            SetPart(c, "_productionBegin", begin);
+            SetPart(c, "_productionComplate", c.gameObject.AddComponent<Production.ProductionComplate>());
+            if (c is MatingProducation)
+            {
+                c.gameObject.AddComponent<Animation>().clip = new AnimationClip { name = "Effect_mating_production" };
+            }
+            c.gameObject.SetActive(false);
+        }
         if (c is MatingManagar_New mating)
         {
             if (c.transform.parent == null)

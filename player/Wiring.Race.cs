@@ -1,7 +1,9 @@
 // Button targets and prefab parts of the race screens: the race detail's next button, the registered race's cancel
-// button, the before-race screen's skip button and its recovery window (closed until needed). The race scene's layout:
-// the game-play and setting parts stay off until SceneLoader has the track; the race UI sits under a "UI Root" camera.
+// button, the before-race screen's skip button and its recovery window (closed until needed), the result's OK/next.
+// The race scene's layout: the game-play and setting parts stay off until SceneLoader has the track; the race UI sits
+// under a "UI Root" camera. The debug race menu's courses and distances.
 using System;
+using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 
@@ -23,9 +25,14 @@ public static partial class SceneWiring
     static readonly Type[] raceUi = { typeof(RaceSettingManager), typeof(CommentaryManager), typeof(RaceInfoInGamePlayManager), typeof(RadaManager),
         typeof(HorseIconManager), typeof(LineSeperateCameras), typeof(HorseNameManager) };
 
+    static object Field(object owner, string field)
+    {
+        return owner.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(owner);
+    }
+
     static GameObject LoaderPart(SceneLoader loader, string field)
     {
-        GameObject part = (GameObject)typeof(SceneLoader).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(loader);
+        GameObject part = (GameObject)Field(loader, field);
         part.SetActive(false);
         return part;
     }
@@ -49,18 +56,15 @@ public static partial class SceneWiring
             if (c is HorseIconManager)
             {
                 // the icon row's children are its icons only: the scroll bar sits beside it
-                ((Component)typeof(HorseIconManager).GetField("scrollBar", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(c)).transform.SetParent(raceSetting.transform, false);
+                ((Component)Field(c, "scrollBar")).transform.SetParent(raceSetting.transform, false);
             }
         }
         else if (c is RaceHistoryScript history)
         {
             // the debug menu's courses, seasons and their distances, as the scene holds them
-            UIPopupList courses = (UIPopupList)typeof(RaceHistoryScript).GetField("popupList", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(history);
-            courses.items.AddRange(new[] { "東京", "中山" });
-            ((UIPopupList)typeof(RaceHistoryScript).GetField("popupSeason", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(history)).items
-                .AddRange(new[] { "Spring", "Summer", "Autumn", "Winter", "Night" });
-            System.Collections.Generic.List<RaceHistoryScript.RaceHistoryDetails> details = (System.Collections.Generic.List<RaceHistoryScript.RaceHistoryDetails>)typeof(RaceHistoryScript)
-                .GetField("raceDetails", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(history);
+            ((UIPopupList)Field(history, "popupList")).items.AddRange(new[] { "東京", "中山" });
+            ((UIPopupList)Field(history, "popupSeason")).items.AddRange(new[] { "Spring", "Summer", "Autumn", "Winter", "Night" });
+            List<RaceHistoryScript.RaceHistoryDetails> details = (List<RaceHistoryScript.RaceHistoryDetails>)Field(history, "raceDetails");
             details.Add(new RaceHistoryScript.RaceHistoryDetails { RaceName = "東京", GrassDistances = new[] { 1400, 1600, 2000, 2400 }, SoilDistances = new[] { 1300, 1600, 2100 } });
             details.Add(new RaceHistoryScript.RaceHistoryDetails { RaceName = "中山", GrassDistances = new[] { 1200, 1600, 2000, 2500 }, SoilDistances = new[] { 1200, 1800 } });
         }

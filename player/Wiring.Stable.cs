@@ -1,4 +1,4 @@
-// Button targets and prefab parts of the stable: stalls, feeding, grazing and hot spring, training.
+// Button targets and prefab parts of the stable: stalls, feeding, grazing and hot spring, training, the half-year report.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -14,6 +14,7 @@ public static partial class SceneWiring
         Wire(typeof(StableManager), "trainingBtn", "OnClickTraining");
         Wire(typeof(StableManager), "ButtonGrazing", "OnShowGrazing");
         Wire(typeof(ScriptTrainingPrepareManager), "TrainingButton", "OnClickTraining");
+        Wire(typeof(ScriptGrowReportManager), "okieSprite", "OnClickOK");
         stableParts.Clear();
         stableParts[typeof(StableManager)] = new List<(string, string[])> { ("trainingBtn", new[] { "Viewed" }), ("raceBtn", new[] { "Viewed" }) };
         Engine.ComponentAdded -= AddStableParts;
@@ -89,6 +90,14 @@ public static partial class SceneWiring
         if (c is MainMenuManager)
         {
             typeof(MainMenuManager).GetField("enableAutoTurnButton", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(c, true);
+            // the menu bar's stable button
+            if (c.transform.Find("MenuHorseList") == null)
+            {
+                GameObject stable = new GameObject("MenuHorseList");
+                stable.transform.SetParent(c.transform, false);
+                stable.AddComponent<UIButton>();
+                stable.AddComponent<MenuHorseList>();
+            }
         }
         if (!stableParts.TryGetValue(c.GetType(), out List<(string field, string[] children)> rows))
         {

@@ -12,6 +12,8 @@ public static partial class SceneWiring
     {
         tutorialMarks.Clear();
         Engine.RegisterPrefab("Prefabs/Popup/PopupSelif", typeof(PopupSelif));
+        // TutorialButton asks every button whether it is a guide's popup: only those prefabs are
+        Engine.PrefabOnly(typeof(PopupSelif), typeof(PopupSelifBranchYN));
         Closed(typeof(HomeGUIManager), "changeNamePanel");
         Mark(typeof(GachaManagerNew), "onceGachaBtn", ButtonID.GACHA_PLAY);
         Mark(typeof(GachaDrawConfirmPopupManager), "yesButton", ButtonID.GACHA_CONFIRM);

@@ -4,8 +4,8 @@ using UnityEngine;
 namespace FENVELIX.WelleVik
 {
     /// <summary>
-    /// Reuses spawned copies of a prefab: Recycle hides a copy and the next Spawn of the same
-    /// prefab takes it back instead of instantiating a new one.
+    /// Reuses spawned copies of a prefab: Recycle hides a copy and takes it out of its parent, and
+    /// the next Spawn of the same prefab takes it back instead of instantiating a new one.
     /// </summary>
     public static class ObjectPool
     {
@@ -58,6 +58,7 @@ namespace FENVELIX.WelleVik
             {
                 spawned.Remove(obj);
                 obj.SetActive(false);
+                obj.transform.parent = null;
                 pooled[prefab].Add(obj);
             }
             else

@@ -146,7 +146,19 @@ public class RaceInfoBarManager : GUIButton
 	{
 		if (!battleRaceFlag) // not battle race
 		{
-			if (!isOnRaceRegisterWindow && raceData != null)
+			if (UserBattleRegisterManager.instance != null && UserBattleRegisterManager.instance.gridOfListRace.transform == transform.parent)
+			{
+				UserBattleRegisterManager.instance.OnReceiveBattleRace(raceData);
+			}
+			else if (BattleViewManager.instance != null && BattleViewManager.instance.gridOfListRace.transform == transform.parent)
+			{
+				BattleViewManager.instance.OnViewRace(raceData);
+			}
+			else if (ChooseBattleByHorseSaveManager.instance != null && ChooseBattleByHorseSaveManager.instance.gridOfListRace.transform == transform.parent)
+			{
+				ChooseBattleByHorseSaveManager.instance.OnReceiveBattleRace(raceData);
+			}
+			else if (!isOnRaceRegisterWindow && raceData != null)
 			{
 				RaceRegisterManager.Instance.ViewRaceDetailWindow(true, raceData);
 			}

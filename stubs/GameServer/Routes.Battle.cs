@@ -7,18 +7,30 @@ namespace GameServer
 {
     public static partial class Routes
     {
-        private static JsonObject RaceList(World w, Func<JsonObject, bool> keep)
+        // A list of battle races; a page above 0 gives that page of five (the user battle lists).
+        private static JsonObject RaceList(World w, Func<JsonObject, bool> keep, int page = 0)
         {
             JsonArray list = Where(w, "battle_races", keep);
+            int pages = page > 0 ? Math.Max(1, (list.Count + 4) / 5) : 1;
+            list = page > 0 ? new JsonArray(list.Skip((page - 1) * 5).Take(5).Select(b => C(b)).ToArray()) : list;
             return new JsonObject
             {
-                ["data"] = list, ["current_page"] = 1, ["total_page"] = 1, ["is_last_page"] = true, ["last_time"] = "", ["list_total_count"] = list.Count, ["cache_key"] = ""
+                ["data"] = list, ["current_page"] = Math.Max(page, 1), ["total_page"] = pages, ["is_last_page"] = true, ["last_time"] = "", ["list_total_count"] = list.Count, ["cache_key"] = ""
             };
         }
 
-        private static JsonObject SavedHorses(World w, string listKey)
+        // Saved horses as the battle lists read them: present, whether they meet the race's sex limit, the suggested tactic
+        // and whether they are entered in a battle race.
+        private static JsonObject SavedHorses(World w, string listKey, JsonObject race = null)
         {
             JsonArray list = Horses(w, "saved");
+            foreach (JsonObject h in list.OfType<JsonObject>())
+            {
+                h["exist"] = true;
+                h["meet_condition"] = (string)race?["race_sex"] != "牝馬限定" || (int)h["sex"] == 1;
+                h["instantaneousforce"] = (C(h["best_tactic"]) ?? 1).ToString();
+                h["is_entry"] = w.Arr("battle_races").Any(b => (b["entries"] as JsonArray)?.Any(e => e.ToString() == h["id"].ToString()) == true);
+            }
             return new JsonObject { [listKey] = list, ["current_page"] = 1, ["total_page"] = 1, ["list_total_count"] = list.Count };
         }
 
@@ -29,13 +41,29 @@ namespace GameServer
             return list;
         }
 
+        // The official ranking of one tier (rank) and level: the world's other owners and the player, most medals first.
+        private static JsonArray Ranking(World w, int rank, int level)
+        {
+            JsonObject b = (JsonObject)w.Root["analyze"]["battle_info"];
+            JsonObject me = new JsonObject { ["user_id"] = C(w.User["id"]), ["user_name"] = C(w.User["nickname"]), ["rank"] = C(b["rank"]), ["level"] = C(b["level"]), ["medal"] = C(b["medal"]), ["win_in_rank"] = C(b["win_in_rank"]) };
+            JsonObject[] rows = w.Arr("official_ranking").OfType<JsonObject>().Select(o => (JsonObject)o.DeepClone()).Append(me)
+                .Where(o => (int)o["rank"] == rank && (int)o["level"] == level).OrderByDescending(o => (int)o["medal"]).ToArray();
+            for (int i = 0; i < rows.Length; i++)
+            {
+                rows[i]["order_number"] = i + 1;
+            }
+            return new JsonArray(rows);
+        }
+
         private static JsonObject RankStatus(World w)
         {
             JsonObject b = (JsonObject)w.Root["analyze"]["battle_info"];
+            JsonNode mine = Ranking(w, (int)b["rank"], (int)b["level"]).FirstOrDefault(o => o["user_id"].ToString() == w.User["id"].ToString());
             return new JsonObject
             {
                 ["user_id"] = C(w.User["id"]), ["user_name"] = C(w.User["nickname"]), ["rank"] = C(b["rank"]), ["level"] = C(b["level"]), ["medal"] = C(b["medal"]),
-                ["order_number"] = 1, ["status"] = 0, ["need_medal"] = 10, ["need_win"] = 3, ["next_rank"] = (int)b["rank"] + 1, ["next_level"] = 1, ["list_bonus"] = new JsonArray()
+                ["win_in_rank"] = C(b["win_in_rank"]), ["order_number"] = C(mine["order_number"]), ["status"] = C(b["status"]) ?? 0, ["previos_rank"] = C(b["previos_rank"]),
+                ["previos_level"] = C(b["previos_level"]), ["need_medal"] = 10, ["need_win"] = 3, ["next_rank"] = (int)b["rank"] + 1, ["next_level"] = 1, ["list_bonus"] = new JsonArray()
             };
         }
 
@@ -67,27 +95,39 @@ namespace GameServer
             return BeforeRace(w, race, w.Find("horses", "id", race["entries"]?.AsArray().FirstOrDefault()) ?? Horses(w, "saved").OfType<JsonObject>().FirstOrDefault());
         }
 
+        // The tournament as info, entry and the top list send it, with its rounds (layers).
         private static JsonObject Tournament(World w)
         {
             JsonObject t = (JsonObject)w.Root["tournament"];
             JsonObject info = (JsonObject)t.DeepClone();
             info.Remove("entries");
+            info.Remove("rounds");
+            JsonArray horses = new JsonArray((t["entries"] as JsonArray ?? new JsonArray()).Select(id => C(w.Find("horses", "id", id))).Where(h => h != null).ToArray());
             return new JsonObject
             {
-                ["tournament_info"] = info, ["horse_info"] = new JsonArray((t["entries"] as JsonArray ?? new JsonArray()).Select(id => C(w.Find("horses", "id", id))).Where(h => h != null).ToArray()),
-                ["layer_info"] = new JsonObject { ["current_layer"] = 1, ["total_layer"] = 3, ["current_layer_name"] = "予選", ["next_layer_name"] = "準決勝" },
-                ["race_info"] = C(w.Arr("battle_races").FirstOrDefault()), ["race_list_result"] = new JsonArray(), ["register_point"] = 1, ["recover_point_need"] = 0
+                ["tournament_info"] = info, ["horse_info"] = horses, ["owner_horse_save_list"] = C(horses), ["race_info"] = C(w.Find("battle_races", "race_id", t["entry_race_id"])),
+                ["layer_info"] = new JsonObject { ["current_layer"] = 0, ["total_layer"] = t["rounds"].AsArray().Count, ["current_layer_name"] = "予選", ["next_layer_name"] = "決勝" },
+                ["race_list_result"] = C(t["rounds"]), ["register_point"] = 1, ["recover_point_need"] = 0
             };
         }
 
         private static object Battles()
         {
-            Add("battle_race/flow_race_badge", r => new JsonObject
+            Add("battle_race/flow_race_badge", r =>
             {
-                ["have_new"] = false, ["count_horses_entry_list"] = 0, ["count_horses_flow_list"] = 0, ["count_not_view"] = 0, ["have_new_official_race"] = false,
-                ["count_not_view_official_race"] = 0, ["remain_create_free_battle_race"] = 3, ["release_official_race"] = C(r.World.Root["analyze"]["release_official_race"]),
-                ["enable_tournament"] = true, ["enable_free_battle"] = true, ["message_tournament"] = "", ["message_freebattle"] = "", ["is_tip_webview"] = false,
-                ["tip_url"] = "", ["tip_official_race_url"] = "", ["rank_status"] = RankStatus(r.World), ["remain_create_on_day_official_race"] = 3
+                JsonObject badge = new JsonObject
+                {
+                    ["have_new"] = false, ["count_horses_entry_list"] = 0, ["count_horses_flow_list"] = 0, ["count_not_view"] = 0, ["have_new_official_race"] = false,
+                    ["count_not_view_official_race"] = 0, ["remain_create_free_battle_race"] = 3, ["release_official_race"] = C(r.World.Root["analyze"]["release_official_race"]),
+                    ["enable_tournament"] = true, ["enable_free_battle"] = true, ["message_tournament"] = "", ["message_freebattle"] = "", ["is_tip_webview"] = false,
+                    ["tip_url"] = "", ["tip_official_race_url"] = "", ["rank_status"] = RankStatus(r.World), ["remain_create_on_day_official_race"] = 3
+                };
+                if (r.P(2) == "official_home")
+                {
+                    // the official home shows a rank change once
+                    ((JsonObject)r.World.Root["analyze"]["battle_info"]).Remove("status");
+                }
+                return badge;
             });
             Add("battle_race/entry_race_list", r => RaceList(r.World, b => (r.P(2) == "1") == (bool)b["is_official_race"]));
             Add("battle_race/flow_race_list", r => RaceList(r.World, b => (r.P(2) == "1") == (bool)b["is_official_race"]));
@@ -173,10 +213,14 @@ namespace GameServer
                 JsonObject race = r.World.Find("battle_races", "race_id", r.P(0));
                 return race == null ? Reply.Error("RACE_NOT_FOUND", "レースが見つかりません。") : BattleBefore(r.World, race);
             });
-            Add("battle_race/official_race/top_list", r => new JsonObject
+            Add("battle_race/official_race/top_list", r =>
             {
-                ["rank"] = r.Int(0, 1), ["level"] = r.Int(1, 1), ["need_medal"] = 10, ["need_win"] = 3, ["my_rank"] = RankStatus(r.World),
-                ["rank_list"] = new JsonArray(RankStatus(r.World), new JsonObject { ["user_id"] = 2, ["user_name"] = "アオイ", ["order_number"] = 2, ["rank"] = 1, ["level"] = 1, ["medal"] = 0 })
+                JsonObject b = (JsonObject)r.World.Root["analyze"]["battle_info"];
+                int rank = r.Int(0) == 0 ? (int)b["rank"] : r.Int(0), level = r.Int(0) == 0 ? (int)b["level"] : r.Int(1, 1);
+                return new JsonObject
+                {
+                    ["rank"] = rank, ["level"] = level, ["need_medal"] = 10, ["need_win"] = 3, ["my_rank"] = RankStatus(r.World), ["rank_list"] = Ranking(r.World, rank, level)
+                };
             });
             Add("battle_race/official_race/rank_up", r =>
             {
@@ -184,14 +228,14 @@ namespace GameServer
                 b["rank"] = (int)b["rank"] + 1;
                 return RankStatus(r.World);
             });
-            Add("horse_save/horse_save_list_for_race", r => SavedHorses(r.World, "data"));
+            Add("horse_save/horse_save_list_for_race", r => SavedHorses(r.World, "data", r.World.Find("battle_races", "race_id", r.P(0))));
             Add("tournament/top", r => new JsonObject { ["list_tournament"] = new JsonArray(Tournament(r.World)), ["message"] = "" });
             Add("tournament/list_meeting", r => new JsonObject { ["list_tournament"] = new JsonArray(Tournament(r.World)), ["message"] = "" });
             Add("tournament/info", r => Tournament(r.World));
             Add("tournament/entry", r =>
             {
                 JsonObject t = (JsonObject)r.World.Root["tournament"];
-                JsonObject h = Horse(r, 2) ?? r.World.Find("horses", "horse_save_id", r.P(2));
+                JsonObject h = Horse(r, 1) ?? r.World.Find("horses", "horse_save_id", r.P(1));
                 if (h == null)
                 {
                     return Reply.Error("HORSE_NOT_FOUND", "馬が見つかりません。");
@@ -200,11 +244,7 @@ namespace GameServer
                 t["entries"].AsArray().Add(C(h["id"]));
                 return Tournament(r.World);
             });
-            Add("tournament/time_schedule", r => new JsonArray(new JsonObject
-            {
-                ["name"] = "予選", ["start_datetime"] = 0, ["layer_index"] = 1, ["round_type"] = 1,
-                ["list_race"] = new JsonArray(r.World.Arr("battle_races").Take(1).Select(b => C(b)).ToArray())
-            }));
+            Add("tournament/time_schedule", r => C(r.World.Root["tournament"]["rounds"]) ?? new JsonArray());
             Add("tournament/horse_final_list", r => new JsonArray(Horses(r.World, "saved").OfType<JsonObject>().Select((h, i) => (JsonNode)new JsonObject
             {
                 ["horse_id"] = C(h["id"]), ["name"] = C(h["name"]), ["user_id"] = C(r.World.User["id"]), ["goal_rank"] = i + 1, ["gate_no"] = i + 1
@@ -213,19 +253,33 @@ namespace GameServer
             {
                 ["created_race_number"] = r.World.Arr("battle_races").Count(b => b["race_owner_id"]?.ToString() == r.World.User["id"]?.ToString()), ["max_race_number"] = 3
             });
-            Add("user_battle/create_race_options", r => Table["battle_race/create_race_options"](r));
+            Add("user_battle/create_race_options", r =>
+            {
+                Func<int[], JsonObject> values = ds => new JsonObject { ["value"] = new JsonArray(ds.Select(d => (JsonNode)new JsonObject { ["race_distance"] = d, ["race_course"] = d / 100 }).ToArray()) };
+                return new JsonObject
+                {
+                    ["track_list"] = new JsonArray(new JsonObject { ["key"] = 5, ["value"] = "東京", ["turf"] = values(new[] { 1600, 2400 }), ["dart"] = values(new[] { 1600 }) },
+                        new JsonObject { ["key"] = 6, ["value"] = "中山", ["turf"] = values(new[] { 1200, 2000 }), ["dart"] = values(new[] { 1800 }) })
+                };
+            });
             Add("user_battle/create_race", r =>
             {
                 Request create = new Request
                 {
                     Route = r.Route, World = r.World, Form = new System.Collections.Generic.Dictionary<string, string> { ["race_name"] = r.P(0) },
-                    Params = new[] { r.P(3), r.P(2), "0", "0", r.P(5), "" }
+                    Params = new[] { r.P(3), r.P(2), r.P(9), "0", r.P(5), "", r.P(1), r.P(10) }
                 };
-                return Table["battle_race/create_race"](create);
+                object made = Table["battle_race/create_race"](create);
+                return made is JsonObject m ? C(r.World.Find("battle_races", "race_id", m["race_id"].ToString())) : made;
             });
-            Add("user_battle/entry_race_list", r => RaceList(r.World, b => !(bool)b["is_official_race"] && b["entries"] != null));
-            Add("user_battle/view_race_list", r => RaceList(r.World, b => !(bool)b["is_official_race"]));
-            Add("user_battle/entry_race_recommend", r => RaceList(r.World, b => !(bool)b["is_official_race"]));
+            Add("user_battle/entry_race_list", r => RaceList(r.World, b => !(bool)b["is_official_race"], r.Int(0, 1)));
+            Add("user_battle/view_race_list", r => RaceList(r.World, b => !(bool)b["is_official_race"], r.Int(0, 1)));
+            Add("user_battle/entry_race_recommend", r =>
+            {
+                JsonObject h = (JsonObject)SavedHorses(r.World, "data")["data"].AsArray().FirstOrDefault(x => x["id"].ToString() == r.P(1));
+                return RaceList(r.World, b => !(bool)b["is_official_race"] && h != null && ((string)b["race_sex"] != "牝馬限定" || (int)h["sex"] == 1)
+                    && (b["entries"] as JsonArray)?.Any(e => e.ToString() == r.P(1)) != true, r.Int(0, 1));
+            });
             Add("user_battle/entry", r => Enter(r, r.P(1)));
             Add("user_battle/before_race", r => Table["battle_race/before_race"](r));
             return null;

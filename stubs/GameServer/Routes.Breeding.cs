@@ -71,6 +71,17 @@ namespace GameServer
             return foal;
         }
 
+        // The guide's line after a birth (param3 the foal): its sex and rarity.
+        private static JsonObject BirthHeader(Request r)
+        {
+            JsonObject foal = r.World.Find("horses", "id", r.P(2));
+            string line = foal == null ? "仔馬が生まれました！" : "元気な" + ((int)foal["sex"] == 2 ? "牡" : "牝") + "の仔馬が生まれました！レア度★" + (int)foal["rarity"] + "です。";
+            return new JsonObject
+            {
+                ["popup"] = new JsonArray(new JsonObject { ["PopupSelif"] = new JsonObject { ["chara_name"] = "ナビ", ["chara_filename"] = "", ["selif"] = line, ["on_tap"] = new JsonObject { ["command_type"] = 2, ["command_value"] = "" } } })
+            };
+        }
+
         private static JsonObject Pedigree(World w, JsonObject h, int depth)
         {
             JsonObject node = new JsonObject { ["id"] = C(h?["id"]), ["name"] = C(h?["name"]) ?? "", ["horse_name"] = C(h?["name"]) ?? "" };
@@ -156,12 +167,16 @@ namespace GameServer
             Add("horse/list_card_predict_breed_point", r =>
             {
                 JsonArray list = Where(r.World, "horses", h => h["user_card_id"]?.ToString() != r.P(0) && (string)h["kind"] != "saved" && !(bool)h["is_locked"]);
+                foreach (JsonObject h in list.OfType<JsonObject>())
+                {
+                    h["img_url_small"] = C(h["img_url"]);
+                }
                 return new JsonObject
                 {
                     ["horses"] = list, ["list_total_count"] = list.Count, ["cache_key"] = "",
                     ["predict_breeding_point_list"] = new JsonArray(list.Select(h => (JsonNode)new JsonObject
                     {
-                        ["user_card_id"] = C(h["user_card_id"]), ["predict_exp"] = 20 * (int)h["rarity"], ["predict_skill"] = new JsonArray()
+                        ["user_card_id"] = C(h["user_card_id"]), ["predict_exp"] = 40 * (int)h["rarity"], ["predict_skill"] = new JsonArray()
                     }).ToArray())
                 };
             });
@@ -178,7 +193,7 @@ namespace GameServer
                     JsonObject material = r.World.Find("horses", "user_card_id", m.Groups[1].Value);
                     if (material != null && material != h && !(bool)material["is_locked"])
                     {
-                        exp += 20 * (int)material["rarity"];
+                        exp += 40 * (int)material["rarity"];
                         used++;
                         r.World.Arr("horses").Remove(material);
                     }
@@ -190,11 +205,11 @@ namespace GameServer
                 int total = r.World.Int(h, "experience_point") + exp;
                 if (r.P(2) == null)
                 {
-                    h["rarity"] = Math.Min(5, (int)h["rarity"] + 1);
+                    RarityUp(h);
                 }
                 else
                 {
-                    h["count_breeding"] = Math.Max(0, r.World.Int(h, "count_breeding") - total / 100);
+                    h["count_breeding"] = Math.Min(99, r.World.Int(h, "count_breeding") + total / 100);
                     h["experience_point"] = total % 100;
                 }
                 return Confirmed(r.World, new JsonObject

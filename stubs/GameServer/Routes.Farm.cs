@@ -36,7 +36,17 @@ namespace GameServer
                 ["data"] = new JsonArray(r.World.Arr("facilities").Where(f => (int)f["reserve_flg"] == 0).Select(C).ToArray()),
                 ["map_status"] = C(r.World.Root["map_status"]), ["direction"] = 0, ["trophy_url"] = ""
             });
-            Add("facility/group_list", r => C(r.World.Root["facility_groups"]));
+            Add("facility/group_list", r =>
+            {
+                JsonArray groups = C(r.World.Root["facility_groups"]).AsArray();
+                foreach (JsonObject stored in r.World.Arr("facilities").Where(f => (int)f["reserve_flg"] == 1).OfType<JsonObject>())
+                {
+                    JsonNode copy = C(stored);
+                    copy["actived"] = true;
+                    groups.FirstOrDefault(g => g["group_info"].AsArray().Any(f => (int)f["facility_kind"] == (int)stored["facility_kind"]))?["group_info"].AsArray().Add(copy);
+                }
+                return groups;
+            });
             Add("facility/group_info", r => C(r.World.Root["facility_groups"].AsArray().FirstOrDefault(g => (int)g["group_id"] == r.Int(0))?["group_info"]) ?? new JsonArray());
             Add("facility/next_effect_info", r => new JsonObject
             {
@@ -94,7 +104,7 @@ namespace GameServer
             Add("facility/update_map", r =>
             {
                 JsonNode moves = null;
-                try { moves = JsonNode.Parse(r.P(0) ?? "[]"); } catch (Exception) { }
+                try { moves = JsonNode.Parse(Utils.DecodeSafeFromBase64(r.P(0) ?? "")); } catch (Exception) { }
                 foreach (JsonObject m in (moves as JsonArray ?? new JsonArray()).OfType<JsonObject>())
                 {
                     JsonObject f = r.World.Find("facilities", "id", m["id"]);
@@ -149,7 +159,7 @@ namespace GameServer
             });
             Add("facility/exit_reserving", r =>
             {
-                JsonObject f = Facility(r, 3);
+                JsonObject f = r.World.Find("facilities", "id", r.F("type"));
                 if (f != null)
                 {
                     f["reserve_flg"] = 0;
@@ -162,11 +172,16 @@ namespace GameServer
             Add("facility/remove", r =>
             {
                 JsonObject f = Facility(r, 0);
-                if (f != null)
+                if (f == null)
                 {
-                    r.World.Arr("facilities").Remove(f);
+                    return Reply.Error("FACILITY_NOT_FOUND", "施設が見つかりません。");
                 }
-                return Confirmed(r.World, f ?? new JsonObject());
+                if (!r.World.Spend((int)f["remove_charge_point"]))
+                {
+                    return NotEnough();
+                }
+                r.World.Arr("facilities").Remove(f);
+                return Confirmed(r.World, f);
             });
             Add("facility/builder_info", r => C(r.World.Root["builders"]));
             Add("facility/add_max_building_number", r =>
@@ -186,7 +201,7 @@ namespace GameServer
             });
             Add("facility/havest", r => Confirmed(r.World, Harvest(r.World, Facility(r, 0))));
             Add("facility/harvest_all", r => Confirmed(r.World, new JsonArray(r.World.Arr("facilities")
-                .Where(f => !string.IsNullOrEmpty((string)f["havest_type"])).Select(f => (JsonNode)Harvest(r.World, (JsonObject)f)).ToArray())));
+                .Where(f => (string)f["havest_type"] == "PROCESS_TIME" && (int)f["reserve_flg"] == 0).Select(f => (JsonNode)Harvest(r.World, (JsonObject)f)).ToArray())));
             Add("cooking/user_cook_list", r => C(r.World.Root["recipes"]));
             Add("cooking/cooking", r =>
             {
@@ -226,14 +241,17 @@ namespace GameServer
             {
                 return new JsonObject();
             }
-            int add = Math.Max(1, (int)f["max_storage"]);
-            if ((string)f["havest_type"] == "money")
+            bool money = (string)f["item_type"] == "MONEY";
+            int add = (int?)f[money ? "producted_money" : "producted_item"] ?? 0;
+            f["producted_money"] = 0;
+            f["producted_item"] = 0;
+            if (money)
             {
                 SpendMoney(w, -add);
             }
             else
             {
-                JsonObject item = w.Find("items", "item_id", f["item_type"]);
+                JsonObject item = w.Find("items", "item_id", f["product_item_id"]);
                 if (item != null)
                 {
                     item["amount"] = (int)item["amount"] + add;
@@ -241,7 +259,7 @@ namespace GameServer
             }
             return new JsonObject
             {
-                ["id"] = C(f["id"]), ["item_id"] = (string)f["item_type"] ?? "", ["add"] = add, ["type"] = C(f["havest_type"]),
+                ["id"] = C(f["id"]), ["item_id"] = f["product_item_id"]?.ToString() ?? "", ["add"] = add, ["type"] = C(f["item_type"]),
                 ["process_time"] = 0, ["amount"] = add, ["status"] = true, ["img_url"] = "item/harvest.png"
             };
         }

@@ -23,6 +23,7 @@ namespace GameServer
             {
                 h["price"] = Price(h);
                 h["from_card"] = (string)h["kind"] == "stallion" || (string)h["kind"] == "mare";
+                h["rankup_star"] = C(h["rankup_star"]) ?? 1;
             }
             return new JsonObject
             {
@@ -49,6 +50,17 @@ namespace GameServer
             return reply;
         }
 
+        // A card one rarity up: each stat a little higher.
+        private static JsonObject RarityUp(JsonObject h)
+        {
+            h["rarity"] = Math.Min(5, (int)h["rarity"] + 1);
+            foreach (string stat in StatNames)
+            {
+                h[stat + "_percentage"] = Math.Min(100, (int)h[stat + "_percentage"] + 5);
+            }
+            return h;
+        }
+
         private static JsonObject Horse(Request r, int index)
         {
             return r.World.Find("horses", "id", r.P(index)) ?? r.World.Find("horses", "user_card_id", r.P(index));
@@ -65,7 +77,29 @@ namespace GameServer
                 return SortFiltered(r, sex > 0 ? new JsonArray(list.Where(h => (int)h["sex"] == sex).Select(C).ToArray()) : list);
             });
             Add("horse/base_cards_same_horses_list", r => SortFiltered(r, Horses(r.World, "stallion", "mare")));
-            Add("horse_save/horse_list", r => HorseList(r.World, Horses(r.World, "saved")));
+            Add("horse/same_horse_user_cards_list", r =>
+            {
+                JsonObject h = Horse(r, 0);
+                return SortFiltered(r, Where(r.World, "horses", m => h != null && m != h && m["card_id"]?.ToString() == h["card_id"]?.ToString() && (int)m["type"] == 11));
+            });
+            Add("card/card_predict_rarity_up", r =>
+            {
+                JsonObject h = Horse(r, 0);
+                if (h == null)
+                {
+                    return Reply.Error("HORSE_NOT_FOUND", "馬が見つかりません。");
+                }
+                JsonObject up = RarityUp((JsonObject)HorseList(r.World, new JsonArray(C(h)))["horses"][0].DeepClone());
+                up["rankup_result"] = (int)h["rarity"] < 5;
+                return new JsonObject { ["params_up"] = up };
+            });
+            Add("horse_save/horse_list", r =>
+            {
+                JsonObject list = HorseList(r.World, Horses(r.World, "saved"));
+                list["data"] = SavedHorses(r.World, "data")["data"].DeepClone();
+                list["total_page"] = 1;
+                return list;
+            });
             Add("horse_save/save", r =>
             {
                 JsonObject h = Horse(r, 0);

@@ -132,7 +132,7 @@ namespace GameServer
             Add("gacha_base/in_gacha_horses", r => C(r.World.Find("gachas", "gacha_id", r.P(0))?["highlight_horses"]) ?? new JsonArray());
             Add("recommend/character_serif", r => Reply.Ok(new JsonObject(), new JsonObject
             {
-                ["header"] = (r.P(0) == "home" ? TutorialHeader(r.World, "naming") : null) ?? new JsonObject { ["popup"] = new JsonArray(C(r.World.Arr("serifs")[r.World.NextId() % Math.Max(1, r.World.Arr("serifs").Count)])) }
+                ["header"] = (r.P(0) == "home" ? TutorialHeader(r.World, "naming") : r.P(0) == "breed" ? BirthHeader(r) : null) ?? new JsonObject { ["popup"] = new JsonArray(C(r.World.Arr("serifs")[r.World.NextId() % Math.Max(1, r.World.Arr("serifs").Count)])) }
             }));
             // a guide's lines by name (param2)
             Add("event/story", r => C(r.World.Root["stories"]?[r.P(1) ?? ""]) ?? new JsonObject { ["name"] = r.P(1), ["comment"] = "", ["data"] = new JsonObject { ["lines"] = new JsonArray() } });

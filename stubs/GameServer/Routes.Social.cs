@@ -128,7 +128,7 @@ namespace GameServer
             Add("friend/remove_friend", relate("friend", "none"));
             Add("friend/invite_by_invite_code", r => Confirmed(r.World, new JsonObject { ["data"] = new JsonObject() }));
             Add("friend/view_present_before", r => new JsonObject { ["data"] = new JsonObject() });
-            Add("profile/my_profile", r => new JsonObject { ["my_profile"] = C(r.World.User["user_status"]) });
+            Add("profile/my_profile", r => new JsonObject { ["my_profile"] = C(r.World.Find("friends", "user_id", r.P(0)) ?? r.World.User["user_status"]) });
             Add("user/user_analyze", r => C(r.World.Root["analyze"]) ?? new JsonObject());
             Add("gift_code/receive_gift_with_code", r =>
             {

@@ -73,6 +73,16 @@ namespace GameServer
                 }
                 training[type.ToString()] = track;
             }
+            // grazing 4 and 8 weeks and the hot spring (1002) rest the horse and raise no stat
+            foreach (int graze in new[] { 1000, 1001, 1002 })
+            {
+                JsonObject rest = new JsonObject { ["partners"] = new JsonArray() };
+                for (int d = 1; d <= 3; d++)
+                {
+                    rest[d.ToString()] = new JsonObject { ["tired"] = 0, ["condition"] = C(h["condition"]), ["injury_percentage"] = 0 };
+                }
+                training[graze.ToString()] = rest;
+            }
             int first = TrainingTracks(w).Select(f => (int)f["facility_type"]).DefaultIfEmpty(9).First();
             return new JsonObject
             {
@@ -167,7 +177,7 @@ namespace GameServer
                 Status(h)["feed"] = 0;
                 h["pasturage_week"] = Math.Max(0, w.Int(h, "pasturage_week") - 1);
                 h["tired"] = Math.Max(0, w.Int(h, "tired") - 5);
-                if (h["raceRegistered"] is JsonObject race)
+                if (h["racebook"] is JsonObject race)
                 {
                     race["turn_left"] = Math.Max(0, w.Int(race, "turn_left") - 1);
                 }
@@ -327,9 +337,9 @@ namespace GameServer
                 return new JsonArray(r.World.Arr("items").OfType<JsonObject>().Where(i => (int)i["type"] == 1 && (int)i["amount"] > 0).Select(i => (JsonNode)new JsonObject
                 {
                     ["id"] = C(i["item_id"]), ["name"] = C(i["name"]), ["explanation"] = C(i["description"]), ["price"] = C(i["price"]), ["quantity"] = C(i["amount"]),
-                    ["img_url"] = C(i["img_url"]), ["effect_id"] = C(i["effect_type"]), ["effect_value1"] = 10, ["effect_value2"] = 500,
+                    ["img_url"] = C(i["img_url"]), ["effect_id"] = C(i["effect_type"]), ["effect_value1"] = -10, ["effect_value2"] = 5,
                     ["tired_after_feed"] = Math.Max(0, (h == null ? 0 : r.World.Int(h, "tired")) - 10),
-                    ["condition_after_feed"] = Math.Min(10000, (h == null ? 0 : r.World.Int(h, "condition")) + 500),
+                    ["condition_after_feed"] = Math.Min(10000, (h == null ? 0 : r.World.Int(h, "condition")) + 500) / 100,
                     ["condition_week_before"] = h == null ? 0 : r.World.Int(h, "condition_week"), ["condition_week_after"] = h == null ? 0 : r.World.Int(h, "condition_week")
                 }).ToArray());
             });
@@ -346,10 +356,14 @@ namespace GameServer
                 h["tired"] = Math.Max(0, tired - 10);
                 h["condition"] = Math.Min(10000, condition + 500);
                 Status(h)["feed"] = 1;
+                JsonObject t = Turn(r.World);
+                t["point"] = Math.Max(0, (int)t["point"] - 1);
+                // condition is kept in hundredths of a percent; the effect and the after values are in percent
                 return Confirmed(r.World, new JsonObject
                 {
-                    ["tired"] = C(h["tired"]), ["condition"] = C(h["condition"]), ["delta_value1"] = (int)h["tired"] - tired, ["delta_value2"] = (int)h["condition"] - condition,
-                    ["effect_value1"] = 10, ["effect_value2"] = 500, ["tired_after_feed"] = C(h["tired"]), ["condition_after_feed"] = C(h["condition"]), ["horse_info"] = C(h)
+                    ["tired"] = C(h["tired"]), ["condition"] = C(h["condition"]), ["delta_value1"] = (int)h["tired"] - tired, ["delta_value2"] = ((int)h["condition"] - condition) / 100,
+                    ["effect_value1"] = (int)h["tired"] - tired, ["effect_value2"] = ((int)h["condition"] - condition) / 100, ["tired_after_feed"] = C(h["tired"]),
+                    ["condition_after_feed"] = (int)h["condition"] / 100, ["horse_info"] = C(h)
                 });
             });
             Add("item/get_item_by_type", r =>

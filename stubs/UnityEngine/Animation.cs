@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: Animator and Animation (keep parameters and played names; animate nothing)
+// Stand-in for the Unity engine: Animator and Animation (keep parameters and played names; animate nothing but the registered events)
 using System.Collections;
 using System.Collections.Generic;
 
@@ -51,6 +51,39 @@ namespace UnityEngine
     {
     }
 
+    // Animation events by state or clip name: playing one sends its messages to the animated object, unless it plays something else first.
+    static class AnimationEvents
+    {
+        static readonly Dictionary<string, List<KeyValuePair<string, float>>> s_Events = new Dictionary<string, List<KeyValuePair<string, float>>>();
+        static readonly Dictionary<Component, int> s_Plays = new Dictionary<Component, int>();
+
+        internal static void Register(string stateOrClip, string method, float time)
+        {
+            if (!s_Events.ContainsKey(stateOrClip)) s_Events[stateOrClip] = new List<KeyValuePair<string, float>>();
+            s_Events[stateOrClip].RemoveAll(e => e.Key == method);
+            s_Events[stateOrClip].Add(new KeyValuePair<string, float>(method, time));
+        }
+
+        internal static void Reset() { s_Plays.Clear(); }
+
+        internal static void Played(Component animated, string name)
+        {
+            int play;
+            s_Plays.TryGetValue(animated, out play);
+            s_Plays[animated] = ++play;
+            List<KeyValuePair<string, float>> events;
+            if (name == null || !s_Events.TryGetValue(name, out events)) return;
+            foreach (KeyValuePair<string, float> e in events)
+            {
+                Engine.After(e.Value, () =>
+                {
+                    if (Object.Alive(animated) && s_Plays[animated] == play && animated.gameObject.activeInHierarchy)
+                        animated.SendMessage(e.Key, SendMessageOptions.DontRequireReceiver);
+                });
+            }
+        }
+    }
+
     public sealed class Animator : Behaviour
     {
         readonly Dictionary<string, object> m_Params = new Dictionary<string, object>();
@@ -61,16 +94,25 @@ namespace UnityEngine
         public bool applyRootMotion { get; set; }
         public string lastState { get; private set; }
 
-        public void Play(string stateName) { lastState = stateName; }
-        public void Play(string stateName, int layer) { lastState = stateName; }
-        public void Play(string stateName, int layer, float normalizedTime) { lastState = stateName; }
+        public void Play(string stateName) { Enter(stateName); }
+        public void Play(string stateName, int layer) { Enter(stateName); }
+        public void Play(string stateName, int layer, float normalizedTime) { Enter(stateName); }
         public void Play(int stateNameHash, int layer, float normalizedTime)
         {
             string n;
-            if (AnimatorStateInfo.s_Hashes.TryGetValue(stateNameHash, out n)) lastState = n;
+            if (AnimatorStateInfo.s_Hashes.TryGetValue(stateNameHash, out n)) Enter(n);
         }
-        public void CrossFade(string stateName, float transitionDuration) { lastState = stateName; }
-        public void SetTrigger(string name) { m_Triggers.Add(name); }
+        public void CrossFade(string stateName, float transitionDuration) { Enter(stateName); }
+        public void SetTrigger(string name)
+        {
+            m_Triggers.Add(name);
+            AnimationEvents.Played(this, name);
+        }
+        void Enter(string stateName)
+        {
+            lastState = stateName;
+            AnimationEvents.Played(this, stateName);
+        }
         public void ResetTrigger(string name) { m_Triggers.Remove(name); }
         public bool IsTriggerSet(string name) { return m_Triggers.Contains(name); }
         public void SetBool(string name, bool value) { m_Params[name] = value; }
@@ -112,6 +154,7 @@ namespace UnityEngine
             if (animation == null) return false;
             lastPlayed = animation;
             this[animation].enabled = true;
+            AnimationEvents.Played(this, animation);
             return true;
         }
         public bool Play(string animation, PlayMode mode) { return Play(animation); }

@@ -12,6 +12,7 @@ namespace UnityEngine
         static readonly List<MonoBehaviour> s_Behaviours = new List<MonoBehaviour>();
         static readonly List<KeyValuePair<Object, float>> s_DestroyQueue = new List<KeyValuePair<Object, float>>();
         static readonly List<InvokeEntry> s_Invokes = new List<InvokeEntry>();
+        static readonly List<KeyValuePair<float, Action>> s_Timed = new List<KeyValuePair<float, Action>>();
         static readonly ConcurrentQueue<Action> s_Posted = new ConcurrentQueue<Action>();
         static string s_DataFolder;
 
@@ -29,6 +30,8 @@ namespace UnityEngine
         public static void RegisterPrefab(string pathPrefix, params Type[] components) { Resources.s_Prefabs[pathPrefix] = components; }
         // the kind of asset (AudioClip, Texture2D...) that a Resources folder holds, for loads that do not name a type
         public static void RegisterAsset(string pathPrefix, Type assetType) { Resources.s_Assets[pathPrefix] = assetType; }
+        // an animation event, as the clip asset holds it: playing that state or clip sends the message to the animated object after that time
+        public static void RegisterAnimationEvent(string stateOrClip, string method, float time = 1f) { AnimationEvents.Register(stateOrClip, method, time); }
         // after AddComponent fills a component: the start lays in what scene and prefab files would hold (button targets)
         public static event Action<Component> ComponentAdded;
 
@@ -69,6 +72,7 @@ namespace UnityEngine
             Each("Update");
             Coroutines.Tick(Coroutines.Phase.Update);
             RunInvokes();
+            RunTimed();
             RunStarts();
             Each("LateUpdate");
             Coroutines.Tick(Coroutines.Phase.EndOfFrame);
@@ -86,6 +90,8 @@ namespace UnityEngine
             s_Behaviours.Clear();
             s_DestroyQueue.Clear();
             s_Invokes.Clear();
+            s_Timed.Clear();
+            AnimationEvents.Reset();
             Action a;
             while (s_Posted.TryDequeue(out a)) { }
             Coroutines.Clear();
@@ -185,6 +191,15 @@ namespace UnityEngine
         }
 
         // ---- components and life cycle ----
+        // components that only the prefabs holding them have: a placeholder asked for one has none
+        static readonly HashSet<Type> s_PrefabOnly = new HashSet<Type>();
+        public static void PrefabOnly(params Type[] components) { s_PrefabOnly.UnionWith(components); }
+
+        internal static bool CanInvent(Type type)
+        {
+            return CanCreate(type) && !s_PrefabOnly.Contains(type);
+        }
+
         internal static bool CanCreate(Type type)
         {
             return typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && !type.ContainsGenericParameters && type != typeof(Transform);
@@ -266,6 +281,8 @@ namespace UnityEngine
             if (!go.activeInHierarchy) return;
             foreach (Component c in go.m_Components.ToArray())
             {
+                // a legacy Animation plays its default clip when its object comes on
+                if (c is Animation anim && anim.enabled && anim.playAutomatically && anim.clip != null) anim.Play();
                 MonoBehaviour b = c as MonoBehaviour;
                 if (b == null || !Object.Alive(b)) continue;
                 if (!b.m_Awoken) Awake(b);
@@ -362,6 +379,16 @@ namespace UnityEngine
                 Coroutines.StopAll(b);
             }
             c.m_Destroyed = true;
+        }
+
+        // ---- timed engine work (animation events) ----
+        internal static void After(float delay, Action a) { s_Timed.Add(new KeyValuePair<float, Action>(Time.time + delay, a)); }
+
+        static void RunTimed()
+        {
+            List<KeyValuePair<float, Action>> due = s_Timed.FindAll(p => p.Key <= Time.time + 0.00001f);
+            s_Timed.RemoveAll(p => p.Key <= Time.time + 0.00001f);
+            foreach (KeyValuePair<float, Action> p in due) Guard(p.Value);
         }
 
         // ---- Invoke ----

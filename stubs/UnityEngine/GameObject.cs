@@ -76,7 +76,7 @@ namespace UnityEngine
         public Component GetComponent(Type type)
         {
             Component c = FindComponent(type);
-            if (c == null && m_Placeholder && Engine.CanCreate(type)) c = AddComponent(type);
+            if (c == null && m_Placeholder && Engine.CanInvent(type)) c = AddComponent(type);
             return c;
         }
         public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
@@ -94,7 +94,7 @@ namespace UnityEngine
             List<Component> l = new List<Component>();
             Collect(type, includeInactive, l, true);
             if (l.Count > 0) return l[0];
-            if (m_Placeholder && Engine.CanCreate(type)) return AddComponent(type);
+            if (m_Placeholder && Engine.CanInvent(type)) return AddComponent(type);
             return null;
         }
         public T GetComponentInChildren<T>() { return (T)(object)GetComponentInChildren(typeof(T), false); }

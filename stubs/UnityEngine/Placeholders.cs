@@ -76,7 +76,8 @@ namespace UnityEngine
                     }
                     else if (value == null)
                     {
-                        f.SetValue(c, ft == typeof(string[]) ? Array.ConvertAll(new string[ArraySize(c.GetType(), f.Name)], e => "") : Blank(ft));
+                        f.SetValue(c, ft == typeof(string[]) ? Array.ConvertAll(new string[ArraySize(c.GetType(), f.Name)], e => "")
+                            : ft.IsArray && ft.GetElementType().IsValueType ? Array.CreateInstance(ft.GetElementType(), ArraySize(c.GetType(), f.Name)) : Blank(ft));
                         FillNested(go, f.GetValue(c));
                     }
                 }

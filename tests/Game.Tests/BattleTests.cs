@@ -157,4 +157,123 @@ public class BattleTests
             game.RunUntil(() => Race(game, "B703") == null, 300, "the race cancelled");
         }
     }
+
+    // Logs in, opens the battle race top and its official race menu (the player's rank from the badge reply).
+    static void OpenOfficialRaces(GameHarness game)
+    {
+        game.LogIn();
+        game.Tap("btnListHorseSave");
+        game.Scene("BattleRace");
+        game.RunUntil(() => BattleRaceTopView.Instance != null && game.Find("lblCountCreateRace") != null, 600, "the battle race top");
+        game.Tap("battleWithRank");
+        game.RunUntil(() => BattleRaceTopView.Instance.OnChooseMode == BattleRaceTopView.ON_MODE.TOP_MENU_OFFICIAL_RACE, 300, "the official race menu");
+    }
+
+    static string[] Rows(GameHarness game)
+    {
+        return Enumerable.Range(0, game.Find("gridObj").transform.childCount)
+            .Select(i => game.Find("gridObj").transform.GetChild(i).Find("userNameLbl").GetComponent<UILabel>().text).ToArray();
+    }
+
+    [Fact]
+    public void EntersAnOfficialRaceWithASavedHorse()
+    {
+        using (GameHarness game = new GameHarness())
+        {
+            OpenOfficialRaces(game);
+            Assert.Equal("7", Text(game, "officialRaceMenu/lblNeedMedal"));
+            Assert.Equal("2", Text(game, "officialRaceMenu/lblNeedWin"));
+            game.Tap("officialRaceMenu/registerBattleBtn");
+            game.RunUntil(() => game.Find("gridOfListRace/RaceObj") != null, 300, "the official races");
+            Transform rows = game.Find("gridOfListRace").transform;
+            Assert.Equal(1, Enumerable.Range(0, rows.childCount).Count(i => rows.GetChild(i).name == "RaceObj"));
+            Assert.Equal("初級", Text(game, "RaceObj/lblRankName"));
+            game.Tap("RaceObj");
+            Assert.Equal("公式戦 春", Text(game, "panelShowOfficialRaceInfoConfirmPopup/officialRaceInfo/lblBattleRaceName"));
+            game.Tap("panelShowOfficialRaceInfoConfirmPopup/okBtn");
+            game.Tap("ListCardHorseObject/gridOfListCardHorse/HorseSaveInfoItem");
+            game.Tap("confirmPopupYesBtn");
+            game.RunUntil(() => Race(game, "O702")["entries"] != null, 300, "the entry");
+            Assert.Equal(51, (int)Race(game, "O702")["entries"][0]);
+            Assert.Null(Race(game, "B701")["entries"]);
+        }
+    }
+
+    [Fact]
+    public void TheRankingShowsATierAndLevelAndARowOpensItsOwnersProfile()
+    {
+        using (GameHarness game = new GameHarness())
+        {
+            OpenOfficialRaces(game);
+            game.Tap("viewRankingBtn");
+            game.RunUntil(() => game.Find("gridObj") != null && game.Find("gridObj").transform.childCount == 3, 300, "the player's tier");
+            Assert.Equal(new[] { "アオイ", "ミドリ", "カケル" }, Rows(game));
+            Assert.True(game.Find("gridObj").transform.GetChild(1).Find("ownerBG").gameObject.activeSelf);
+            game.Tap("RankingView/intermediateBtn");
+            game.RunUntil(() => Rows(game).SequenceEqual(new[] { "ミナト" }), 300, "the intermediate tier without the player");
+            UICamera.Tap(game.Find("gridObj").transform.GetChild(0).gameObject);
+            game.RunUntil(() => game.Find("horseOwnerInformation/lblName") != null && Text(game, "horseOwnerInformation/lblName") == "ミナト", 300, "the owner's profile");
+            game.Tap("RankingView/horseOwnerBackBtn");
+            game.Tap("RankingView/gotoMyRankBtn");
+            game.RunUntil(() => Rows(game).Length == 3, 300, "the player's own tier again");
+        }
+    }
+
+    [Fact]
+    public void TheOfficialMenuShowsARankChangeOnce()
+    {
+        using (GameHarness game = new GameHarness())
+        {
+            JsonObject info = (JsonObject)game.Server.World.Root["analyze"]["battle_info"];
+            info["status"] = 2;
+            OpenOfficialRaces(game);
+            game.RunUntil(() => game.Find<RankDownAnim>() != null, 300, "the rank down animation");
+            Assert.Equal("img_text_Rank_2", game.Find("rankClassPrev").GetComponent<UISprite>().spriteName);
+            game.Tap("hideBtn");
+            game.RunUntil(() => game.Find<RankDownAnim>() == null, 300, "the animation closed");
+            info["status"] = 1;
+            info["previos_rank"] = 1;
+            info["previos_level"] = 1;
+            info["level"] = 2;
+            game.Tap("backToMainBattleRaceMenuBtn");
+            game.Tap("battleWithRank");
+            game.RunUntil(() => game.Find<RankUpAnimation>() != null, 300, "the rank up animation");
+            Assert.Null(game.Find<RankDownAnim>());
+        }
+    }
+
+    // Logs in, taps the Farm's tournament banner (an event icon to the battle races) and the tournament on the battle race top.
+    static void OpenTournament(GameHarness game)
+    {
+        JsonObject icon = (JsonObject)game.Server.World.Arr("event_icons")[0]["icons"][0].DeepClone();
+        icon["id"] = 2;
+        icon["icon_action"] = "BattleRace";
+        icon["scene_param"] = "1";
+        game.Server.World.Arr("event_icons")[0]["icons"].AsArray().Add(icon);
+        game.LogIn();
+        game.Tap("event_icon_2");
+        game.Scene("BattleRace");
+        game.Tap("gridOfListTournamentTop/TournamentTopMenuObj");
+        game.RunUntil(() => BattleRaceTopView.Instance.OnChooseMode == BattleRaceTopView.ON_MODE.TOURNAMENT, 300, "the tournament");
+    }
+
+    [Fact]
+    public void RegistersASavedHorseForTheTournamentAndShowsItsSchedule()
+    {
+        using (GameHarness game = new GameHarness())
+        {
+            OpenTournament(game);
+            Assert.Equal("2024-04-10 20:00 - 2024-04-12 22:00", Text(game, "tournamentMenu/TournamentTimeLabel"));
+            game.Tap("tournamentMenu/RegButton");
+            game.Tap("ListCardHorseObject/gridOfListCardHorse/HorseSaveInfoItem");
+            game.Tap("CustomMessageBox/messageBoxYesNo/buttonYesPurchase");
+            game.RunUntil(() => game.Find("tournamentMenu/horseList/HorseSaveInfoItem(Clone)") != null, 300, "the registered horse");
+            Assert.Equal("セーブスター", Text(game, "horseList/HorseSaveInfoItem(Clone)/lblHorseName"));
+            Assert.Equal(51, (int)game.Server.World.Root["tournament"]["entries"][0]);
+            game.Tap("tournamentMenu/ScheduleButton");
+            game.RunUntil(() => game.Find("SchedulePanel/gridObject/item10002") != null, 300, "the schedule");
+            Assert.Equal("第1回戦", Text(game, "item10002/roundName1"));
+            Assert.Equal("text_img_final", game.Find("item10001/roundName2").GetComponent<UISprite>().spriteName);
+        }
+    }
 }

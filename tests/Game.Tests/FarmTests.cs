@@ -1,4 +1,4 @@
-// The farm: the own farm as it loads, and building a facility from the build menu.
+// The farm: the own farm as it loads, building, editing, storing, removing and harvesting facilities.
 using System.Linq;
 using System.Text.Json.Nodes;
 using UnityEngine;
@@ -15,6 +15,32 @@ public class FarmTests
     static HouseScript House(int id)
     {
         return Object.FindObjectsOfType<HouseScript>().FirstOrDefault(h => h.data != null && h.data.id == id);
+    }
+
+    // A tap on the 3D farm, at the screen point of a world position, as FingerGestures reports it.
+    static void TapWorld(GameHarness game, Vector3 world)
+    {
+        game.RunUntil(() => !HomeManager.isBlockTap && !ScriptLongLoadingManager.Instance.inTransition, 600, "the farm taking taps");
+        game.Frames(45);
+        Vector3 p = Camera.main.WorldToScreenPoint(world);
+        FingerGestures.RaiseTap(new Vector2(p.x, p.y));
+        game.Frames(1);
+    }
+
+    static void TapFacility(GameHarness game, int id)
+    {
+        game.RunUntil(() => House(id) != null, 600, "facility " + id);
+        TapWorld(game, House(id).transform.position);
+    }
+
+    // The first tap switches the farm to its edit mode, the second opens the facility's popup.
+    static void OpenFacility(GameHarness game, int id, FARM_GUI_STATE popup)
+    {
+        game.LogIn();
+        TapFacility(game, id);
+        game.RunUntil(() => HomeGUIManager.Instance.CurrentState == FARM_GUI_STATE.Farm, 300, "the farm mode");
+        TapFacility(game, id);
+        game.RunUntil(() => HomeGUIManager.Instance.CurrentState == popup && !HomeManager.isBlockTap, 300, popup.ToString());
     }
 
     [Fact]
@@ -63,7 +89,8 @@ public class FarmTests
             game.Tap("ConfirmButtonsPopup/btnRotate");
             game.Tap("ConfirmButtonsPopup/btnConfirm");
             JsonArray facilities = game.Server.World.Arr("facilities");
-            game.RunUntil(() => facilities.Count == 6 && HomeGUIManager.Instance.CurrentState == FARM_GUI_STATE.Farm, 600, "the build");
+            int before = facilities.Count;
+            game.RunUntil(() => facilities.Count == before + 1 && HomeGUIManager.Instance.CurrentState == FARM_GUI_STATE.Farm, 600, "the build");
             JsonObject built = (JsonObject)facilities.Last();
             HouseScript house = House((int)built["id"]);
             Assert.Equal(10, (int)built["facility_type"]);
@@ -84,9 +111,82 @@ public class FarmTests
             game.Tap("ShopHouseDetail/btnBuild");
             game.Tap("ConfirmButtonsPopup/btnConfirm");
             game.RunUntil(() => game.Screen().Contains("資金が足りません。"), 600, "the error box");
-            game.RunUntil(() => HomeManager.Instance.dragObjects.Count == 5, 300, "the placed facility gone");
-            Assert.Equal(5, game.Server.World.Arr("facilities").Count);
+            int built = game.Server.World.Arr("facilities").Count;
+            game.RunUntil(() => HomeManager.Instance.dragObjects.Count == built, 300, "the placed facility gone");
             Assert.Equal("1000", (string)game.Server.World.User["user_status"]["user_money"]);
+        }
+    }
+
+    [Fact]
+    public void EditMovesAndRotatesAFacility()
+    {
+        using (GameHarness game = new GameHarness())
+        {
+            OpenFacility(game, 5, FARM_GUI_STATE.UserHouseDetail);
+            Assert.Equal("坂路コース", Label(game, "UserHouseDetail/lblName"));
+            game.Tap("UserHouseDetail/btnEdit");
+            game.RunUntil(() => HomeManager.Instance.CurrentState == HomeManager.State.Edit, 300, "the edit mode");
+            Vector3 from = Camera.main.WorldToScreenPoint(House(5).transform.position);
+            Vector3 to = Camera.main.WorldToScreenPoint(HomeManager.GetPosition(new Vector2(18, 17), House(5).SquareSize) + new Vector3(0.5f, 0f, 0.5f));
+            FingerGestures.RaiseDrag(new Vector2(from.x, from.y), new Vector2(to.x, to.y));
+            game.Tap("ConfirmButtonsPopup/btnRotate");
+            game.Tap("ConfirmButtonsPopup/btnConfirm");
+            JsonObject f = game.Server.World.Find("facilities", "id", 5);
+            game.RunUntil(() => (int)f["facility_y"] == 17 && HomeManager.Instance.CurrentState == HomeManager.State.Normal, 600, "the map update");
+            Assert.Equal(18, (int)f["facility_x"]);
+            Assert.Equal(1, (int)f["facility_rotate"]);
+            Assert.Equal(new Vector2(18, 17), House(5).CornerSquare);
+        }
+    }
+
+    [Fact]
+    public void StoredFacilityLeavesTheFarmAndIsPlacedBackFromTheBuildMenu()
+    {
+        using (GameHarness game = new GameHarness())
+        {
+            OpenFacility(game, 2, FARM_GUI_STATE.UserHouseDetail);
+            game.Tap("UserHouseDetail/btnReserve");
+            JsonObject f = game.Server.World.Find("facilities", "id", 2);
+            game.RunUntil(() => (int)f["reserve_flg"] == 1 && House(2) == null, 600, "the facility stored");
+            game.Tap("BottomButtonsPopup/btnBuild");
+            game.Tap("GroupType(Clone)/btnGroup");
+            game.RunUntil(() => Object.FindObjectsOfType<HouseItem>().Any(h => h.GetComponentsInChildren<UILabel>().Any(l => l.text == "芝コース")), 300, "the stored facility listed");
+            UICamera.Tap(Object.FindObjectsOfType<HouseItem>().First(h => h.GetComponentsInChildren<UILabel>().Any(l => l.text == "芝コース")).gameObject);
+            game.Tap("ShopHouseDetail/btnBuild");
+            game.Tap("ConfirmButtonsPopup/btnConfirm");
+            game.RunUntil(() => (int)f["reserve_flg"] == 0 && House(2) != null, 600, "the facility placed back");
+            Assert.Equal(new Vector2((int)f["facility_x"], (int)f["facility_y"]), House(2).CornerSquare);
+            Assert.Equal("500000", (string)game.Server.World.User["user_status"]["user_money"]);
+        }
+    }
+
+    [Fact]
+    public void RemovingATreeCostsItsCoinsAndARefusalKeepsIt()
+    {
+        using (GameHarness game = new GameHarness())
+        {
+            OpenFacility(game, 6, FARM_GUI_STATE.RemoveBlock);
+            Assert.Equal("木", Label(game, "RemoveBlockPopup/lblName"));
+            Assert.Equal("10" + Define.CHARGE_POINT, Label(game, "RemoveBlockPopup/lblPriceValue"));
+            game.Tap("RemoveBlockPopup/btnRemove");
+            game.RunUntil(() => game.Server.World.Find("facilities", "id", 6) == null && House(6) == null, 600, "the tree removed");
+            Assert.Equal(290, game.Server.World.Int((JsonObject)game.Server.World.User["user_status"], "charge_point_free") + game.Server.World.Int((JsonObject)game.Server.World.User["user_status"], "charge_point_paid"));
+        }
+    }
+
+    [Fact]
+    public void TappingAProducingFacilityHarvestsIt()
+    {
+        using (GameHarness game = new GameHarness())
+        {
+            game.LogIn();
+            game.RunUntil(() => House(3) != null && House(3).ProductNumber > 0, 600, "the carrots grown");
+            TapFacility(game, 3);
+            JsonObject carrots = game.Server.World.Find("items", "item_id", 101);
+            game.RunUntil(() => (int)carrots["amount"] == 10 && House(3).ProductNumber == 0, 600, "the carrots harvested");
+            TapFacility(game, 4);
+            game.RunUntil(() => Label(game, "MainMenuManager/userMoney") == "500500", 600, "the takings shown");
+            Assert.False(House(4).CanHavest());
         }
     }
 }

@@ -1,5 +1,6 @@
-// Horse jobs: the horse list with its sort and filter, a card's simple view and lock, selling, the card detail.
+// Horse jobs: the horse list with its sort and filter, a card's simple view and lock, selling, the card detail, mating count and rarity.
 using System.Linq;
+using System.Text.Json.Nodes;
 using UnityEngine;
 using Xunit;
 
@@ -125,6 +126,77 @@ public class HorseTests
             game.Tap("lockButton");
             game.RunUntil(() => (bool?)game.Server.World.Find("horses", "id", 31)["lock_temp"] == true, 300, "the lock");
             Assert.False(game.Find("sellButton").GetComponent<UIButton>().isEnabled);
+        }
+    }
+
+    // The list opened as the stable menu's buttons open it (breeding tab, in a mode), once the farm has finished loading.
+    static void OpenListIn(GameHarness game, LIST_CARRY_HORSE_MODE mode)
+    {
+        game.LogIn();
+        game.RunUntil(() => !ScriptLongLoadingManager.Instance.inTransition, 1200, "the farm loaded");
+        DataManager.onTabCarryListButton = ListCarryHorseManager.HORSE_KIND_TAB.HORSE_BREED;
+        DataManager.chooseListCarryHorseMode = mode;
+        ScriptLongLoadingManager.Instance.LoadScene("ListCarryHorse");
+        game.Scene("ListCarryHorse");
+        game.RunUntil(() => Rows().Length > 0, 600, "horse rows");
+    }
+
+    static string Text(GameHarness game, string name)
+    {
+        return game.Find(name)?.GetComponent<UILabel>().text;
+    }
+
+    [Fact]
+    public void MatingCountRisesByCombiningABreedingHorseAndTheListComesBack()
+    {
+        using (GameHarness game = new GameHarness())
+        {
+            OpenListIn(game, LIST_CARRY_HORSE_MODE.RECOVER_MATING_COUNT);
+            game.Tap("HorseDetailItem");
+            game.Tap("gridOfListMaterial/HorseDetailItem");
+            Assert.Equal("120", Text(game, "horseBaseToRecoverMatingObj/lblAfterValue"));
+            game.Tap("btnShowListMaterialForRecover");
+            game.Tap("recoverMatingObj/panelOfListMaterialForRecover/btnOK");
+            game.Tap("recoverMatingObj/panelOfListMaterialForRecover/btnOK");
+            game.RunUntil(() => game.Find("IncreaseCompounding_Animation") != null, 300, "the combination");
+            Assert.Equal("ミドリノオウ", Text(game, "IncreaseCompounding_Animation/horseName"));
+
+            FingerGestures.RaiseTap(Vector2.zero, true);
+            game.RunUntil(() => Text(game, "messageBoxSimple/textContent") == "ミドリノオウが配合回数強化されました", 600, "the list again");
+            Assert.Equal(LIST_CARRY_HORSE_MODE.RECOVER_MATING_COUNT, ListCarryHorseManager.Instance.CurrentMode);
+            Assert.Null(game.Server.World.Find("horses", "id", 41));
+            JsonObject stallion = game.Server.World.Find("horses", "id", 31);
+            Assert.Equal((4, 20), ((int)stallion["count_breeding"], (int)stallion["experience_point"]));
+            game.RunUntil(() => Rows().SequenceEqual(new[] { "ミドリノオウ" }), 300, "the material gone");
+        }
+    }
+
+    [Fact]
+    public void RarityRisesByCombiningACardOfTheSameHorseAndTheListComesBack()
+    {
+        using (GameHarness game = new GameHarness())
+        {
+            JsonObject copy = (JsonObject)game.Server.World.Find("horses", "id", 31).DeepClone();
+            copy["id"] = 32;
+            copy["horse_id"] = 32;
+            copy["user_card_id"] = 32;
+            game.Server.World.Arr("horses").Add(copy);
+            OpenListIn(game, LIST_CARRY_HORSE_MODE.UPGRADE_RARITY);
+            game.Tap("HorseDetailItem");
+            game.Tap("slbList/HorseDetailItem");
+            game.RunUntil(() => DataManager.horseDataAfter?.rarity == 5, 300, "the card foreseen");
+            game.Tap("btnUpgradeRarity");
+            game.Tap("rarityUpgradeObject/panelOfListMaterialForRecover/btnOK");
+            game.Tap("rarityUpgradeObject/panelOfListMaterialForRecover/btnOK");
+            game.RunUntil(() => game.Find("RarityUp_AnimationObj/horseRarityIconAfter") != null, 300, "the rarity animation");
+            string Sprite(string name) => game.Find("RarityUp_AnimationObj/" + name).GetComponent<UISprite>().spriteName;
+            Assert.Equal(("UR_1", "SCR_1"), (Sprite("horseRarityIconBefore"), Sprite("horseRarityIconAfter")));
+
+            game.Tap("btnClose");
+            game.RunUntil(() => Text(game, "messageBoxSimple/textContent") == "ミドリノオウがレアリティ強化されました", 600, "the list again");
+            Assert.Null(game.Server.World.Find("horses", "id", 32));
+            Assert.Equal(5, (int)game.Server.World.Find("horses", "id", 31)["rarity"]);
+            game.RunUntil(() => Rows().SequenceEqual(new[] { "ミドリノオウ", "ミドリノハナ" }), 300, "the material gone");
         }
     }
 }

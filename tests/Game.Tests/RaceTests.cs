@@ -32,7 +32,6 @@ public class RaceTests
     // From the before-race screen of the booked race to the race: the server runs it and GamePlay loads.
     static void ToTheRace(GameHarness game)
     {
-        game.LogIn();
         Book(game);
         DataManager.raceID = PickHorse(game, 11).raceRegistered.race_id;
         game.Load("BeforeRace");
@@ -50,7 +49,7 @@ public class RaceTests
     // The race menu's button (replay bt1, digest bt2, result bt3), the menu opened by its switch first.
     static void MenuButton(GameHarness game, string button)
     {
-        game.Tap("chkMenu/btOff");
+        game.Tap("chkMenu/btOn");
         game.Tap(button);
     }
 
@@ -159,7 +158,9 @@ public class RaceTests
     {
         using (GameHarness game = new GameHarness())
         {
+            game.LogIn();
             ToTheRace(game);
+            game.RunUntil(() => game.Find("btFinish") != null, 300, "the loaded track");
             Assert.Equal("春風ステークス", game.Find("lblChangpoin").GetComponent<UILabel>().text);
             game.Tap("btFinish");
             game.RunUntil(() => game.Screen().Contains("スタートしました！"), 600, "the start's commentary");
@@ -172,16 +173,18 @@ public class RaceTests
         }
     }
 
-    // The race menu: the digest jumps to the last 400 m, replay puts the field back in the gate, result ends the race.
+    // The race menu: the digest (at the gate) jumps to the last 400 m, replay puts the field back in the gate, result ends it.
     [Fact]
     public void TheMenuGoesToTheDigestReplayAndResult()
     {
         using (GameHarness game = new GameHarness())
         {
+            game.LogIn();
             ToTheRace(game);
             game.Tap("btFinish");
-            game.RunUntil(() => GamePlay.Instance.CurrentState == GameState.Playing, 600, "the start");
+            Assert.Equal(GameState.Waitting, GamePlay.Instance.CurrentState);
             MenuButton(game, "bt2");
+            Assert.Equal(GameState.Playing, GamePlay.Instance.CurrentState);
             Assert.InRange(GamePlay.Instance.GetFirseHorse().horseMovingDistance, 1100f, 1600f);
             game.RunUntil(() => GamePlay.Instance.CurrentState == GameState.Victory, 1200, "the finish after the digest");
             MenuButton(game, "bt1");
@@ -200,6 +203,7 @@ public class RaceTests
         using (GameHarness game = new GameHarness())
         {
             long money = long.Parse((string)game.Server.World.User["user_status"]["user_money"]);
+            game.LogIn();
             ToTheRace(game);
             game.Tap("btFinish");
             MenuButton(game, "bt3");
@@ -218,6 +222,72 @@ public class RaceTests
             Assert.Equal(prize.ToString(), game.Find("smallNumberWin").GetComponent<UILabel>().text);
             game.Tap("NextButton");
             game.Scene("Stables", 600);
+        }
+    }
+
+    // A win in a normal race gives the first-win reward and asks for the bingo sheet; replay runs the race again.
+    [Fact]
+    public void AWinGivesTheRewardAndAsksForTheBingo()
+    {
+        using (GameHarness game = new GameHarness())
+        {
+            JsonObject horse = game.Server.World.Find("horses", "id", 11);
+            foreach (string stat in new[] { "speed", "stamina", "power", "guts", "gate", "temper" })
+            {
+                horse[stat + "_percentage"] = 1000;
+            }
+            JsonObject bingo = (JsonObject)game.Server.World.Root["bingo"];
+            bingo["layout"] = new JsonArray(new JsonObject { ["id"] = 1, ["status"] = 0 });
+            bingo["flip_cell"] = new JsonArray(new JsonObject { ["id"] = 1 });
+            int carrots = (int)game.Server.World.Find("items", "item_id", 101)["amount"];
+            game.LogIn();
+            // the login stamp panel holds popups back (and the bingo with them) until the player closes it
+            for (int i = 0; i < 10 && game.Find("LoginStampPanelManager/nextBtn") == null; i++)
+            {
+                game.Tap("LoginStampPanelManager/popupBtn");
+                game.Frames(60);
+            }
+            game.Tap("LoginStampPanelManager/nextBtn");
+            ToTheRace(game);
+            game.Tap("btFinish");
+            MenuButton(game, "bt3");
+            game.Scene("RaceResultFinal", 1000);
+            Assert.Equal(1, (int)LastRun(game)["result_data"]["1"]["goal_rank"]);
+            game.RunUntil(() => (int)bingo["layout"][0]["status"] == 1, 300, "the bingo request");
+            Assert.Equal(carrots + 1, (int)game.Server.World.Find("items", "item_id", 101)["amount"]);
+            Assert.Equal("にんじん", GameModel.listRaceReward[0].name);
+            game.Tap("btReplay");
+            game.Scene("GamePlay", 600);
+            game.Tap("btFinish");
+            game.RunUntil(() => GamePlay.Instance.CurrentState == GameState.Playing, 300, "the replayed race");
+        }
+    }
+
+    // The debug build's guest button opens the debug race menu: a course, ground and distance run the server's sample
+    // race, then back to the menu, which keeps the choice.
+    [Fact]
+    public void DebugRaceRunsTheSampleRaceAndComesBack()
+    {
+        using (GameHarness game = new GameHarness())
+        {
+            game.Scene("Login", 2000);
+            game.Tap("btnGuest");
+            game.Scene("RaceHistory", 600);
+            game.RunUntil(() => game.Find("UITable/ItemMenuQuest(Clone)") != null, 100, "the distances");
+            UIPopupList course = (UIPopupList)typeof(RaceHistoryScript).GetField("popupList", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                .GetValue(game.Find<RaceHistoryScript>());
+            course.value = "中山";
+            game.Find("popupGround").GetComponent<UIPopupList>().value = "Grass";
+            game.RunUntil(() => game.Screen().Contains("芝2500m"), 100, "the course's turf distances");
+            game.Tap("UITable/ItemMenuQuest(Clone)");
+            game.Scene("GamePlay", 600);
+            Assert.Equal(1200, DataManager.raceDistance);
+            Assert.Equal(PathParams.GroundType.Grass, DataManager.groundType);
+            Assert.Equal(6, DataManager.selectedRace.track_id);
+            game.Tap("btFinish");
+            MenuButton(game, "bt3");
+            game.Scene("RaceHistory", 1000);
+            game.RunUntil(() => game.Screen().Contains("芝2500m"), 100, "the kept course and ground");
         }
     }
 }

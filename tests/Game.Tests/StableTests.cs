@@ -1,4 +1,4 @@
-// Stable jobs: the stable screen, training with its animation, the next turn with auto training.
+// Stable jobs: the stable screen, training with its animation, feeding, grazing and the hot spring, the next turn, the half-year report.
 using System.Text.Json.Nodes;
 using UnityEngine;
 using Xunit;
@@ -25,11 +25,34 @@ public class StableTests
         game.RunUntil(() => Text("HorseInfoPanel/nameLabel") == (string)Horse(game, 11)["name"], 1200, "the first horse's info");
     }
 
+    // Horse 11 trained this week and registered for race 302, which is run this week, as [race/register] leaves it.
+    static void TrainedForThisWeeksRace(GameHarness game)
+    {
+        JsonObject book = (JsonObject)game.Server.World.Find("races", "race_id", 302).DeepClone();
+        book["turn_left"] = 0;
+        book["race_week"] = 2;
+        book["race_month"] = 4;
+        Horse(game, 11)["racebook"] = book;
+        ((JsonObject)Horse(game, 11)["horse_status"])["training"] = 1;
+    }
+
     // Opens training on the selected horse and waits for the track carousel.
     static void OpenTraining(GameHarness game)
     {
         game.Tap("trainingBtn");
         game.RunUntil(() => ScriptTrainingPrepareManager.Instance.readyToNext && DataManager.trainingBonus != null, 600, "the training tracks and bonuses");
+    }
+
+    [Fact]
+    public void TheMenuBarsStableButtonTakesThePlayerFromTheFarmToTheStable()
+    {
+        using (GameHarness game = new GameHarness())
+        {
+            game.LogIn();
+            game.Tap("MainMenuManager/MenuHorseList");
+            game.Scene("Stables", 600);
+            game.RunUntil(() => Text("HorseInfoPanel/nameLabel") == (string)Horse(game, 11)["name"], 1200, "the first horse's info");
+        }
     }
 
     [Fact]
@@ -82,6 +105,111 @@ public class StableTests
             game.RunUntil(() => Text("messageBoxSimple/textContent") == "この馬は今週もう調教しました。", 600, "the server's refusal");
             Assert.True(ScriptTrainingPrepareManager.Instance.readyToNext);
             Assert.Equal("Stables", Application.loadedLevelName);
+        }
+    }
+
+    [Fact]
+    public void AHorseDueToRaceIsFedTheFoodSwipedToAndGoesOnToTheRace()
+    {
+        using (GameHarness game = new GameHarness())
+        {
+            game.LogIn();
+            TrainedForThisWeeksRace(game);
+            game.Load("Stables");
+            game.RunUntil(() => Text("FeedingItemManager/lblFoodName") == "にんじん", 1200, "the feed list");
+            Assert.Equal("75%", Text("FeedingItemManager/lblConditionRateBefore"));
+            game.Frames(45);
+            ScreenPrinter.FindComponent<UIScrollView>("FeedingItemManager/scrollViewOfListItem").Drag(new Vector2(-160f, 0f));
+            Assert.Equal("りんご", Text("FeedingItemManager/lblItemName"));
+            game.Tap("FeedingItemManager/feedingBtn");
+            game.RunUntil(() => (int)Horse(game, 11)["horse_status"]["feed"] == 1, 600, "the feeding");
+            Assert.Equal(2, (int)game.Server.World.Find("items", "item_id", 102)["amount"]);
+            Assert.Equal(8000, (int)Horse(game, 11)["condition"]);
+            game.RunUntil(() => Text("FeedingItemManager/effectTextLabel")?.Contains("5%") == true, 600, "the feed's effect");
+            Assert.Equal(8000, DataManager.selectedHorse.condition);
+            Assert.Equal(0, DataManager.selectedHorse.tired);
+            game.Scene("BeforeRace", 1200);
+        }
+    }
+
+    // From the training carousel, the rest (1000 four weeks, 1001 eight weeks, 1002 hot spring) and its panel's OK.
+    static void Rest(GameHarness game, int rest)
+    {
+        OpenTraining(game);
+        ScriptTrainingPrepareManager.Instance.ChooseTrack.SetValue(rest);
+        game.Tap("TrainingButton");
+        game.Tap("RequiredReleasePanelX/btnOk");
+    }
+
+    [Fact]
+    public void GrazingFourWeeksSendsTheHorseToPastureAndTheStableShowsItAway()
+    {
+        using (GameHarness game = new GameHarness())
+        {
+            EnterStable(game);
+            Rest(game, 1000);
+            game.RunUntil(() => (int?)Horse(game, 11)["pasturage_week"] == 4, 600, "the grazing");
+            Assert.Equal(0, (int)Horse(game, 11)["tired"]);
+            game.Tap("backgroundBtn");
+            game.RunUntil(() => DataManager.selectedHorse.horse_id == 11 && DataManager.selectedHorse.pasturage_week == 4 && StableManager.Instance.CurrentState == StableManager.STABLE_GUI_STATE.Normal, 1200, "the stable again");
+            Assert.False(ScreenPrinter.Find("ButtonGrazing").GetComponent<UIButton>().isEnabled);
+        }
+    }
+
+    [Fact]
+    public void TheHotSpringUsesATicketAndATurnPointAndRestsTheHorse()
+    {
+        using (GameHarness game = new GameHarness())
+        {
+            EnterStable(game);
+            int point = game.Server.World.Int((JsonObject)game.Server.World.User["turn"], "point");
+            Assert.Equal(2, DataManager.ItemOnsenData.count);
+            Rest(game, 1002);
+            game.RunUntil(() => (int)game.Server.World.Find("items", "item_id", 126)["amount"] == 1, 600, "the ticket used");
+            Assert.Equal(0, (int)Horse(game, 11)["tired"]);
+            Assert.Equal(point - 1, game.Server.World.Int((JsonObject)game.Server.World.User["turn"], "point"));
+            game.RunUntil(() => DataManager.ItemOnsenData.count == 1 && DataManager.loginUserInfo.turnEntity.point == point - 1, 600, "the client's ticket and points");
+        }
+    }
+
+    [Fact]
+    public void WithNoTicketTheHotSpringOffersOneForCoinsAndUsesIt()
+    {
+        using (GameHarness game = new GameHarness())
+        {
+            game.Server.World.Find("items", "item_id", 126)["amount"] = 0;
+            EnterStable(game);
+            int coins = game.Server.World.Int((JsonObject)game.Server.World.User["user_status"], "charge_point");
+            Rest(game, 1002);
+            game.Tap("buttonYesPurchase");
+            game.RunUntil(() => (int)Horse(game, 11)["tired"] == 0, 600, "the hot spring");
+            Assert.Equal(coins - 300, game.Server.World.Int((JsonObject)game.Server.World.User["user_status"], "charge_point"));
+            Assert.Equal(0, (int)game.Server.World.Find("items", "item_id", 126)["amount"]);
+            Assert.Equal(coins - 300, DataManager.loginUserInfo.userStatus.charge_point);
+        }
+    }
+
+    [Fact]
+    public void FromJuneToJulyTheHalfYearReportShowsEachHorsesGrowthPageByPage()
+    {
+        using (GameHarness game = new GameHarness())
+        {
+            JsonObject turn = (JsonObject)game.Server.World.User["turn"];
+            turn["month"] = 6;
+            turn["week"] = 4;
+            EnterStable(game);
+            game.Tap("autoTurnButton");
+            game.Tap("MessageBoxRemember/btnOk");
+            game.RunUntil(() => Text("GrowRecord/horseName") == "ミドリノカゼ", 2400, "the half-year report");
+            Assert.Equal(7, (int)turn["month"]);
+            Assert.Equal("1/2", Text("GrowRecord/dataCount"));
+            Assert.Equal(Horse(game, 11)["race_count"].ToString(), Text("GrowRecord/Lose"));
+            Assert.Equal("4", Text("GrowRecord/grazingWeeks"));
+            game.Tap("GrowRecord/nextButton");
+            Assert.Equal("アオバスター", Text("GrowRecord/horseName"));
+            Assert.Equal("btn_text_OK", ScreenPrinter.FindComponent<UISprite>("GrowRecord/okieSprite").spriteName);
+            game.Tap("GrowRecord/okieSprite");
+            game.RunUntil(() => game.Find("GrowRecord") == null, 60, "the report closed");
         }
     }
 
