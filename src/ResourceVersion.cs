@@ -1,9 +1,10 @@
 // The list of cached downloads, kept in Define.CACHED_INFO_FILE_NAME, and the resource check at start.
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Text;
-using System.Text.Json;
+using MiniJSON;
 using UnityEngine;
 
 public class ResourceVersion
@@ -36,10 +37,7 @@ public class ResourceVersion
         }
         try
         {
-            using (JsonDocument document = JsonDocument.Parse(File.ReadAllText(CacheInfoPath, Encoding.UTF8)))
-            {
-                cached = (List<AssetInfo>)Utils.ConvertValue(Utils.PlainFromJson(document.RootElement), typeof(List<AssetInfo>), true);
-            }
+            cached = (List<AssetInfo>)Utils.ConvertValue(Json.Deserialize(File.ReadAllText(CacheInfoPath, Encoding.UTF8)), typeof(List<AssetInfo>), true);
         }
         catch (Exception e)
         {
@@ -49,7 +47,7 @@ public class ResourceVersion
 
     public void SaveToCache()
     {
-        File.WriteAllText(CacheInfoPath, JsonSerializer.Serialize(Utils.ToPlainValue(cached)), Encoding.UTF8);
+        File.WriteAllText(CacheInfoPath, Json.Serialize(Utils.ToPlainValue(cached)), Encoding.UTF8);
     }
 
     public void ResetVersion()

@@ -6,7 +6,6 @@ using System.Globalization;
 using System.IO;
 using System.Reflection;
 using System.Text;
-using System.Text.Json;
 using System.Threading.Tasks;
 using FENVELIX.WelleVik.DeviceInfo;
 using FENVELIX.WelleVik.UDID;
@@ -339,37 +338,6 @@ public static class Utils
         return fields;
     }
 
-    internal static object PlainFromJson(JsonElement element)
-    {
-        switch (element.ValueKind)
-        {
-            case JsonValueKind.Object:
-                Dictionary<string, object> dict = new Dictionary<string, object>();
-                foreach (JsonProperty property in element.EnumerateObject())
-                {
-                    dict[property.Name] = PlainFromJson(property.Value);
-                }
-                return dict;
-            case JsonValueKind.Array:
-                List<object> list = new List<object>();
-                foreach (JsonElement item in element.EnumerateArray())
-                {
-                    list.Add(PlainFromJson(item));
-                }
-                return list;
-            case JsonValueKind.String:
-                return element.GetString();
-            case JsonValueKind.Number:
-                long number;
-                return element.TryGetInt64(out number) ? (object)number : element.GetDouble();
-            case JsonValueKind.True:
-                return true;
-            case JsonValueKind.False:
-                return false;
-            default:
-                return null;
-        }
-    }
     #endregion
 
     #region Base64 and encrypted data

@@ -1,11 +1,12 @@
 // Data kept in a file under the data folder: saved through ISerializable as JSON entries, loaded once.
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using System.Runtime.Serialization;
 using System.Text;
-using System.Text.Json;
+using MiniJSON;
 using UnityEngine;
 
 namespace FENVELIX.WelleVik
@@ -80,7 +81,7 @@ namespace FENVELIX.WelleVik
             try
             {
                 Directory.CreateDirectory(Path.GetDirectoryName(FilePath));
-                File.WriteAllText(FilePath, JsonSerializer.Serialize(entries), Encoding.UTF8);
+                File.WriteAllText(FilePath, Json.Serialize(entries), Encoding.UTF8);
             }
             catch (Exception e)
             {
@@ -97,16 +98,12 @@ namespace FENVELIX.WelleVik
                 try
                 {
                     SerializationInfo info = new SerializationInfo(typeof(T), new FormatterConverter());
-                    using (JsonDocument document = JsonDocument.Parse(File.ReadAllText(path, Encoding.UTF8)))
+                    foreach (IDictionary item in (IList)Json.Deserialize(File.ReadAllText(path, Encoding.UTF8)))
                     {
-                        foreach (JsonElement item in document.RootElement.EnumerateArray())
+                        Type type = Type.GetType((string)item["type"]);
+                        if (type != null)
                         {
-                            Type type = Type.GetType(item.GetProperty("type").GetString());
-                            if (type != null)
-                            {
-                                object value = Utils.ConvertValue(Utils.PlainFromJson(item.GetProperty("value")), type, true);
-                                info.AddValue(item.GetProperty("name").GetString(), value, type);
-                            }
+                            info.AddValue((string)item["name"], Utils.ConvertValue(item["value"], type, true), type);
                         }
                     }
                     ConstructorInfo ctor = typeof(T).GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic,
