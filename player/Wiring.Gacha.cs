@@ -24,6 +24,29 @@ public static partial class SceneWiring
                 label.SetParent(group.transform, false);
             }
         }
+        // the result list holds its buttons and the remaining-draws badge, so they go when the list is hidden for the top
+        if (c is GachaResultManagerNew)
+        {
+            Transform list = Part(c, "listHorseOld").transform, badge = Part(c, "buyTimeObj").transform;
+            foreach (string field in new[] { "btnPlayAgain", "btnConfirm", "btnRetry", "btnShowGachaTop2", "buyTimeObj" })
+            {
+                Part(c, field).transform.SetParent(list, false);
+            }
+            foreach (string field in new[] { "lblNumber", "lblPrefix", "lblSubfix" })
+            {
+                Part(c, field).transform.SetParent(badge, false);
+            }
+        }
+        // the page dots are prefabs the indicator copies, not children of it (it clears its children before each copy)
+        if (c is Paging)
+        {
+            foreach (string field in new[] { "emptyObject", "checkedObject" })
+            {
+                FieldInfo f = typeof(Paging).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic);
+                Object.Destroy((GameObject)f.GetValue(c));
+                f.SetValue(c, Resources.Load("Prefabs/Paging/" + field));
+            }
+        }
         // each gate position of the draw animation holds its horse, then its rarity markers UR, SR, R, SCR
         if (c is GachaAnimation_RaceHorse_Manager draw)
         {
@@ -33,6 +56,12 @@ public static partial class SceneWiring
             }
             Markers((GameObject)draw.GetType().GetField("horseAnimation", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(draw));
         }
+    }
+
+    static GameObject Part(Component c, string field)
+    {
+        object part = c.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(c);
+        return part as GameObject ?? ((Component)part).gameObject;
     }
 
     static void Markers(GameObject position)

@@ -63,12 +63,20 @@ public static partial class SceneWiring
             }
             c.gameObject.SetActive(false);
         }
+        // the gacha screen's button to the breeding simulation with its highlighted horse
+        if (c is GachaManagerNew gacha)
+        {
+            GameObject simulation = new GameObject("btnBreedingSimulation");
+            simulation.transform.SetParent(c.transform, false);
+            EventDelegate.Add(simulation.AddComponent<UIButton>().onClick, gacha.ShowBreedingSimulation);
+        }
         if (c is MatingManagar_New mating)
         {
             if (c.transform.parent == null)
             {
                 c.transform.SetParent(UIRoot.Instance.transform, false);
             }
+            c.gameObject.AddComponent<UIPanel>();
             SameObject(c, "horseListManagar", Part<Component>(c, "horseListPanel"));
             SameObject(c, "treeMatingInfo", Part<TreeMatingInfo>(c, "treeInfo").panelTreeMating);
             Transform main = Part<Transform>(c, "mainMating");

@@ -15,6 +15,7 @@ public static partial class SceneWiring
         Wire(typeof(StableManager), "ButtonGrazing", "OnShowGrazing");
         Wire(typeof(ScriptTrainingPrepareManager), "TrainingButton", "OnClickTraining");
         Wire(typeof(ScriptGrowReportManager), "okieSprite", "OnClickOK");
+        Wire(typeof(ScripCancelRaceConfirm), "btnRequestAccept", "RequestCancelRace");
         stableParts.Clear();
         stableParts[typeof(StableManager)] = new List<(string, string[])> { ("trainingBtn", new[] { "Viewed" }), ("raceBtn", new[] { "Viewed" }) };
         Engine.ComponentAdded -= AddStableParts;

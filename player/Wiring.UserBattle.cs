@@ -1,6 +1,7 @@
 // Prefab parts of the user battle screens: the course carousel's grid (its first child, led by a blank item, nothing
 // centred yet) and the distance list's grid, each centred by a UICenterOnChild under its scroll view; the list's grid
-// starts with one item, as the scene holds.
+// starts with one item, as the scene holds. The lists' grids sit in scroll views; popups start closed. The preparation
+// screen's buttons, name input and option rows.
 using UnityEngine;
 
 public static partial class SceneWiring
@@ -44,6 +45,8 @@ public static partial class SceneWiring
         {
             ListIn(register.gridOfListRace, register.chooseRaceObj);
             ListIn(register.gridOfListHorseSaveForBattle, register.chooseHorseObj);
+            register.confirmAndChooseTacticObj.SetActive(false);
+            register.horseInformationInUserBattleObj.SetActive(false);
         }
         if (c is BattleViewManager view)
         {
@@ -54,6 +57,8 @@ public static partial class SceneWiring
         {
             ListIn(byHorse.gridOfListRace, byHorse.chooseRaceObj);
             ListIn(byHorse.gridOfListHorseSaveForBattle, byHorse.chooseHorseObj);
+            byHorse.confirmAndChooseTacticObj.SetActive(false);
+            byHorse.horseInformationInUserBattleObj.SetActive(false);
         }
         if (c is ScriptScrollableListManager list)
         {

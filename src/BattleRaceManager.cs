@@ -461,15 +461,13 @@ public class BattleRaceManager : Singleton<BattleRaceManager> {
 	}
 
 	/// <summary>
-	/// Shows a race on this row through its RaceInfoBarManager; isShow hides or shows the row.
+	/// Shows a race on this row through its RaceInfoBarManager: in a list for a chosen horse, or for
+	/// entering, or for viewing.
 	/// </summary>
-	public void Display(bool isShow, RaceEntity race, bool isShowInfo)
+	public void Display(bool isForHorse, RaceEntity race, bool isForEntry)
 	{
-		gameObject.SetActive(isShow);
-		if (isShowInfo)
-		{
-			GetComponent<RaceInfoBarManager>().SetRaceData(race);
-		}
+		gameObject.SetActive(true);
+		GetComponent<RaceInfoBarManager>().SetRaceData(race);
 	}
 
 	public void DisplayInfoOnly(RaceEntity race)

@@ -261,7 +261,7 @@ public class BattleViewManager : MonoBehaviour {
 			newItem.transform.localScale = Vector3.one;
 			
 			BattleRaceManager detail = newItem.GetComponent<BattleRaceManager>();
-			detail.Display(true, item, true);
+			detail.Display(false, item, false);
 			
 			//Hide current batte indicator
 			newItem.transform.GetChild(14).gameObject.SetActive(false);

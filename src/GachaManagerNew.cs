@@ -428,6 +428,7 @@ public class GachaManagerNew : MonoBehaviour
 
             // Find gacha status in pending
             if (listGacha != null && listGacha.Count > 0) {
+                _penddingTime = false;
                 // break only leaves the inner loop. A later gacha that also has a pending set
                 // overwrites the values found earlier.
                 for (int i = 0; i < listGacha.Count; i++) {
@@ -439,6 +440,7 @@ public class GachaManagerNew : MonoBehaviour
                             _penddingTime = listGacha[i].gachaSet[k].pendding_times;
                             gachaSet = listGacha[i].gachaSet[k].gacha_set;
                             currentGachaSet = listGacha[i].gachaSet[k];
+                            currentGacha = listGacha[i];
                             break;
                         }
                     }

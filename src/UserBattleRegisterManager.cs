@@ -429,7 +429,7 @@ public class UserBattleRegisterManager : MonoBehaviour {
 			obj.transform.localScale = Vector3.one;
 			
 			BattleRaceManager info = obj.GetComponent<BattleRaceManager> ();
-			info.Display (true, infoData ,true);
+			info.Display (false, infoData ,true);
 		}
 		
 		gridOfListRace.Reposition();

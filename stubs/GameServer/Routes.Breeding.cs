@@ -126,10 +126,21 @@ namespace GameServer
         private static object Breeding()
         {
             Add("breeding/index/horse_horse_effect", r => MatingEffect(r.World, r.World.Find("horses", "id", r.P(1)), r.World.Find("horses", "id", r.P(3))));
+            // the gacha card at the rarity chosen (param3, else its own), which it may reach by rank-ups up to 5
             Add("gacha_base/horse_horse_effect", r =>
             {
-                JsonObject reply = MatingEffect(r.World, GachaCard(r.World, r.P(0)), Horse(r, 1));
-                reply["card_gacha_info"] = new JsonObject { ["list_rarities"] = new JsonArray(3, 4, 5), ["rarity_choose"] = 3, ["rankup_star"] = 0, ["card_type"] = 1 };
+                JsonObject card = (JsonObject)GachaCard(r.World, r.P(0))?.DeepClone();
+                int own = card == null ? 3 : (int)card["rarity"], chosen = Math.Clamp(r.Int(2, own), own, 5);
+                if (card != null)
+                {
+                    card["rarity"] = chosen;
+                }
+                JsonObject reply = MatingEffect(r.World, card, Horse(r, 1));
+                reply["card_gacha_info"] = new JsonObject
+                {
+                    ["list_rarities"] = new JsonArray(Enumerable.Range(own, Math.Min(3, 6 - own)).Select(x => (JsonNode)x).ToArray()), ["rarity_choose"] = chosen,
+                    ["rankup_star"] = chosen - own + 1, ["card_type"] = 1
+                };
                 return reply;
             });
             // the other sex's breeding horses, best match with the partner (a user's horse or a gacha card) first, each with its score

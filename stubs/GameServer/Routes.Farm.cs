@@ -159,7 +159,7 @@ namespace GameServer
             });
             Add("facility/exit_reserving", r =>
             {
-                JsonObject f = r.World.Find("facilities", "id", r.F("type"));
+                JsonObject f = Facility(r, 3);
                 if (f != null)
                 {
                     f["reserve_flg"] = 0;

@@ -200,7 +200,19 @@ namespace GameServer
                 }
                 h["kind"] = "retired";
                 h["type"] = 12;
-                return Confirmed(r.World, C(h));
+                // the ceremony's story: flow 5 replays the best race, then the farewell
+                JsonObject best = r.World.Arr("race_history").OfType<JsonObject>().OrderBy(x => r.World.Int(x, "rank")).FirstOrDefault();
+                JsonObject reply = (JsonObject)C(h);
+                reply["flow"] = 5;
+                reply["print_winning_money"] = C(h["money"]) ?? "0";
+                reply["list_friend_request"] = new JsonArray();
+                reply["history"] = new JsonObject
+                {
+                    ["name"] = C(h["name"]), ["blood"] = "父" + h["titi_name"] + "、母" + h["haha_name"], ["debut"] = C(h["race_count"]) + "戦" + C(h["win_count"]) + "勝",
+                    ["review"] = "お疲れさまでした。", ["won_stake_races"] = new JsonArray(),
+                    ["representive_race"] = best == null ? null : new JsonObject { ["race"] = C(best["race_id"]), ["content"] = best["race_name"] + " " + best["rank"] + "着" }
+                };
+                return Confirmed(r.World, reply);
             };
             Add("care/retire", retire);
             Add("farm/retire", retire);

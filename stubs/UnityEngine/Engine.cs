@@ -54,6 +54,8 @@ namespace UnityEngine
         }
 
         public static void Post(Action a) { if (a != null) s_Posted.Enqueue(a); }
+        // a key pressed and let go in the next frame (the phone's back key is Escape)
+        public static void PressKey(KeyCode key) { Input.s_Key = key; Input.s_KeyFrame = Time.frameCount + 1; }
 
         public static void Frames(int n)
         {
@@ -92,6 +94,7 @@ namespace UnityEngine
             s_Invokes.Clear();
             s_Timed.Clear();
             AnimationEvents.Reset();
+            Input.s_KeyFrame = -1;
             Action a;
             while (s_Posted.TryDequeue(out a)) { }
             Coroutines.Clear();

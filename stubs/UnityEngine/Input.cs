@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: Input (no touches or keys), Screen (fixed portrait 750x1334)
+// Stand-in for the Unity engine: Input (no touches; a key only as Engine.PressKey presses it), Screen (fixed portrait 750x1334)
 namespace UnityEngine
 {
     public enum KeyCode { None = 0, Escape = 27, UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276 }
@@ -23,9 +23,13 @@ namespace UnityEngine
         public static Vector3 acceleration { get { return Vector3.zero; } }
         public static DeviceOrientation deviceOrientation { get { return DeviceOrientation.Portrait; } }
         public static Touch GetTouch(int index) { throw new System.ArgumentException("Index out of bounds."); }
-        public static bool GetKey(KeyCode key) { return false; }
-        public static bool GetKeyDown(KeyCode key) { return false; }
-        public static bool GetKeyUp(KeyCode key) { return false; }
+        public static bool GetKey(KeyCode key) { return Pressed(key); }
+        public static bool GetKeyDown(KeyCode key) { return Pressed(key); }
+        public static bool GetKeyUp(KeyCode key) { return Pressed(key); }
+        // Engine.PressKey: a key that goes down and up within the next frame
+        internal static KeyCode s_Key;
+        internal static int s_KeyFrame = -1;
+        static bool Pressed(KeyCode key) { return key == s_Key && Time.frameCount == s_KeyFrame; }
         public static bool GetMouseButton(int button) { return false; }
         public static bool GetMouseButtonDown(int button) { return false; }
         public static bool GetMouseButtonUp(int button) { return false; }

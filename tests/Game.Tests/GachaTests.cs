@@ -19,6 +19,19 @@ public class GachaTests
         return game.Server.World.Arr("horses").Count;
     }
 
+    static string Text(GameHarness game, string name)
+    {
+        return game.Find(name)?.GetComponent<UILabel>().text;
+    }
+
+    // the draw animation, then a tap on it skips to the results
+    static void Animation(GameHarness game)
+    {
+        game.RunUntil(() => game.Find("GachaAnimation_Racehorse") != null, 600, "the draw animation");
+        game.Frames(60);
+        FingerGestures.RaiseTap(Vector2.zero, true);
+    }
+
     [Fact]
     public void DrawOnceConfirmsThePriceThenShowsTheWonHorse()
     {
@@ -38,13 +51,13 @@ public class GachaTests
             Assert.Equal("50", game.Find("lblCPInUse").GetComponent<UILabel>().text);
             Assert.Equal("300", game.Find("lblUserCP").GetComponent<UILabel>().text);
             game.Tap("yesButton");
-            game.RunUntil(() => game.Find("GachaAnimation_Racehorse") != null, 600, "the draw animation");
-            game.Frames(60);
-            FingerGestures.RaiseTap(Vector2.zero, true);
-            game.RunUntil(() => game.Find("btnPlayAgain/lblPrice") != null, 600, "the results");
+            Animation(game);
+            game.RunUntil(() => game.Find("btnPlayAgain/lblPrice") != null && game.Find("HorseDetail/lblHorseName") != null, 600, "the results");
 
             HorseEntity won = GachaManagerNew.Instance.GetListHorseResult.Single();
             Assert.Contains(won.name, new[] { "ガチャノホシ", "ハヤテミドリ" });
+            Assert.Equal(won.name, Text(game, "HorseDetail/lblHorseName"));
+            Assert.Equal(won.RankSprite, game.Find("HorseDetail/rankSprite").GetComponent<UISprite>().spriteName);
             Assert.Equal(before + 1, Horses(game));
             Assert.NotNull(game.Server.World.Find("horses", "id", won.user_card_id));
             JsonObject status = (JsonObject)game.Server.World.User["user_status"];
@@ -52,6 +65,54 @@ public class GachaTests
             Assert.Equal(100, (int)status["charge_point_paid"]);
             game.RunUntil(() => game.Find("userCP")?.GetComponent<UILabel>().text == "250", 300, "the balance after the draw");
             Assert.Equal("50", game.Find("btnPlayAgain/lblPrice").GetComponent<UILabel>().text);
+
+            game.Tap("btnShowGachaTop2");
+            game.RunUntil(() => game.Find("tenGachaBtn/lblPrice") != null, 300, "the gacha top");
+            Assert.Null(game.Find("HorseDetail"));
+            Assert.Null(game.Find("btnPlayAgain"));
+        }
+    }
+
+    [Fact]
+    public void RetryGachaDrawsAgainFreeAndKeepsOnlyTheConfirmedHorseEvenAfterLeaving()
+    {
+        using (GameHarness game = new GameHarness())
+        {
+            OpenGacha(game);
+            int before = Horses(game);
+            game.Tap("rightArrowObj");
+            game.Tap("rightArrowObj");
+            Assert.Equal("やり直しガチャ", GachaManagerNew.Instance.currentGacha.gacha_name);
+            game.Tap("onceGachaBtn");
+            game.Tap("yesButton");
+            Animation(game);
+            game.RunUntil(() => game.Find("btnRetry") != null && Text(game, "HorseDetail/lblHorseName") == "ヤリナオシ", 600, "the first result");
+            Assert.Null(game.Find("btnPlayAgain"));
+            Assert.Equal(before, Horses(game));
+
+            game.Tap("btnRetry");
+            Assert.Equal("もう一度やり直しガチャ引きますか？", Text(game, "lblTextConfirmGaha"));
+            Assert.Equal("無料", Text(game, "lblCPInUse"));
+            game.Tap("yesButton");
+            Animation(game);
+            game.RunUntil(() => game.Find("btnConfirm") != null, 600, "the second result");
+            int kept = GachaManagerNew.Instance.GetListHorseResult.Single().user_card_id;
+            Assert.Equal(2, (int)game.Server.World.Root["gacha_pending"]["result"]["buy_times"]);
+            Assert.Equal(200, (int)game.Server.World.User["user_status"]["charge_point"]);
+
+            // the draw stays pending: back on the gacha screen its result comes again, with the notice
+            game.Load("Farm");
+            game.Scene("Farm");
+            game.Load("GachaFinal");
+            game.RunUntil(() => game.Find("btnConfirm") != null && Text(game, "HorseDetail/lblHorseName") == "ヤリナオシ", 600, "the pending result");
+            Assert.Equal("TEXT_MESSAGE_RETRY_GACHA", Text(game, "messageBoxSimple/textContent"));
+            Assert.Null(game.Find("GachaMenuObject0"));
+            game.Tap("MessageBoxCommon/buttonYes");
+            game.Tap("btnConfirm");
+            game.RunUntil(() => game.Find("GachaMenuObject0") != null && Text(game, "onceGachaBtn/lblPrice") == "50", 600, "the gacha menu again");
+            Assert.Equal(before + 1, Horses(game));
+            Assert.NotNull(game.Server.World.Find("horses", "id", kept));
+            Assert.Null(game.Server.World.Root["gacha_pending"]);
         }
     }
 

@@ -151,8 +151,16 @@ public sealed class GameHarness : IDisposable
         }
     }
 
-    public void RunUntil(Func<bool> cond, int maxFrames = 3000, string what = "the condition")
+    // The condition may read the server's world: it is read while the server answers nothing.
+    public void RunUntil(Func<bool> condition, int maxFrames = 3000, string what = "the condition")
     {
+        Func<bool> cond = () =>
+        {
+            lock (server.World)
+            {
+                return condition();
+            }
+        };
         for (int i = 0; i < maxFrames && !cond(); i++)
         {
             Engine.Frame();

@@ -129,12 +129,12 @@ public class HorseTests
         }
     }
 
-    // The list opened as the stable menu's buttons open it (breeding tab, in a mode), once the farm has finished loading.
-    static void OpenListIn(GameHarness game, LIST_CARRY_HORSE_MODE mode)
+    // The list opened as the stable and foal menus' buttons open it (a tab, a mode), once the farm has finished loading.
+    static void OpenListIn(GameHarness game, LIST_CARRY_HORSE_MODE mode, ListCarryHorseManager.HORSE_KIND_TAB tab = ListCarryHorseManager.HORSE_KIND_TAB.HORSE_BREED)
     {
         game.LogIn();
         game.RunUntil(() => !ScriptLongLoadingManager.Instance.inTransition, 1200, "the farm loaded");
-        DataManager.onTabCarryListButton = ListCarryHorseManager.HORSE_KIND_TAB.HORSE_BREED;
+        DataManager.onTabCarryListButton = tab;
         DataManager.chooseListCarryHorseMode = mode;
         ScriptLongLoadingManager.Instance.LoadScene("ListCarryHorse");
         game.Scene("ListCarryHorse");
@@ -197,6 +197,61 @@ public class HorseTests
             Assert.Null(game.Server.World.Find("horses", "id", 32));
             Assert.Equal(5, (int)game.Server.World.Find("horses", "id", 31)["rarity"]);
             game.RunUntil(() => Rows().SequenceEqual(new[] { "ミドリノオウ", "ミドリノハナ" }), 300, "the material gone");
+        }
+    }
+
+    [Fact]
+    public void AFoalIsNamedGivenPartnersAndEntersTheStable()
+    {
+        using (GameHarness game = new GameHarness())
+        {
+            OpenListIn(game, LIST_CARRY_HORSE_MODE.ONLY_SHOW, ListCarryHorseManager.HORSE_KIND_TAB.FOAL);
+            game.Tap("HorseDetailItem");
+            game.Tap("btMate");
+            game.Scene("HorseInformationDetail");
+            game.RunUntil(() => Text(game, "foalEnterCageInfoObj/contentCharacter") == "まずはこの子の名前を決めましょう。", 600, "the naming");
+
+            game.Tap("completeInputNameButton");
+            Assert.Equal("馬名を入力してください", Text(game, "messageBoxSimple/textContent"));
+            game.Tap("MessageBoxCommon/buttonYes");
+            game.Tap("autoHorseNameButton");
+            game.RunUntil(() => game.Find("nameInput").GetComponent<UIInput>().value == "ミドリノツバサ", 300, "a name made up");
+            game.Type("nameInput", "ミドリノホシ");
+            game.Tap("completeInputNameButton");
+            game.RunUntil(() => Text(game, "foalObj/lblHorseName") == "ミドリノホシ", 300, "the name taken");
+            Assert.Equal("ミドリノホシ", (string)game.Server.World.Find("horses", "id", 21)["name"]);
+
+            game.Tap("btnAutoPickTrainingPartner");
+            game.RunUntil(() => game.Find("listPartnerSlot/lblPartnerName") != null, 300, "the partners");
+            game.Tap("okEnterCageButton");
+            game.Tap("okConfirmButton");
+            game.Tap("backgroundBtn");
+            game.Scene("Stables");
+            JsonObject foal = game.Server.World.Find("horses", "id", 21);
+            Assert.Equal("race", (string)foal["kind"]);
+            Assert.Equal(new[] { 11, 12 }, foal["partners"].AsArray().Select(p => (int)p["horse_partner_id"]));
+        }
+    }
+
+    [Fact]
+    public void ARaceHorseRetiresFromItsDetailAndItsCeremonyBegins()
+    {
+        using (GameHarness game = new GameHarness())
+        {
+            game.LogIn();
+            game.RunUntil(() => !ScriptLongLoadingManager.Instance.inTransition, 1200, "the farm loaded");
+            game.Load("Stables");
+            game.RunUntil(() => Text(game, "HorseInfoPanel/nameLabel") == "ミドリノカゼ" && !ScriptLongLoadingManager.Instance.inTransition, 1200, "the stable");
+            game.Tap("detailHorseBtn");
+            game.Scene("HorseInformationDetail");
+            game.RunUntil(() => Text(game, "horseBasicInfoTab/lblHorseName") == "ミドリノカゼ" && !ScriptLongLoadingManager.Instance.inTransition, 600, "the race horse's detail");
+
+            game.Tap("retireBtn");
+            Assert.Equal(" 馬を引退させます。よろしいですか？", Text(game, "messageBoxYesNo/textContent"));
+            game.Tap("messageBoxYesNo/buttonYes");
+            game.Scene("RetireCeremony");
+            Assert.Equal("retired", (string)game.Server.World.Find("horses", "id", 11)["kind"]);
+            Assert.Equal((RetireFlow.Common, 302), (DataManager.selectedHorse.Flow, DataManager.selectedHorse.history.representive_race.race_id));
         }
     }
 }

@@ -25,14 +25,20 @@ public class StableTests
         game.RunUntil(() => Text("HorseInfoPanel/nameLabel") == (string)Horse(game, 11)["name"], 1200, "the first horse's info");
     }
 
-    // Horse 11 trained this week and registered for race 302, which is run this week, as [race/register] leaves it.
-    static void TrainedForThisWeeksRace(GameHarness game)
+    // Horse 11 registered for race 302, run in so many weeks, as [race/register] leaves it.
+    static void Book(GameHarness game, int turnLeft)
     {
         JsonObject book = (JsonObject)game.Server.World.Find("races", "race_id", 302).DeepClone();
-        book["turn_left"] = 0;
+        book["turn_left"] = turnLeft;
         book["race_week"] = 2;
         book["race_month"] = 4;
         Horse(game, 11)["racebook"] = book;
+    }
+
+    // Horse 11 trained this week and runs its race this week: the stable goes straight to feeding.
+    static void TrainedForThisWeeksRace(GameHarness game)
+    {
+        Book(game, 0);
         ((JsonObject)Horse(game, 11)["horse_status"])["training"] = 1;
     }
 
@@ -157,6 +163,43 @@ public class StableTests
     }
 
     [Fact]
+    public void GrazingAHorseWhoseRaceIsWithinTheWeeksCancelsTheRaceFirst()
+    {
+        using (GameHarness game = new GameHarness())
+        {
+            Book(game, 2);
+            EnterStable(game);
+            Rest(game, 1000);
+            game.RunUntil(() => game.Find("CancelRaceConfirm") != null, 300, "the race's cancel confirmation");
+            Assert.Null(Horse(game, 11)["pasturage_week"]);
+            game.Tap("CancelRaceConfirm/btnRequestAccept");
+            game.RunUntil(() => (int?)Horse(game, 11)["pasturage_week"] == 4, 600, "the grazing");
+            Assert.Null(Horse(game, 11)["racebook"]);
+            Assert.Null(DataManager.selectedHorse.raceRegistered);
+        }
+    }
+
+    [Fact]
+    public void FeedingTheServerRefusesShowsItsMessageAndLeavesTheHorseUnfed()
+    {
+        using (GameHarness game = new GameHarness())
+        {
+            game.LogIn();
+            TrainedForThisWeeksRace(game);
+            game.Load("Stables");
+            game.RunUntil(() => Text("FeedingItemManager/lblFoodName") == "にんじん", 1200, "the feed list");
+            game.Server.World.Find("items", "item_id", 101)["amount"] = 0;
+            game.Tap("FeedingItemManager/feedingBtn");
+            game.RunUntil(() => Text("messageBoxSimple/textContent") == "エサが足りません。", 600, "the server's refusal");
+            Assert.Equal(0, (int)Horse(game, 11)["horse_status"]["feed"]);
+            Assert.Equal(0, DataManager.selectedHorse.horseStatus.feed);
+            game.Frames(300);
+            Assert.Equal("Stables", Application.loadedLevelName);
+            Assert.True(FeedingItemManager.isShowing);
+        }
+    }
+
+    [Fact]
     public void TheHotSpringUsesATicketAndATurnPointAndRestsTheHorse()
     {
         using (GameHarness game = new GameHarness())
@@ -221,10 +264,12 @@ public class StableTests
             EnterStable(game);
             int week = (int)game.Server.World.User["turn"]["week"];
             int speed = game.Server.World.Int(Horse(game, 12), "speed_percentage");
+            Book(game, 2);
             game.Tap("autoTurnButton");
             game.Tap("MessageBoxRemember/btnOk");
             game.RunUntil(() => (int)game.Server.World.User["turn"]["week"] == week + 1, 1800, "the next turn");
             Assert.True(game.Server.World.Int(Horse(game, 12), "speed_percentage") > speed);
+            Assert.Equal(1, (int)Horse(game, 11)["racebook"]["turn_left"]);
             game.RunUntil(() => DataManager.loginUserInfo.turnEntity.week == week + 1, 600, "the client's new week");
         }
     }

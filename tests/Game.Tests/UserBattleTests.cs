@@ -160,12 +160,12 @@ public class UserBattleTests
             OpenUserBattle(game);
             game.Tap("btnHorseInfoView");
             game.Scene("ChooseBattleByHorseSave");
+            ChooseBattleByHorseSaveManager first = game.Find<ChooseBattleByHorseSaveManager>();
             game.Tap("セーブスター/registerBtn");
             game.Tap("みどり杯");
             game.Tap("registerHorseWithBattleBtn");
             game.RunUntil(() => Entered(game, "みどり杯", 51), 300, "the horse entered");
-            game.RunUntil(() => game.Find<ChooseBattleByHorseSaveManager>() == null, 300, "the scene reloading");
-            game.Scene("ChooseBattleByHorseSave");
+            game.RunUntil(() => game.Find<ChooseBattleByHorseSaveManager>() != first, 300, "the scene reloading");
             // the only user race is taken: the game says so and goes back to the horses
             game.Tap("セーブスター/registerBtn");
             game.RunUntil(() => game.Find("MessageBoxCommon") != null && game.Screen().Contains(TextDefine.HAVE_NO_RACE_COMBILITY), 300, "the no-race message");
