@@ -15,9 +15,15 @@ public static partial class SceneWiring
         // TutorialButton asks every button whether it is a guide's popup: only those prefabs are
         Engine.PrefabOnly(typeof(PopupSelif), typeof(PopupSelifBranchYN));
         Closed(typeof(HomeGUIManager), "changeNamePanel");
+        // the draw's result list opens with a result: closed, the guide's confirm button doesn't lock its buttons
+        Closed(typeof(GachaResultManagerNew), "listHorseOld");
         Mark(typeof(GachaManagerNew), "onceGachaBtn", ButtonID.GACHA_PLAY);
         Mark(typeof(GachaDrawConfirmPopupManager), "yesButton", ButtonID.GACHA_CONFIRM);
         Mark(typeof(GachaResultManagerNew), "btnShowGachaTop2", ButtonID.GACHA_FINISH);
+        Mark(typeof(ScriptHorseInfoSimple), "btMate", ButtonID.HORSE_MATING_BUTTON);
+        Mark(typeof(MatingManagar_New), "btnbgDefaultM", ButtonID.HORSE_MATING_CHOOSE_MALE);
+        Mark(typeof(MatingManagar_New), "btnRequestMating", ButtonID.HORSE_MATING_REQUEST);
+        Mark(typeof(HorseListItemMatingManagar), "horseItemObject", ButtonID.HORSE_LIST_CHOOSE_HORSE);
         Button(typeof(ProfileManager), "btnLinkAccount", "OnClickLinkAccount");
         Button(typeof(ProfileManager), "btnRestoreAccount", "OnClickRestoreAccount");
         Button(typeof(ProfileLinkAccount), "btnLinkEmail", "OnClickLinkEmail");
@@ -46,9 +52,11 @@ public static partial class SceneWiring
         BindingFlags all = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
         foreach ((Type owner, string field, ButtonID id) mark in tutorialMarks)
         {
-            if (mark.owner == c.GetType() && mark.owner.GetField(mark.field, all).GetValue(c) is Component button)
+            object value = mark.owner == c.GetType() ? mark.owner.GetField(mark.field, all).GetValue(c) : null;
+            GameObject button = value is Component part ? part.gameObject : value as GameObject;
+            if (button != null)
             {
-                TutorialButton tb = button.gameObject.AddComponent<TutorialButton>();
+                TutorialButton tb = button.AddComponent<TutorialButton>();
                 typeof(TutorialButton).GetField("id", all).SetValue(tb, mark.id);
             }
         }

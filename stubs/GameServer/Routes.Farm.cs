@@ -33,7 +33,7 @@ namespace GameServer
         {
             Add("facility/user_facility_list", r => new JsonObject
             {
-                ["data"] = new JsonArray(r.World.Arr("facilities").Where(f => (int)f["reserve_flg"] == 0).Select(C).ToArray()),
+                ["data"] = new JsonArray(r.World.Arr("facilities").Where(f => (int)f["reserve_flg"] != 1).Select(C).ToArray()),
                 ["map_status"] = C(r.World.Root["map_status"]), ["direction"] = 0, ["trophy_url"] = ""
             });
             Add("facility/group_list", r =>
@@ -125,9 +125,22 @@ namespace GameServer
                 {
                     return Reply.Error("FACILITY_NOT_FOUND", "施設が見つかりません。");
                 }
-                f["facility_level"] = Math.Min((int)f["facility_level"] + Math.Max(1, r.Int(1, 1)), (int)f["level_max"]);
+                int times = Math.Max(1, r.Int(1, 1));
+                if ((int)f["facility_level"] + times > (int)f["level_max"])
+                {
+                    return Reply.Error("FACILITY_LEVEL_MAX", "これ以上レベルアップできません。");
+                }
+                int coins = (int)f["charge_point"] * times;
+                if (coins > 0 ? !r.World.Spend(coins) : !SpendMoney(r.World, int.Parse((string)f["money"]) * times))
+                {
+                    return coins > 0 ? NotEnough() : Reply.Error("CUS_MONEY_NOT_ENOUGH", "資金が足りません。");
+                }
+                f["upgrade_to"] = (int)f["facility_level"] + times;
+                f["unfinished_flg"] = 1;
+                f["time_remain"] = (int)f["required_time"] * times;
                 return Confirmed(r.World, C(f));
             });
+            // Finishing now costs a coin a started minute of the time left (nothing once the time is up).
             Func<Request, object> finishByCoins = r =>
             {
                 JsonObject f = Facility(r, 0);
@@ -135,11 +148,14 @@ namespace GameServer
                 {
                     return Reply.Error("FACILITY_NOT_FOUND", "施設が見つかりません。");
                 }
-                if (!r.World.Spend((int)f["charge_point"]))
+                if (!r.World.Spend(FinishPrice(f)))
                 {
                     return NotEnough();
                 }
+                f["facility_level"] = (int?)f["upgrade_to"] ?? Math.Max(1, (int)f["facility_level"]);
+                f.Remove("upgrade_to");
                 f["unfinished_flg"] = 0;
+                f["reserve_flg"] = 0;
                 f["time_remain"] = 0;
                 return Confirmed(r.World, r.Route.Contains("upgrade")
                     ? new JsonObject { ["data"] = C(f), ["map_status"] = C(r.World.Root["map_status"]) } : C(f));
@@ -147,7 +163,16 @@ namespace GameServer
             Add("facility/auto_finish_build_by_cp", finishByCoins);
             Add("facility/auto_finish_upgrade_by_cp", finishByCoins);
             Add("facility/auto_finish_restore_by_cp", finishByCoins);
-            Add("facility/auto_finish_info", r => C(Facility(r, 0)) ?? new JsonObject());
+            Add("facility/auto_finish_info", r =>
+            {
+                JsonObject f = C(Facility(r, 0))?.AsObject();
+                if (f == null)
+                {
+                    return Reply.Error("FACILITY_NOT_FOUND", "施設が見つかりません。");
+                }
+                f["charge_point"] = FinishPrice(f);
+                return f;
+            });
             Add("facility/enter_reserving", r =>
             {
                 JsonObject f = Facility(r, 0);
@@ -183,7 +208,7 @@ namespace GameServer
                 r.World.Arr("facilities").Remove(f);
                 return Confirmed(r.World, f);
             });
-            Add("facility/builder_info", r => C(r.World.Root["builders"]));
+            Add("facility/builder_info", r => Builders(r.World));
             Add("facility/add_max_building_number", r =>
             {
                 JsonObject b = (JsonObject)r.World.Root["builders"];
@@ -191,13 +216,12 @@ namespace GameServer
                 {
                     return Reply.Error("BUILDER_LIMIT", "これ以上増やせません。");
                 }
-                if (!r.World.Spend((int)b["builder_price"]))
+                if (!r.World.Spend((int)b["charge_point"] > 0 ? (int)b["charge_point"] : (int)b["builder_price"]))
                 {
                     return NotEnough();
                 }
                 b["builder_number"] = (int)b["builder_number"] + 1;
-                b["charge_point"] = C(r.World.User["user_status"]["charge_point"]);
-                return Confirmed(r.World, C(b));
+                return Confirmed(r.World, Builders(r.World));
             });
             Add("facility/havest", r => Confirmed(r.World, Harvest(r.World, Facility(r, 0))));
             Add("facility/harvest_all", r => Confirmed(r.World, new JsonArray(r.World.Arr("facilities")
@@ -233,6 +257,19 @@ namespace GameServer
             });
             Add("farm/list_farm_horses", r => new JsonArray(r.World.Arr("horses").Select(C).ToArray()));
             return null;
+        }
+
+        // The builders, those at work being the facilities still building, levelling up or restoring.
+        private static JsonNode Builders(World w)
+        {
+            JsonNode b = C(w.Root["builders"]);
+            b["building_number"] = w.Arr("facilities").Count(f => (int)f["unfinished_flg"] == 1 || (int)f["reserve_flg"] == 2);
+            return b;
+        }
+
+        private static int FinishPrice(JsonObject f)
+        {
+            return ((int)f["time_remain"] + 59) / 60;
         }
 
         private static JsonObject Harvest(World w, JsonObject f)

@@ -1,4 +1,4 @@
-// Horse jobs: the horse list with its sort and filter, a card's simple view and lock, selling, the card detail, mating count and rarity.
+// Horse jobs: the horse list with its sort and filter, a card's simple view and lock, selling, the card detail, mating count and rarity, a foal's naming and partners, retiring.
 using System.Linq;
 using System.Text.Json.Nodes;
 using UnityEngine;
@@ -192,7 +192,7 @@ public class HorseTests
             string Sprite(string name) => game.Find("RarityUp_AnimationObj/" + name).GetComponent<UISprite>().spriteName;
             Assert.Equal(("UR_1", "SCR_1"), (Sprite("horseRarityIconBefore"), Sprite("horseRarityIconAfter")));
 
-            game.Tap("btnClose");
+            game.Tap("RarityUp_AnimationObj/btnClose");
             game.RunUntil(() => Text(game, "messageBoxSimple/textContent") == "ミドリノオウがレアリティ強化されました", 600, "the list again");
             Assert.Null(game.Server.World.Find("horses", "id", 32));
             Assert.Equal(5, (int)game.Server.World.Find("horses", "id", 31)["rarity"]);
