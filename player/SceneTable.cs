@@ -84,6 +84,8 @@ public static class SceneTable
         Engine.SetArraySize(typeof(HorseInfoBase), "listSkills", 3);
         Engine.SetArraySize(typeof(OptionSortHorse), "spriteNameButton", 2);
         Engine.SetArraySize(typeof(OptionMultiFilterHorse), "spriteNameButton", 2);
+        Engine.SetArraySize(typeof(ItemComposeRecipe), "itemMaterialList", 3);
+        Engine.SetArraySize(typeof(ItemComposeConfirmPopup), "materialList", 3);
         foreach (string house in new[] { "Level", "Undercontruct", "Trees" })
         {
             Engine.RegisterPrefab("Prefabs/Home/Houses/" + house, typeof(HouseScript));

@@ -24,6 +24,20 @@ public static partial class SceneWiring
                 label.SetParent(group.transform, false);
             }
         }
+        // the bonus and skill popups start hidden, holding their parts
+        if (c is GachaManagerNew)
+        {
+            Group(c, "PopupOmake", false, "gridItemOmake", "btnbackground", "scrollItemOmakeObj", "lblOmakeDescription");
+            Group(c, "HighlightDescriptionObj", false, "HorseSkillDataObj", "lblHighlightDescription", "btnHighlightbackground");
+        }
+        // a highlighted horse's card: the normal and the breeding layouts each show their own name, skill and blood rows
+        if (c is GachaRecommend_New)
+        {
+            Group(c, "HorseNameAndRank", true, "horseName", "horseGender", "ranks");
+            Group(c, "HorseNameAndRankBleedingGacha", false, "horseNameBleedingGacha", "horseGenderBleedingGacha", "ranksBleedingGacha");
+            Part(c, "lblMainSkillName").transform.SetParent(Group(c, null, true, "lblMainSkillValue", "LvTitle"), false);
+            Part(c, "lblBloodName").transform.SetParent(Group(c, null, true), false);
+        }
         // the result list holds its buttons and the remaining-draws badge, so they go when the list is hidden for the top
         if (c is GachaResultManagerNew)
         {
@@ -62,6 +76,19 @@ public static partial class SceneWiring
     {
         object part = c.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(c);
         return part as GameObject ?? ((Component)part).gameObject;
+    }
+
+    // the parts go into the holder field (or a new row when null), shown or not
+    static Transform Group(Component c, string holder, bool shown, params string[] parts)
+    {
+        Transform group = holder == null ? new GameObject("row").transform : Part(c, holder).transform;
+        group.SetParent(c.transform, false);
+        group.gameObject.SetActive(shown);
+        foreach (string field in parts)
+        {
+            Part(c, field).transform.SetParent(group, false);
+        }
+        return group;
     }
 
     static void Markers(GameObject position)

@@ -1,5 +1,4 @@
-// Button targets and prefab contents of the mating screen: the screen under the UI root (its swipes use that camera), the
-// picked horses' view, the horse list and the blood table as panels of their own (closed at first), and their buttons.
+// Button targets and prefab contents of the mating screen, its productions and their clips' events, and the gacha's simulation button.
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -70,6 +69,8 @@ public static partial class SceneWiring
             simulation.transform.SetParent(c.transform, false);
             EventDelegate.Add(simulation.AddComponent<UIButton>().onClick, gacha.ShowBreedingSimulation);
         }
+        // the screen sits under the UI root (its swipes use that camera) with a panel of its own; the picked horses' view, the horse
+        // list and the blood table are parts of their own, the last two closed at first
         if (c is MatingManagar_New mating)
         {
             if (c.transform.parent == null)

@@ -226,13 +226,27 @@ namespace GameServer
             Add("facility/havest", r => Confirmed(r.World, Harvest(r.World, Facility(r, 0))));
             Add("facility/harvest_all", r => Confirmed(r.World, new JsonArray(r.World.Arr("facilities")
                 .Where(f => (string)f["havest_type"] == "PROCESS_TIME" && (int)f["reserve_flg"] == 0).Select(f => (JsonNode)Harvest(r.World, (JsonObject)f)).ToArray())));
-            Add("cooking/user_cook_list", r => C(r.World.Root["recipes"]));
+            Add("cooking/user_cook_list", r => new JsonArray(r.World.Arr("recipes").OfType<JsonObject>().Select(recipe =>
+            {
+                JsonNode copy = C(recipe);
+                foreach (JsonObject m in copy["source_item"].AsArray().OfType<JsonObject>())
+                {
+                    m["having"] = r.World.Int(r.World.Find("items", "item_id", m["item_id"]) ?? new JsonObject(), "amount");
+                }
+                copy["status"] = copy["source_item"].AsArray().All(m => (int)m["having"] >= (int)m["amount"]);
+                return copy;
+            }).ToArray()));
             Add("cooking/cooking", r =>
             {
+                JsonObject kitchen = Facility(r, 0);
                 JsonObject recipe = r.World.Find("recipes", "cooking_id", r.P(1));
-                if (recipe == null)
+                if (kitchen == null || recipe == null)
                 {
                     return Reply.Error("RECIPE_NOT_FOUND", "レシピが見つかりません。");
+                }
+                if (kitchen["cook_data"].AsArray().Count > 0)
+                {
+                    return Reply.Error("COOKING_NOW", "料理中です。");
                 }
                 foreach (JsonObject m in recipe["source_item"].AsArray().OfType<JsonObject>())
                 {
@@ -247,13 +261,14 @@ namespace GameServer
                     JsonObject item = r.World.Find("items", "item_id", m["item_id"]);
                     item["amount"] = (int)item["amount"] - (int)m["amount"];
                 }
-                recipe["having"] = (int)recipe["having"] + 1;
-                return Confirmed(r.World, new JsonObject
+                JsonObject cooking = new JsonObject
                 {
-                    ["cooking_id"] = C(recipe["cooking_id"]), ["success"] = true, ["item_id"] = C(recipe["item_id"]), ["user_facility_id"] = r.Int(0),
+                    ["cooking_id"] = C(recipe["cooking_id"]), ["success"] = true, ["item_id"] = C(recipe["item_id"]), ["user_facility_id"] = C(kitchen["id"]),
                     ["img_url"] = C(recipe["img_url"]), ["title"] = C(recipe["title"]), ["description"] = C(recipe["description"]),
-                    ["amount"] = 1, ["time"] = 0, ["finished"] = true, ["process_time"] = 0
-                });
+                    ["amount"] = 1, ["time"] = 0, ["finished"] = false, ["process_time"] = C(recipe["process_time"])
+                };
+                kitchen["cook_data"].AsArray().Add(C(cooking));
+                return Confirmed(r.World, cooking);
             });
             Add("farm/list_farm_horses", r => new JsonArray(r.World.Arr("horses").Select(C).ToArray()));
             return null;
@@ -267,6 +282,35 @@ namespace GameServer
             return b;
         }
 
+        // A kitchen's harvest: its cooked dish goes to the items and counts as one more of the recipe's dish had.
+        private static JsonObject Cooked(World w, JsonObject kitchen)
+        {
+            JsonObject cooking = kitchen["cook_data"].AsArray().OfType<JsonObject>().FirstOrDefault();
+            if (cooking == null)
+            {
+                return new JsonObject { ["id"] = C(kitchen["id"]), ["status"] = false };
+            }
+            kitchen["cook_data"].AsArray().Remove(cooking);
+            JsonObject recipe = w.Find("recipes", "cooking_id", cooking["cooking_id"]);
+            recipe["having"] = (int)recipe["having"] + (int)cooking["amount"];
+            JsonObject item = w.Find("items", "item_id", cooking["item_id"]);
+            if (item == null)
+            {
+                item = new JsonObject
+                {
+                    ["item_id"] = C(cooking["item_id"]), ["amount"] = 0, ["type"] = 1, ["name"] = C(cooking["title"]), ["img_url"] = C(cooking["img_url"]),
+                    ["description"] = C(cooking["description"]), ["effect_type"] = 1, ["price"] = 0
+                };
+                w.Arr("items").Add(item);
+            }
+            item["amount"] = (int)item["amount"] + (int)cooking["amount"];
+            return new JsonObject
+            {
+                ["id"] = C(kitchen["id"]), ["cooking_id"] = C(cooking["cooking_id"]), ["item_id"] = cooking["item_id"].ToString(), ["add"] = C(cooking["amount"]),
+                ["type"] = "ITEM", ["process_time"] = 0, ["amount"] = C(cooking["amount"]), ["status"] = true, ["img_url"] = C(cooking["img_url"])
+            };
+        }
+
         private static int FinishPrice(JsonObject f)
         {
             return ((int)f["time_remain"] + 59) / 60;
@@ -277,6 +321,10 @@ namespace GameServer
             if (f == null)
             {
                 return new JsonObject();
+            }
+            if ((string)f["havest_type"] == "COMBINE_ITEM")
+            {
+                return Cooked(w, f);
             }
             bool money = (string)f["item_type"] == "MONEY";
             int add = (int?)f[money ? "producted_money" : "producted_item"] ?? 0;

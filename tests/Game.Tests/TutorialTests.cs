@@ -35,23 +35,76 @@ public class TutorialTests
         game.RunUntil(() => game.Find("changeNamePanel") != null, 300, "the naming panel");
     }
 
+    // A new device starts the tutorial: the first gacha with its draw button highlighted.
+    static void StartNewDevice(GameHarness game)
+    {
+        game.Scene("Login", 6000);
+        game.RunUntil(() => IntroManager.Instance != null, 300, "IntroManager");
+        if (game.Find<PopupConfirmSetting>() != null)
+        {
+            game.Tap("PopupConfirmSetting/okButton");
+        }
+        game.Tap("btnStart");
+        game.Tap("PopupAgreement/agreeButton", 600);
+        game.Scene("GachaFinal", 6000);
+        Highlighted(game, "onceGachaBtn");
+    }
+
+    // The guide's box holds this button (and TutorialButton locks the others).
+    static void Highlighted(GameHarness game, string button)
+    {
+        game.RunUntil(() => TutorialButton.isShowing && game.Find(button)?.transform.parent.name == "TutorialBox(Clone)", 600, "the highlighted " + button);
+    }
+
     [Fact]
     public void NewDeviceIsShownTheHighlightedGachaButton()
     {
         using (GameHarness game = new GameHarness())
         {
-            game.Scene("Login", 6000);
-            game.RunUntil(() => IntroManager.Instance != null, 300, "IntroManager");
-            if (game.Find<PopupConfirmSetting>() != null)
-            {
-                game.Tap("PopupConfirmSetting/okButton");
-            }
-            game.Tap("btnStart");
-            game.Tap("PopupAgreement/agreeButton", 600);
-            game.Scene("GachaFinal", 6000);
-            game.RunUntil(() => TutorialButton.isShowing, 600, "the highlighted gacha button");
-            Assert.Equal("TutorialBox(Clone)", game.Find("onceGachaBtn").transform.parent.name);
+            StartNewDevice(game);
             Assert.Equal(TutorialPharse.HORSE_GACHA, TutorialControl.currentState);
+        }
+    }
+
+    [Fact]
+    public void TheFirstDrawLeadsThroughTheHorseListToTheFirstMating()
+    {
+        using (GameHarness game = new GameHarness())
+        {
+            StartNewDevice(game);
+            int horses = game.Server.World.Arr("horses").Count;
+            game.Tap("onceGachaBtn");
+            Highlighted(game, "yesButton");
+            game.Tap("yesButton");
+            game.RunUntil(() => game.Find("GachaAnimation_Racehorse") != null, 600, "the draw animation");
+            game.Frames(60);
+            FingerGestures.RaiseTap(Vector2.zero, true);
+            Highlighted(game, "btnShowGachaTop2");
+            Assert.Equal(horses + 1, game.Server.World.Arr("horses").Count);
+            Assert.Equal("HORSE_GACHA_FINISH", (string)game.Server.World.User["client_tutorial_level"]);
+
+            game.Tap("btnShowGachaTop2");
+            game.Scene("ListCarryHorse");
+            Highlighted(game, "btMate");
+            Assert.Equal(TutorialPharse.HORSE_BREED, TutorialControl.currentState);
+            Assert.Equal("ミドリノハナ", DataManager.selectedHorse.name);
+            game.Tap("btMate");
+            game.Scene("Mating_New");
+            Highlighted(game, "btnbgDefaultM");
+            Assert.Equal(((int)TutorialPharse.HORSE_MATING, "HORSE_MATING"), ((int)game.Server.World.User["user_status"]["tutorial_level"], (string)game.Server.World.User["client_tutorial_level"]));
+            Assert.Equal("ミドリノハナ", game.Find("parentListHorseFemale/HorseItem/horseName").GetComponent<UILabel>().text);
+
+            game.Tap("btnbgDefaultM");
+            game.RunUntil(() => TutorialButton.Instance(ButtonID.HORSE_LIST_CHOOSE_HORSE)?.transform.parent.name == "TutorialBox(Clone)", 600, "the highlighted stallion");
+            game.Frames(45);
+            UICamera.Tap(TutorialButton.Instance(ButtonID.HORSE_LIST_CHOOSE_HORSE).gameObject);
+            Highlighted(game, "btnRequestMating");
+            game.Tap("btnRequestMating");
+            Assert.Equal(TextDefine.MESSAGE_REQUEST_MATING_TUTORIAL, game.Find("messageBoxYesNo/textContent").GetComponent<UILabel>().text);
+            game.Tap("messageBoxYesNo/buttonYes");
+            game.RunUntil(() => game.Find("PopupSelif(Clone)/textArea") != null, 900, "the foal's birth");
+            Assert.Equal(horses + 2, game.Server.World.Arr("horses").Count);
+            Assert.Equal("ミドリノオウ", game.Find("parentListHorseMale/HorseItem/horseName").GetComponent<UILabel>().text);
         }
     }
 
