@@ -27,7 +27,7 @@ public static class SceneTable
             typeof(LineSeperateCameras));
         Engine.RegisterScene("RaceResultFinal", typeof(RaceResultManager));
         Engine.RegisterScene("RaceHistory", typeof(UITable), typeof(RaceHistoryScript));
-        Engine.RegisterScene("RetireCeremony", typeof(RetireManager), typeof(CameraRetire));
+        Engine.RegisterScene("RetireCeremony", typeof(RacePath), typeof(PathManager), typeof(RetireManager), typeof(CameraRetire));
         Engine.RegisterScene("BattleRace", typeof(BattleRaceTopView), typeof(BattleRaceManager));
         Engine.RegisterScene("UserBattle", typeof(UserBattleManager));
         Engine.RegisterScene("BattlePreparation", typeof(ScriptBattlePreparationManager));
@@ -86,6 +86,7 @@ public static class SceneTable
         Engine.SetArraySize(typeof(OptionMultiFilterHorse), "spriteNameButton", 2);
         Engine.SetArraySize(typeof(ItemComposeRecipe), "itemMaterialList", 3);
         Engine.SetArraySize(typeof(ItemComposeConfirmPopup), "materialList", 3);
+        Engine.SetArraySize(typeof(TournamentAwardsAnimationManager), "winnerObjArr", 3);
         foreach (string house in new[] { "Level", "Undercontruct", "Trees" })
         {
             Engine.RegisterPrefab("Prefabs/Home/Houses/" + house, typeof(HouseScript));

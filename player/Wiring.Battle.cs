@@ -8,5 +8,14 @@ public static partial class SceneWiring
         // the tournament's final panel: its prefab holds it hidden until the final is shown
         Prefab(typeof(ScriptTournamentVictoryPanel), c => c.gameObject.SetActive(false));
         Materials(typeof(UserInfoManager), "jockey", 2);
+        // the tournament's victory panel is the final panel's own object
+        Prefab(typeof(ScriptTournamentRegistrationManager), c =>
+        {
+            Object.Destroy(FieldObject(c, "VictoryPanel"));
+            Field(c.GetType(), "VictoryPanel").SetValue(c, FieldObject(c, "FinalPanel").transform);
+        });
+        Engine.RegisterPrefab("Prefabs/BattleRace/BattleRaceTournamentAwardsAnimation", typeof(TournamentAwardsAnimationManager));
+        // BeforeRace holds the official race info hidden until an official race is shown
+        Closed(typeof(BeforeRaceManager), "battleOfficialInfoObj");
     }
 }

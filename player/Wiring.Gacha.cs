@@ -38,6 +38,11 @@ public static partial class SceneWiring
             Part(c, "lblMainSkillName").transform.SetParent(Group(c, null, true, "lblMainSkillValue", "LvTitle"), false);
             Part(c, "lblBloodName").transform.SetParent(Group(c, null, true), false);
         }
+        // the won horses' list: a row's height, as the horse lists have
+        if (c is GachaResultItem)
+        {
+            typeof(EndlessManager).GetField("itemWidthOrHeight", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(c, 150f);
+        }
         // the result list holds its buttons and the remaining-draws badge, so they go when the list is hidden for the top
         if (c is GachaResultManagerNew)
         {

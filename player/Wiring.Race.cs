@@ -1,5 +1,6 @@
 // Button targets and prefab parts of the race screens: the race detail's next button, the registered race's cancel
-// button, the before-race screen's skip button and its recovery window (closed until needed), the result's OK/next.
+// button, the before-race screen's skip button, its recovery window (closed until needed) and the tactic picker's
+// arrows, the result's OK/next.
 // The race scene's layout: the game-play and setting parts stay off until SceneLoader has the track; the race UI sits
 // under a "UI Root" camera. The debug race menu's courses and distances.
 using System;
@@ -14,6 +15,10 @@ public static partial class SceneWiring
         Wire(typeof(RaceDetailManager), "gotoNextButton", "OnClickNext");
         Wire(typeof(RaceResultManager), "OKButton", "OnClickNext");
         Wire(typeof(RaceResultManager), "NextButton", "OnClickNext");
+        foreach (string list in new[] { "listTacticEnable", "listTacticChoose", "listTacticIconRecommend", "listTacticIconNormal", "listGoldIconTactics" })
+        {
+            Engine.SetArraySize(typeof(ChooseTacticManager), list, 5);
+        }
         Engine.RegisterPrefab("Prefabs/RaceScenes/SceneTrack", typeof(RacePath));
         Engine.RegisterPrefab("Prefabs/ItemMenuQuest", typeof(ButtonMenuQuest), typeof(UILabel));
         Engine.ComponentAdded -= AddRaceParts;
@@ -86,6 +91,17 @@ public static partial class SceneWiring
             GameObject cancel = new GameObject("cancelRaceButton");
             cancel.transform.SetParent(info.transform, false);
             EventDelegate.Add(cancel.AddComponent<UIButton>().onClick, info.OnClickCancelRace);
+        }
+        else if (c is ChooseTacticManager tactics)
+        {
+            // the picker's own arrows and backdrop (a GUIButton field would otherwise point at the row holding it)
+            foreach (string button in new[] { "leftBtn", "rightBtn", "backgroundBtn" })
+            {
+                GameObject go = new GameObject(button);
+                go.transform.SetParent(tactics.transform, false);
+                go.AddComponent<TweenAlpha>();
+                typeof(ChooseTacticManager).GetField(button, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(tactics, go.AddComponent<GUIButton>());
+            }
         }
         else if (c.GetType() == typeof(BeforeRaceManager))
         {

@@ -1,21 +1,22 @@
-// Server tutorial levels of the phases that report to tutorial/next_tutorial (same numbers as TutorialPharse).
+// Server tutorial levels of the phases that report to tutorial/next_tutorial: their own numbers from 100 (NextStep
+// sends the level after the current phase's, 105 to 106, and skips 110).
 public enum TutorialLevel
 {
-    START = TutorialPharse.START,
-    FIRST_MEET_OWNER = TutorialPharse.FIRST_MEET_OWNER,
-    HORSE_GACHA = TutorialPharse.HORSE_GACHA,
-    HORSE_GACHA_FINISH = TutorialPharse.HORSE_GACHA_FINISH,
-    HORSE_BREED = TutorialPharse.HORSE_BREED,
-    HORSE_MATING = TutorialPharse.HORSE_MATING,
-    HORSE_ENTER_STABLE = TutorialPharse.HORSE_ENTER_STABLE,
-    HORSE_ENTER_STABLE_CHOOSE_PARTNER = TutorialPharse.HORSE_ENTER_STABLE_CHOOSE_PARTNER,
-    REQUIRE_TRAINING_FIRST = TutorialPharse.REQUIRE_TRAINING_FIRST,
-    TRAINING_FIRST = TutorialPharse.TRAINING_FIRST,
-    TRAINING_FIRST_END = TutorialPharse.TRAINING_FIRST_END,
-    NEXT_TURN_FIRST = TutorialPharse.NEXT_TURN_FIRST,
-    REQUIRE_TRAINING_SECOND = TutorialPharse.REQUIRE_TRAINING_SECOND,
-    TRAINING_SECOND = TutorialPharse.TRAINING_SECOND,
-    TRAINING_SECOND_END = TutorialPharse.TRAINING_SECOND_END,
-    NEXT_TURN_SECOND = TutorialPharse.NEXT_TURN_SECOND,
-    RACE_REGISTER = TutorialPharse.RACE_REGISTER
+    START = 100,
+    FIRST_MEET_OWNER,
+    HORSE_GACHA,
+    HORSE_GACHA_FINISH,
+    HORSE_BREED,
+    HORSE_MATING,
+    HORSE_ENTER_STABLE,
+    HORSE_ENTER_STABLE_CHOOSE_PARTNER,
+    REQUIRE_TRAINING_FIRST,
+    TRAINING_FIRST,
+    TRAINING_FIRST_END,
+    NEXT_TURN_FIRST,
+    REQUIRE_TRAINING_SECOND,
+    TRAINING_SECOND,
+    TRAINING_SECOND_END,
+    NEXT_TURN_SECOND,
+    RACE_REGISTER
 }

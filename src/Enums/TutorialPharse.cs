@@ -1,7 +1,8 @@
-// Tutorial phases in play order (NextStep adds one); the names travel to the server as client_tutorial_level.
+// Tutorial phases in play order (NextStep adds one, and stops past 128, so COMPLETE is 128 and FINISH 127, as
+// RaceCampaignManager reads it); the names travel to the server as client_tutorial_level.
 public enum TutorialPharse
 {
-    START = 100,
+    START = 82,
     FIRST_MEET_OWNER,
     HORSE_GACHA,
     HORSE_GACHA_FINISH,

@@ -101,14 +101,30 @@ namespace GameServer
             JsonObject t = (JsonObject)w.Root["tournament"];
             JsonObject info = (JsonObject)t.DeepClone();
             info.Remove("entries");
+            info.Remove("final");
             info.Remove("rounds");
             JsonArray horses = new JsonArray((t["entries"] as JsonArray ?? new JsonArray()).Select(id => C(w.Find("horses", "id", id))).Where(h => h != null).ToArray());
-            return new JsonObject
+            JsonObject reply = new JsonObject
             {
                 ["tournament_info"] = info, ["horse_info"] = horses, ["owner_horse_save_list"] = C(horses), ["race_info"] = C(w.Find("battle_races", "race_id", t["entry_race_id"])),
                 ["layer_info"] = new JsonObject { ["current_layer"] = 0, ["total_layer"] = t["rounds"].AsArray().Count, ["current_layer_name"] = "予選", ["next_layer_name"] = "決勝" },
                 ["race_list_result"] = C(t["rounds"]), ["register_point"] = 1, ["recover_point_need"] = 0
             };
+            if (t["final"] is JsonArray final)
+            {
+                // the final run: its horses in finishing order, and whether the player's horse won
+                JsonObject layer = (JsonObject)reply["layer_info"];
+                layer["result"] = new JsonObject { ["horse_list"] = new JsonArray(FinalHorses(w, final).Select(C).ToArray()) };
+                layer["is_win"] = (t["entries"] as JsonArray)?.Any(id => id.ToString() == final[0].ToString()) == true;
+                layer["current_layer"] = t["rounds"].AsArray().Count;
+                layer["last_layer"] = t["rounds"].AsArray().Count;
+            }
+            return reply;
+        }
+
+        private static JsonObject[] FinalHorses(World w, JsonArray final)
+        {
+            return final.Select(id => w.Find("horses", "id", id) ?? w.Find("npc_horses", "id", id)).Where(h => h != null).ToArray();
         }
 
         private static object Battles()
@@ -229,6 +245,18 @@ namespace GameServer
                 return RankStatus(r.World);
             });
             Add("horse_save/horse_save_list_for_race", r => SavedHorses(r.World, "data", r.World.Find("battle_races", "race_id", r.P(0))));
+            // a run battle race's replay (a tournament round's race): run once with the horses before_race shows, then kept
+            Add("battle_race/view_result", r =>
+            {
+                JsonObject race = r.World.Find("battle_races", "race_id", r.P(0));
+                if (race == null)
+                {
+                    return Reply.Error("RACE_NOT_FOUND", "レースが見つかりません。");
+                }
+                JsonObject own = r.World.Find("horses", "id", race["entries"]?.AsArray().FirstOrDefault()) ?? Horses(r.World, "saved").OfType<JsonObject>().FirstOrDefault();
+                race["run"] = race["run"] ?? RunRace(r.World, race, Runners(r.World, race, own), 1);
+                return new JsonObject { ["racedata"] = C(race["run"]), ["show_button_save"] = false, ["rank_status"] = RankStatus(r.World) };
+            });
             Add("tournament/top", r => new JsonObject { ["list_tournament"] = new JsonArray(Tournament(r.World)), ["message"] = "" });
             Add("tournament/list_meeting", r => new JsonObject { ["list_tournament"] = new JsonArray(Tournament(r.World)), ["message"] = "" });
             Add("tournament/info", r => Tournament(r.World));
@@ -245,9 +273,18 @@ namespace GameServer
                 return Tournament(r.World);
             });
             Add("tournament/time_schedule", r => C(r.World.Root["tournament"]["rounds"]) ?? new JsonArray());
-            Add("tournament/horse_final_list", r => new JsonArray(Horses(r.World, "saved").OfType<JsonObject>().Select((h, i) => (JsonNode)new JsonObject
+            // the final's horses in finishing order (the player's saved horses until a final is run)
+            Add("tournament/horse_final_list", r => new JsonArray((r.World.Root["tournament"]["final"] is JsonArray final ? FinalHorses(r.World, final) : Horses(r.World, "saved").OfType<JsonObject>().ToArray()).Select((h, i) =>
             {
-                ["horse_id"] = C(h["id"]), ["name"] = C(h["name"]), ["user_id"] = C(r.World.User["id"]), ["goal_rank"] = i + 1, ["gate_no"] = i + 1
+                JsonObject row = (JsonObject)C(h);
+                row["horse_id"] = C(h["id"]);
+                row["user_id"] = (string)h["kind"] == "npc" ? 0 : C(r.World.User["id"]);
+                row["goal_rank"] = i + 1;
+                row["gate_no"] = i + 1;
+                row["age"] = C(h["age"]?["year"]) ?? 3;
+                row["handicap"] = 55;
+                row["popularity_rank"] = i + 1;
+                return (JsonNode)row;
             }).ToArray()));
             Add("user_battle/status", r => new JsonObject
             {

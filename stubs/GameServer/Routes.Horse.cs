@@ -189,8 +189,14 @@ namespace GameServer
                     };
                 });
             }
-            Add("horse/race_history", r => new JsonObject { ["data"] = C(r.World.Root["race_history"]) ?? new JsonArray() });
-            Add("horse/blood_info", r => new JsonObject { ["blood"] = new JsonArray() });
+            foreach (string route in new[] { "horse/race_history", "horse_save/race_history" })
+            {
+                Add(route, r => new JsonObject
+                {
+                    ["analyst_results"] = new JsonObject { ["race_name"] = "", ["goal_rank"] = "" }, ["race_histories"] = C(r.World.Root["race_history"]) ?? new JsonArray()
+                });
+            }
+            Add("horse/blood_info", r => (object)Blood(r.World, Horse(r, 0)) ?? Reply.Error("HORSE_NOT_FOUND", "馬が見つかりません。"));
             Func<Request, object> retire = r =>
             {
                 JsonObject h = Horse(r, 0);

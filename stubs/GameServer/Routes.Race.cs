@@ -282,7 +282,7 @@ namespace GameServer
                 }
                 r.World.Arr("race_history").Add(new JsonObject
                 {
-                    ["race_id"] = C(race["race_id"]), ["horse_id"] = C(h["id"]), ["race_name"] = C(race["race_name"]), ["rank"] = place,
+                    ["race_id"] = C(race["race_id"]), ["horse_id"] = C(h["id"]), ["tactic"] = r.Int(2, 1), ["race_name"] = C(race["race_name"]), ["rank"] = place,
                     ["date"] = t["year"] + "/" + t["month"] + "/" + t["week"], ["distance"] = C(race["race_distance"]), ["run"] = C(run)
                 });
                 return Confirmed(r.World, new JsonObject

@@ -56,6 +56,8 @@ namespace UnityEngine
         public static void Post(Action a) { if (a != null) s_Posted.Enqueue(a); }
         // a key pressed and let go in the next frame (the phone's back key is Escape)
         public static void PressKey(KeyCode key) { Input.s_Key = key; Input.s_KeyFrame = Time.frameCount + 1; }
+        // the phone shaken from side to side for the next frames
+        public static void Shake(int frames) { Input.s_ShakeUntil = Time.frameCount + 1 + frames; }
 
         public static void Frames(int n)
         {
@@ -95,6 +97,7 @@ namespace UnityEngine
             s_Timed.Clear();
             AnimationEvents.Reset();
             Input.s_KeyFrame = -1;
+            Input.s_ShakeUntil = -1;
             Action a;
             while (s_Posted.TryDequeue(out a)) { }
             Coroutines.Clear();

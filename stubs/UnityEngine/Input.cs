@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: Input (no touches; a key only as Engine.PressKey presses it), Screen (fixed portrait 750x1334)
+// Stand-in for the Unity engine: Input (no touches; a key only as Engine.PressKey presses it, a shake only as Engine.Shake shakes), Screen (fixed portrait 750x1334)
 namespace UnityEngine
 {
     public enum KeyCode { None = 0, Escape = 27, UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276 }
@@ -20,7 +20,9 @@ namespace UnityEngine
         public static int touchCount { get { return 0; } }
         public static bool touchSupported { get { return true; } }
         public static Vector3 mousePosition { get { return Vector3.zero; } }
-        public static Vector3 acceleration { get { return Vector3.zero; } }
+        // Engine.Shake: 2.5 g to the left and to the right on alternate frames
+        public static Vector3 acceleration { get { return Time.frameCount < s_ShakeUntil ? new Vector3(Time.frameCount % 2 == 0 ? 2.5f : -2.5f, 0f, 0f) : Vector3.zero; } }
+        internal static int s_ShakeUntil = -1;
         public static DeviceOrientation deviceOrientation { get { return DeviceOrientation.Portrait; } }
         public static Touch GetTouch(int index) { throw new System.ArgumentException("Index out of bounds."); }
         public static bool GetKey(KeyCode key) { return Pressed(key); }

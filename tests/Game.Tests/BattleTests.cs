@@ -276,4 +276,138 @@ public class BattleTests
             Assert.Equal("text_img_final", game.Find("item10001/roundName2").GetComponent<UISprite>().spriteName);
         }
     }
+
+    // The tournament begun, with the player's saved horse run in its first round and the final still to come.
+    static void StartTournament(GameHarness game)
+    {
+        JsonObject t = (JsonObject)game.Server.World.Root["tournament"];
+        t["tournament_start_time"] = -3600;
+        t["registration_deadline_to_time"] = -7200;
+        t["entries"] = new JsonArray(51);
+        JsonObject first = (JsonObject)t["rounds"][0];
+        first["start_datetime"] = -3600;
+        first["list_race"][0]["start_countdown"] = -3600;
+        first["list_race"][0]["owner_joined"] = true;
+        first["list_race"][0]["rank"] = 1;
+        first["list_race"][0]["is_win"] = true;
+        first["list_race"][0]["owner_horse_save_list"] = new JsonArray(new JsonObject { ["horse_id"] = 51, ["name"] = "セーブスター", ["rank"] = "1" });
+        foreach (string stat in new[] { "speed", "stamina", "power", "guts", "gate", "temper" })
+        {
+            game.Server.World.Find("horses", "id", 51)[stat + "_percentage"] = 1000;
+        }
+    }
+
+    // The first round's unseen race opens BeforeRace; its race and result lead to the preliminaries animation and the round passed.
+    [Fact]
+    public void TakesTheRegisteredHorseFromItsRoundThroughTheRaceToTheRoundsResult()
+    {
+        using (GameHarness game = new GameHarness())
+        {
+            StartTournament(game);
+            OpenTournament(game);
+            game.Tap("tournamentMenu/OpenButton");
+            game.RunUntil(() => game.Find("GridResult/race10002/button2") != null, 300, "the first round's unseen race");
+            Assert.Null(game.Find("race10002/button1"));
+            game.Tap("race10002/button2");
+            game.Scene("BeforeRace");
+            game.RunUntil(() => game.Find("lblRaceName") != null && Text(game, "lblRaceName") == "みどり杯", 600, "the round's horses");
+            Assert.Equal("セーブスター", Text(game, "HorseJoinRaceObject 0/lblHorseNameInBattleRace"));
+            game.Tap("gotoRaceButton");
+            game.Scene("GamePlay", 1000);
+            game.Tap("btFinish");
+            game.RunUntil(() => GamePlay.Instance.CurrentState == GameState.Victory, 4000, "the finish");
+            game.Scene("RaceResultFinal", 2000);
+            game.RunUntil(() => game.Find("Grid/item1/lblHorseNameInBattleRace") != null, 300, "the result list");
+            Assert.Equal("セーブスター", Text(game, "item1/lblHorseNameInBattleRace"));
+            game.Tap("OKButton", 600);
+            game.RunUntil(() => game.Find<TournamentPreliminariesAnimationManager>() != null, 300, "the preliminaries animation");
+            game.Tap("NextButton");
+            game.Scene("BattleRace", 600);
+            game.RunUntil(() => game.Find("GridResult/race10002/titlePosition") != null && Text(game, "race10002/titlePosition") == "通過", 600, "the round passed");
+            Assert.Equal("1着", Text(game, "race10002/position"));
+            Assert.Equal("text_img_final", game.Find("race10001/roundName2").GetComponent<UISprite>().spriteName);
+        }
+    }
+
+    // The final run and won by the player's horse.
+    static void EndTournament(GameHarness game)
+    {
+        StartTournament(game);
+        JsonObject t = (JsonObject)game.Server.World.Root["tournament"];
+        JsonObject final = (JsonObject)t["rounds"][1]["list_race"][0];
+        t["rounds"][1]["start_datetime"] = -60;
+        final["start_countdown"] = -60;
+        final["owner_joined"] = true;
+        final["rank"] = 1;
+        final["is_win"] = true;
+        final["owner_horse_save_list"] = new JsonArray(new JsonObject { ["horse_id"] = 51, ["name"] = "セーブスター", ["rank"] = "1" });
+        t["final"] = new JsonArray(51, 902, 900, 901);
+        OpenTournament(game);
+    }
+
+    // The victory panel shows the first three and, on asking, the final's whole field.
+    [Fact]
+    public void TheFinalsVictoryPanelShowsTheWinnersAndTheFullFinalList()
+    {
+        using (GameHarness game = new GameHarness())
+        {
+            EndTournament(game);
+            Assert.Equal("結果発表", Text(game, "tournamentMenu/TournamentRegistrationTitle"));
+            game.Tap("tournamentMenu/ViewFinalButton");
+            game.RunUntil(() => game.Find("FinalPanel/gridHorseWin") != null && game.Find("gridHorseWin").transform.childCount == 3, 300, "the first three");
+            Assert.Equal("ハヤブサ", game.Find("gridHorseWin").transform.GetChild(1).Find("lblHorseName").GetComponent<UILabel>().text);
+            game.Tap("FinalPanel/fullPanelButton");
+            game.RunUntil(() => game.Find("listHorseFull/Grid/item4") != null, 300, "the final's field");
+            Assert.Equal("サクラシップ", Text(game, "listHorseFull/Grid/item4/lblName"));
+            Assert.Equal("セーブスター", Text(game, "listHorseFull/Grid/item1/lblName"));
+            Assert.Equal("icon_You", game.Find("listHorseFull/Grid/item1/marker").GetComponent<UISprite>().spriteName);
+            Assert.NotEqual("icon_You", game.Find("listHorseFull/Grid/item2/marker").GetComponent<UISprite>().spriteName);
+        }
+    }
+
+    // The won final's race, watched from the victory panel, ends in the awards with the first three.
+    [Fact]
+    public void TheWonFinalsRaceEndsInTheAwards()
+    {
+        using (GameHarness game = new GameHarness())
+        {
+            EndTournament(game);
+            game.Tap("tournamentMenu/ViewFinalButton");
+            game.Tap("FinalPanel/ViewFinalRaceButton");
+            game.Scene("BeforeRace");
+            game.RunUntil(() => game.Find("HorseJoinRaceObject 0") != null, 600, "the final's horses");
+            game.Tap("gotoRaceButton");
+            game.Scene("GamePlay", 1000);
+            game.Tap("btFinish");
+            game.RunUntil(() => GamePlay.Instance.CurrentState == GameState.Victory, 4000, "the finish");
+            game.Scene("RaceResultFinal", 2000);
+            game.Tap("OKButton", 600);
+            game.RunUntil(() => game.Find<TournamentAwardsAnimationManager>() != null, 300, "the awards");
+            Transform awards = game.Find<TournamentAwardsAnimationManager>().transform;
+            Assert.Equal("セーブスター", awards.GetChild(0).Find("horseName_main").GetComponent<UILabel>().text);
+            Assert.Equal(Text(game, "Grid/item2/lblHorseNameInBattleRace"), awards.GetChild(1).Find("horseName_main").GetComponent<UILabel>().text);
+            game.Tap("nextBtn");
+            game.RunUntil(() => game.Find<TournamentAwardsAnimationManager>() == null, 300, "the awards closed");
+            Assert.Null(game.Find("rankUpPopup"));
+        }
+    }
+
+    // The meetings list ([tournament/list_meeting]) opens a tournament and closes once its data arrives.
+    [Fact]
+    public void TheMeetingsListOpensATournament()
+    {
+        using (GameHarness game = new GameHarness())
+        {
+            OpenTournament(game);
+            game.Tap("backToMainBattleRaceMenuBtn");
+            game.Tap("btnMoreTournament");
+            game.RunUntil(() => game.Find("ListTournament/gridOfListTournament/TournamentObj") != null, 300, "the meetings");
+            Assert.Equal("春の大会", Text(game, "TournamentObj/lblTournamentEntryName"));
+            Assert.Equal(TextDefine.LABEL_NO_HORSE_JOIN_TOURNAMENT, Text(game, "TournamentObj/lblTournamentViewContent"));
+            game.Tap("ListTournament/gridOfListTournament/TournamentObj");
+            game.RunUntil(() => game.Find("ListTournament") == null, 300, "the list closed");
+            Assert.Equal(BattleRaceTopView.ON_MODE.TOURNAMENT, BattleRaceTopView.Instance.OnChooseMode);
+            Assert.Equal("2024-04-10 20:00 - 2024-04-12 22:00", Text(game, "tournamentMenu/TournamentTimeLabel"));
+        }
+    }
 }

@@ -9,7 +9,28 @@ public class FarmTests
 {
     static string Label(GameHarness game, string name)
     {
-        return game.Find(name).GetComponent<UILabel>().text;
+        return game.Find(name)?.GetComponent<UILabel>().text;
+    }
+
+    // The label's text once the popup holding it shows.
+    static string Shown(GameHarness game, string name)
+    {
+        game.RunUntil(() => game.Find(name) != null, 300, name);
+        return Label(game, name);
+    }
+
+    static int Coins(GameHarness game)
+    {
+        JsonObject status = (JsonObject)game.Server.World.User["user_status"];
+        return game.Server.World.Int(status, "charge_point_free") + game.Server.World.Int(status, "charge_point_paid");
+    }
+
+    static void SetCoins(GameHarness game, int coins)
+    {
+        JsonObject status = (JsonObject)game.Server.World.User["user_status"];
+        status["charge_point"] = coins;
+        status["charge_point_free"] = coins;
+        status["charge_point_paid"] = 0;
     }
 
     static HouseScript House(int id)
@@ -161,7 +182,7 @@ public class FarmTests
     }
 
     [Fact]
-    public void RemovingATreeCostsItsCoinsAndARefusalKeepsIt()
+    public void RemovingATreeCostsItsCoins()
     {
         using (GameHarness game = new GameHarness())
         {
@@ -170,7 +191,22 @@ public class FarmTests
             Assert.Equal("10" + Define.CHARGE_POINT, Label(game, "RemoveBlockPopup/lblPriceValue"));
             game.Tap("RemoveBlockPopup/btnRemove");
             game.RunUntil(() => game.Server.World.Find("facilities", "id", 6) == null && House(6) == null, 600, "the tree removed");
-            Assert.Equal(290, game.Server.World.Int((JsonObject)game.Server.World.User["user_status"], "charge_point_free") + game.Server.World.Int((JsonObject)game.Server.World.User["user_status"], "charge_point_paid"));
+            Assert.Equal(290, Coins(game));
+        }
+    }
+
+    [Fact]
+    public void RemovingATreeWithTooFewCoinsShowsTheServersErrorAndKeepsIt()
+    {
+        using (GameHarness game = new GameHarness())
+        {
+            SetCoins(game, 5);
+            OpenFacility(game, 6, FARM_GUI_STATE.RemoveBlock);
+            game.Tap("RemoveBlockPopup/btnRemove");
+            game.RunUntil(() => game.Screen().Contains("コインが足りません。"), 600, "the error box");
+            Assert.NotNull(game.Server.World.Find("facilities", "id", 6));
+            Assert.NotNull(House(6));
+            Assert.Equal(5, Coins(game));
         }
     }
 
@@ -187,6 +223,167 @@ public class FarmTests
             TapFacility(game, 4);
             game.RunUntil(() => Label(game, "MainMenuManager/userMoney") == "500500", 600, "the takings shown");
             Assert.False(House(4).CanHavest());
+        }
+    }
+
+    [Fact]
+    public void LevelUpForCoinsRaisesTheLevelAtOnce()
+    {
+        using (GameHarness game = new GameHarness())
+        {
+            OpenFacility(game, 5, FARM_GUI_STATE.UserHouseDetail);
+            game.Tap("UserHouseDetail/btnLevelUp");
+            game.RunUntil(() => HomeGUIManager.Instance.CurrentState == FARM_GUI_STATE.UserHouseLevelUp, 300, "the level-up popup");
+            Assert.Equal("1", Shown(game, "UserHouseLevelup/lblLevel"));
+            Assert.Equal("30" + Define.CHARGE_POINT, Label(game, "UserHouseLevelup/lblPriceValue"));
+            game.Tap("UserHouseLevelup/btnLevelUp");
+            JsonObject f = game.Server.World.Find("facilities", "id", 5);
+            game.RunUntil(() => (int)f["facility_level"] == 2 && House(5).data.facility_level == 2 && HomeGUIManager.Instance.CurrentState == FARM_GUI_STATE.Farm, 600, "the level up");
+            Assert.Equal(0, (int)f["unfinished_flg"]);
+            Assert.Equal(270, Coins(game));
+            game.RunUntil(() => Label(game, "MainMenuManager/userCP") == "270", 300, "the coins shown");
+        }
+    }
+
+    [Fact]
+    public void LevelUpForMoneyTakesItsTimeAndFinishingItNowCostsCoins()
+    {
+        using (GameHarness game = new GameHarness())
+        {
+            JsonObject f = game.Server.World.Find("facilities", "id", 5);
+            f["charge_point"] = 0;
+            f["required_time"] = 600;
+            OpenFacility(game, 5, FARM_GUI_STATE.UserHouseDetail);
+            game.Tap("UserHouseDetail/btnLevelUp");
+            game.RunUntil(() => HomeGUIManager.Instance.CurrentState == FARM_GUI_STATE.UserHouseLevelUp, 300, "the level-up popup");
+            Assert.Equal("10000", Shown(game, "UserHouseLevelup/lblPriceValue"));
+            game.Tap("UserHouseLevelup/btnLevelUp");
+            game.RunUntil(() => (int)f["unfinished_flg"] == 1 && House(5) != null && House(5).data.IsUpgrading() && HomeGUIManager.Instance.CurrentState == FARM_GUI_STATE.Farm, 600, "the upgrade started");
+            Assert.Equal("490000", (string)game.Server.World.User["user_status"]["user_money"]);
+            Assert.Equal(1, House(5).data.facility_level);
+            TapFacility(game, 5);
+            string price = "10" + DataManager.loginUserInfo.userStatus.point_unit;
+            game.RunUntil(() => HomeGUIManager.Instance.CurrentState == FARM_GUI_STATE.UserFinish && Label(game, "UserFinishPopup/lblPriceValue") == price, 300, "the finish price");
+            game.Tap("UserFinishPopup/btnFinish");
+            game.RunUntil(() => (int)f["facility_level"] == 2 && House(5).data.facility_level == 2 && !House(5).data.IsUpgrading(), 600, "the upgrade finished");
+            Assert.Equal(290, Coins(game));
+        }
+    }
+
+    [Theory]
+    [InlineData("build")]
+    [InlineData("restore")]
+    public void FinishingABuildOrARestoreNowCostsCoins(string kind)
+    {
+        using (GameHarness game = new GameHarness())
+        {
+            JsonObject f = game.Server.World.Find("facilities", "id", 5);
+            f["time_remain"] = 600;
+            f[kind == "build" ? "unfinished_flg" : "reserve_flg"] = kind == "build" ? 1 : 2;
+            f["facility_level"] = kind == "build" ? 0 : 1;
+            OpenFacility(game, 5, FARM_GUI_STATE.UserFinish);
+            string price = "10" + DataManager.loginUserInfo.userStatus.point_unit;
+            game.RunUntil(() => Label(game, "UserFinishPopup/lblPriceValue") == price, 300, "the finish price");
+            game.Tap("UserFinishPopup/btnFinish");
+            game.RunUntil(() => (int)f["unfinished_flg"] == 0 && (int)f["reserve_flg"] == 0 && House(5).data.time_remain <= 0 && HomeGUIManager.Instance.CurrentState == FARM_GUI_STATE.Farm, 600, "the facility finished");
+            Assert.Equal(1, (int)f["facility_level"]);
+            Assert.False(House(5).data.IsBuilding() || House(5).data.IsRestoring());
+            Assert.Equal(290, Coins(game));
+        }
+    }
+
+    [Fact]
+    public void HiringABuilderCostsCoinsAndAddsOne()
+    {
+        using (GameHarness game = new GameHarness())
+        {
+            game.LogIn();
+            game.Tap("HomeGUIManager/btnAddBuilder");
+            game.RunUntil(() => HomeGUIManager.Instance.CurrentState == FARM_GUI_STATE.BuyBuilerInfo, 300, "the builders popup");
+            Assert.StartsWith("2人", Shown(game, "BuilderInfoPopup/lblBuilderCount"));
+            Assert.Contains("（2／4）", Label(game, "BuilderInfoPopup/lblBuilderCount"));
+            Assert.Equal("50円", Label(game, "BuilderInfoPopup/lblPriceValue"));
+            game.Tap("BuilderInfoPopup/btnBuy");
+            game.RunUntil(() => Label(game, "HomeGUIManager/lblBuilderMax") == "3" && HomeGUIManager.Instance.CurrentState != FARM_GUI_STATE.BuyBuilerInfo, 600, "the builder hired");
+            Assert.Equal(3, (int)game.Server.World.Root["builders"]["builder_number"]);
+            Assert.Equal(250, Coins(game));
+            Assert.Equal("3", Label(game, "HomeGUIManager/lblBuilderNumber"));
+        }
+    }
+
+    [Fact]
+    public void HiringABuilderWithTooFewCoinsShowsTheServersErrorAndKeepsTheBuilders()
+    {
+        using (GameHarness game = new GameHarness())
+        {
+            SetCoins(game, 10);
+            game.LogIn();
+            game.Tap("HomeGUIManager/btnAddBuilder");
+            game.Tap("BuilderInfoPopup/btnBuy");
+            game.RunUntil(() => game.Screen().Contains("コインが足りません。"), 600, "the error box");
+            Assert.Equal(2, (int)game.Server.World.Root["builders"]["builder_number"]);
+            Assert.Equal("2", Label(game, "HomeGUIManager/lblBuilderMax"));
+            Assert.Equal(10, Coins(game));
+        }
+    }
+
+    static void OpenRecipe(GameHarness game)
+    {
+        OpenFacility(game, 7, FARM_GUI_STATE.UserHouseDetail);
+        game.Tap("UserHouseDetail/btnItemCompose");
+        game.RunUntil(() => HomeGUIManager.Instance.CurrentState == FARM_GUI_STATE.ItemComposeList, 300, "the recipes");
+        Assert.Equal("にんじんケーキ", Shown(game, "itemComposeRecipePrefab(Clone)/recipeName"));
+        game.Tap("itemComposeRecipePrefab(Clone)/itemBtn");
+        game.RunUntil(() => HomeGUIManager.Instance.CurrentState == FARM_GUI_STATE.ItemComposeConfirm, 300, "the recipe");
+    }
+
+    [Fact]
+    public void CookingInTheKitchenUsesTheMaterialsAndTheDishIsCollected()
+    {
+        using (GameHarness game = new GameHarness())
+        {
+            OpenRecipe(game);
+            Assert.Equal("x2(5)", Shown(game, "ItemComposeConfirmPopup/materialList/amountLbl"));
+            game.Tap("ItemComposeConfirmPopup/btnConfirm");
+            game.RunUntil(() => HomeGUIManager.Instance.CurrentState == FARM_GUI_STATE.UserHouseDetail && House(7).IsCooking(), 600, "the cooking");
+            Assert.Contains("にんじんケーキ", Shown(game, "UserHouseDetail/cookingTitle"));
+            Assert.Equal(3, (int)game.Server.World.Find("items", "item_id", 101)["amount"]);
+            Assert.Equal(2, (int)game.Server.World.Find("items", "item_id", 102)["amount"]);
+            game.RunUntil(() => House(7).CanHavestCook(), 600, "the dish cooked");
+            game.Tap("UserHouseDetail/btnBack");
+            TapFacility(game, 7);
+            game.RunUntil(() => game.Server.World.Find("items", "item_id", 103) != null && !House(7).IsCooking(), 600, "the dish collected");
+            Assert.Equal(1, (int)game.Server.World.Find("items", "item_id", 103)["amount"]);
+        }
+    }
+
+    [Fact]
+    public void TooFewMaterialsLeaveARecipeThatCannotBeCooked()
+    {
+        using (GameHarness game = new GameHarness())
+        {
+            game.Server.World.Find("items", "item_id", 101)["amount"] = 1;
+            OpenRecipe(game);
+            Assert.Equal("x2(1)", Shown(game, "ItemComposeConfirmPopup/materialList/amountLbl"));
+            game.Tap("ItemComposeConfirmPopup/btnConfirm");
+            game.Frames(60);
+            Assert.Equal(FARM_GUI_STATE.ItemComposeConfirm, HomeGUIManager.Instance.CurrentState);
+            Assert.Empty(game.Server.World.Find("facilities", "id", 7)["cook_data"].AsArray());
+            Assert.Equal(3, (int)game.Server.World.Find("items", "item_id", 102)["amount"]);
+        }
+    }
+
+    [Fact]
+    public void ShakingThePhoneHarvestsEveryProducingFacility()
+    {
+        using (GameHarness game = new GameHarness())
+        {
+            game.LogIn();
+            game.RunUntil(() => House(3) != null && House(3).CanHavest() && House(4) != null && House(4).CanHavest(), 600, "the farm produce");
+            Engine.Shake(30);
+            JsonObject carrots = game.Server.World.Find("items", "item_id", 101);
+            game.RunUntil(() => (int)carrots["amount"] == 10 && Label(game, "MainMenuManager/userMoney") == "500500", 600, "everything harvested");
+            Assert.False(House(3).CanHavest() || House(4).CanHavest());
         }
     }
 }

@@ -1,4 +1,4 @@
-// Gacha: the top menu, the confirm popup, the draw and its results, and a draw the points don't cover.
+// Gacha: the top menu and its highlighted horses, the confirm popup, one and ten draws and their results, the retry gacha, a draw the points don't cover.
 using System.Linq;
 using System.Text.Json.Nodes;
 using UnityEngine;
@@ -113,6 +113,43 @@ public class GachaTests
             Assert.Equal(before + 1, Horses(game));
             Assert.NotNull(game.Server.World.Find("horses", "id", kept));
             Assert.Null(game.Server.World.Root["gacha_pending"]);
+        }
+    }
+
+    [Fact]
+    public void TenDrawListsEveryWonHorse()
+    {
+        using (GameHarness game = new GameHarness())
+        {
+            JsonObject status = (JsonObject)game.Server.World.User["user_status"];
+            status["charge_point"] = 1000;
+            status["charge_point_free"] = 900;
+            OpenGacha(game);
+            int before = Horses(game);
+            game.Tap("tenGachaBtn");
+            Assert.Equal("450", Text(game, "lblCPInUse"));
+            game.Tap("yesButton");
+            Animation(game);
+            game.RunUntil(() => game.Find("btnPlayAgain/lblPrice") != null, 600, "the results");
+            game.RunUntil(() => ScreenPrinter.Roots().SelectMany(ScreenPrinter.Walk).Count(t => t.name == "lblHorseName") == 10, 300, "ten rows");
+            Assert.Equal(10, GachaManagerNew.Instance.GetListHorseResult.Count);
+            Assert.Equal(before + 10, Horses(game));
+            Assert.Equal(550, (int)status["charge_point"]);
+            Assert.Equal("450", Text(game, "btnPlayAgain/lblPrice"));
+        }
+    }
+
+    [Fact]
+    public void SwipeShowsTheNextHighlightedHorse()
+    {
+        using (GameHarness game = new GameHarness())
+        {
+            OpenGacha(game);
+            game.RunUntil(() => Text(game, "HorseItem 0/HorseNameAndRank/horseName") == "ガチャノホシ", 300, "the first highlighted horse");
+            FingerGestures.RaiseSwipe(new Vector2(100, Screen.height * 0.7f), FingerGestures.SwipeDirection.Left, 1f);
+            game.RunUntil(() => Text(game, "HorseItem 1/HorseNameAndRank/horseName") == "ハヤテミドリ", 300, "the second highlighted horse");
+            Assert.Equal(1, GachaManagerNew.Instance.currentIndex);
+            Assert.Equal(game.Find("pageObj/Page0").transform.localPosition, game.Find("pageObj/CurrentPage").transform.localPosition);
         }
     }
 

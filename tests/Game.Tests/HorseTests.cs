@@ -83,6 +83,20 @@ public class HorseTests
     }
 
     [Fact]
+    public void SimpleViewOpensTheWholePedigreeOnDemand()
+    {
+        using (GameHarness game = new GameHarness())
+        {
+            OpenList(game);
+            Breeding(game);
+            game.Tap("HorseDetailItem");
+            game.Tap("btnViewHorseBlood");
+            UILabel mother = (UILabel)typeof(HorseBloodLineTab).GetField("M1_Name", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(HorseBloodLineTab.Instance);
+            game.RunUntil(() => mother.text == "ミドリノハナ", 300, "the pedigree");
+        }
+    }
+
+    [Fact]
     public void SellingACardShowsCountsAndMoneyThenTakesItAway()
     {
         using (GameHarness game = new GameHarness())
@@ -233,25 +247,109 @@ public class HorseTests
         }
     }
 
+    // The stable's race horse (ミドリノカゼ) opened in the detail screen as its detail button opens it.
+    static void OpenRaceHorseDetail(GameHarness game)
+    {
+        game.LogIn();
+        game.RunUntil(() => !ScriptLongLoadingManager.Instance.inTransition, 1200, "the farm loaded");
+        game.Load("Stables");
+        game.RunUntil(() => Text(game, "HorseInfoPanel/nameLabel") == "ミドリノカゼ" && !ScriptLongLoadingManager.Instance.inTransition, 1200, "the stable");
+        game.Tap("detailHorseBtn");
+        game.Scene("HorseInformationDetail");
+        game.RunUntil(() => Text(game, "horseBasicInfoTab/lblHorseName") == "ミドリノカゼ" && !ScriptLongLoadingManager.Instance.inTransition, 600, "the race horse's detail");
+    }
+
     [Fact]
-    public void ARaceHorseRetiresFromItsDetailAndItsCeremonyBegins()
+    public void ARaceHorseIsSavedForBattlesFromItsDetailMenu()
     {
         using (GameHarness game = new GameHarness())
         {
-            game.LogIn();
-            game.RunUntil(() => !ScriptLongLoadingManager.Instance.inTransition, 1200, "the farm loaded");
-            game.Load("Stables");
-            game.RunUntil(() => Text(game, "HorseInfoPanel/nameLabel") == "ミドリノカゼ" && !ScriptLongLoadingManager.Instance.inTransition, 1200, "the stable");
-            game.Tap("detailHorseBtn");
+            game.Server.World.Find("horses", "id", 11)["have_jockey"] = true;
+            OpenRaceHorseDetail(game);
+            game.Tap("mainButton");
+            game.Tap("btnSaveHorse");
+            game.RunUntil(() => Text(game, "messageBoxSimple/textContent") == "対戦馬データを保存しました!", 300, "the horse saved");
+            Assert.Single(game.Server.World.Arr("horses").OfType<JsonObject>(), h => (string)h["kind"] == "saved" && (string)h["name"] == "ミドリノカゼ");
+            Assert.False(HorseSubMenu.Instance.isShowing);
+        }
+    }
+
+    [Fact]
+    public void ASavedHorsesDetailShowsItAndItsWholeRaceRecord()
+    {
+        using (GameHarness game = new GameHarness())
+        {
+            OpenListIn(game, LIST_CARRY_HORSE_MODE.LIST_HORSE_SAVE);
+            game.Tap("HorseDetailItem");
+            game.Tap("btDetail");
             game.Scene("HorseInformationDetail");
-            game.RunUntil(() => Text(game, "horseBasicInfoTab/lblHorseName") == "ミドリノカゼ" && !ScriptLongLoadingManager.Instance.inTransition, 600, "the race horse's detail");
+            game.RunUntil(() => Text(game, "horseBasicInfoTab/lblHorseName") == "セーブスター", 600, "the saved horse's detail");
+            GUIButton[] tabs = (GUIButton[])typeof(HorseInformationDetailManager).GetField("listMenu", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(HorseInformationDetailManager.Instance);
+            game.Frames(45);
+            UICamera.Tap(tabs[2].gameObject);
+            game.Tap("moreDetailButton");
+            game.RunUntil(() => game.Find("moreInfoObj") != null && game.Find("scrollViewOfListRace/春風ステークス") != null, 300, "the whole record");
+        }
+    }
+
+    [Fact]
+    public void TheSavedHorseListShowsSavedHorsesAndRemovesOne()
+    {
+        using (GameHarness game = new GameHarness())
+        {
+            OpenListIn(game, LIST_CARRY_HORSE_MODE.LIST_HORSE_SAVE);
+            Assert.Equal(new[] { "セーブスター" }, Rows());
+            game.Tap("HorseDetailItem");
+            Assert.Equal(LIST_CARRY_HORSE_MODE.HORSE_SAVE_SIMPLE, DataManager.chooseListCarryHorseMode);
+            game.Tap("btRemoveHorseSave");
+            Assert.StartsWith("[c][ff0000]＜ご注意！＞", Text(game, "messageBoxYesNo/textContent"));
+            game.Tap("messageBoxYesNo/buttonYes");
+            game.Scene("BattleRace");
+            Assert.Null(game.Server.World.Find("horses", "id", 51));
+        }
+    }
+
+    [Fact]
+    public void AnItemIsUsedOnARaceHorseFromItsDetailMenu()
+    {
+        using (GameHarness game = new GameHarness())
+        {
+            OpenRaceHorseDetail(game);
+            game.Tap("mainButton");
+            game.Tap("btnListItem");
+            game.RunUntil(() => Object.FindObjectsOfType<ItemForHorseObjectManager>().Any(i => i.transform.parent?.name == "gridOfListItem"), 300, "the items");
+            game.Tap("gridOfListItem/ItemForHorseObject");
+            Assert.Equal(("2", "1"), (Text(game, "lblCountItemBefore"), Text(game, "lblCountItemAfter")));
+            game.Tap("confirmButton");
+            game.RunUntil(() => Object.FindObjectOfType<ListItemForHorseManager>() == null, 300, "the list closed");
+            Assert.Equal(1, (int)game.Server.World.Find("items", "item_id", 401)["amount"]);
+            Assert.Equal(8500, (int)game.Server.World.Find("horses", "id", 11)["condition"]);
+        }
+    }
+
+    [Fact]
+    public void ARaceHorseRetiresAndItsCeremonyReplaysItsRaceThenGoesHome()
+    {
+        using (GameHarness game = new GameHarness())
+        {
+            game.Server.World.Find("horses", "id", 11)["racebook"] = game.Server.World.Arr("races")[0].DeepClone();
+            OpenRaceHorseDetail(game);
 
             game.Tap("retireBtn");
-            Assert.Equal(" 馬を引退させます。よろしいですか？", Text(game, "messageBoxYesNo/textContent"));
+            Assert.Equal("すでにレースを登録していますが、キャンセルしますか？", Text(game, "messageBoxYesNo/textContent"));
+            game.Tap("messageBoxYesNo/buttonYes");
+            game.RunUntil(() => Text(game, "messageBoxYesNo/textContent") == " 馬を引退させます。よろしいですか？", 300, "the race cancelled");
+            Assert.Null(game.Server.World.Find("horses", "id", 11)["racebook"]);
             game.Tap("messageBoxYesNo/buttonYes");
             game.Scene("RetireCeremony");
             Assert.Equal("retired", (string)game.Server.World.Find("horses", "id", 11)["kind"]);
             Assert.Equal((RetireFlow.Common, 302), (DataManager.selectedHorse.Flow, DataManager.selectedHorse.history.representive_race.race_id));
+
+            game.RunUntil(() => RetireManager.Instance?.curState == RetireState.Run1 && RetireModel.Instance.listRaceData != null, 600, "the race replayed");
+            Assert.StartsWith("ミドリノカゼ\n父 :", Text(game, "paragrap3"));
+            game.RunUntil(() => RetireManager.Instance.curState == RetireState.Run2, 900, "the replay over");
+            game.Tap("btNext");
+            game.Scene("Farm");
         }
     }
 }

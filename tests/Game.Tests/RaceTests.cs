@@ -132,6 +132,62 @@ public class RaceTests
         }
     }
 
+    // The tactic button opens the picker; right, then closing it shows and keeps the tactic for the horse, and the race
+    // is run with it (sent one-based).
+    [Fact]
+    public void TheChosenTacticIsKeptAndSent()
+    {
+        using (GameHarness game = new GameHarness())
+        {
+            game.LogIn();
+            Book(game);
+            DataManager.raceID = PickHorse(game, 11).raceRegistered.race_id;
+            game.Load("BeforeRace");
+            game.RunUntil(() => game.Find("HorseJoinRaceObject 7") != null, 300, "the entrants");
+            HorseJoinRaceManager mine = BeforeRaceManager.Instance.ownerHorse;
+            Assert.Equal(0, DataManager.onChooseTactic);
+            game.Tap(mine.name + "/tacticBtn");
+            Assert.True(mine.chooseTacticObj.activeSelf);
+            game.Tap(mine.name + "/chooseTacticObj/rightBtn");
+            game.Tap(mine.name + "/chooseTacticObj/backgroundBtn");
+            Assert.False(mine.chooseTacticObj.activeSelf);
+            Assert.True(mine.listTacticsSprite[1].gameObject.activeSelf);
+            Assert.False(mine.listTacticsSprite[0].gameObject.activeSelf);
+            Assert.Equal(1, PlayerPrefs.GetInt("HORSE_11"));
+            game.Tap("gotoRaceButton");
+            game.Scene("GamePlay", 1000);
+            Assert.Equal(2, (int)game.Server.World.Arr("race_history").OfType<JsonObject>().Last()["tactic"]);
+        }
+    }
+
+    // Too few race points with a race-point ticket: accepting the recovery window spends a ticket, refills the points,
+    // and go then runs the race.
+    [Fact]
+    public void ATicketRecoversRacePointsForTheRace()
+    {
+        using (GameHarness game = new GameHarness())
+        {
+            game.Server.World.User["turn"]["point"] = 0;
+            JsonObject ticket = game.Server.World.Find("items", "item_id", Define.ITEM_ID_RACEPOINT);
+            int tickets = (int)ticket["amount"];
+            game.LogIn();
+            Book(game);
+            DataManager.raceID = PickHorse(game, 11).raceRegistered.race_id;
+            game.Load("BeforeRace");
+            game.RunUntil(() => game.Find("HorseJoinRaceObject 7") != null, 300, "the entrants");
+            game.Tap("gotoRaceButton");
+            game.RunUntil(() => BeforeRaceManager.Instance.windowPopup.gameObject.activeSelf, 100, "the recovery window");
+            Assert.Contains("（残り " + tickets + "本）", game.Screen());
+            game.Tap("windowPopup/AcceptButton");
+            game.RunUntil(() => !BeforeRaceManager.Instance.windowPopup.gameObject.activeSelf, 300, "the window closed");
+            Assert.Equal(tickets - 1, (int)ticket["amount"]);
+            Assert.Equal(10, DataManager.loginUserInfo.racePoint.point);
+            game.Tap("gotoRaceButton");
+            game.Scene("GamePlay", 1000);
+            Assert.Equal(9, (int)game.Server.World.User["turn"]["point"]);
+        }
+    }
+
     // A horse already registered for a race is refused a second registration: the server's error box shows.
     [Fact]
     public void SecondRegistrationIsRefused()

@@ -81,7 +81,7 @@ public class TutorialTests
             FingerGestures.RaiseTap(Vector2.zero, true);
             Highlighted(game, "btnShowGachaTop2");
             Assert.Equal(horses + 1, game.Server.World.Arr("horses").Count);
-            Assert.Equal("HORSE_GACHA_FINISH", (string)game.Server.World.User["client_tutorial_level"]);
+            Assert.Equal((int)TutorialLevel.HORSE_GACHA_FINISH, (int)game.Server.World.User["user_status"]["tutorial_level"]);
 
             game.Tap("btnShowGachaTop2");
             game.Scene("ListCarryHorse");
@@ -91,7 +91,7 @@ public class TutorialTests
             game.Tap("btMate");
             game.Scene("Mating_New");
             Highlighted(game, "btnbgDefaultM");
-            Assert.Equal(((int)TutorialPharse.HORSE_MATING, "HORSE_MATING"), ((int)game.Server.World.User["user_status"]["tutorial_level"], (string)game.Server.World.User["client_tutorial_level"]));
+            Assert.Equal((int)TutorialLevel.HORSE_MATING, (int)game.Server.World.User["user_status"]["tutorial_level"]);
             Assert.Equal("ミドリノハナ", game.Find("parentListHorseFemale/HorseItem/horseName").GetComponent<UILabel>().text);
 
             game.Tap("btnbgDefaultM");
@@ -105,6 +105,7 @@ public class TutorialTests
             game.RunUntil(() => game.Find("PopupSelif(Clone)/textArea") != null, 900, "the foal's birth");
             Assert.Equal(horses + 2, game.Server.World.Arr("horses").Count);
             Assert.Equal("ミドリノオウ", game.Find("parentListHorseMale/HorseItem/horseName").GetComponent<UILabel>().text);
+            Assert.Equal(TutorialPharse.HORSE_ENTER_STABLE, TutorialControl.currentState);
         }
     }
 
