@@ -1,4 +1,4 @@
-// The tutorial: a new device's highlighted first gacha, and the farm's naming panel that ends it with the login bonus.
+// The tutorial: a new device from the start through its highlighted first gacha to the first mating, and the farm's naming panel that ends it with the login bonus.
 using UnityEngine;
 using Xunit;
 
@@ -57,21 +57,14 @@ public class TutorialTests
     }
 
     [Fact]
-    public void NewDeviceIsShownTheHighlightedGachaButton()
-    {
-        using (GameHarness game = new GameHarness())
-        {
-            StartNewDevice(game);
-            Assert.Equal(TutorialPharse.HORSE_GACHA, TutorialControl.currentState);
-        }
-    }
-
-    [Fact]
     public void TheFirstDrawLeadsThroughTheHorseListToTheFirstMating()
     {
         using (GameHarness game = new GameHarness())
         {
             StartNewDevice(game);
+            Assert.Equal(TutorialPharse.HORSE_GACHA, TutorialControl.currentState);
+            Assert.False(string.IsNullOrEmpty(DataManager.loginUserInfo.token));
+            Assert.Equal((string)game.Server.World.User["nickname"], DataManager.loginUserInfo.nickname);
             int horses = game.Server.World.Arr("horses").Count;
             game.Tap("onceGachaBtn");
             Highlighted(game, "yesButton");
