@@ -103,6 +103,12 @@ public static class Utils
         {
             string name = Convert.ToString(entry.Key, CultureInfo.InvariantCulture);
             FieldInfo field = FindField(type, name, flags);
+            // A reply's lists are left as the entity holds them: the API handlers fill them themselves (HorseAPI appends to
+            // them), so mapping them here would count each entry twice.
+            if (field != null && !allFields && field.FieldType.IsGenericType && field.FieldType.GetGenericTypeDefinition() == typeof(List<>))
+            {
+                continue;
+            }
             if (field != null)
             {
                 TrySet(() => field.SetValue(obj, ConvertValue(entry.Value, field.FieldType, allFields)));

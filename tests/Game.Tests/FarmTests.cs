@@ -271,16 +271,16 @@ public class FarmTests
     }
 
     [Theory]
-    [InlineData("build")]
-    [InlineData("restore")]
-    public void FinishingABuildOrARestoreNowCostsCoins(string kind)
+    [InlineData("unfinished_flg", 1, 0)]   // being built
+    [InlineData("reserve_flg", 2, 1)]      // being restored
+    public void FinishingABuildOrARestoreNowCostsCoins(string flag, int value, int level)
     {
         using (GameHarness game = new GameHarness())
         {
             JsonObject f = game.Server.World.Find("facilities", "id", 5);
             f["time_remain"] = 600;
-            f[kind == "build" ? "unfinished_flg" : "reserve_flg"] = kind == "build" ? 1 : 2;
-            f["facility_level"] = kind == "build" ? 0 : 1;
+            f[flag] = value;
+            f["facility_level"] = level;
             OpenFacility(game, 5, FARM_GUI_STATE.UserFinish);
             string price = "10" + DataManager.loginUserInfo.userStatus.point_unit;
             game.RunUntil(() => Label(game, "UserFinishPopup/lblPriceValue") == price, 300, "the finish price");
