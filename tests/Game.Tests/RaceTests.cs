@@ -91,44 +91,29 @@ public class RaceTests
         }
     }
 
+    // Logs in, registers horse 11 and opens the before-race screen of its race, as the stable hands it on.
+    static void OpenBeforeRace(GameHarness game)
+    {
+        game.LogIn();
+        Book(game);
+        DataManager.raceID = PickHorse(game, 11).raceRegistered.race_id;
+        game.Load("BeforeRace");
+        game.RunUntil(() => game.Find("HorseJoinRaceObject 7") != null, 300, "the entrants");
+    }
+
     // The stable hands the registered race to the before-race screen: go runs the race on the server and loads GamePlay.
     [Fact]
     public void BeforeRaceShowsTheFieldAndGoesToTheRace()
     {
         using (GameHarness game = new GameHarness())
         {
-            game.LogIn();
-            Book(game);
-            DataManager.raceID = PickHorse(game, 11).raceRegistered.race_id;
-            game.Load("BeforeRace");
-            game.RunUntil(() => game.Find("HorseJoinRaceObject 7") != null, 300, "the entrants");
+            OpenBeforeRace(game);
             Assert.Equal("春風ステークス", BeforeRaceManager.Instance.lblRaceName.text);
             Assert.Equal("ミドリノカゼ", BeforeRaceManager.Instance.ownerHorse.lblHorseName.text);
             game.Tap("gotoRaceButton");
             game.Scene("GamePlay", 1000);
             Assert.Equal(7, (int)game.Server.World.User["turn"]["point"]);
             Assert.Null(game.Server.World.Find("horses", "id", 11)["racebook"]);
-        }
-    }
-
-    // Too few race points: go opens the recovery window and sends no race.
-    [Fact]
-    public void TooFewRacePointsOpenTheRecoveryWindow()
-    {
-        using (GameHarness game = new GameHarness())
-        {
-            game.Server.World.User["turn"]["point"] = 0;
-            game.LogIn();
-            Book(game);
-            DataManager.raceID = PickHorse(game, 11).raceRegistered.race_id;
-            game.Load("BeforeRace");
-            game.RunUntil(() => game.Find("HorseJoinRaceObject 7") != null, 300, "the entrants");
-            Assert.False(BeforeRaceManager.Instance.windowPopup.gameObject.activeSelf);
-            game.Tap("gotoRaceButton");
-            game.RunUntil(() => BeforeRaceManager.Instance.windowPopup.gameObject.activeSelf, 100, "the recovery window");
-            game.Frames(100);
-            Assert.Equal("BeforeRace", Application.loadedLevelName);
-            Assert.NotNull(game.Server.World.Find("horses", "id", 11)["racebook"]);
         }
     }
 
@@ -139,11 +124,7 @@ public class RaceTests
     {
         using (GameHarness game = new GameHarness())
         {
-            game.LogIn();
-            Book(game);
-            DataManager.raceID = PickHorse(game, 11).raceRegistered.race_id;
-            game.Load("BeforeRace");
-            game.RunUntil(() => game.Find("HorseJoinRaceObject 7") != null, 300, "the entrants");
+            OpenBeforeRace(game);
             HorseJoinRaceManager mine = BeforeRaceManager.Instance.ownerHorse;
             Assert.Equal(0, DataManager.onChooseTactic);
             game.Tap(mine.name + "/tacticBtn");
@@ -170,14 +151,11 @@ public class RaceTests
             game.Server.World.User["turn"]["point"] = 0;
             JsonObject ticket = game.Server.World.Find("items", "item_id", Define.ITEM_ID_RACEPOINT);
             int tickets = (int)ticket["amount"];
-            game.LogIn();
-            Book(game);
-            DataManager.raceID = PickHorse(game, 11).raceRegistered.race_id;
-            game.Load("BeforeRace");
-            game.RunUntil(() => game.Find("HorseJoinRaceObject 7") != null, 300, "the entrants");
+            OpenBeforeRace(game);
             game.Tap("gotoRaceButton");
             game.RunUntil(() => BeforeRaceManager.Instance.windowPopup.gameObject.activeSelf, 100, "the recovery window");
             Assert.Contains("（残り " + tickets + "本）", game.Screen());
+            Assert.Equal("BeforeRace", Application.loadedLevelName);
             game.Tap("windowPopup/AcceptButton");
             game.RunUntil(() => !BeforeRaceManager.Instance.windowPopup.gameObject.activeSelf, 300, "the window closed");
             Assert.Equal(tickets - 1, (int)ticket["amount"]);
