@@ -1,6 +1,7 @@
 // The start: does Unity's part (scene table, first scene, frame loop) and runs a player's commands from standard input.
 using System;
 using System.Collections.Concurrent;
+using System.Globalization;
 using System.Linq;
 using System.Threading;
 using UnityEngine;
@@ -48,14 +49,41 @@ public static class Program
 
     static void Run(string command)
     {
-        string[] words = command.Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
+        string[] words = command.Split(' ', StringSplitOptions.RemoveEmptyEntries);
         string verb = words.Length > 0 ? words[0] : "";
-        string name = words.Length > 1 ? words[1] : "";
+        string name = verb == "tap" ? command.Substring(3).Trim() : words.Length > 1 ? words[1] : "";
+        float[] n = words.Skip(1).Select(w => float.TryParse(w, NumberStyles.Float, CultureInfo.InvariantCulture, out float f) ? f : 0f).ToArray();
+        string args = string.Join(" ", words.Skip(1));
         if (verb == "wait")
         {
             Engine.Frames(int.Parse(name));
         }
-        else if (verb == "tap" || verb == "type")
+        else if ((verb == "touch" || verb == "doubletouch") && n.Length == 2)
+        {
+            FingerGestures.RaiseTap(new Vector2(n[0], n[1]), verb == "doubletouch");
+            Console.WriteLine((verb == "touch" ? "touched " : "double-touched ") + args);
+        }
+        else if (verb == "drag" && n.Length == 4)
+        {
+            FingerGestures.RaiseDrag(new Vector2(n[0], n[1]), new Vector2(n[2], n[3]));
+            Console.WriteLine("dragged " + args);
+        }
+        else if (verb == "swipe" && Enum.TryParse(name, true, out FingerGestures.SwipeDirection direction))
+        {
+            FingerGestures.RaiseSwipe(new Vector2(Screen.width / 2, Screen.height / 2), direction, 1f);
+            Console.WriteLine("swiped " + name);
+        }
+        else if (verb == "shake" && n.Length == 1)
+        {
+            Engine.Shake((int)n[0]);
+            Console.WriteLine("shaken " + name);
+        }
+        else if (verb == "back")
+        {
+            Engine.PressKey(KeyCode.Escape);
+            Console.WriteLine("pressed back");
+        }
+        else if (verb == "tap" || verb == "type" || (verb == "slide" && n.Length == 2) || (verb == "scroll" && n.Length == 3))
         {
             GameObject go = ScreenPrinter.Find(name);
             if (go == null)
@@ -67,9 +95,17 @@ public static class Program
                 UICamera.Tap(go);
                 Console.WriteLine("tapped " + name);
             }
+            else if (verb == "slide")
+            {
+                Console.WriteLine(ScreenPrinter.Slide(name, n[1]) ? "slid " + name : "no slider " + name);
+            }
+            else if (verb == "scroll")
+            {
+                Console.WriteLine(ScreenPrinter.Scroll(name, new Vector2(n[1], n[2])) ? "scrolled " + name : "no scroll view " + name);
+            }
             else
             {
-                Console.WriteLine(ScreenPrinter.Type(name, words.Length > 2 ? words[2] : "") ? "typed " + name : "no input " + name);
+                Console.WriteLine(ScreenPrinter.Type(name, command.Split(' ', 3, StringSplitOptions.RemoveEmptyEntries).ElementAtOrDefault(2) ?? "") ? "typed " + name : "no input " + name);
             }
         }
         else if (verb == "scene")
@@ -82,7 +118,8 @@ public static class Program
         }
         else if (verb != "quit" && verb != "")
         {
-            Console.WriteLine("commands: wait N | tap NAME | type NAME TEXT | scene NAME | screen | quit");
+            Console.WriteLine("commands: wait N | tap NAME | type NAME TEXT | touch X Y | doubletouch X Y | drag X1 Y1 X2 Y2 | swipe left|right|up|down"
+                + " | shake N | back | slide NAME VALUE | scroll NAME DX DY | scene NAME | screen | quit");
         }
     }
 }

@@ -1,5 +1,6 @@
 // The start's view of the game: finds active objects by name and prints what the screen shows.
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Text;
 using UnityEngine;
@@ -27,24 +28,20 @@ public static class ScreenPrinter
         }
     }
 
+    // A path of names, parent to child; a name ending in #N is the N-th match (from 1) in the order Print shows them.
     public static GameObject Find(string name)
     {
-        string[] parts = name.Split('/');
-        foreach (Transform t in Roots().SelectMany(Walk))
+        List<Transform> all = Roots().SelectMany(Walk).ToList();
+        List<Transform> found = null;
+        foreach (string part in name.Split('/'))
         {
-            Transform p = t;
-            int i = parts.Length - 1;
-            while (i >= 0 && p != null && p.name == parts[i])
-            {
-                p = p.parent;
-                i--;
-            }
-            if (i < 0)
-            {
-                return t.gameObject;
-            }
+            int hash = part.LastIndexOf('#');
+            int n = hash > 0 && int.TryParse(part.Substring(hash + 1), out n) ? n : 0;
+            string segment = n > 0 ? part.Substring(0, hash) : part;
+            HashSet<Transform> parents = found?.ToHashSet();
+            found = all.Where(t => t.name == segment && (parents == null || parents.Contains(t.parent))).Skip(System.Math.Max(n - 1, 0)).Take(n > 0 ? 1 : int.MaxValue).ToList();
         }
-        return null;
+        return found.Count > 0 ? found[0].gameObject : null;
     }
 
     public static T FindComponent<T>(string name) where T : Component
@@ -53,16 +50,46 @@ public static class ScreenPrinter
         return go == null ? null : Walk(go.transform).SelectMany(t => t.GetComponents<Component>()).OfType<T>().FirstOrDefault();
     }
 
+    // Text typed into an input and submitted, or an item picked from a popup list.
     public static bool Type(string name, string text)
     {
+        UIPopupList popup = FindComponent<UIPopupList>(name);
         UIInput input = FindComponent<UIInput>(name);
-        if (input == null)
+        if (popup != null)
         {
-            return false;
+            popup.value = text;
         }
-        input.value = text;
-        input.Submit();
-        return true;
+        else if (input != null)
+        {
+            input.value = text;
+            input.Submit();
+        }
+        return popup != null || input != null;
+    }
+
+    // A finger moving a slider's thumb to the value and letting go.
+    public static bool Slide(string name, float value)
+    {
+        UISlider slider = FindComponent<UISlider>(name);
+        if (slider != null)
+        {
+            slider.value = value;
+            slider.onDragFinished?.Invoke();
+        }
+        return slider != null;
+    }
+
+    // A finger pressing on a scroll view, dragging it by delta and letting go.
+    public static bool Scroll(string name, Vector2 delta)
+    {
+        UIScrollView view = FindComponent<UIScrollView>(name);
+        if (view != null)
+        {
+            view.Press(true);
+            view.Drag(delta);
+            view.Press(false);
+        }
+        return view != null;
     }
 
     public static string Print()
@@ -109,6 +136,10 @@ public static class ScreenPrinter
         if (c is UITexture texture && texture.mainTexture != null)
         {
             return "[texture " + texture.mainTexture.name + "]";
+        }
+        if (c is AudioSource audio && audio.clip != null)
+        {
+            return "[audio " + audio.clip.name + (audio.isPlaying ? " playing" : " stopped") + (audio.loop ? " loop" : "") + " vol=" + audio.volume.ToString("0.00", CultureInfo.InvariantCulture) + "]";
         }
         return null;
     }

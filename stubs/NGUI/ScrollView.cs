@@ -102,6 +102,7 @@ public class UIScrollView : MonoBehaviour
         else
         {
             if (onDragFinished != null) onDragFinished();
+            if (mCenter != null && mCenter.enabled) mCenter.Recenter();
             if (onStoppedMoving != null) onStoppedMoving();
         }
     }
