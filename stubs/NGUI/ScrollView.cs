@@ -150,9 +150,10 @@ public class UICenterOnChild : MonoBehaviour
 
     public GameObject centeredObject { get { return mCentered; } }
 
+    // The scroll view is the one above it (a placeholder in between would invent one of its own through GetComponent).
     void OnEnable()
     {
-        UIScrollView sv = NGUITools.FindInParents<UIScrollView>(gameObject);
+        UIScrollView sv = GetComponentInParent<UIScrollView>();
         if (sv != null) sv.centerOnChild = this;
     }
 
@@ -161,7 +162,7 @@ public class UICenterOnChild : MonoBehaviour
     // Centres on the active child nearest to the middle of the scroll view's clip region.
     public void Recenter()
     {
-        UIScrollView sv = NGUITools.FindInParents<UIScrollView>(gameObject);
+        UIScrollView sv = GetComponentInParent<UIScrollView>();
         Transform best = null;
         float bestDist = float.MaxValue;
         for (int i = 0; i < transform.childCount; i++)
@@ -182,7 +183,7 @@ public class UICenterOnChild : MonoBehaviour
     public void CenterOn(Transform target)
     {
         if (target == null) return;
-        UIScrollView sv = NGUITools.FindInParents<UIScrollView>(gameObject);
+        UIScrollView sv = GetComponentInParent<UIScrollView>();
         if (sv != null)
         {
             Vector2 d = OffsetToCenter(sv, target);
