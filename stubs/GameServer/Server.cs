@@ -96,7 +96,8 @@ namespace GameServer
             {
                 HttpListenerContext context;
                 try { context = listener.GetContext(); } catch (Exception) { return; }
-                ThreadPool.QueueUserWorkItem(_ => Handle(context));
+                // a request cut short by Stop() is dropped, as a server going down would drop it
+                ThreadPool.QueueUserWorkItem(_ => { try { Handle(context); } catch (Exception) { } });
             }
         }
 
