@@ -56,6 +56,12 @@ public static partial class SceneWiring
             }
             SetPart(c, "_productionBegin", begin);
             SetPart(c, "_productionComplate", c.gameObject.AddComponent<Production.ProductionComplate>());
+            if (c is FoalBirthProduction)
+            {
+                // the born foal stays on view with its close button, which hides it and leaves for the stables
+                ((FoalBirthProduction)c).isAutoDestroy = false;
+                new GameObject("CloseMatingButton", typeof(CloseMatingButton)).transform.SetParent(c.transform, false);
+            }
             if (c is MatingProducation)
             {
                 c.gameObject.AddComponent<Animation>().clip = new AnimationClip { name = "Effect_mating_production" };

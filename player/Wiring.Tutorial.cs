@@ -24,6 +24,9 @@ public static partial class SceneWiring
         Mark(typeof(MatingManagar_New), "btnbgDefaultM", ButtonID.HORSE_MATING_CHOOSE_MALE);
         Mark(typeof(MatingManagar_New), "btnRequestMating", ButtonID.HORSE_MATING_REQUEST);
         Mark(typeof(HorseListItemMatingManagar), "horseItemObject", ButtonID.HORSE_LIST_CHOOSE_HORSE);
+        Mark(typeof(StableManager), "trainingBtn", ButtonID.STABLE_TRAINING);
+        Mark(typeof(ScriptTrainingPrepareManager), "TrainingButton", ButtonID.TRAINING_PREPARE);
+        Mark(typeof(StableManager), "raceBtn", ButtonID.STABLE_REGISTER);
         Button(typeof(ProfileManager), "btnLinkAccount", "OnClickLinkAccount");
         Button(typeof(ProfileManager), "btnRestoreAccount", "OnClickRestoreAccount");
         Button(typeof(ProfileLinkAccount), "btnLinkEmail", "OnClickLinkEmail");

@@ -160,6 +160,11 @@ namespace GameServer
                 Routes.Table.TryGetValue(route, out handler);
             }
             Request request = new Request { Route = route, Form = form, World = World, DeviceId = device };
+            // each request of an unfinished tutorial names the phase the client stands at
+            if (request.F("client_tutorial_level") != null)
+            {
+                World.User["client_tutorial_level"] = request.F("client_tutorial_level");
+            }
             request.Params = handler == null ? Array.Empty<string>() : parts.Skip(route.Split('/').Length).ToArray();
             object result;
             if (handler == null)

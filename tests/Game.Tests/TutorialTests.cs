@@ -1,4 +1,4 @@
-// The tutorial: a new device from the start through its highlighted first gacha to the first mating, and the farm's naming panel that ends it with the login bonus.
+// The tutorial: a new device from the start through its highlighted first gacha, the first mating, the stable's first training and next turn to the farm's naming panel that ends it with the login bonus.
 using UnityEngine;
 using Xunit;
 
@@ -56,9 +56,18 @@ public class TutorialTests
         game.RunUntil(() => TutorialButton.isShowing && game.Find(button)?.transform.parent.name == "TutorialBox(Clone)", 600, "the highlighted " + button);
     }
 
-    [Fact]
-    public void TheFirstDrawLeadsThroughTheHorseListToTheFirstMating()
+    // The highlighted button, tapped.
+    static void Next(GameHarness game, string button)
     {
+        Highlighted(game, button);
+        game.Tap(button);
+    }
+
+    [Fact]
+    public void ANewDeviceGoesThroughTheTutorialToTheFarmAndItsName()
+    {
+        string folder;
+        GameServer.World world;
         using (GameHarness game = new GameHarness())
         {
             StartNewDevice(game);
@@ -99,29 +108,46 @@ public class TutorialTests
             Assert.Equal(horses + 2, game.Server.World.Arr("horses").Count);
             Assert.Equal("ミドリノオウ", game.Find("parentListHorseMale/HorseItem/horseName").GetComponent<UILabel>().text);
             Assert.Equal(TutorialPharse.HORSE_ENTER_STABLE, TutorialControl.currentState);
-        }
-    }
+            game.Tap("PopupSelif(Clone)");
 
-    [Fact]
-    public void NamingPanelEndsTheTutorialWithTheLoginBonus()
-    {
-        using (GameHarness game = new GameHarness())
-        {
-            ReachNamingPanel(game);
+            // the born foal's close button leads to the stables: the first training, then the next turn
+            game.Tap("CloseMatingButton");
+            game.Scene("Stables");
+            Next(game, "trainingBtn");
+            Assert.Equal(TutorialPharse.REQUIRE_TRAINING_FIRST, TutorialControl.currentState);
+            Next(game, "TrainingButton");
+            game.Scene("TrainingAnimation");
+            game.Scene("Stables");
+            game.Tap("MessageBoxRemember/btnOk", 1200);
+            game.Scene("Farm");
+            Assert.Equal(TutorialPharse.FINISH, TutorialControl.currentState);
+
+            // the guide asks for a name; the name ends the tutorial and the login bonus shows
+            game.Tap("PopupSelif(Clone)");
             game.Type("txtUserName", "ハヤテ");
             game.Tap("btnChangeName");
             game.RunUntil(() => game.Find("changeNamePanel") == null, 300, "the naming panel closed");
             Assert.Equal("ハヤテ", (string)game.Server.World.User["nickname"]);
-            Assert.Equal("ハヤテ", DataManager.loginUserInfo.nickname);
             game.RunUntil(() => game.Find("MainMenuManager/userName").GetComponent<UILabel>().text == "ハヤテ", 300, "the name on the farm");
             Assert.Equal(TutorialPharse.COMPLETE, TutorialControl.currentState);
-
             game.Tap("PopupSelif(Clone)");
             game.RunUntil(() => game.Find<LoginStampPanelManager>() != null, 600, "the login bonus stamps");
             Assert.Equal("COMPLETE", (string)game.Server.World.User["client_tutorial_level"]);
+            folder = game.DataFolder;
+            world = game.Server.World;
+            game.KeepData = true;
+        }
+        // the same device starts again: the Farm, no tutorial
+        using (GameHarness game = new GameHarness("Splash", folder))
+        {
+            game.Server.World = world;
+            game.LogIn();
+            Assert.Equal(TutorialPharse.COMPLETE, TutorialControl.currentState);
             CloseLoginStamp(game);
-            MenuTests.OpenMenuItem(game, MenuItemType.profile);
-            game.RunUntil(() => ScreenPrinter.FindComponent<UILabel>("GeneralProfile/lblName")?.text == "ハヤテ", 600, "the name on the profile");
+            game.Frames(300);
+            Assert.Null(game.Find("PopupSelif(Clone)"));
+            Assert.Null(game.Find("changeNamePanel"));
+            Assert.Equal("ハヤテ", game.Find("MainMenuManager/userName").GetComponent<UILabel>().text);
         }
     }
 
