@@ -29,7 +29,8 @@ namespace GameServer
             {
                 ["horses"] = list, ["total_count"] = list.Count, ["list_total_count"] = list.Count, ["max_space"] = 10, ["cache_key"] = "",
                 ["male_count"] = list.Count(h => (int)h["sex"] == 2), ["female_count"] = list.Count(h => (int)h["sex"] == 1),
-                ["foal_count"] = list.Count(h => (string)h["kind"] == "foal"), ["max_horse_save_entry"] = 10
+                ["foal_count"] = list.Count(h => (string)h["kind"] == "foal"), ["total_without_race_horses_count"] = list.Count(h => (string)h["kind"] != "race"),
+                ["max_horse_save_entry"] = 10
             };
         }
 
