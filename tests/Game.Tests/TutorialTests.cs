@@ -76,8 +76,7 @@ public class TutorialTests
             Assert.Equal((string)game.Server.World.User["nickname"], DataManager.loginUserInfo.nickname);
             int horses = game.Server.World.Arr("horses").Count;
             game.Tap("onceGachaBtn");
-            Highlighted(game, "yesButton");
-            game.Tap("yesButton");
+            Next(game, "yesButton");
             game.RunUntil(() => game.Find("GachaAnimation_Racehorse") != null, 600, "the draw animation");
             game.Frames(60);
             FingerGestures.RaiseTap(Vector2.zero, true);
@@ -100,8 +99,7 @@ public class TutorialTests
             game.RunUntil(() => TutorialButton.Instance(ButtonID.HORSE_LIST_CHOOSE_HORSE)?.transform.parent.name == "TutorialBox(Clone)", 600, "the highlighted stallion");
             game.Frames(45);
             UICamera.Tap(TutorialButton.Instance(ButtonID.HORSE_LIST_CHOOSE_HORSE).gameObject);
-            Highlighted(game, "btnRequestMating");
-            game.Tap("btnRequestMating");
+            Next(game, "btnRequestMating");
             Assert.Equal(TextDefine.MESSAGE_REQUEST_MATING_TUTORIAL, game.Find("messageBoxYesNo/textContent").GetComponent<UILabel>().text);
             game.Tap("messageBoxYesNo/buttonYes");
             game.RunUntil(() => game.Find("PopupSelif(Clone)/textArea") != null, 900, "the foal's birth");
@@ -124,6 +122,7 @@ public class TutorialTests
 
             // the guide asks for a name; the name ends the tutorial and the login bonus shows
             game.Tap("PopupSelif(Clone)");
+            Assert.Equal("FINISH", (string)game.Server.World.User["client_tutorial_level"]);
             game.Type("txtUserName", "ハヤテ");
             game.Tap("btnChangeName");
             game.RunUntil(() => game.Find("changeNamePanel") == null, 300, "the naming panel closed");
@@ -141,6 +140,7 @@ public class TutorialTests
         using (GameHarness game = new GameHarness("Splash", folder))
         {
             game.Server.World = world;
+            Assert.Equal((string)world.User["device_id"], SystemInfo.deviceUniqueIdentifier);
             game.LogIn();
             Assert.Equal(TutorialPharse.COMPLETE, TutorialControl.currentState);
             CloseLoginStamp(game);
