@@ -26,7 +26,6 @@ public static partial class SceneWiring
         Mark(typeof(HorseListItemMatingManagar), "horseItemObject", ButtonID.HORSE_LIST_CHOOSE_HORSE);
         Mark(typeof(StableManager), "trainingBtn", ButtonID.STABLE_TRAINING);
         Mark(typeof(ScriptTrainingPrepareManager), "TrainingButton", ButtonID.TRAINING_PREPARE);
-        Mark(typeof(StableManager), "raceBtn", ButtonID.STABLE_REGISTER);
         Button(typeof(ProfileManager), "btnLinkAccount", "OnClickLinkAccount");
         Button(typeof(ProfileManager), "btnRestoreAccount", "OnClickRestoreAccount");
         Button(typeof(ProfileLinkAccount), "btnLinkEmail", "OnClickLinkEmail");
