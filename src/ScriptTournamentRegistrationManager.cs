@@ -1160,12 +1160,7 @@ public class ScriptTournamentRegistrationManager : TournamentMultiHorse
 
         this.tournamentID = tournamentID;
         this.tournamentLevel = tournamentLevel;
-        // Without a chosen event image carrying scene_param no request is sent, and the callback
-        // stored above is never called.
-        if (DataManager.lastChooseEventImage != null && DataManager.lastChooseEventImage.scene_param != null)
-        {
-            ModuleHandler.API.BattleRace.GetTournamentInfo(tournamentID, tournamentLevel, OnGetTournamentInfo);
-        }
+        ModuleHandler.API.BattleRace.GetTournamentInfo(tournamentID, tournamentLevel, OnGetTournamentInfo);
     }
 
     public void GetTournamentInfo(TournamentTimeEntity data, System.Action onGetResponse)

@@ -31,9 +31,10 @@ namespace GameServer
 
         private static object Farm()
         {
+            // The asked user's farm: a friend's own facilities, the player's otherwise.
             Add("facility/user_facility_list", r => new JsonObject
             {
-                ["data"] = new JsonArray(r.World.Arr("facilities").Where(f => (int)f["reserve_flg"] != 1).Select(C).ToArray()),
+                ["data"] = new JsonArray((Friend(r, 0)?["facilities"].AsArray() ?? r.World.Arr("facilities")).Where(f => (int)f["reserve_flg"] != 1).Select(C).ToArray()),
                 ["map_status"] = C(r.World.Root["map_status"]), ["direction"] = 0, ["trophy_url"] = ""
             });
             Add("facility/group_list", r =>

@@ -147,7 +147,7 @@ namespace GameServer
             return new JsonObject
             {
                 ["race_array"] = info, ["horse_array"] = horse, ["jockey_array"] = C(w.Find("jockeys", "id", h?["racebook"]?["jockey_id"]) ?? w.Arr("jockeys").FirstOrDefault()) ?? new JsonObject(),
-                ["horse_coms"] = coms, ["minusrace_point"] = 1, ["need_point"] = Math.Max(0, 1 - (int)Turn(w)["point"]), ["point_after_recover"] = C(Turn(w)["point_max"])
+                ["horse_coms"] = coms, ["minusrace_point"] = 1, ["need_point"] = w.Int(w.Root, "race_point_price"), ["point_after_recover"] = C(Turn(w)["point_max"])
             };
         }
 
@@ -279,6 +279,19 @@ namespace GameServer
                 {
                     item["amount"] = r.World.Int(item, "amount") + 1;
                     rewards.Add(new JsonObject { ["type"] = C(item["type"]), ["name"] = C(item["name"]), ["quantity"] = 1, ["item_image_url"] = C(item["img_url"]) });
+                }
+                // the bingo sheet's cell for the finished race is flipped, for the next bingo info to show
+                JsonObject bingo = (JsonObject)r.World.Root["bingo"];
+                if (bingo["layout"].AsArray().OfType<JsonObject>().FirstOrDefault(c => (int)c["status"] == 0 && (string)c["race_info"] == (string)race["race_name"]) is JsonObject cell)
+                {
+                    cell["status"] = 1;
+                    cell["is_myself_flip"] = 1;
+                    bingo["changed"] = true;
+                    bingo["flip_cell"].AsArray().Add(new JsonObject
+                    {
+                        ["id"] = C(cell["id"]), ["x"] = C(cell["x"]), ["y"] = C(cell["y"]), ["name"] = C(r.World.User["nickname"]), ["point"] = 10,
+                        ["cell_info"] = race["race_name"] + "[grade]" + race["race_grade_name"] + "[-]で" + place + "着", ["is_myself_flip"] = 1
+                    });
                 }
                 r.World.Arr("race_history").Add(new JsonObject
                 {

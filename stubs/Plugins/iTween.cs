@@ -389,6 +389,11 @@ public class iTween : MonoBehaviour
                 break;
             case "value":
                 value = fromF + (toF - fromF) * e;
+                // int from and to hand an int, as the onupdate methods that take them expect
+                if (args["from"] is int && args["to"] is int)
+                {
+                    value = (int)Math.Round((float)value);
+                }
                 break;
         }
         Callback("onupdate", value);

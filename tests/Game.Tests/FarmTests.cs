@@ -218,7 +218,7 @@ public class FarmTests
             game.LogIn();
             game.RunUntil(() => House(3) != null && House(3).ProductNumber > 0, 600, "the carrots grown");
             TapFacility(game, 3);
-            JsonObject carrots = game.Server.World.Find("items", "item_id", 101);
+            JsonObject carrots = game.Server.World.Find("items", "item_id", 104);
             game.RunUntil(() => (int)carrots["amount"] == 10 && House(3).ProductNumber == 0, 600, "the carrots harvested");
             TapFacility(game, 4);
             game.RunUntil(() => Label(game, "MainMenuManager/userMoney") == "500500", 600, "the takings shown");
@@ -347,7 +347,7 @@ public class FarmTests
             game.Tap("ItemComposeConfirmPopup/btnConfirm");
             game.RunUntil(() => HomeGUIManager.Instance.CurrentState == FARM_GUI_STATE.UserHouseDetail && House(7).IsCooking(), 600, "the cooking");
             Assert.Contains("にんじんケーキ", Shown(game, "UserHouseDetail/cookingTitle"));
-            Assert.Equal(3, (int)game.Server.World.Find("items", "item_id", 101)["amount"]);
+            Assert.Equal(3, (int)game.Server.World.Find("items", "item_id", 104)["amount"]);
             Assert.Equal(2, (int)game.Server.World.Find("items", "item_id", 102)["amount"]);
             game.RunUntil(() => House(7).CanHavestCook(), 600, "the dish cooked");
             game.Tap("UserHouseDetail/btnBack");
@@ -362,7 +362,7 @@ public class FarmTests
     {
         using (GameHarness game = new GameHarness())
         {
-            game.Server.World.Find("items", "item_id", 101)["amount"] = 1;
+            game.Server.World.Find("items", "item_id", 104)["amount"] = 1;
             OpenRecipe(game);
             Assert.Equal("x2(1)", Shown(game, "ItemComposeConfirmPopup/materialList/amountLbl"));
             game.Tap("ItemComposeConfirmPopup/btnConfirm");
@@ -381,7 +381,7 @@ public class FarmTests
             game.LogIn();
             game.RunUntil(() => House(3) != null && House(3).CanHavest() && House(4) != null && House(4).CanHavest(), 600, "the farm produce");
             Engine.Shake(30);
-            JsonObject carrots = game.Server.World.Find("items", "item_id", 101);
+            JsonObject carrots = game.Server.World.Find("items", "item_id", 104);
             game.RunUntil(() => (int)carrots["amount"] == 10 && Label(game, "MainMenuManager/userMoney") == "500500", 600, "everything harvested");
             Assert.False(House(3).CanHavest() || House(4).CanHavest());
         }

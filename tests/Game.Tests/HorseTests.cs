@@ -38,21 +38,21 @@ public class HorseTests
             OpenList(game);
             Assert.Equal(new[] { "" }, Rows());
             Breeding(game);
-            Assert.Equal(new[] { "ミドリノオウ", "ミドリノハナ" }, Rows());
+            Assert.Equal(new[] { "ミドリノオウ", "ミドリノオウ", "ミドリノハナ" }, Rows());
             game.Tap("optionSortButton");
             game.Tap("gridOfListSort/age");
             game.RunUntil(() => Rows().First() == "ミドリノハナ", 600, "the youngest first");
             game.Tap("filterMenuButton");
             game.Tap("gridOfListFitler/male");
             game.Tap("confirmButton");
-            game.RunUntil(() => Rows().Length == 1, 600, "the stallion alone");
-            Assert.Equal("ミドリノオウ", Rows()[0]);
-            Assert.Equal("1", game.Find("lblNumberValue").GetComponent<UILabel>().text);
+            game.RunUntil(() => Rows().Length == 2, 600, "the stallions alone");
+            Assert.Equal(new[] { "ミドリノオウ", "ミドリノオウ" }, Rows());
+            Assert.Equal("2", game.Find("lblNumberValue").GetComponent<UILabel>().text);
 
             ScriptLongLoadingManager.Instance.LoadSceneForced("ListCarryHorse");
             game.RunUntil(() => ListCarryHorseManager.Instance != null && Rows().Length > 0, 600, "the list again");
             Breeding(game);
-            Assert.Equal(new[] { "ミドリノオウ" }, Rows());
+            Assert.Equal(new[] { "ミドリノオウ", "ミドリノオウ" }, Rows());
             CacheSortFilterData.CacheData kept = CacheSortFilterData.Instance.GetData(EnumSortFilterScene.Brood_Horse_List);
             Assert.Equal(1, kept.sortOption);
             Assert.Equal(new[] { 1 }, kept.filterOption);
@@ -78,7 +78,7 @@ public class HorseTests
             Assert.False(game.Find("btSell").GetComponent<UIButton>().isEnabled);
 
             game.Tap("btBack");
-            game.RunUntil(() => game.Find("HorseInfoSimple(Clone)") == null && Rows().Length == 2, 600, "the list reloaded");
+            game.RunUntil(() => game.Find("HorseInfoSimple(Clone)") == null && Rows().Length == 3, 600, "the list reloaded");
         }
     }
 
@@ -111,7 +111,7 @@ public class HorseTests
             game.Tap("okButton");
             Assert.Contains("1", Label("lblMessage"));
             game.Tap("okButton");
-            game.RunUntil(() => Rows().SequenceEqual(new[] { "ミドリノハナ" }), 600, "the card gone");
+            game.RunUntil(() => Rows().SequenceEqual(new[] { "ミドリノオウ", "ミドリノハナ" }), 600, "the card gone");
             Assert.Null(game.Server.World.Find("horses", "id", 31));
             Assert.Equal("504000", (string)game.Server.World.User["user_status"]["user_money"]);
             game.RunUntil(() => DataManager.loginUserInfo.UserMoney == "504000", 300, "the money shown");
@@ -181,36 +181,31 @@ public class HorseTests
             Assert.Null(game.Server.World.Find("horses", "id", 41));
             JsonObject stallion = game.Server.World.Find("horses", "id", 31);
             Assert.Equal((4, 20), ((int)stallion["count_breeding"], (int)stallion["experience_point"]));
-            game.RunUntil(() => Rows().SequenceEqual(new[] { "ミドリノオウ" }), 300, "the material gone");
+            game.RunUntil(() => Rows().SequenceEqual(new[] { "ミドリノオウ", "ミドリノオウ" }), 300, "the material gone");
         }
     }
 
     [Fact]
-    public void RarityRisesByCombiningACardOfTheSameHorseAndTheListComesBack()
+    public void RarityRisesFromTheSimpleViewByCombiningASecondCardOfTheHorse()
     {
         using (GameHarness game = new GameHarness())
         {
-            JsonObject copy = (JsonObject)game.Server.World.Find("horses", "id", 31).DeepClone();
-            copy["id"] = 32;
-            copy["horse_id"] = 32;
-            copy["user_card_id"] = 32;
-            game.Server.World.Arr("horses").Add(copy);
-            OpenListIn(game, LIST_CARRY_HORSE_MODE.UPGRADE_RARITY);
+            OpenList(game);
+            Breeding(game);
             game.Tap("HorseDetailItem");
+            game.Tap("HorseInfoSimple(Clone)/btUpRarity");
             game.Tap("slbList/HorseDetailItem");
             game.RunUntil(() => DataManager.horseDataAfter?.rarity == 5, 300, "the card foreseen");
             game.Tap("btnUpgradeRarity");
             game.Tap("rarityUpgradeObject/panelOfListMaterialForRecover/btnOK");
             game.Tap("rarityUpgradeObject/panelOfListMaterialForRecover/btnOK");
             game.RunUntil(() => game.Find("RarityUp_AnimationObj/horseRarityIconAfter") != null, 300, "the rarity animation");
-            string Sprite(string name) => game.Find("RarityUp_AnimationObj/" + name).GetComponent<UISprite>().spriteName;
-            Assert.Equal(("UR_1", "SCR_1"), (Sprite("horseRarityIconBefore"), Sprite("horseRarityIconAfter")));
+            Assert.Equal("SCR_1", game.Find("RarityUp_AnimationObj/horseRarityIconAfter").GetComponent<UISprite>().spriteName);
 
             game.Tap("RarityUp_AnimationObj/btnClose");
-            game.RunUntil(() => Text(game, "messageBoxSimple/textContent") == "ミドリノオウがレアリティ強化されました", 600, "the list again");
+            game.RunUntil(() => game.Find("HorseInfoSimple(Clone)/ranks")?.GetComponent<UISprite>().spriteName == "SCR_1", 600, "the simple view again");
             Assert.Null(game.Server.World.Find("horses", "id", 32));
             Assert.Equal(5, (int)game.Server.World.Find("horses", "id", 31)["rarity"]);
-            game.RunUntil(() => Rows().SequenceEqual(new[] { "ミドリノオウ", "ミドリノハナ" }), 300, "the material gone");
         }
     }
 

@@ -94,7 +94,7 @@ public class MenuTests
             game.Tap("PresentBox/btnReciveAll");
             game.Tap("ReceivedPresentBoxPopup/okBtn");
             game.RunUntil(() => game.Find("parentContainer/PresentItem(Clone)") == null, 300, "an empty box");
-            Assert.Equal(8, (int)game.Server.World.Find("items", "item_id", 101)["amount"]);
+            Assert.Equal(8, (int)game.Server.World.Find("items", "item_id", 104)["amount"]);
             Assert.Equal(0, (int)game.Server.World.User["user_status"]["present_count"]);
         }
     }

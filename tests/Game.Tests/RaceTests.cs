@@ -273,7 +273,7 @@ public class RaceTests
             JsonObject bingo = (JsonObject)game.Server.World.Root["bingo"];
             bingo["layout"] = new JsonArray(new JsonObject { ["id"] = 1, ["status"] = 0 });
             bingo["flip_cell"] = new JsonArray(new JsonObject { ["id"] = 1 });
-            int carrots = (int)game.Server.World.Find("items", "item_id", 101)["amount"];
+            int carrots = (int)game.Server.World.Find("items", "item_id", 104)["amount"];
             game.LogIn();
             // the login stamp panel holds popups back (and the bingo with them) until the player closes it
             for (int i = 0; i < 10 && game.Find("LoginStampPanelManager/nextBtn") == null; i++)
@@ -288,7 +288,7 @@ public class RaceTests
             game.Scene("RaceResultFinal", 1000);
             Assert.Equal(1, (int)LastRun(game)["result_data"]["1"]["goal_rank"]);
             game.RunUntil(() => (int)bingo["layout"][0]["status"] == 1, 300, "the bingo request");
-            Assert.Equal(carrots + 1, (int)game.Server.World.Find("items", "item_id", 101)["amount"]);
+            Assert.Equal(carrots + 1, (int)game.Server.World.Find("items", "item_id", 104)["amount"]);
             Assert.Equal("にんじん", GameModel.listRaceReward[0].name);
             game.Tap("btReplay");
             game.Scene("GamePlay", 600);

@@ -188,7 +188,7 @@ public class StableTests
             TrainedForThisWeeksRace(game);
             game.Load("Stables");
             game.RunUntil(() => Text("FeedingItemManager/lblFoodName") == "にんじん", 1200, "the feed list");
-            game.Server.World.Find("items", "item_id", 101)["amount"] = 0;
+            game.Server.World.Find("items", "item_id", 104)["amount"] = 0;
             game.Tap("FeedingItemManager/feedingBtn");
             game.RunUntil(() => Text("messageBoxSimple/textContent") == "エサが足りません。", 600, "the server's refusal");
             Assert.Equal(0, (int)Horse(game, 11)["horse_status"]["feed"]);
