@@ -129,9 +129,9 @@ namespace GameServer
             Add("friend/invite_by_invite_code", r => Confirmed(r.World, new JsonObject { ["data"] = new JsonObject() }));
             Add("friend/view_present_before", r => new JsonObject { ["data"] = new JsonObject() });
             Add("profile/my_profile", r => new JsonObject { ["my_profile"] = C(r.World.Find("friends", "user_id", r.P(0)) ?? r.World.User["user_status"]) });
-            // the asked owner's analysis: the player's own, or another owner's official rank, medals and wins from the ranking
+            // the asked owner's analysis: the player's own, or another owner's race record and official rank, medals and wins
             Add("user/user_analyze", r => r.P(0) == null || r.P(0) == r.World.User["id"].ToString() ? C(r.World.Root["analyze"]) ?? new JsonObject()
-                : new JsonObject { ["release_official_race"] = true, ["battle_info"] = C(r.World.Find("official_ranking", "user_id", r.P(0))) });
+                : new JsonObject { ["release_official_race"] = true, ["history"] = C(Friend(r, 0)?["history"]), ["battle_info"] = C(r.World.Find("official_ranking", "user_id", r.P(0))) });
             Add("gift_code/receive_gift_with_code", r =>
             {
                 JsonObject code = r.World.Find("gift_codes", "code", r.P(0));

@@ -213,6 +213,8 @@ public class BattleTests
             game.RunUntil(() => Rows(game).SequenceEqual(new[] { "ミナト" }), 300, "the intermediate tier without the player");
             UICamera.Tap(game.Find("gridObj").transform.GetChild(0).gameObject);
             game.RunUntil(() => game.Find("horseOwnerInformation/lblName") != null && Text(game, "horseOwnerInformation/lblName") == "ミナト", 300, "the owner's profile");
+            game.RunUntil(() => game.Find("OfficialRank/officialBattleMedal") != null && Text(game, "OfficialRank/officialBattleMedal") == "8", 300, "the owner's medals");
+            Assert.Equal(("4", "9"), (Text(game, "OfficialRank/officialBattleWinCount"), Text(game, "totalRace/lblFirsth")));
             game.Tap("RankingView/horseOwnerBackBtn");
             game.Tap("RankingView/gotoMyRankBtn");
             game.RunUntil(() => Rows(game).Length == 3, 300, "the player's own tier again");
@@ -242,16 +244,11 @@ public class BattleTests
         }
     }
 
-    // Logs in, taps the Farm's tournament banner (an event icon to the battle races) and the tournament on the battle race top.
+    // Logs in, opens the battle race top and taps its tournament row.
     static void OpenTournament(GameHarness game)
     {
-        JsonObject icon = (JsonObject)game.Server.World.Arr("event_icons")[0]["icons"][0].DeepClone();
-        icon["id"] = 2;
-        icon["icon_action"] = "BattleRace";
-        icon["scene_param"] = "1";
-        game.Server.World.Arr("event_icons")[0]["icons"].AsArray().Add(icon);
         game.LogIn();
-        game.Tap("event_icon_2");
+        game.Tap("btnListHorseSave");
         game.Scene("BattleRace");
         game.Tap("gridOfListTournamentTop/TournamentTopMenuObj");
         game.RunUntil(() => BattleRaceTopView.Instance.OnChooseMode == BattleRaceTopView.ON_MODE.TOURNAMENT, 300, "the tournament");

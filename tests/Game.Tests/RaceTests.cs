@@ -166,6 +166,24 @@ public class RaceTests
         }
     }
 
+    // Too few race points and no ticket: the window shows the coins the recovery charges, and accepting spends them.
+    [Fact]
+    public void WithoutATicketTheWindowShowsTheCoinsItCharges()
+    {
+        using (GameHarness game = new GameHarness())
+        {
+            game.Server.World.User["turn"]["point"] = 0;
+            game.Server.World.Find("items", "item_id", Define.ITEM_ID_RACEPOINT)["amount"] = 0;
+            OpenBeforeRace(game);
+            game.Tap("gotoRaceButton");
+            game.RunUntil(() => BeforeRaceManager.Instance.windowPopup.gameObject.activeSelf, 100, "the recovery window");
+            Assert.Equal("50", game.Find("windowPopup/lblRecoverPoint").GetComponent<UILabel>().text);
+            game.Tap("windowPopup/AcceptButton");
+            game.RunUntil(() => (int)game.Server.World.User["turn"]["point"] == 10, 300, "the points refilled");
+            Assert.Equal(250, (int)game.Server.World.User["user_status"]["charge_point"]);
+        }
+    }
+
     // A horse already registered for a race is refused a second registration: the server's error box shows.
     [Fact]
     public void SecondRegistrationIsRefused()
@@ -259,9 +277,9 @@ public class RaceTests
         }
     }
 
-    // A win in a normal race gives the first-win reward and asks for the bingo sheet; replay runs the race again.
+    // A win in a normal race gives the first-win reward and shows the race's bingo cell flipped; replay runs the race again.
     [Fact]
-    public void AWinGivesTheRewardAndAsksForTheBingo()
+    public void AWinGivesTheRewardAndFlipsTheRacesBingoCell()
     {
         using (GameHarness game = new GameHarness())
         {
@@ -270,9 +288,6 @@ public class RaceTests
             {
                 horse[stat + "_percentage"] = 1000;
             }
-            JsonObject bingo = (JsonObject)game.Server.World.Root["bingo"];
-            bingo["layout"] = new JsonArray(new JsonObject { ["id"] = 1, ["status"] = 0 });
-            bingo["flip_cell"] = new JsonArray(new JsonObject { ["id"] = 1 });
             int carrots = (int)game.Server.World.Find("items", "item_id", 104)["amount"];
             game.LogIn();
             // the login stamp panel holds popups back (and the bingo with them) until the player closes it
@@ -287,7 +302,9 @@ public class RaceTests
             MenuButton(game, "bt3");
             game.Scene("RaceResultFinal", 1000);
             Assert.Equal(1, (int)LastRun(game)["result_data"]["1"]["goal_rank"]);
-            game.RunUntil(() => (int)bingo["layout"][0]["status"] == 1, 300, "the bingo request");
+            game.RunUntil(() => game.Find("BingoEffectPanel(Clone)/messageLineLabel") != null, 900, "the race's bingo cell and line");
+            Assert.Equal("春風ステークス      で1着", game.Find("BingoEffectPanel(Clone)/cellMessage").GetComponent<UILabel>().text);
+            game.Tap("skipButton");
             Assert.Equal(carrots + 1, (int)game.Server.World.Find("items", "item_id", 104)["amount"]);
             Assert.Equal("にんじん", GameModel.listRaceReward[0].name);
             game.Tap("btReplay");

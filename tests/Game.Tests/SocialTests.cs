@@ -172,6 +172,7 @@ public class SocialTests
             game.Tap("friendListpanel/grid/FriendItemPrefab(Clone)/btnViewFarmFriend");
             game.RunUntil(() => HomeGUIManager.Instance.CurrentState == FARM_GUI_STATE.ViewFarmFriend, 600, "the friend's farm");
             Assert.Equal(3, DataManager.friendSelected.friend_id);
+            game.RunUntil(() => Object.FindObjectsOfType<HouseScript>().Select(h => h.data?.id).OrderBy(id => id).SequenceEqual(new int?[] { 301, 302, 303 }), 300, "the friend's own facilities");
         }
     }
 

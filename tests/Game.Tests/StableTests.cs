@@ -1,4 +1,5 @@
 // Stable jobs: the stable screen, training with its animation, feeding, grazing and the hot spring, the next turn, the half-year report.
+using System.Linq;
 using System.Text.Json.Nodes;
 using UnityEngine;
 using Xunit;
@@ -263,10 +264,14 @@ public class StableTests
         {
             EnterStable(game);
             int week = (int)game.Server.World.User["turn"]["week"];
-            int speed = game.Server.World.Int(Horse(game, 12), "speed_percentage");
+            int speed = game.Server.World.Int(Horse(game, 12), "speed_percentage"), tired = game.Server.World.Int(Horse(game, 12), "tired");
             Book(game, 2);
             game.Tap("autoTurnButton");
             game.Tap("MessageBoxRemember/btnOk");
+            // the training panel counts each horse's tiredness on to its new value
+            System.Reflection.FieldInfo num = typeof(ColorNumber).GetField("num", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+            game.RunUntil(() => game.Server.World.Int(Horse(game, 12), "tired") != tired && Object.FindObjectsOfType<ColorNumber>()
+                .Any(n => n.name == "numberTired" && (int)num.GetValue(n) == game.Server.World.Int(Horse(game, 12), "tired")), 900, "the panel's tiredness counted");
             game.RunUntil(() => (int)game.Server.World.User["turn"]["week"] == week + 1, 1800, "the next turn");
             Assert.True(game.Server.World.Int(Horse(game, 12), "speed_percentage") > speed);
             Assert.Equal(1, (int)Horse(game, 11)["racebook"]["turn_left"]);
