@@ -11,16 +11,16 @@ public static class SceneTable
     {
         Engine.RegisterScene("Splash", typeof(SplashManager), typeof(GAWrapper), typeof(AdjustWrapper), typeof(ScriptBackButtonManager), typeof(TouchManager));
         Engine.RegisterScene("Login", typeof(IntroManager));
-        Engine.RegisterScene("Farm", typeof(MainMenuManager), typeof(HomeManager), typeof(HomeGUIManager), typeof(HomeCamera), typeof(MapManager), typeof(SceneParts));
-        Engine.RegisterScene("Stables", typeof(StableManager), typeof(StableGUIManager), typeof(HorseInfoPanel), typeof(StableCamera), typeof(HorseInCellManager));
-        Engine.RegisterScene("TrainingAnimation", typeof(ScriptTrainingAnimationManager));
+        Engine.RegisterScene("Farm", typeof(MainMenuManager), typeof(HomeManager), typeof(HomeGUIManager), typeof(HomeCamera), typeof(MapManager), typeof(SceneParts), typeof(SoundSystem.BgmInfo));
+        Engine.RegisterScene("Stables", typeof(StableManager), typeof(StableGUIManager), typeof(HorseInfoPanel), typeof(StableCamera), typeof(HorseInCellManager), typeof(SoundSystem.BgmInfo));
+        Engine.RegisterScene("TrainingAnimation", typeof(ScriptTrainingAnimationManager), typeof(SoundSystem.BgmInfo));
         Engine.RegisterScene("ListCarryHorse", typeof(ListCarryHorseManager));
         Engine.RegisterScene("HorseInformationDetail", typeof(HorseInformationDetailManager));
-        Engine.RegisterScene("Mating_New", typeof(MatingManagar_New));
-        Engine.RegisterScene("GachaFinal", typeof(GachaManagerNew));
-        Engine.RegisterScene("RaceRegister", typeof(RaceRegisterManager));
-        Engine.RegisterScene("RaceDetail", typeof(RaceInfoManager_New));
-        Engine.RegisterScene("BeforeRace", typeof(BeforeRaceManager));
+        Engine.RegisterScene("Mating_New", typeof(MatingManagar_New), typeof(SoundSystem.BgmInfo));
+        Engine.RegisterScene("GachaFinal", typeof(GachaManagerNew), typeof(SoundSystem.BgmInfo));
+        Engine.RegisterScene("RaceRegister", typeof(RaceRegisterManager), typeof(SoundSystem.BgmInfo));
+        Engine.RegisterScene("RaceDetail", typeof(RaceInfoManager_New), typeof(SoundSystem.BgmInfo));
+        Engine.RegisterScene("BeforeRace", typeof(BeforeRaceManager), typeof(SoundSystem.BgmInfo));
         Engine.RegisterScene("GamePlay", typeof(SceneLoader), typeof(PathManager), typeof(GamePlay), typeof(CameraObject), typeof(CommentaryManager),
             typeof(RaceSettingManager), typeof(RaceInfoInGamePlayManager), typeof(RaceRecordManager), typeof(HorseNameManager), typeof(RadaManager),
             typeof(EboardManager), typeof(GoalManager), typeof(GoalInfo), typeof(HorseIconManager), typeof(WeatherManager), typeof(GradeRaceManager),
@@ -28,12 +28,12 @@ public static class SceneTable
         Engine.RegisterScene("RaceResultFinal", typeof(RaceResultManager));
         Engine.RegisterScene("RaceHistory", typeof(UITable), typeof(RaceHistoryScript));
         Engine.RegisterScene("RetireCeremony", typeof(RacePath), typeof(PathManager), typeof(RetireManager), typeof(CameraRetire));
-        Engine.RegisterScene("BattleRace", typeof(BattleRaceTopView), typeof(BattleRaceManager));
-        Engine.RegisterScene("UserBattle", typeof(UserBattleManager));
-        Engine.RegisterScene("BattlePreparation", typeof(ScriptBattlePreparationManager));
-        Engine.RegisterScene("BattleRegister", typeof(UserBattleRegisterManager));
-        Engine.RegisterScene("BattleView", typeof(BattleViewManager));
-        Engine.RegisterScene("ChooseBattleByHorseSave", typeof(ChooseBattleByHorseSaveManager));
+        Engine.RegisterScene("BattleRace", typeof(BattleRaceTopView), typeof(BattleRaceManager), typeof(SoundSystem.BgmInfo));
+        Engine.RegisterScene("UserBattle", typeof(UserBattleManager), typeof(SoundSystem.BgmInfo));
+        Engine.RegisterScene("BattlePreparation", typeof(ScriptBattlePreparationManager), typeof(SoundSystem.BgmInfo));
+        Engine.RegisterScene("BattleRegister", typeof(UserBattleRegisterManager), typeof(SoundSystem.BgmInfo));
+        Engine.RegisterScene("BattleView", typeof(BattleViewManager), typeof(SoundSystem.BgmInfo));
+        Engine.RegisterScene("ChooseBattleByHorseSave", typeof(ChooseBattleByHorseSaveManager), typeof(SoundSystem.BgmInfo));
         Engine.RegisterScene("ChangeJockeyColor", typeof(PanelChangeJockeyColor));
         Engine.RegisterScene("News", typeof(NewsManager), typeof(NewsDetail), typeof(TopBarManager));
         foreach (string empty in new[] { "MainScene", "Event", "Notification_New", "Wall", "ListHorses", "ListCard", "HorseDetail",
@@ -107,9 +107,28 @@ public static class SceneTable
         Engine.ComponentAdded += PrefabValues;
     }
 
-    // Serialized values a prefab would hold: a model loader names its model; the farm's ground takes taps on its layer, its GUI camera is on the UI layer.
+    // The music each scene's BgmInfo names, as SoundList names it.
+    static readonly Dictionary<string, SoundList.Bgm> music = new Dictionary<string, SoundList.Bgm>
+    {
+        { "Farm", SoundList.Bgm.FARM }, { "GachaFinal", SoundList.Bgm.GACHA }, { "Stables", SoundList.Bgm.STABLE_TRAINING },
+        { "TrainingAnimation", SoundList.Bgm.STABLE_TRAINING }, { "Mating_New", SoundList.Bgm.HORSE_MATING }, { "RaceRegister", SoundList.Bgm.RACE },
+        { "RaceDetail", SoundList.Bgm.RACE }, { "BeforeRace", SoundList.Bgm.RACE }, { "BattleRace", SoundList.Bgm.RACE },
+        { "UserBattle", SoundList.Bgm.USER_BATTLE }, { "BattlePreparation", SoundList.Bgm.USER_BATTLE }, { "BattleRegister", SoundList.Bgm.USER_BATTLE },
+        { "BattleView", SoundList.Bgm.USER_BATTLE }, { "ChooseBattleByHorseSave", SoundList.Bgm.USER_BATTLE }
+    };
+
+    // Serialized values a prefab would hold: a model loader names its model; the farm's ground takes taps on its layer, its GUI camera is on the UI layer;
+    // a scene's BgmInfo names its music; the UI Root holds a panel.
     static void PrefabValues(Component c)
     {
+        if (c is SoundSystem.BgmInfo)
+        {
+            typeof(SoundSystem.BgmInfo).GetField("bgm", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(c, music[UnityEngine.SceneManagement.SceneManager.GetActiveScene().name]);
+        }
+        if (c is UIRoot)
+        {
+            c.gameObject.AddComponent<UIPanel>();
+        }
         if (c is HomeCamera)
         {
             Camera camera = c.gameObject.AddComponent<Camera>();

@@ -17,5 +17,8 @@ public static partial class SceneWiring
         Engine.RegisterPrefab("Prefabs/BattleRace/BattleRaceTournamentAwardsAnimation", typeof(TournamentAwardsAnimationManager));
         // BeforeRace holds the official race info hidden until an official race is shown
         Closed(typeof(BeforeRaceManager), "battleOfficialInfoObj");
+        // a race row's height in the battle and official race lists
+        Value(typeof(ListBattleRaceView), "itemWidthOrHeight", 150f);
+        Value(typeof(ListOffcialRaceView), "itemWidthOrHeight", 150f);
     }
 }

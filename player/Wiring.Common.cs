@@ -7,5 +7,6 @@ public static partial class SceneWiring
         Wire(typeof(MessageBoxYesNo), "buttonYesPurchase", "OnClickYesButton", typeof(MessageBoxCommon));
         Wire(typeof(MessageBoxYesNo), "buttonNo", "OnClickNoButton", typeof(MessageBoxCommon));
         Wire(typeof(MessageBoxCommon), "buttonYes", "OnClickYesButton");
+        Wire(typeof(MessageBoxCommon), "buttonNo", "OnClickNoButton");
     }
 }

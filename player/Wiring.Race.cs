@@ -103,6 +103,11 @@ public static partial class SceneWiring
                 typeof(ChooseTacticManager).GetField(button, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(tactics, go.AddComponent<GUIButton>());
             }
         }
+        else if (c is RaceRegisterManager register)
+        {
+            // the jockey list's register button stands in its window
+            ((Component)Field(register, "registerBtn")).transform.SetParent(((GameObject)Field(register, "raceRegisterWindowObj")).transform, false);
+        }
         else if (c.GetType() == typeof(BeforeRaceManager))
         {
             BeforeRaceManager before = (BeforeRaceManager)c;

@@ -91,13 +91,10 @@ public static partial class SceneWiring
         if (c is MainMenuManager)
         {
             typeof(MainMenuManager).GetField("enableAutoTurnButton", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(c, true);
-            // the menu bar's stable button
-            if (c.transform.Find("MenuHorseList") == null)
+            // the menu bar's buttons: home, stable, horse list, gacha, news, logout
+            foreach (Type button in new[] { typeof(MenuHome), typeof(MenuHorseList), typeof(MenuListCarryHorse), typeof(MenuGacha), typeof(NewsButton), typeof(MenuLogout) })
             {
-                GameObject stable = new GameObject("MenuHorseList");
-                stable.transform.SetParent(c.transform, false);
-                stable.AddComponent<UIButton>();
-                stable.AddComponent<MenuHorseList>();
+                GuiButton(c.transform, button);
             }
         }
         if (!stableParts.TryGetValue(c.GetType(), out List<(string field, string[] children)> rows))
@@ -115,6 +112,18 @@ public static partial class SceneWiring
                     new GameObject(child).transform.SetParent(go.transform, false);
                 }
             }
+        }
+    }
+
+    // A button of the scene that no field names: an object named after its GUIButton class, under the parent.
+    static void GuiButton(Transform parent, Type button)
+    {
+        if (parent.Find(button.Name) == null)
+        {
+            GameObject go = new GameObject(button.Name);
+            go.transform.SetParent(parent, false);
+            go.AddComponent<UIButton>();
+            go.AddComponent(button);
         }
     }
 

@@ -50,6 +50,9 @@ public static partial class SceneWiring
         }
         if (c is BattleViewManager view)
         {
+            // the chosen race's backdrop holds the buttons that view its race and its result
+            GuiButton(view.viewRaceBackdropObj.transform, typeof(GoToViewRaceButton));
+            GuiButton(view.viewRaceBackdropObj.transform, typeof(GotoViewRaceResultButton));
             ListIn(view.gridOfListRace, view.chooseRaceObj);
             ListIn(view.gridOfListHorseJoinBattle, view.listHorseJoinBattleObj);
         }
@@ -59,6 +62,11 @@ public static partial class SceneWiring
             ListIn(byHorse.gridOfListHorseSaveForBattle, byHorse.chooseHorseObj);
             byHorse.confirmAndChooseTacticObj.SetActive(false);
             byHorse.horseInformationInUserBattleObj.SetActive(false);
+        }
+        if (c is HomePopup)
+        {
+            // the Farm's home menu holds the user battle button
+            GuiButton(c.transform, typeof(UserBattleButton));
         }
         if (c is ScriptScrollableListManager list)
         {

@@ -30,6 +30,7 @@ public static class SCENE
 	public const string RetireCeremony = "RetireCeremony";
 	public const string PresentBox = "PresentBox";
 	public const string BattleRaceTop = "BattleRace";
+	public const string UserBattle = "UserBattle";
 	public const string BattlePrepare = "BattlePreparation";
 	public const string BattleRegister = "BattleRegister";
 	public const string BattleView = "BattleView";
@@ -56,7 +57,7 @@ public static class SCENE
 		Splash, RaceDetail, Login, Office, GamePlay, BeforeRace, HorseDetail, Even, Stable, ListCard,
 		RaceRegister, Wall, Shop, Gacha, HorseClub, RaceResult, Training, Trading, Mating, TrainingPrepare,
 		HorseList, HorseRaceHistory, GamePlayKyoto, Notification, RetireCeremony, PresentBox, BattleRaceTop,
-		BattlePrepare, BattleRegister, BattleView, ChooseBattleByHorseSave, News, Farm, BattleResult,
+		UserBattle, BattlePrepare, BattleRegister, BattleView, ChooseBattleByHorseSave, News, Farm, BattleResult,
 		SelectPartner, ListCarryHorse, Quest, ListHorses, MainScene, HorseInformationDetail,
 		ChangeJockeyColor, UserProfileFinal
 	};

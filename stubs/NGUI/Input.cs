@@ -87,6 +87,9 @@ public class UIPopupList : UIWidgetContainer
         }
     }
 
+    // As NGUI does, a list with no selection chooses its first item when it starts.
+    void Start() { if (string.IsNullOrEmpty(mSelected) && items.Count > 0) value = items[0]; }
+
     public void AddItem(string text) { AddItem(text, null); }
 
     public void AddItem(string text, object data)
