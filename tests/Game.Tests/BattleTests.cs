@@ -74,6 +74,8 @@ public class BattleTests
             JsonObject race = Race(game, "みどりの春杯", "race_name");
             Assert.Equal("牝馬限定", (string)race["race_sex"]);
             Assert.Equal(51, (int)race["entries"][0]);
+            game.Tap("registerBattleBtn");
+            game.RunUntil(() => game.Screen().Contains("\"B701\"") && game.Screen().Contains("\"" + race["race_code"] + "\""), 300, "both free races listed");
         }
     }
 

@@ -46,7 +46,8 @@ public class CacheAndSoundTests
         using (GameHarness game = new GameHarness())
         {
             game.LogIn();
-            SoundList.playBgm(SoundList.Bgm.GACHA);
+            Assert.True(Channel("BGM02_main").isPlaying);
+            game.Load("GachaFinal");
             SoundList.playSe(SoundList.Se.SELECT, true);
             AudioSource music = Channel("BGM04_challenge");
             AudioSource effect = Channel("SE12_collect");

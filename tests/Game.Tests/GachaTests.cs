@@ -10,7 +10,8 @@ public class GachaTests
     static void OpenGacha(GameHarness game)
     {
         game.LogIn();
-        game.Load("GachaFinal");
+        game.RunUntil(() => !ScriptLongLoadingManager.Instance.inTransition, 600, "the farm shown");
+        game.Tap("MainMenuManager/MenuGacha");
         game.RunUntil(() => game.Find("GachaMenuObject0") != null, 600, "the gacha menu");
     }
 
@@ -168,6 +169,8 @@ public class GachaTests
             Assert.Null(game.Find("GachaAnimation_Racehorse"));
             Assert.Equal(before, Horses(game));
             Assert.Equal(300, (int)game.Server.World.User["user_status"]["charge_point"]);
+            game.Tap("MessageBoxCommon/buttonNo");
+            game.RunUntil(() => !game.Screen().Contains("コインが足りません"), 60, "the prompt closed");
         }
     }
 }

@@ -7,13 +7,11 @@ using Xunit;
 [Collection("game")]
 public class HorseTests
 {
-    // The horse list opened as the menu item opens it (foal tab, show mode), through the game's own loader.
+    // The horse list opened from the menu bar (foal tab, show mode).
     static void OpenList(GameHarness game)
     {
         game.LogIn();
-        DataManager.chooseListCarryHorseMode = LIST_CARRY_HORSE_MODE.ONLY_SHOW;
-        DataManager.onTabCarryListButton = ListCarryHorseManager.HORSE_KIND_TAB.FOAL;
-        ScriptLongLoadingManager.Instance.LoadSceneForced("ListCarryHorse");
+        game.Tap("MainMenuManager/MenuListCarryHorse");
         game.Scene("ListCarryHorse");
         game.RunUntil(() => Rows().Length > 0, 600, "horse rows");
     }

@@ -145,10 +145,11 @@ public class MenuTests
 
             OpenMenuItem(game, MenuItemType.login_stamp);
             game.RunUntil(() => game.Find("LoginStampPanelManager/itemGrid/loginStampItem(Clone)") != null, 300, "the viewed stamp grid");
+            Assert.Empty(Items());
             Assert.Equal(2, ScreenPrinter.Walk(game.Find("LoginStampPanelManager/itemGrid").transform).Count(t => t.name == "loginStampItem(Clone)"));
             game.Tap("LoginStampPanelManager/nextBtn");
             game.RunUntil(() => game.Find("LoginStampPanelManager") == null, 300, "the stamp panel closed");
-            Assert.NotNull(game.Find("PopupMenuManager/layoutView"));
+            Assert.NotNull(game.Find("menuList/layoutView"));
         }
     }
 
@@ -163,8 +164,7 @@ public class MenuTests
             Assert.Equal("春のキャンペーン開催\n[c][ffcc00]2024-04-07[-]", ScreenPrinter.FindComponent<UILabel>("grid/News0").text);
 
             NewsManager news = game.Find<NewsManager>();
-            news.scrollView.MoveRelative(new Vector3(0, 1300, 0));
-            news.scrollView.Drag(Vector2.zero);
+            news.scrollView.Drag(new Vector2(0, 1300));
             game.RunUntil(() => news.news.Count == 12, 300, "the second news page");
 
             game.Tap("grid/News1");

@@ -307,7 +307,7 @@ public class RaceTests
             game.Scene("Login", 2000);
             game.Tap("btnGuest");
             game.Scene("RaceHistory", 600);
-            game.RunUntil(() => game.Find("UITable/ItemMenuQuest(Clone)") != null, 100, "the distances");
+            game.RunUntil(() => game.Screen().Contains("芝1400m"), 100, "the first course's turf distances");
             UIPopupList course = (UIPopupList)typeof(RaceHistoryScript).GetField("popupList", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
                 .GetValue(game.Find<RaceHistoryScript>());
             course.value = "中山";

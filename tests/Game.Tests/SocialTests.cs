@@ -118,9 +118,17 @@ public class SocialTests
             game.Tap("tableColor/ColorItem/SelectedColor");
             Assert.Equal(1, PanelChangeJockeyColor.Instance.BgColor);
             Assert.Equal(Define.BASE_COLORS[1], game.Find<PanelChangeJockeyColor>().Jockey.materials[1].GetColor("_Color"));
+            foreach (string list in new[] { "btnShowPattern", "btnShowHand" })
+            {
+                game.Tap("panelChangeJockeyColor/" + list);
+                game.Frames(1);
+                UICamera.Tap(game.Find("uiTable").transform.GetChild(2).Find("selectPattern").gameObject);
+            }
             game.Tap("panelChangeJockeyColor/btnOk");
             game.RunUntil(() => game.Find("GeneralProfile/panelChangeJockeyColor") == null, 300, "the colour panel closed");
             Assert.Equal(1, (int)Status(game)["jockey_bgcolor"]);
+            Assert.Equal(3, (int)Status(game)["jockey_pattern"]);
+            Assert.Equal(3, (int)Status(game)["jockey_arm_pattern"]);
         }
     }
 

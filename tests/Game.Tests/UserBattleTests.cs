@@ -11,7 +11,8 @@ public class UserBattleTests
     {
         game.LogIn();
         game.RunUntil(() => !ScriptLongLoadingManager.Instance.inTransition, 600, "the farm shown");
-        game.Load("UserBattle");
+        game.Tap("UserBattleButton");
+        game.Scene("UserBattle");
     }
 
     [Fact]
@@ -20,14 +21,15 @@ public class UserBattleTests
         using (GameHarness game = new GameHarness())
         {
             OpenUserBattle(game);
-            foreach ((string button, string scene) in new[] { ("btnBattleRegister", "BattleRegister"), ("btnBattleView", "BattleView"),
-                ("btnHorseInfoView", "ChooseBattleByHorseSave") })
+            foreach ((string button, string scene, string back) in new[] { ("btnBattleRegister", "BattleRegister", "UserBattleRegisterManager/backButton"),
+                ("btnBattleCreate", "BattlePreparation", "ButtonPanel/btnBack"), ("btnBattleView", "BattleView", "BattleViewManager/backButton"),
+                ("btnHorseInfoView", "ChooseBattleByHorseSave", "ChooseBattleByHorseSaveManager/backButton") })
             {
                 game.Scene("UserBattle");
                 game.Tap(button);
                 game.Scene(scene);
                 game.RunUntil(() => !ScriptLongLoadingManager.Instance.inTransition, 600, scene + " shown");
-                game.Load("UserBattle");
+                game.Tap(back);
             }
             game.Scene("UserBattle");
             game.Tap("btnBack");
