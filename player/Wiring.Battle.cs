@@ -1,4 +1,4 @@
-// Button targets and prefab contents of the battle race screens: official races, ranking, tournaments.
+// Button targets and prefab contents of the battle race screens: free and official race lists, ranking, tournaments.
 using UnityEngine;
 
 public static partial class SceneWiring

@@ -1,4 +1,4 @@
-// Button targets of the shared message boxes.
+// Button targets of the shared message boxes: yes and no of the box itself and of its yes/no layout.
 public static partial class SceneWiring
 {
     static void WireCommon()

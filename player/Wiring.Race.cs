@@ -1,6 +1,6 @@
 // Button targets and prefab parts of the race screens: the race detail's next button, the registered race's cancel
 // button, the before-race screen's skip button, its recovery window (closed until needed) and the tactic picker's
-// arrows, the result's OK/next.
+// arrows, the result's OK/next, the race register's register button in its jockey window.
 // The race scene's layout: the game-play and setting parts stay off until SceneLoader has the track; the race UI sits
 // under a "UI Root" camera. The debug race menu's courses and distances.
 using System;

@@ -1,4 +1,5 @@
-// Button targets and prefab parts of the stable: stalls, feeding, grazing and hot spring, training, the half-year report.
+// Button targets and prefab parts of the stable: stalls, feeding, grazing and hot spring, training, the half-year report;
+// the menu bar's buttons.
 using System;
 using System.Collections.Generic;
 using System.Reflection;

@@ -1,7 +1,8 @@
 // Prefab parts of the user battle screens: the course carousel's grid (its first child, led by a blank item, nothing
 // centred yet) and the distance list's grid, each centred by a UICenterOnChild under its scroll view; the list's grid
 // starts with one item, as the scene holds. The lists' grids sit in scroll views; popups start closed. The preparation
-// screen's buttons, name input and option rows.
+// screen's buttons, name input and option rows. The Farm's home menu holds the user battle button; the battle view's race
+// backdrop holds the buttons that view the chosen race and its result.
 using UnityEngine;
 
 public static partial class SceneWiring
