@@ -108,9 +108,9 @@ public class FarmTests
             Assert.Contains("（0／3）", Label(game, "ShopHouseDetail/lblBuildCount"));
             game.Tap("ShopHouseDetail/btnBuild");
             game.Tap("ConfirmButtonsPopup/btnRotate");
-            game.Tap("ConfirmButtonsPopup/btnConfirm");
             JsonArray facilities = game.Server.World.Arr("facilities");
             int before = facilities.Count;
+            game.Tap("ConfirmButtonsPopup/btnConfirm");
             game.RunUntil(() => facilities.Count == before + 1 && HomeGUIManager.Instance.CurrentState == FARM_GUI_STATE.Farm, 600, "the build");
             JsonObject built = (JsonObject)facilities.Last();
             HouseScript house = House((int)built["id"]);
