@@ -1,4 +1,4 @@
-// Button targets of the shared message boxes.
+// Button targets of the shared message boxes: yes and no of the box itself and of its yes/no layout.
 public static partial class SceneWiring
 {
     static void WireCommon()
@@ -7,5 +7,6 @@ public static partial class SceneWiring
         Wire(typeof(MessageBoxYesNo), "buttonYesPurchase", "OnClickYesButton", typeof(MessageBoxCommon));
         Wire(typeof(MessageBoxYesNo), "buttonNo", "OnClickNoButton", typeof(MessageBoxCommon));
         Wire(typeof(MessageBoxCommon), "buttonYes", "OnClickYesButton");
+        Wire(typeof(MessageBoxCommon), "buttonNo", "OnClickNoButton");
     }
 }
