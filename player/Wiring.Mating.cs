@@ -71,9 +71,7 @@ public static partial class SceneWiring
         // the gacha screen's button to the breeding simulation with its highlighted horse
         if (c is GachaManagerNew gacha)
         {
-            GameObject simulation = new GameObject("btnBreedingSimulation");
-            simulation.transform.SetParent(c.transform, false);
-            EventDelegate.Add(simulation.AddComponent<UIButton>().onClick, gacha.ShowBreedingSimulation);
+            PanelButton(c.transform, "btnBreedingSimulation", gacha.ShowBreedingSimulation);
         }
         // the screen sits under the UI root (its swipes use that camera) with a panel of its own; the picked horses' view, the horse
         // list and the blood table are parts of their own, the last two closed at first

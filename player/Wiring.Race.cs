@@ -88,9 +88,7 @@ public static partial class SceneWiring
         }
         else if (c is RaceInfoManager_New info)
         {
-            GameObject cancel = new GameObject("cancelRaceButton");
-            cancel.transform.SetParent(info.transform, false);
-            EventDelegate.Add(cancel.AddComponent<UIButton>().onClick, info.OnClickCancelRace);
+            PanelButton(info.transform, "cancelRaceButton", info.OnClickCancelRace);
         }
         else if (c is ChooseTacticManager tactics)
         {
