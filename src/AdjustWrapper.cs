@@ -17,8 +17,6 @@ public class AdjustWrapper : MonoBehaviour
 		// Keeps this object alive across scene loads.
 		DontDestroyOnLoad(this);
 
-		environment = com.adjust.sdk.AdjustEnvironment.Production;
-
 		com.adjust.sdk.AdjustConfig adjustConfig = new com.adjust.sdk.AdjustConfig(AdjustToken.token.APP_TOKEN, environment);
 		adjustConfig.setLogLevel(logLevel);
 		com.adjust.sdk.Adjust.start(adjustConfig);
