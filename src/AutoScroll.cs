@@ -33,11 +33,11 @@ public class AutoScroll : MonoBehaviour {
         {
             counterTime = 0f;
             Debug.Log("abc");
-            // Shows a window of maxLength characters; the index wraps at maxLength rather than at
-            // the text length, so text shorter than twice maxLength throws.
-            label.text = originalText.Substring(stringIndex, maxLength);
+            // Shows a window of maxLength characters; the index wraps once the window
+            // reaches the end of the text.
+            label.text = originalText.Substring(stringIndex, Mathf.Min(maxLength, originalText.Length - stringIndex));
             stringIndex += 1;
-            if (stringIndex >= maxLength)
+            if (stringIndex + maxLength > originalText.Length)
             {
                 stringIndex = 0;
             }
