@@ -102,8 +102,7 @@ public class BadgeNumber : MonoBehaviour
             labelNumber.gameObject.SetActive(active);
         }
 
-        // badgeImage is dereferenced here without the null check used above.
-        badgeImage.enabled = active;
+        if (null != badgeImage) badgeImage.enabled = active;
     }
 
     public void SetMenuType(MenuItemType menuType)
