@@ -127,7 +127,7 @@ public class BattleRaceManager : Singleton<BattleRaceManager> {
 		if (!PlayerPrefs.HasKey("FIRST_TIME_CALL_OFFICIAL_RACE_ENTRY")) 
 		{
 			ModuleHandler.API.BattleRace.GetOfficialRaceEntryRaceList(pPage, 0, postData, OnGetAllOfficialRace);
-			SaveGameSetting.SetNotCallBattleRaceEntryFirstTime();
+			SaveGameSetting.SetNotCallOfficialRaceEntryFirstTime();
 		} 
 
 		else 
