@@ -1360,10 +1360,9 @@ public class BattleRaceTopView : MonoBehaviour
 		// Switching to the previous tournament needs both the tournament to be enabled and old
 		// data from GetOldTournamentData. Otherwise the tournament warning is shown.
 		if (isActiveTournament && oldTournamentData != null) {
-			// This overwrites the global current tournament ID, so later tournament calls that use
-			// DataManager.currentTournamentID will target the old tournament.
-			DataManager.currentTournamentID = oldTournamentData.tournament_id;
-			tournamentMenu.GetTournamentInfo(DataManager.currentTournamentID, DataManager.currentTournamentLevel, () => {
+			// The old tournament ID is passed directly, so the global current tournament ID still
+			// targets the current tournament for later calls.
+			tournamentMenu.GetTournamentInfo(oldTournamentData.tournament_id, DataManager.currentTournamentLevel, () => {
 				
 				onChooseMode = ON_MODE.TOURNAMENT;
 				
