@@ -56,6 +56,7 @@ public class BattleViewManager : MonoBehaviour {
 			OnViewRace(onChooseRace);
 			fromImmediateButton = true;
 			sceneTitle.text = titleBattle;
+			backButton.onClick = BackToBeforeAction;
 		} else {
 			fromImmediateButton = false;
 			sceneTitle.text = titleViewRace;
