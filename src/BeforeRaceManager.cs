@@ -356,6 +356,8 @@ public class BeforeRaceManager : MonoBehaviour
 		else
 		{
 			Debug.Log("Error when load before race : " + erroreCode);
+			AutoFade.StartFadeOut();
+			LoadingManager.Instance.StopProlong();
 		}
 	}
 
@@ -540,8 +542,8 @@ public class BeforeRaceManager : MonoBehaviour
 			}
 			ownerHorse.ActiveButtonChooseTactic(isActive: true);
 		}
-		// The fade and loading prolong started before the request are only closed here, so an
-		// error response leaves both running.
+		// The fade and loading prolong started before the request are closed here on success; an
+		// error response closes them in OnGetBeforeRace.
 		AutoFade.StartFadeOut();
 		LoadingManager.Instance.StopProlong();
 		if (!DataManager.isFromBattle)
