@@ -19,9 +19,11 @@ public class BeforeRaceScript : MonoBehaviour {
 		GameModel.Instance.listHorse = new List<HorseResultData>();
 	}
 	void OnEnable() {
-		// Handler is added on each enable and never removed, so re-enabling adds another click
-		// handler.
-		UIEventListener.Get(GameObject.Find("btRace")).onClick += btRace_click;
+		// Handler is removed before being added on each enable, so only one click handler stays
+		// registered.
+		UIEventListener btRace = UIEventListener.Get(GameObject.Find("btRace"));
+		btRace.onClick -= btRace_click;
+		btRace.onClick += btRace_click;
 	}
 
 	void btRace_click(GameObject target) 
@@ -87,7 +89,7 @@ public class BeforeRaceScript : MonoBehaviour {
 			numbers.Add(int.Parse(key));
 			// Timing data is stored in the same order as listHorse, so index i refers to the same
 			// runner in both lists.
-			GameModel.Instance.listRaceData.Add((timeDatas[key] as List<int>));
+			GameModel.Instance.listRaceData.Add((timeDatas[key] as List<object>).ConvertAll(o => System.Convert.ToInt32(o)));
 		}
 		// Replaces the list built in Start and GetBeforeRace, so predictions are reapplied below
 		// by position.
