@@ -125,8 +125,8 @@ public class CallbackToServerManager : Singleton<CallbackToServerManager>
 		{
 			if (!PopupManager.ForceMute && DataManager.lunchGachaEntity != null && !DataManager.lunchGachaEntity.animation && DataManager.isLuchGacha && TutorialControl.currentState == TutorialPharse.COMPLETE)
 			{
-				// Mutes other popups while the animation plays. Only a successful confirm clears
-				// this and loads GachaFinal.
+				// Mutes other popups while the animation plays. The confirm response clears
+				// this, and a successful one also loads GachaFinal.
 				PopupManager.ForceMute = true;
 				LunchGachaAnim.Instance.PlayOpenLunchGachaAnim(TextDefine.TEXT_LUNCH_GACHA_ANIM_OPEN_IN_FARM_OR_STABLE, new Action(this._OnHide), null, null);
 			}
@@ -152,6 +152,10 @@ public class CallbackToServerManager : Singleton<CallbackToServerManager>
 			DataManager.lunchGachaEntity.animation = true;
 			PopupManager.ForceMute = false;
 			AutoFade.LoadLevelQuick("GachaFinal");
+		}
+		else
+		{
+			PopupManager.ForceMute = false;
 		}
 	}
 
