@@ -90,12 +90,11 @@ public class CameraControl : CameraControllerBase
         {
             if (instance == null)
             {
-                // Lazily creates a host GameObject with this component on first access; every
-                // access after that reruns Init, so cam2origin is re-read from the preview
-                // camera's current position each time Instance is used.
+                // Lazily creates a host GameObject with this component on first access and runs
+                // Init once, so cam2origin keeps the preview camera's position from that moment.
                 instance = (new GameObject("CameraControl")).AddComponent<CameraControl>() as CameraControl;
+                instance.Init();
             }
-            instance.Init();
             return instance;
         }
     }
@@ -756,7 +755,7 @@ public class CameraControl : CameraControllerBase
 
                 // A station marked jumpNextStation hands over to the next state, which goes
                 // through the same checks and can chain further.
-                if (camStationParams.jumpNextStation && state < CameraState.posEnd)
+                if (camStationParams != null && camStationParams.jumpNextStation && state < CameraState.posEnd)
                 {
                     SwitchCam(state + 1);
                     return;
@@ -844,7 +843,8 @@ public class CameraControl : CameraControllerBase
             }
             // The field of view is applied before the station's fixed forward and targetLook, so
             // those two take over the rotation.
-            AdjustFov(targetLookAt, camStationParams.fov, 1, false);
+            if (camStationParams != null)
+                AdjustFov(targetLookAt, camStationParams.fov, 1, false);
 
             if (camStationParams != null)
             {
@@ -951,7 +951,7 @@ public class CameraControl : CameraControllerBase
 
         // A path mover chosen above is attached only after currentState has been updated, so the
         // comparison matches the new state.
-        if (PathParam != null && _cameraMovingStateCurrent == currentState)
+        if (PathParam != null && _cameraMovingIMoveCurrent != null && _cameraMovingStateCurrent == currentState)
         {
             _cameraMovingIMoveCurrent.SetMover(Camera.main.gameObject);
             camModel.forwardLookAt = 0;
@@ -1083,6 +1083,7 @@ public class CameraControl : CameraControllerBase
         // Stops every iTween in the scene, including the start move and any look-at-centre tween,
         // before jumping to the final stretch.
         iTween.Stop();
+        isLookingCenter = false;
         iTween.MoveTo(Camera.main.gameObject, camObject.CameraPoints[6].transform.position, 0);
         SwitchCam(CameraState.posEnd);
         targetLookAt = GameBase.Instance.GetFirseHorse().gameObject;
