@@ -29,8 +29,12 @@ public class CheckBoxControl : MonoBehaviour {
 	}
 
     void OnEnable(){
-        // Handlers are added on every enable and never removed, so each re-enable adds another
-        // one; two subscriptions flip the state twice per click.
+        // Handlers are removed before being added, so each button keeps a single subscription
+        // across re-enables and a click flips the state once.
+        UIEventListener.Get(btOn).onClick -= OnButtonClick;
+        UIEventListener.Get(btOn2).onClick -= OnButtonClick;
+        UIEventListener.Get(btOff).onClick -= OnButtonClick;
+        UIEventListener.Get(btOff2).onClick -= OnButtonClick;
         UIEventListener.Get(btOn).onClick += OnButtonClick;
         UIEventListener.Get(btOn2).onClick += OnButtonClick;
         UIEventListener.Get(btOff).onClick += OnButtonClick;
