@@ -208,9 +208,8 @@ public class ChooseBattleByHorseSaveManager : MonoBehaviour
             UserBattleRaceListEntity listEntity = (UserBattleRaceListEntity)data;
 
             currentPageOfListBattle = 1;
-            // total_page is read before the null check below, so a null entity throws here rather
-            // than reaching the no-race message.
-            totalPageOfListBattle = listEntity.total_page;
+            // A null entity counts as zero pages and reaches the no-race message below.
+            totalPageOfListBattle = listEntity == null ? 0 : listEntity.total_page;
 
             ShowPageOfListBattle();
             if (listEntity == null || listEntity.listUserBattleRaceEntity.Count == 0)
@@ -256,9 +255,8 @@ public class ChooseBattleByHorseSaveManager : MonoBehaviour
 
     private void OnGetBattleByPage(int pPage)
     {
-        // This fetches by page number only, not by the chosen horse, unlike the page 1 request,
-        // which passes the horse id.
-        ModuleHandler.API.UserBattle.GetUserBattleEntryRaceList(pPage, OnGetAllBattleRace);
+        // Like the page 1 request, this passes the chosen horse's id.
+        ModuleHandler.API.UserBattle.GetListBattleRaceByHorseID(onChooseHorseData.id, pPage, OnGetAllBattleRace);
     }
 
     /// <summary>
@@ -366,11 +364,11 @@ public class ChooseBattleByHorseSaveManager : MonoBehaviour
         if (string.IsNullOrEmpty(errorCode))
         {
             UserBattleHorseSaveEntity entity = (UserBattleHorseSaveEntity)data;
-            // entity is dereferenced here, before the null check below can take effect.
-            List<HorseEntity> listEntity = entity.listHorseSaveForBattle;
+            // A null entity yields no list and zero pages, and is handled by the check below.
+            List<HorseEntity> listEntity = entity == null ? null : entity.listHorseSaveForBattle;
 
             currentPageOfListHorse = 1;
-            totalPagePageOfListHorse = entity.total_page;
+            totalPagePageOfListHorse = entity == null ? 0 : entity.total_page;
 
             ShowPageOfListHorse();
 
@@ -481,15 +479,16 @@ public class ChooseBattleByHorseSaveManager : MonoBehaviour
     {
         List<RaceEntity> listRace = new List<RaceEntity>();
         // Slice bounds for the current page. With 5 per page and 12 races, page 3 gives first 10
-        // and last 12. Pages before the last assume a full 5 items are already loaded.
+        // and last 12. Pages before the last expect a full 5 items, capped at what is loaded.
         int first = 0 + (currentPageOfListBattle - 1) * limitOfListBattle;
         int last = first + limitOfListBattle;
         if (currentPageOfListBattle == totalPageOfListBattle)
         {
-            // On the last page the end becomes listBattle.Count. If later pages have not arrived
-            // yet, indexes can exceed the list and throw.
+            // On the last page the end becomes listBattle.Count. The end never passes what has
+            // arrived so far.
             last = first + (listBattle.Count - (currentPageOfListBattle - 1) * limitOfListBattle);
         }
+        if (last > listBattle.Count) last = listBattle.Count;
         for (int i = first; i < last; i++)
         {
             listRace.Add(listBattle[i]);
@@ -529,6 +528,7 @@ public class ChooseBattleByHorseSaveManager : MonoBehaviour
         {
             last = first + (listHorseSave.Count - (currentPageOfListHorse - 1) * limitOfListHorseSave);
         }
+        if (last > listHorseSave.Count) last = listHorseSave.Count;
 
         Debug.Log("first: " + first + "| last: " + last);
 
@@ -552,7 +552,7 @@ public class ChooseBattleByHorseSaveManager : MonoBehaviour
     #region RegisterHorseWithBattle
     /// <summary>
     /// Both the register and tactic buttons are disabled until registration finishes, to stop
-    /// repeat submits. Nothing in the error callbacks turns them back on.
+    /// repeat submits. The error callbacks turn them back on so the player can retry.
     /// </summary>
     void OnRegisterHorseWithBattleButtonPress()
     {
@@ -574,6 +574,8 @@ public class ChooseBattleByHorseSaveManager : MonoBehaviour
         else
         {
             Debug.Log("Error: " + errorCode);
+            registerHorseWithBattleBtn.GetComponent<UIButton>().isEnabled = true;
+            confirmAndChooseTacticObj.transform.GetChild(3).GetChild(1).GetComponent<UIButton>().isEnabled = true;
         }
     }
 
@@ -597,6 +599,8 @@ public class ChooseBattleByHorseSaveManager : MonoBehaviour
         else
         {
             Debug.Log("Error, cannot confirm: " + errorCode);
+            registerHorseWithBattleBtn.GetComponent<UIButton>().isEnabled = true;
+            confirmAndChooseTacticObj.transform.GetChild(3).GetChild(1).GetComponent<UIButton>().isEnabled = true;
         }
     }
 
