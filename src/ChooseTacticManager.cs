@@ -71,6 +71,7 @@ public class ChooseTacticManager : MonoBehaviour
         tactic = pOnChooseTactic;
         bestTactic = pHorseData.best_tactic;
         List<HorseSkillEnity> listSkill = new List<HorseSkillEnity>(DataManager.selectedHorse.horseSkills);
+        isShowAllFavouriteTactic = false;
         // One skill flagged for all tactics is enough to mark every tactic as recommended.
         foreach (HorseSkillEnity skillData in listSkill)
         {
