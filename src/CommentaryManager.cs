@@ -20,7 +20,7 @@ public class CommentaryManager : MonoBehaviour {
 	private float heightSize = 200.0f;	
 	private int screenWidth = 800;	
 	int curIndex = 0;
-	int preIdx;
+	int preIdx = -1;
 	string strLastText;
     /// <summary>
     /// Captured at construction, so GameModel.Instance must already exist when this component is
@@ -108,8 +108,8 @@ public class CommentaryManager : MonoBehaviour {
 		List<HorseBase> tmpHorses = GameBase.Instance.Horses.FindAll(o=>Mathf.Abs(o.horseMovingDistance - curHorse.horseMovingDistance) < 3.0f);
 		if (tmpHorses != null) {
 			int idx = tmpHorses.FindIndex(p=>p.horseNumber == gate_no);
-			// Middle only for odd counts: with 5 nearby horses, index 3 gives 5 + 1 == 3 * 2.
-			if (tmpHorses.Count + 1 == idx * 2)
+			// Middle only for odd counts: with 5 nearby horses, index 2 gives 5 - 1 == 2 * 2.
+			if (tmpHorses.Count - 1 == idx * 2)
                 return text.Replace(KEYWORD_REPLACED, " 真ん中 ");
 			else if(tmpHorses.Count /2 >= idx)
                 return text.Replace(KEYWORD_REPLACED, " 内 ");
