@@ -97,12 +97,15 @@ public class ConfirmCreateBattleRaceInfoManager : MonoBehaviour
         doneBtn.onClick = ConfirmCreateBattleRace;
         backBtn.onClick = Hide;
 
-        ScriptBackButtonManager.AddBackFunction("ConfirmRace", Hide);
-
         scrollViewOfListHorseSave.onStoppedMoving = this.OnChooseItem;
         scrollViewOfListHorseSave.onDragging = this.OnDragging;
         leftArrowBtn.onClick = OnPressLeftArrow;
         rightArrowBtn.onClick = OnPressRightArrow;
+    }
+
+    void OnEnable()
+    {
+        ScriptBackButtonManager.AddBackFunction("ConfirmRace", Hide);
     }
 
     void Update()
@@ -203,6 +206,8 @@ public class ConfirmCreateBattleRaceInfoManager : MonoBehaviour
         } else
         {
             DestroyAllChildInScrollViewOfListHorseSave();
+            listHorseJoinBattle.Clear();
+            onChooseItem = 0;
             notNominateIcon.SetActive(true);
             pagingObj.gameObject.SetActive(false);
         }
@@ -260,6 +265,7 @@ public class ConfirmCreateBattleRaceInfoManager : MonoBehaviour
     {
         // Copies the list, so later changes to the caller's list do not affect the carousel.
         listHorseJoinBattle = new System.Collections.Generic.List<HorseEntity>(pListHorseJoinBattle);
+        onChooseItem = 0;
         DestroyAllChildInScrollViewOfListHorseSave();
         pagingObj.gameObject.SetActive(listHorseJoinBattle.Count > 0);
         if (listHorseJoinBattle.Count > 0)
@@ -284,6 +290,7 @@ public class ConfirmCreateBattleRaceInfoManager : MonoBehaviour
         }
 
         gridOflistHorseJoinBattle.Reposition();
+        scrollViewOfListHorseSave.ResetPosition();
 
     }
 
