@@ -93,8 +93,9 @@ public class CountDownComponent : MonoBehaviour
 						// until the seconds step finishes or the object is disabled.
 						StartCoroutine (CountdownHour ());
 				} else {
-						// minuteValue is not set on this path, so CountdownMinute starts from
-						// whatever value it already holds.
+						// minuteValue is set from the remaining countdown, so CountdownMinute
+						// starts from the last hour in whole minutes.
+						minuteValue = Mathf.Floor (countdown / 60f);
 						StartCoroutine (CountdownMinute ());
 				}
 		}
