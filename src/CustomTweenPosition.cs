@@ -20,9 +20,12 @@ public class CustomTweenPosition : MonoBehaviour
 
 		void Begin ()
 		{
-				// localPosition is set even when isLocal is false, so world-space tweens restart
-				// from a world value applied as local.
-				gameObject.transform.localPosition = from;
+				// The start value is applied in the same space the tween uses.
+				if (isLocal) {
+						gameObject.transform.localPosition = from;
+				} else {
+						gameObject.transform.position = from;
+				}
 				iTween.MoveTo (
 						gameObject,
 						iTween.Hash (
