@@ -53,21 +53,21 @@ public class DebugTool : MonoBehaviour {
 			onClickConditionEvent.parameters [0].value = "recover_condition";
 			onClickConditionEvent.parameters [1].value = conditions [i];
 			conditionButtons [i].GetComponentInChildren<UILabel> ().text = conditions [i] + "%";
-			conditionButtons [i].onClick.Add (onClickConditionEvent);
+			EventDelegate.Set (conditionButtons [i].onClick, onClickConditionEvent);
 		}
 		for (int i = 0; i < addWeightButtons.Length; i++) {
 			var onClickWeightEvent = new EventDelegate (this, "OnClick");
 			onClickWeightEvent.parameters [0].value = "recover_weight";
 			onClickWeightEvent.parameters [1].value = weights [i];
 			addWeightButtons [i].GetComponentInChildren<UILabel> ().text = weights [i] + "kg";
-			addWeightButtons [i].onClick.Add (onClickWeightEvent);
+			EventDelegate.Set (addWeightButtons [i].onClick, onClickWeightEvent);
 		}
 		for (int i = 0; i < tiredButtons.Length; i++) {
 			var onClickTiredEvent = new EventDelegate (this, "OnClick");
 			onClickTiredEvent.parameters [0].value = "recover_tired";
 			onClickTiredEvent.parameters [1].value = tireds [i];
 			tiredButtons [i].GetComponentInChildren<UILabel> ().text = tireds [i] + "%";
-			tiredButtons [i].onClick.Add (onClickTiredEvent);
+			EventDelegate.Set (tiredButtons [i].onClick, onClickTiredEvent);
 		}
 
 		inputHorseSex.value = "1";
