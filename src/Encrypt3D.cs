@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Text;
 using System.Security.Cryptography;
 
@@ -7,9 +8,10 @@ public class Encrypt3D {
 
 		public static string Encrypt2(string strString) {
 				DESCryptoServiceProvider sdesCrypto = new DESCryptoServiceProvider();
-				sdesCrypto.Key = encoding.GetBytes(Key);
+				sdesCrypto.Key = encoding.GetBytes(Key).Take(8).ToArray();
 				sdesCrypto.Mode = CipherMode.CBC;
 				sdesCrypto.Padding = PaddingMode.PKCS7;
+				sdesCrypto.IV = new byte[8];
 				ICryptoTransform desEncryptor = sdesCrypto.CreateEncryptor();
 
 				var buffer = encoding.GetBytes(strString);
@@ -19,9 +21,10 @@ public class Encrypt3D {
 	
 		public static string Decrypt2(string strString) {
 				DESCryptoServiceProvider sdesCrypto = new DESCryptoServiceProvider();
-				sdesCrypto.Key = encoding.GetBytes(Key);
+				sdesCrypto.Key = encoding.GetBytes(Key).Take(8).ToArray();
 				sdesCrypto.Mode = CipherMode.CBC;
 				sdesCrypto.Padding = PaddingMode.PKCS7;
+				sdesCrypto.IV = new byte[8];
 				ICryptoTransform desEncryptor = sdesCrypto.CreateDecryptor();
 
 				var buffer = Utils.DecodeSafeBase64(strString);
