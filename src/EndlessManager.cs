@@ -220,8 +220,8 @@ public abstract class EndlessManager : MonoBehaviour
 
         obj.transform.localScale = Vector3.one;      
 
-        // For example, index 5 with itemWidthOrHeight 100 is placed at y = -500.
-        obj.transform.localPosition = new Vector3(0, -itemWidthOrHeight * index, 0);
+        // For example, index 5 with itemWidthOrHeight 100 is placed at y = -500, or x = 500 when horizontal.
+        obj.transform.localPosition = isHorizontal ? new Vector3(itemWidthOrHeight * index, 0, 0) : new Vector3(0, -itemWidthOrHeight * index, 0);
 
         var item = NGUITools.AddMissingComponent<EndlessItem>(obj);
         item.Index = index;
