@@ -169,8 +169,8 @@ public sealed class BattleRaceAPI : AbstractAPI
 		parameters.Add ("param8",sexLimitID);
 		parameters.Add ("param9",multiType);
 		parameters.Add ("param10",raceMode);
-		// param11 is always sent as 0. The rankLimit argument is not sent.
-		parameters.Add ("param11",0);
+		// param11 carries the rankLimit argument.
+		parameters.Add ("param11",rankLimit);
 		Request (parameters, this.GetDataCreate, callback,bodyRequest);
 	}
 
@@ -886,6 +886,7 @@ public sealed class BattleRaceAPI : AbstractAPI
 			if(returnData["ground"] is IList){
 				IList groundList = (IList)returnData["ground"];
 				data.listGroundOption = Utils.GetList<BattleRaceConditionOptionEntity>(groundList);
+				data.listGroundOption.RemoveAt(data.listGroundOption.Count - 1);
 				IDictionary defaultDictionary = (IDictionary) groundList[groundList.Count - 1];
 				data.defaultGroundIndex = int.Parse(defaultDictionary["default"].ToString());
 			}
