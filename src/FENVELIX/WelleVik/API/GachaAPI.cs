@@ -452,6 +452,7 @@ namespace FENVELIX.WelleVik.API
                 foreach (IDictionary item in data)
                 {
                     GachaEntity entity = Utils.GetObject<GachaEntity>(item);
+                    listGacha.Add(entity);
 
                     if (entity.remain_time > 0 && !updateTime.Contains(entity.remain_time))
                     {
@@ -633,6 +634,10 @@ namespace FENVELIX.WelleVik.API
         {
             var gacharesultEntity = new GachaResultEntity();
             System.Collections.IDictionary data = GetDictData(json, callback);
+            if (data == null)
+            {
+                return;
+            }
             // Only confirm_key is taken from the confirmation response. The parsed data block is
             // not copied into the result.
             gacharesultEntity.confirm_key = json["confirm_key"].ToString();
