@@ -631,11 +631,14 @@ namespace FENVELIX.WelleVik.API
 
 		private void ConfirmActionRequest(IDictionary json, DelegateHttpCallback callback)
 		{
-			// Any reply, success or error, reaches the callback as three nulls; the inner error
-			// branch is only reached when callback is null, and then does nothing.
-			if (callback != null)
+			// A success reply reaches the callback as three nulls; an error reply passes the
+			// error and status from the outer reply.
+			if (json[TextDefine.HTTP.STATUS].ToString() == TextDefine.HTTP.SUCCESS)
 			{
-				callback(null, null, null);
+				if (callback != null)
+				{
+					callback(null, null, null);
+				}
 			}
 			else
 			{
@@ -654,8 +657,8 @@ namespace FENVELIX.WelleVik.API
 			if (jsonData != null){
 	            // Check if has auto training
 	            DataManager.auto_next_turn_to_may = Boolean.Parse(jsonData[TextDefine.HTTP.AUTO_NEXT_TURN_TO_MAY].ToString());
-	            DataManager.autoNextTurnRaced = Boolean.Parse(jsonData[TextDefine.HTTP.AUTO_NEXT_TURN_TRAINED].ToString());
-	            DataManager.autoNextTurnTrained = Boolean.Parse(jsonData[TextDefine.HTTP.AUTO_NEXT_TURN_RACED].ToString());
+	            DataManager.autoNextTurnRaced = Boolean.Parse(jsonData[TextDefine.HTTP.AUTO_NEXT_TURN_RACED].ToString());
+	            DataManager.autoNextTurnTrained = Boolean.Parse(jsonData[TextDefine.HTTP.AUTO_NEXT_TURN_TRAINED].ToString());
 
 				List<HorseEntity> responseData = new List<HorseEntity>();
 
@@ -1129,11 +1132,17 @@ namespace FENVELIX.WelleVik.API
 		#region  OnGetUpdate
 		public void OnGetUpdate(IDictionary json, DelegateHttpCallback callback)
 		{
-			// On a non-success status the callback is never called, so the caller gets no error
-			// message.
+			// On a non-success status the callback gets the error and status from the reply.
 			if ((json[TextDefine.HTTP.STATUS]).ToString() == TextDefine.HTTP.SUCCESS) {
 				if (callback != null){
 					callback(null, null, null);
+				}
+			}
+			else
+			{
+				if (callback != null)
+				{
+					callback(json["error"].ToString(), json["status"].ToString(), null);
 				}
 			}
 		}
