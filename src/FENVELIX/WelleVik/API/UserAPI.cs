@@ -125,7 +125,15 @@ namespace FENVELIX.WelleVik.API
 				{ "param1", userId }
 			};
 
-			Request (requestDictionary, OnGetUserStatus, callback);
+			Request (requestDictionary, OnGetOtherUserStatus, callback);
+		}
+
+		//---------------------------------------------------------------------------
+		private void OnGetOtherUserStatus(IDictionary json, DelegateHttpCallback callback)
+		{
+			var ownMaxPartner = DataManager.loginUserInfo.max_partner;
+			OnGetUserStatus(json, callback);
+			DataManager.loginUserInfo.max_partner = ownMaxPartner;
 		}
 
         //---------------------------------------------------------------------------
@@ -535,8 +543,8 @@ namespace FENVELIX.WelleVik.API
 
         private void OnFinishLinkAccount(IDictionary json, DelegateHttpCallback callback)
         {
-            // Only a "success" status calls back. On any other status the callback is never
-            // invoked.
+            // A "success" status calls back with the user. Any other status calls back with the
+            // status text.
             if(json["status"].ToString() == "success")
             {
                 // The callback gets the already cached logged-in user. Nothing from the reply is
@@ -549,6 +557,10 @@ namespace FENVELIX.WelleVik.API
                     callback(null, null, user);
                 }
                
+            }
+            else if (callback != null)
+            {
+                callback(json["status"].ToString(), null, null);
             }
            
         }
@@ -1393,7 +1405,8 @@ namespace FENVELIX.WelleVik.API
             Dictionary<string, object> requestDictionary = new Dictionary<string, object>
             {
                 { "controller", "friend"},
-                { "function","list_request"}
+                { "function","list_request"},
+                { "param1", page}
             };
 
             Request(requestDictionary, OnListPending, callback);
