@@ -65,13 +65,13 @@ namespace FENVELIX.WelleVik.AdvertisingID
         }
 
         /// <summary>
-        /// Returns the native isLimitAdTrackingEnabled result directly.
+        /// Returns the negation of the native isLimitAdTrackingEnabled result.
         /// </summary>
         public bool IsTrackingEnable
         {
             get
             {
-                return Call<bool> ("isLimitAdTrackingEnabled");
+                return !Call<bool> ("isLimitAdTrackingEnabled");
             }
         }
 
