@@ -193,6 +193,7 @@ namespace FENVELIX.WelleVik.Network.Http
                 LoadingManager.Instance.Show(string.Empty);
             }
 
+            bool wasSSLValid = isSSLValid;
             Request(url, postData, (bool status, string message, string jsonData) => {
                 if (!status)
                 {
@@ -200,7 +201,7 @@ namespace FENVELIX.WelleVik.Network.Http
 
                     // Remove the URL first so the recursive DoRequest lists it again. isSSLValid
                     // is false by now, so the resend uses the fallback client.
-                    if (IsSSLError(url, message))
+                    if (wasSSLValid && IsSSLError(url, message))
                     {
                         listQueries.Remove(url);
                         DoRequest<T>(url, postData, onReceiveData, processData, debugUrl);
