@@ -422,6 +422,8 @@ public class FeedingItemManager : MonoBehaviour {
 	{
 		gameObject.SetActive(true);
 		isShowing = true;
+		conditionBefore = DataManager.selectedHorse.condition;
+		tiredBefore = DataManager.selectedHorse.tired;
 		// This requires the feeding effect object to be assigned before Show is called, or it
 		// throws.
 		feedingEffectItemObject.SetActive(false);
@@ -436,7 +438,8 @@ public class FeedingItemManager : MonoBehaviour {
 			// with the current selection.
 			items = data;
 			//load info item
-			ShowInfoItem(onChooseItem);
+			if(items.Count > 0)
+				ShowInfoItem(onChooseItem);
 
 			if (HorseInfoPanel.Instance.GetHorseData.condition_trend == (int)Conditon_Trend.Up_ || HorseInfoPanel.Instance.GetHorseData.condition_trend == (int)Conditon_Trend.Up) {
 				spriteHeathIcon.spriteName = "icon_vectorUp";
@@ -471,9 +474,12 @@ public class FeedingItemManager : MonoBehaviour {
 			
 			listItem.Add(obj);
 		}
+		if(items.Count == 0)
+		{
+			feedingButton.GetComponent<UIButton>().isEnabled = false;
+			return;
+		}
 	
-			// On an empty item list this call and the items[0] reads below throw, because
-			// OnDragging indexes the clamped index -1.
 			OnDragging();
 		itemContent.text = items [0].explanation;
 		lblItemName.text = items [0].name;
@@ -528,10 +534,16 @@ public class FeedingItemManager : MonoBehaviour {
 
 	void OnGetFeedEffect(string errorCode, string errorMessage, DataRow data)
 	{
-		// On a server error the button is re-shown and the local changes made in ConfirmFeed stay
-		// as they are.
+		// On a server error the button is re-shown and the local changes made in ConfirmFeed and
+		// FeedingByItem are undone.
 		if(!string.IsNullOrEmpty(errorCode))
 		{
+			DataManager.selectedHorse.condition = conditionBefore;
+			DataManager.selectedHorse.tired = tiredBefore;
+			listItem [onChooseItem].GetComponent<ItemObject> ().ItemCount = items [onChooseItem].quantity + (string.Empty);
+			for (int i = 0; i < gridOfListItem.transform.childCount; i++)
+				gridOfListItem.transform.GetChild(i).GetComponent<Collider>().enabled = true;
+			feedingButton.GetComponent<UIButton>().isEnabled = true;
 			feedingBtn.SetActive(true);
 			return;
 		}
