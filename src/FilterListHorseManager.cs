@@ -87,9 +87,9 @@ public class FilterListHorseManager : MonoBehaviour
         listFilter = pListFilter;        
         isOnlyShowNumberListHorseAfterFilter = pIsOnlyShowNumberListHorseAfterFilter;
 
-        // The result list is emptied first because every age, growth or training match is appended
+        // The result list starts empty because every age, growth or training match is appended
         // to it and only skipped when it is already present.
-        listFilterAllHorse.Clear();
+        listFilterAllHorse = new List<HorseEntity>();
         GetListAfterFilter();
     }
 
@@ -166,11 +166,12 @@ public class FilterListHorseManager : MonoBehaviour
 
     private void AddHorseByFilterGrowthType(List<FILTERTYPE> pGrowthFilterList, List<FILTERTYPE> pTrainingFilterList)
     {
-        // The growth stage takes the current result as its input, so when age options were chosen
-        // it reads the list it is also appending to.
+        // The growth stage takes the current result as its input and appends its matches to a new
+        // result list.
         listFilterGrowthTypeHorse = listFilterAllHorse;
         if (pGrowthFilterList.Count > 0)
         {
+            listFilterAllHorse = new List<HorseEntity>();
             for (int i = 0; i < pGrowthFilterList.Count; i++)
             {
                 FILTERTYPE filter = pGrowthFilterList[i];
@@ -204,6 +205,7 @@ public class FilterListHorseManager : MonoBehaviour
 
         if (pTrainingFilterList.Count > 0)
         {
+            listFilterAllHorse = new List<HorseEntity>();
             for (int i = 0; i < pTrainingFilterList.Count; i++)
             {
                 FILTERTYPE filter = pTrainingFilterList[i];
@@ -267,8 +269,8 @@ public class FilterListHorseManager : MonoBehaviour
     }
 
     /// <summary>
-    /// The index is always looked up in listFilterAgeHorse, even when called from the growth and
-    /// training stages, which iterate their own lists by the same index.
+    /// The index is looked up in listFilterAgeHorse, so only the age stage uses it; the growth and
+    /// training stages add the horse from their own lists.
     /// </summary>
     private void AddHorseWithIndex(int index)
     {
@@ -277,6 +279,14 @@ public class FilterListHorseManager : MonoBehaviour
         if (!listFilterAllHorse.Contains(listFilterAgeHorse[index]))
         {
             listFilterAllHorse.Add(listFilterAgeHorse[index]);
+        }
+    }
+
+    private void AddHorseIfAbsent(HorseEntity pHorse)
+    {
+        if (!listFilterAllHorse.Contains(pHorse))
+        {
+            listFilterAllHorse.Add(pHorse);
         }
     }
 
@@ -309,7 +319,7 @@ public class FilterListHorseManager : MonoBehaviour
             {
                 if (listFilterGrowthTypeHorse[i].growth_type == arrFilter[j])
                 {
-                    AddHorseWithIndex(i);
+                    AddHorseIfAbsent(listFilterGrowthTypeHorse[i]);
                 }
             }
         }
@@ -323,7 +333,7 @@ public class FilterListHorseManager : MonoBehaviour
             // value differing in case or spacing does not match.
             if (listFilterFavouriteTrainingHorse[i].favourite_training.Equals(pFavouriteTraining))
             {
-                AddHorseWithIndex(i);
+                AddHorseIfAbsent(listFilterFavouriteTrainingHorse[i]);
             }
         }
     }
