@@ -107,18 +107,16 @@ public class FoalSelectPartner : MonoBehaviour {
 	#region MonoBehavorScripts
 	/// <summary>
 	/// Order matters: OnStartEnterCage may switch straight to CHOOSE_PARTNER when returning from
-	/// partner info, and the assignment below then forces onChooseCase back to INPUT_NAME even
-	/// though the partner panel is showing.
+	/// partner info, so onChooseCase is set to INPUT_NAME before it runs.
 	/// </summary>
 	void Start () {
 		Instance = this;
 
+		onChooseCase = OnCase.INPUT_NAME; 
 		horseObj.gameObject.SetActive(true);
 		OnStartEnterCage();
 
 		horseName = DataManager.selectedHorse.name;
-
-		onChooseCase = OnCase.INPUT_NAME; 
 		
 		// Button Press
 		contentCharacter.text = TextDefine.ENTER_STABLE_CHARACTER_TALK_BEGIN;
@@ -475,6 +473,7 @@ public class FoalSelectPartner : MonoBehaviour {
 	void OnNotConfirmEnterCage()
 	{
 		ScriptBackButtonManager.Remove("ConfirmMature");
+		ScriptBackButtonManager.AddBackFunction("Foal",OnBackFunction);
 		OnBlurOff();
 	}
 
@@ -557,8 +556,8 @@ public class FoalSelectPartner : MonoBehaviour {
 
     #region Generate horse's name
     /// <summary>
-    /// The loading overlay stays up until the name arrives. On an error or null data, the callback
-    /// ends the fade and prolong only on success.
+    /// The loading overlay stays up until the reply arrives. The callback ends the fade and prolong
+    /// whether or not a name came back.
     /// </summary>
     private void OnGenHorseName ()
 	{
@@ -573,10 +572,10 @@ public class FoalSelectPartner : MonoBehaviour {
 		if (string.IsNullOrEmpty(errCode) && data != null)
 		{
 			nameInput.value = data["horse_name"].ToString();
-
-			AutoFade.StartFadeOut();
-			LoadingManager.Instance.StopProlong();			
 		}
+
+		AutoFade.StartFadeOut();
+		LoadingManager.Instance.StopProlong();
 	}
 	#endregion
 
