@@ -71,8 +71,7 @@ public class FriendPanelManager : ScriptPagingPanelBase
 				grid.transform.GetChild(i).GetComponent<ScriptFriendItemManager>().btnRemoveFriend.onClick.Clear();
 				grid.transform.GetChild(i).GetComponent<ScriptFriendItemManager>().btnViewFarmFriend.onClick.Clear();
 				grid.transform.GetChild(i).GetComponent<ScriptFriendItemManager>().btnRemoveFriend.onClick.Add(item_declineRequest);
-                // btnItemFriend is not cleared first, so each call adds one more view handler to
-                // it.
+                grid.transform.GetChild(i).GetComponent<ScriptFriendItemManager>().btnItemFriend.onClick.Clear();
                 grid.transform.GetChild(i).GetComponent<ScriptFriendItemManager>().btnItemFriend.onClick.Add(item_viewFarmFriend);
                 grid.transform.GetChild(i).GetComponent<ScriptFriendItemManager>().btnViewFarmFriend.onClick.Add(item_viewFarmFriend);
 			} else {
@@ -253,6 +252,11 @@ public class FriendPanelManager : ScriptPagingPanelBase
 	{
 		#region Push Data Into List
 		// Entries already in the list are skipped, so loading twice does not duplicate friends.
+		if (data == null)
+		{
+			ScriptBackButtonManager.isLocked = false;
+			return;
+		}
 		if (data["data"] is IList)
 		{
 			List<FriendEntity> newEntities = Utils.GetList<FriendEntity>(data["data"] as IList);
