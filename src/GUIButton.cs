@@ -66,6 +66,14 @@ public class GUIButton : MonoBehaviour
         }
     }
     
+    void OnEnable()
+    {
+        if (isPopup)
+        {
+			GUIButton._isPopupAppear = true;
+        }
+    }
+
     void OnDisable()
     {
         if (isPopup)
@@ -203,6 +211,10 @@ public class GUIButton : MonoBehaviour
             if (Time.realtimeSinceStartup - _lastPressTime > durationThreshold)
             {
                 isLongPress = true;
+                if (!enableAction())
+                {
+                    return;
+                }
                 EventDelegate.Execute(onLongPress);
                 OnLongPress();
             }
