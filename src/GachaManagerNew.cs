@@ -427,8 +427,8 @@ public class GachaManagerNew : MonoBehaviour
             listGacha = gachas.gachas;
 
             // Find gacha status in pending
+            _penddingTime = false;
             if (listGacha != null && listGacha.Count > 0) {
-                _penddingTime = false;
                 // break only leaves the inner loop. A later gacha that also has a pending set
                 // overwrites the values found earlier.
                 for (int i = 0; i < listGacha.Count; i++) {
