@@ -147,6 +147,7 @@ public class GachaRecommend : MonoBehaviour {
 			if (currentHorseIndex >= recommendHorses.Count) {
 				currentHorseIndex = 0;
 			}
+			LoadHorse(currentHorseIndex);
 
 		} else if (direction == FingerGestures.SwipeDirection.RIGHT) {
 			currentHorseIndex--;
@@ -154,6 +155,7 @@ public class GachaRecommend : MonoBehaviour {
 			if (currentHorseIndex < 0) {
 				currentHorseIndex = recommendHorses.Count - 1;
 			}
+			LoadHorse(currentHorseIndex);
 		}
 	}
 
