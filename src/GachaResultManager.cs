@@ -52,9 +52,9 @@ public class GachaResultManager : MonoBehaviour
 
         lblHorseColor.text = horse.color + string.Empty;
 
-        // Race and win counts are joined with no separator, so 12 and 3 show as "123".
-        lblKO.text = horse.race_count + string.Empty +
-                    horse.win_count;
+        // 12 races and 3 wins show as "12戦3勝".
+        lblKO.text = horse.race_count + TextDefine.TEXT_All_TIME +
+                    horse.win_count + TextDefine.TEXT_WIN;
 
         if (horse.g1_track == true)
         {
