@@ -208,6 +208,7 @@ public class GachaResultManagerNew : MonoBehaviour
 		GachaManagerNew.Instance.GetMainMenuObject.SetActive (false);
 		GachaManagerNew.Instance.GethorseAvatarResult.gameObject.SetActive (true);
 
+		currentIndex = 1;
 		ChangeView (0);
 
 		listHorseNew.SetActive (true);
@@ -249,10 +250,10 @@ public class GachaResultManagerNew : MonoBehaviour
 	{
         SoundList.stopAll();
 		HideAllRarityBackground ();
-		// Rarity is one-based: rarity r uses background r-1. Zero, negative values, or values at
-		// or past the array length fall back to the first background. With 5 backgrounds, rarity 5
-		// also falls back, so the last entry is never used.
-		if (rarity < rarityBackgrounds.Length && rarity > 0) {
+		// Rarity is one-based: rarity r uses background r-1. Zero, negative values, or values
+		// past the array length fall back to the first background. With 5 backgrounds, rarity 5
+		// uses the last entry.
+		if (rarity <= rarityBackgrounds.Length && rarity > 0) {
 			rarityBackgrounds[rarity - 1].SetActive(true);
 		} else {
 			rarityBackgrounds[0].SetActive(true);
@@ -466,7 +467,7 @@ public class GachaResultManagerNew : MonoBehaviour
 		
 		// Waits one frame after activation so the Animator is live before Play is called on it.
 		yield return null;
-		iconAnim.Play("IconOmake", 1 << iconAnim.gameObject.layer);
+		iconAnim.Play("IconOmake", -1);
 		yield return new WaitForSeconds(AnimationIconTime);
 		iconAnim.enabled = false;
 		
