@@ -310,8 +310,8 @@ public class GameModel
     protected void GetItemBonus(IDictionary info)
     {
 
-        // Reward lists are static and only replaced when their key is present; otherwise the
-        // previous race's lists stay.
+        // The boss reward list is static and only replaced when its key is present; otherwise the
+        // previous race's list stays. The race reward list is emptied when its key is absent.
         if (info.Contains("won_boss_bonus"))
         {
             listBossReward = Utils.GetList<AfterRaceItemEntity>(info["won_boss_bonus"] as IList);
@@ -319,6 +319,10 @@ public class GameModel
         if (info.Contains("first_won_bonus"))
         {
             listRaceReward = Utils.GetList<AfterRaceItemEntity>(info["first_won_bonus"] as IList);
+        }
+        else
+        {
+            listRaceReward = new List<AfterRaceItemEntity>();
         }
 
         int telopBonus;
