@@ -244,7 +244,8 @@ class ShellGenerate : GenerateStrategy
         {
             string[] parts = source.Split(' ');
             // Only the first two space-separated parts are used.
-            SpawnObject(parts[0], Vector3.one, 0, 0, ref top);
+            if (alignment != IText.Alignment.right)
+                SpawnObject(parts[0], Vector3.one, 0, 0, ref top);
             if (parts[1].IndexOf("/") < 0)//chi gom so ko /
             {
                 SpawnObject(parts[1], Vector3.one, 0, 0, ref top);
@@ -253,6 +254,11 @@ class ShellGenerate : GenerateStrategy
             // contain a slash or arr[1] is out of range.
             string[] parts2 = parts[1].Split('/');
             GenSplashTemplate(parts2, new Vector3(0.65f, 0.65f, 0.65f), -0.35f, 0.2f, top);
+            if (alignment == IText.Alignment.right)
+            {
+                top = transform.GetChild(transform.childCount - 1).GetComponent<SpriteRenderer>();
+                SpawnObject(parts[0], Vector3.one, 0.2f, 0, ref top);
+            }
         }
         else
         {
@@ -267,6 +273,14 @@ class ShellGenerate : GenerateStrategy
 
     void GenSplashTemplate(string[] arr, Vector3 localScale, float leftSpace, float topSpace, SpriteRenderer preSibling)
     {
+        // Right alignment lays the parts leftward, so the denominator comes first.
+        if (alignment == IText.Alignment.right)
+        {
+            SpawnObject(arr[1], localScale, preSibling == null ? 0 : 0.2f, -topSpace, ref preSibling);
+            SpawnObject("/", Vector3.one, leftSpace * 1.5f, 0, ref preSibling);
+            SpawnObject(arr[0], localScale, leftSpace, topSpace, ref preSibling);
+            return;
+        }
         // The numerator is raised by topSpace and, when it follows earlier glyphs, gapped by 0.2.
         SpawnObject(arr[0], localScale, preSibling == null ? 0 : 0.2f, topSpace, ref preSibling);
         // The slash has scale 2, pulled back by leftSpace so it overlaps the numerator.
@@ -303,7 +317,7 @@ class ShellGenerate : GenerateStrategy
             }
             else
             {
-                sprite.transform.localPosition = Vector3.zero;
+                sprite.transform.localPosition = new Vector3(0, topSpace, 0);
                 preSibling = sprite;
             }
         }
