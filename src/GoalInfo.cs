@@ -146,13 +146,16 @@ public class GoalInfo : MonoBehaviour
             txtTotalTime.text = _horse.goal_time;
         }
 
-        // Unlike the block above, these lines do not check selectedRace for null.
-        txtGround1.text = DataManager.selectedRace.print_ground_image;
-        txtGround2.text = DataManager.selectedRace.print_dirt_ground_image;
+        // The ground texts and textures are set only when a race is selected.
+        if (DataManager.selectedRace != null)
+        {
+            txtGround1.text = DataManager.selectedRace.print_ground_image;
+            txtGround2.text = DataManager.selectedRace.print_dirt_ground_image;
 
-        // Each surface texture shows only when its ground text is not empty.
-        turf_tex.SetActive(!string.IsNullOrEmpty(DataManager.selectedRace.print_ground_image));
-        dirt_tex.SetActive(!string.IsNullOrEmpty(DataManager.selectedRace.print_dirt_ground_image));
+            // Each surface texture shows only when its ground text is not empty.
+            turf_tex.SetActive(!string.IsNullOrEmpty(DataManager.selectedRace.print_ground_image));
+            dirt_tex.SetActive(!string.IsNullOrEmpty(DataManager.selectedRace.print_dirt_ground_image));
+        }
 
         // Results are filled in but stay hidden until ShowResult(true).
         ShowResult(false);
