@@ -38,7 +38,7 @@ public class HelpTipPopup : MonoBehaviour
 		}
 	}
 
-	private void Start()
+	private void Awake()
 	{
 		HelpTipPopup.instance = this;
 		this.hideButton.onClick = new Action(this.Hide);
