@@ -112,6 +112,8 @@ public class HistoryItem : MonoBehaviour
 		lblName.text = string.Empty;
 		lblDate.text = string.Empty;
 		rankSprite.spriteName = string.Empty;
+		rankSprite.gameObject.SetActive (false);
+		imageItem.mainTexture = null;
 		Array.ForEach (listStar, p => {
 			p.gameObject.SetActive (false);		
 		});
