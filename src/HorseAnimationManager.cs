@@ -112,7 +112,7 @@ public class HorseAnimationManager : MonoBehaviour {
 		string value = maskColors[maskIndex].value;
 		maskColorIndices[maskIndex] = int.Parse(value)-1;
 		HorseObject current = currentHorse.GetComponent<HorseObject>();
-		current.UpdateShadowRoll(maskIndex,maskIndex,maskIndex);
+		current.UpdateShadowRoll(maskColorIndices[0],maskColorIndices[1],maskColorIndices[2]);
 	}
 	void OnChangeColor()
 	{
