@@ -410,14 +410,14 @@ public class HorseAutoTrainingItem : MonoBehaviour
 		NextStep(State.Step3_Skill);
 	}
 
-	private void OnChangeCondition(int value)
+	private void OnChangeCondition(float value)
 	{
-		numberCondition.setNumber(value);
+		numberCondition.setNumber(Mathf.RoundToInt(value));
 	}
 
-	private void OnChangeTired(int value)
+	private void OnChangeTired(float value)
 	{
-		numberTired.setNumber(value);
+		numberTired.setNumber(Mathf.RoundToInt(value));
 	}
 	
 	/// <summary>
