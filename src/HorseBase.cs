@@ -835,7 +835,7 @@ public class HorseBase
 
         var posOnPath = PathManager.pathMain.GetPointOnPath(horseMovingDistance / DataManager.raceDistance);
         Forward = PathManager.pathMain.GetPointOnPath(horseMovingDistance / DataManager.raceDistance + 0.005f) - posOnPath;
-        posOnPath += horseObject.transform.right * offsetRight;
+        posOnPath += horseObject.transform.right * (focusLeft ? offsetRight : -offsetRight);
         Position = posOnPath;
 
         animationState = HorseAnimationState.run_normal_high;
