@@ -214,6 +214,8 @@ public class HorseBasicInfoTab : MonoBehaviour {
 			}
 
 			horseCatchCopyPlate.spriteName = "plate_title_rare_"+ horseData.RankSpriteWithOutCardType;
+			lblHorseCatchCopy.enabled = true;
+			horseCatchCopyPlate.enabled = true;
 			// Catchphrase takes precedence over trophy. A catchphrase is shown only for
 			// BLOOD_RETIRE and a trophy only for RETIRE. For other types the label keeps its
 			// earlier text while the plate stays enabled.
@@ -233,8 +235,7 @@ public class HorseBasicInfoTab : MonoBehaviour {
 			}
 			else
 			{
-				// The plate is hidden only when both catchphrase and trophy are empty, and nothing
-				// here enables it again.
+				// The plate is hidden only when both catchphrase and trophy are empty.
 				lblHorseCatchCopy.enabled = false;
 				horseCatchCopyPlate.enabled = false;
 			}
@@ -283,10 +284,10 @@ public class HorseBasicInfoTab : MonoBehaviour {
 			}
 			if(horseData.horseSkills.Count > 0)
 			{
-				// The skill slots are indexed directly by skill position, so a horse with more
-				// skills than listSkillObj entries throws IndexOutOfRange. All slots are disabled
+				// The skill slots are indexed directly by skill position; skills beyond the
+				// listSkillObj entries are not shown. All slots are disabled
 				// first so that unused slots stay blank.
-				for(int i = 0; i < horseData.horseSkills.Count; i++)
+				for(int i = 0; i < horseData.horseSkills.Count && i < listSkillObj.Length; i++)
 				{
 					listSkillObj[i].SetSkillData(horseData.horseSkills[i],false);
 				}
