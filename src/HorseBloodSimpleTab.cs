@@ -158,7 +158,10 @@ public class HorseBloodSimpleTab : MonoBehaviour
 			DataManager.SetInBreedData(contentBreedObj, horseBloodData);
 			// Real horses hide the whole theory block instead of filling the theory list.
 			if(!DataManager.selectedHorse.real_horse)
+			{
+				TheoryObj.SetActive(true);
 				DataManager.SetTheory(listTheoryObj, horseBloodData);
+			}
 			else
 				TheoryObj.SetActive(false);
 
