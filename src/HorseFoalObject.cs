@@ -4,15 +4,15 @@ public class HorseFoalObject : HorseObjectBase
 {
     /// <summary>
     /// Decals fill slots from _DecalTex3; back-leg textures only apply while index is below 2,
-    /// which holds only when no front-leg texture was set.
+    /// which holds while fewer than two leg textures have been set.
     /// </summary>
     public override void UpdateLegPattern(int footFL, int footFR, int footBL, int footBR)
     {
         if (horse == null) return;
         Debug.Log("test foal");
         int max = 2;
-        int index = 2;
-        int offset = 1;
+        int index = 0;
+        int offset = 3;
         Material mat = horse.materials[1];
         if (footFL > 0)
         {
