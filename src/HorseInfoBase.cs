@@ -668,6 +668,14 @@ public class HorseInfoBase : MonoBehaviour
 	/// </summary>
 	private void OnLockHorse(string error, string message, DataRow data)
 	{
+		if (!string.IsNullOrEmpty(error) || data == null)
+		{
+			is_Lock = !is_Lock;
+			btSell.SetEnable(!is_Lock);
+			objLock.SetActive(is_Lock);
+			objUnlock.SetActive(!is_Lock);
+			return;
+		}
 		HorseEntity lockHorse = (HorseEntity)data;
 		DataManager.selectedHorse.lock_temp = lockHorse.lock_temp;
 
