@@ -1346,8 +1346,9 @@ public class HorseInfoItemManager : GUIButton
     }
 
     /// <summary>
-    /// Hides every page, then shows the chosen ones in list order, each 150 units below the
-    /// previous one. This matches the y step that OnSwipeInfoButtonPress uses to scroll the panel.
+    /// Hides every page, then places the chosen ones in list order, each 150 units below the
+    /// previous one, and shows the first of them. This matches the y step that
+    /// OnSwipeInfoButtonPress uses to scroll the panel and show the next page.
     /// Each index must be within infoPages, or it throws.
     /// </summary>
     public void SelectDisplayingInfoPages(int[] pageIndices)
@@ -1367,11 +1368,10 @@ public class HorseInfoItemManager : GUIButton
             infoPages[pageIndices[i]].SetActive(true);
         }
         
-        // This loop hides infoPages by raw position 1..n-1, not by pageIndices[i]. So which pages
-        // stay visible depends on the order of infoPages as well as on the chosen indices.
+        // This loop hides every chosen page after the first, so only pageIndices[0] stays visible.
         for (int i = 1; i < pageIndices.Length; ++i)
         {
-            infoPages[i].SetActive(false);
+            infoPages[pageIndices[i]].SetActive(false);
         }
     }
 
