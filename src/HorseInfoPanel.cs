@@ -401,6 +401,10 @@ public class HorseInfoPanel : MonoBehaviour
                         this.lblRaceNextValue.text = TextDefine.LABEL_RACE_THIS_WEEK;
                     }
                 }
+                else if (lblRaceNextValue != null)
+                {
+                    this.lblRaceNextValue.text = TextDefine.LABEL_NO_VALUE;
+                }
 
                 Debug.Log("DataManager.selectedHorse.pasturage_week==" + horseData.name);
 
@@ -438,7 +442,7 @@ public class HorseInfoPanel : MonoBehaviour
     {
         // Race details are fetched only on the Stables scene and only when the horse has a
         // registered race.
-        if (this.horseData.raceRegistered != null && Application.loadedLevelName == "Stables")
+        if (this.horseData != null && this.horseData.raceRegistered != null && Application.loadedLevelName == "Stables")
         {
             LoadingManager.SetCustomBlackness(0f);
             ModuleHandler.API.Race.GetRaceInfo(this.horseData.raceRegistered.race_id, DataManager.selectedHorse.horse_id,
