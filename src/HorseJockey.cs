@@ -148,15 +148,18 @@ public class HorseJockey : HorseObjectBase
 	}
 
 	/// <summary>
-	/// Unlike the tack above, the index is not range-checked, so a negative value or one at or past
-	/// the BASE_COLORS length throws even when the mask is hidden.
+	/// Like the tack above, a negative value or one at or past the BASE_COLORS length keeps the
+	/// previous color.
 	/// </summary>
 	protected virtual void UpdateMask (int mask_pattern)
 	{
 		if (mask != null)
 		{
 			mask.gameObject.SetActive (mask_pattern != 0);
-			mask.material.color = Define.BASE_COLORS [mask_pattern];
+			if (mask_pattern >= 0 && mask_pattern < Define.BASE_COLORS.Length)
+			{
+				mask.material.color = Define.BASE_COLORS [mask_pattern];
+			}
 		}
 	}
 
@@ -165,7 +168,10 @@ public class HorseJockey : HorseObjectBase
 		if (ear != null)
 		{
 			ear.gameObject.SetActive (mask_pattern != 0);
-			ear.material.color = Define.BASE_COLORS [mask_pattern];
+			if (mask_pattern >= 0 && mask_pattern < Define.BASE_COLORS.Length)
+			{
+				ear.material.color = Define.BASE_COLORS [mask_pattern];
+			}
 		}
 	}
 
@@ -322,7 +328,10 @@ public class HorseJockey : HorseObjectBase
 		}
 
 		LoadSaddle ("Textures/BackCotton/" + bg_name);
-		SetNumberColor (color_number);
+		if (saddle != null)
+		{
+			SetNumberColor (color_number);
+		}
 	}
 
 	protected void ApplyUpdateBackCottonInTrainning (AgeEntity age)
