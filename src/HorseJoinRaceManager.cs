@@ -252,9 +252,12 @@ public class HorseJoinRaceManager : GUIButton
         }
         else
         {
-            // In the battle view, the current tactic becomes the shared DataManager.onChooseTactic
-            // each time the row is shown.
-            DataManager.onChooseTactic = this.tactic;
+            // In the battle view, the player's own horse's tactic becomes the shared
+            // DataManager.onChooseTactic each time its row is shown.
+            if (horseData.is_my_horse)
+            {
+                DataManager.onChooseTactic = this.tactic;
+            }
         }
     }
 
