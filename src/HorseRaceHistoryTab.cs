@@ -91,7 +91,7 @@ public class HorseRaceHistoryTab : MonoBehaviour
     private UIScrollView scrollViewOfListRace;
 
     /// <summary>
-    /// Becomes true after the first successful detail fetch, and is never reset. Later opens reuse
+    /// Becomes true after a successful detail fetch, and is reset when new history data is set. Later opens reuse
     /// the rows already built and do not send a request again.
     /// </summary>
     private bool isRequestMore = false;
@@ -109,6 +109,7 @@ public class HorseRaceHistoryTab : MonoBehaviour
     {
         // Marked as requested even when the data passed in is null.
         isRequest = true;
+        isRequestMore = false;
         horseRaceHistoryData = pHorseRaceHistoryData;
 
         // Placeholders first, so a null history leaves every cell showing the no-value text and
