@@ -78,7 +78,7 @@ public class HorseRetire : HorseJockey
             return;
 
         //モデルを進める。
-        transform.Translate(-transform.right * Time.deltaTime * speed);
+        transform.Translate(-transform.right * Time.deltaTime * speed, Space.World);
 
         //ステートに合わせて個別で処理を行う。
         timeAnimation -= Time.deltaTime;
@@ -174,7 +174,7 @@ public class HorseRetire : HorseJockey
     public void DesTroyStaff()
     {
         if (staff != null)
-            DestroyImmediate(staff);
+            DestroyImmediate(staff.gameObject);
     }
 
     public bool IsMoving
