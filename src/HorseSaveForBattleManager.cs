@@ -94,6 +94,8 @@ public class HorseSaveForBattleManager : MonoBehaviour
 		else
 		{
 			isEmpty = false;
+			transform.GetChild(0).gameObject.SetActive(false);
+			transform.GetChild(1).gameObject.SetActive(true);
 			// A sex value other than 1 or 2 leaves the previous text in place.
 			if (horseData.sex == 2)
 			{
