@@ -403,8 +403,9 @@ public class HorseSaveInfoItem : GUIButton
         // The remaining race count badge appears only in the official race create and register
         // modes.
         if (badgetNumerJoinRace != null)
-            badgetNumerJoinRace.SetActive(BattleRaceTopView.Instance.onChooseMode == BattleRaceTopView.ON_MODE.CREATE_OFFICIAL_RACE ||
-                BattleRaceTopView.Instance.onChooseMode == BattleRaceTopView.ON_MODE.REGISTER_OFFICIAL_RACE);
+            badgetNumerJoinRace.SetActive(BattleRaceTopView.Instance != null &&
+                (BattleRaceTopView.Instance.onChooseMode == BattleRaceTopView.ON_MODE.CREATE_OFFICIAL_RACE ||
+                BattleRaceTopView.Instance.onChooseMode == BattleRaceTopView.ON_MODE.REGISTER_OFFICIAL_RACE));
 
         if (lblNumberJoinRace != null)
             lblNumberJoinRace.text = horseSaveData.remain_race.ToString();
