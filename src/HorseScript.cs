@@ -255,7 +255,7 @@ public class HorseScript : HorseObjectBase
     {
         get
         {
-            return data.name;
+            return data.user_nickname;
         }
     }
 
