@@ -85,7 +85,7 @@ public class HorseSkillManager : DialogDescriptionItem
         gameObject.SetActive(true);
         // Level widgets are shown only for an open skill; the empty placeholder is shown only for
         // a closed one.
-        levelTitleObj.gameObject.SetActive(skillData.open);
+        if (levelTitleObj != null) levelTitleObj.gameObject.SetActive(skillData.open);
         lblSkillLevel.gameObject.SetActive(skillData.open);
         emptySkillObject.SetActive(!skillData.open);
 
