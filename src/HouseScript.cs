@@ -595,7 +595,7 @@ public class HouseScript : DragObject {
             // stays over the same area; 2 by 2 needs no move.
             if (squareSize.x > squareSize.y)
             {
-                if (squareSize.x == 3)
+                if (squareSize.x == 3 && updatePos)
                 {
                     // Pos.x++,pos.y--
                     data.facility_x++;
