@@ -114,7 +114,7 @@ public class HttpSSLRequest : IHttp
                 {
                     if (callback != null)
                     {
-                        callback(e.Error == null, e.Error == null ? string.Empty : e.Error.Message, e.Result);
+                        callback(e.Error == null, e.Error == null ? string.Empty : e.Error.Message, e.Error == null ? e.Result : null);
                     }
                     web.Dispose();
                 });
@@ -129,7 +129,7 @@ public class HttpSSLRequest : IHttp
         TrustAllCertificatePolicy ssl = new TrustAllCertificatePolicy();
         ServicePointManager.ServerCertificateValidationCallback = ssl.RemoteCertificateValidationCallback;
 
-        // Form body of key=value pairs joined by "&", using each value's ToString() text, encoded
+        // Form body of key=value pairs joined by "&", using each value's escaped ToString() text, encoded
         // as ASCII. For example, {a:1, b:2} gives "a=1&b=2".
         string postForm = string.Empty;
         int index = 0;
@@ -139,11 +139,11 @@ public class HttpSSLRequest : IHttp
             {
                 if (index == 0)
                 {
-                    postForm = string.Format("{0}={1}", key, postData[key].ToString());
+                    postForm = string.Format("{0}={1}", key, Uri.EscapeDataString(postData[key].ToString()));
                 }
                 else
                 {
-                    postForm += string.Format("&{0}={1}", key, postData[key].ToString());
+                    postForm += string.Format("&{0}={1}", key, Uri.EscapeDataString(postData[key].ToString()));
                 }
                 index++;
             }
