@@ -49,9 +49,10 @@ public class IMove : MonoBehaviour
             }
             else
             {
-                // When repeatable, the mover stays set but no longer moves once past the end, as
-                // movingDistance keeps growing.
+                // When repeatable, the mover stays set and movingDistance restarts so the path
+                // repeats.
                 if (!repeatable) mover = null;
+                else movingDistance = 0;
             }
         }
     }
@@ -77,6 +78,7 @@ public class IMove : MonoBehaviour
     /// </summary>
     public void Stop()
     {
+        StopAllCoroutines();
         mover = null;
     }
 
