@@ -149,7 +149,7 @@ public class IntroManager : MonoBehaviour
     {
         btnStart.SetActive(is_display);
         btnDataTakeOver.SetActive(is_display);
-        btnGuest.SetActive(is_display);
+        btnGuest.SetActive(is_display && Debug.isDebugBuild);
         btnClearCache.SetActive(is_display);
     }
 
