@@ -71,10 +71,11 @@ public class ItemForHorseObjectManager : GUIButton
 	
 	/// <summary>
 	/// Shows the no-item state; inactiveBackground is required here, unlike in SetValue. itemData
-	/// is left unchanged, so a previously set active item still responds to presses.
+	/// is cleared, so pressing the empty slot passes no item on.
 	/// </summary>
 	public void SetEmptyItem()
 	{
+		itemData = null;
 		if (emptyItemBackground != null) emptyItemBackground.SetActive(true);
 		inactiveBackground.SetActive(true);
 		
