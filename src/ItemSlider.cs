@@ -25,11 +25,11 @@ public class ItemSlider : MonoBehaviour
 		timeCount += Time.deltaTime;
 		timeRepeat -= Time.deltaTime;
 		
-		// Repeats only while checked and after a positive interval is applied; the reset reads the
-		// input text again.
+		// Repeats only while checked and after a positive interval is applied; the reset uses the
+		// applied interval.
 		if ( check.value && baseTimeRepeat > 0.0f && timeRepeat <= 0.0f )
 		{
-			timeRepeat = float.Parse(inputInterval.value);
+			timeRepeat = baseTimeRepeat;
 		}
 		
 	}
@@ -42,7 +42,7 @@ public class ItemSlider : MonoBehaviour
 	
 	public void Apply ()
 	{
-		// An unparsable interval leaves the timers unchanged.
+		// An unparsable interval sets the applied interval to 0, which stops the repeat.
 		if(float.TryParse(inputInterval.value, out baseTimeRepeat))
 		{
 			timeRepeat = baseTimeRepeat;
