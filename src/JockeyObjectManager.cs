@@ -170,8 +170,8 @@ public class JockeyObjectManager : GUIButton
 
         lblRideCount.text = jockeyData.use_count + "";
 
-        // Reads jockeySkill[0] without a count check, so the list must hold at least one element.
-        JockeySkill1.SetData(jockeyData.jockeySkill[0] != null ? jockeyData.jockeySkill[0].name : TextDefine.LABEL_NO_DATA, (jockeyData.jockeySkill[0] != null ? jockeyData.jockeySkill[0].level.ToString() : "-"));
+        // Shows no data when the skill list is empty or its first entry is null.
+        JockeySkill1.SetData(jockeyData.jockeySkill.Count > 0 && jockeyData.jockeySkill[0] != null ? jockeyData.jockeySkill[0].name : TextDefine.LABEL_NO_DATA, (jockeyData.jockeySkill.Count > 0 && jockeyData.jockeySkill[0] != null ? jockeyData.jockeySkill[0].level.ToString() : "-"));
 
         // listSkill must have at least as many slots as jockeySkill has entries; a level of 0 or
         // less shows as "-".
