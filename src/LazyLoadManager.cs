@@ -10,7 +10,7 @@ public class LazyLoadManager : MonoBehaviour
 	public Transform prefab;
 	public int number = 5;
 	
-	private int counter = 1;
+	private int counter = 0;
 	
 	void Start () 
 	{
@@ -34,8 +34,8 @@ public class LazyLoadManager : MonoBehaviour
 	
 	public void MoveTopToBottom()
 	{
-		// Starts at child 1, so child 0 is never hidden; counter grows without bound and GetChild
-		// throws once it reaches the child count.
+		// Hides the items from child 0 down, one a call, and adds a new item at the bottom, so the
+		// grid must start with at least one child.
 		Transform currentTransform = grid.transform.GetChild(counter);
 		currentTransform.gameObject.SetActive(false);
 		counter++;
