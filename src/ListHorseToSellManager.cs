@@ -292,8 +292,8 @@ public class ListHorseToSellManager : MonoBehaviour
     }
 
 	/// <summary>
-	/// Guards against a double tap sending two sell requests. The flag is cleared only when a sale
-	/// response succeeds.
+	/// Guards against a double tap sending two sell requests. The flag is cleared when a sale
+	/// response arrives.
 	/// </summary>
 	private void SellListHorse()
 	{
@@ -373,6 +373,7 @@ public class ListHorseToSellManager : MonoBehaviour
         else
         {
             Debug.Log("Sell horse false, error: " + errorCode);
+            isSellPress = false;
         }
     }
 
