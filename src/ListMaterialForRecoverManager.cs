@@ -205,12 +205,12 @@ public class ListMaterialForRecoverManager : MonoBehaviour
 					RarityUpgradeManager.Instance.GetHorseBase.user_card_id, 
 					Utils.EncodeSafeBase64(RarityUpgradeManager.Instance.GetJsonData), 
 					CardCombinationRariry);
-                break;
+                return;
             default:
                 break;
         }
-        // Hide runs right away and returns the upgrade or recovery manager to material selection,
-        // before the server has answered.
+        // Hide returns the recovery manager to material selection; the rarity upgrade hides in
+        // its callback instead.
         Hide();
     }
 
@@ -218,10 +218,10 @@ public class ListMaterialForRecoverManager : MonoBehaviour
     {
         if (string.IsNullOrEmpty(errorCode))
         {
-            RarityUpAnimationManager.Instance.ShowEffectRarityUpgrade();
             // The popup is hidden only on success. On error, the only action is releasing the
             // touch block.
-            gameObject.SetActive(false);
+            Hide();
+            RarityUpAnimationManager.Instance.ShowEffectRarityUpgrade();
         }
         if (null != blockFinger)
         {
