@@ -200,7 +200,8 @@ public class LoginStampPanelManager : FENVELIX.Singleton<LoginStampPanelManager>
     /// </summary>
     public void LoadLoginStampDataWithoutAnimation(LoginStampEntity data, System.Action callback)
     {
-        completedLoginstampCallback = callback;
+        if (callback != null)
+            completedLoginstampCallback = callback;
 
         if (data != null && data.active )
         {
@@ -379,7 +380,7 @@ public class LoginStampPanelManager : FENVELIX.Singleton<LoginStampPanelManager>
     {
         if (isLoadingLoginStampAnimation)
             return;
-        ViewLoginStamp((int)viewRankType, false,null);
+        ViewLoginStamp((int)viewRankType, false, callback);
     }
 
     public void ClickNextButton()
@@ -444,13 +445,17 @@ public class LoginStampPanelManager : FENVELIX.Singleton<LoginStampPanelManager>
     #region callback api
 
     /// <summary>
-    /// On error nothing happens and the current view stays.
+    /// On error the current view stays; a panel still hidden from the first load is closed.
     /// </summary>
     void CallbackViewLoginStamp(string errCode, string errMessage, DataRow data)
     {
         if (string.IsNullOrEmpty(errCode))
         {
             LoadLoginStampDataWithoutAnimation( data as LoginStampEntity , null );
+        }
+        else if (GetComponent<UIPanel>().alpha == 0)
+        {
+            Hide();
         }
     }
 
