@@ -486,13 +486,13 @@ public class MatingManagar_New : MonoBehaviour
             // used horse is not preselected the next time the screen opens.
             DataManager.selectedHorse = null;
             this.horseListPanel.horseSeleted = null;
-            // If the confirm call fails, only a log line is written. Back stays locked and the
-            // overlay stays up.
             this.ProductionConnect();
         }
         else
         {
             Debug.Log("Error : " + errorCode);
+            ScriptBackButtonManager.isLocked = false;
+            this.bgLock.gameObject.SetActive(false);
         }
     }
 
@@ -1789,6 +1789,7 @@ this.simulationMatingEntity.cardGachaInfo.rarity_choose.ToString(), new Delegate
                 this.parentListHorseFemale.repositionNow = true;
                 this.nameFemale = DataManager.SelectHorseFemale.name;
                 this.horseFemaleId = DataManager.SelectHorseFemale.user_card_id;
+                this.bgDefaultF.gameObject.SetActive(false);
                 this.bloodFemaleName = DataManager.SelectHorseFemale.bloodname;
                 this.DisableButtonArrow();
                 this.horsemFemale.gameObject.SetActive(true);
