@@ -255,6 +255,7 @@ public class MediaPlayerWrapper : MonoBehaviour
 			return;
 		}
 
+		_isEnd = true;
 		if( onEnd != null ){
 			_isEnd = true;	
 			onEnd();
