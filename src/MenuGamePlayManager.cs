@@ -330,22 +330,32 @@ public class MenuGamePlayManager : MonoBehaviour {
 			yield return new WaitForFixedUpdate();
 		}
 		// Which setting each switch drives comes from these branches, not from the field names.
-		if (sender.Equals(chkName))
+		if (sender.Equals(chkName)) {
+			ShowHorseName = sender.Value;
 			HorseNameManager.Instance.Enable(sender.Value);
+		}
 		else if(sender.Equals(chk2)) {
+			ShowIconHorse = sender.Value;
+			HorseIconManager.Instance.ShowIcon(sender.Value);
+        }
+        else if (sender.Equals(chk3)) {
+			ShowCommentaries = sender.Value;
+			CommentaryManager.Instance.Show(sender.Value);
+		}
+		else if (sender.Equals(chk4)) {
+			ShowRaceInfo = sender.Value;
+			RaceInfoInGamePlayManager.Instance.Show(sender.Value);
+		}
+        else if (sender.Equals(chk5)) {
             ShowHeadPoint = sender.Value;            
             GameBase.Instance.ShowHorseHeadPoint(ShowHeadPoint);
-        }
-        else if (sender.Equals(chk3))
-			HorseIconManager.Instance.ShowIcon(sender.Value);
-		else if (sender.Equals(chk4))
+		}
+        else if (sender.Equals(chk6)) {
+			ShowMap = sender.Value;
 			RadaManager.Instance.ShowMap(sender.Value);
-        else if (sender.Equals(chk5))
-			CommentaryManager.Instance.Show(sender.Value);
-        else if (sender.Equals(chk6))
-			ShowDistanceRemain = sender.Value;
+		}
 		else if (sender.Equals(chk7))
-			RaceInfoInGamePlayManager.Instance.Show(sender.Value);
+			ShowDistanceRemain = sender.Value;
 		else if (sender.Equals(chk8)) {
 			EnableScreenRecord = sender.Value;
 			RaceRecordManager.Instance.SetEnable(EnableScreenRecord);
