@@ -37,7 +37,7 @@ public class MenuItemEntity : DataRow
         {
             // IsDefined is case sensitive and Parse would throw on a null type, so the guard keeps
             // unknown names from throwing.
-            if (Enum.IsDefined(typeof(MenuItemType), type))
+            if (type != null && Enum.IsDefined(typeof(MenuItemType), type))
             {
                 return (MenuItemType)Enum.Parse(typeof(MenuItemType), type);
             }
