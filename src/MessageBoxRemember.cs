@@ -121,11 +121,11 @@ public class MessageBoxRemember : MonoBehaviour {
 			onClickOk();
 		}
 
-		// dict.Add throws on a key that is already present, but Show only opens the box for keys
-		// that are absent or false.
+		// The entry is set by index, because Show also opens the box for keys that are present
+		// with the value false.
 		if (isRemember && !string.IsNullOrEmpty(keyType))
 		{
-            dict.Add(keyType, true);
+            dict[keyType] = true;
 		}
 
 		this.Hide();
