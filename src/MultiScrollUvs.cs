@@ -21,7 +21,7 @@ public class MultiScrollUvs : MonoBehaviour {
 								uvOffset [i].y++;
 						}
 						if (GetComponent<Renderer>().enabled) {
-								GetComponent<Renderer>().materials [i].SetTextureOffset (textureName, uvOffset [i]);
+								GetComponent<Renderer>().materials [materialIndex [i]].SetTextureOffset (textureName, uvOffset [i]);
 						}
 				}
 		}
