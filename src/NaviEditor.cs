@@ -29,10 +29,10 @@ public class NaviEditor : MonoBehaviour {
             if (json["status"] != null && json["status"].ToString() == "success")
             {
                 naviConfig = (IDictionary)json["data"];
-                if (isTest)
+                if (isTest && !string.IsNullOrEmpty(inputParam))
                 {
                     // inputParam is still empty on the first load unless it was set earlier, and
-                    // an empty string has no "|" part, so the nparams[1] lookup fails.
+                    // an empty string has no "|" part, so it is not previewed.
                     ShowNaviserif(inputParam);
                 }
             }
