@@ -514,8 +514,8 @@ public class NaviPatternBase : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Moves the log up only if its first child has content; assumes the last navi object is a
-	/// NaviMessage, since the cast throws otherwise.
+	/// Moves the log up only if its first child has content; the last navi object is moved along
+	/// only when it is a NaviMessage.
 	/// </summary>
 	public virtual void MoveUp() {
 		Transform obj = transform.FindChild("ScrollObj");
@@ -527,7 +527,7 @@ public class NaviPatternBase : MonoBehaviour {
 			{
 				backBtn.gameObject.SetActive(true);
 			}
-			if (naviObjects != null) {
+			if (naviObjects != null && naviObjects.Count > 0 && naviObjects[naviObjects.Count-1] is NaviMessage) {
 				NaviMessage naviMessageObject = (NaviMessage)naviObjects[naviObjects.Count-1];
 				naviMessageObject.AddCenterButtonEvent(new EventDelegate(naviMessageObject.OnBackFromLog));
 				Hashtable tableNaviMessage = iTween.Hash("y", 550, "islocal", true, "time", 0.75f);
