@@ -40,7 +40,11 @@ public class NewsManager : MonoBehaviour {
             LoadNews(newsList);
             MainMenuManager.Instance.UpdateBadgeNumber();
         }
-        // Cleared on error too, so a later drag can retry; currentPage has still been advanced.
+        else
+        {
+            currentPage--;
+        }
+        // Cleared on error too, so a later drag asks for the failed page again.
         isLoading = false;
     }
 
