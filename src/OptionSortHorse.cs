@@ -81,6 +81,7 @@ public class OptionSortHorse:MonoBehaviour {
 		
 	}
 	void CheckChangedDefault(){
+		if(currentSortOption==null) return;
 		bool isDefault = currentSortOption.keyName==entity.sort_default_key;
 		// With no default key set, the first option counts as the default, so index 0 gives sprite
 		// 0.
@@ -105,6 +106,7 @@ public class OptionSortHorse:MonoBehaviour {
 		this.entity = entity;
 		Utils.DestroyAllChilren(gridOfListSort.transform);
 		listOption.Clear();
+		currentSortOption = null;
 		foreach(FilterOptionEntity option in entity.sort_option){
 			if(option.isDefault) currentSortOption = option;
 			listOption.Add(SortOptionButton.CreateOption (gridOfListSort.transform,option,this));
