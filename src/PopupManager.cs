@@ -123,6 +123,8 @@ public class PopupManager
 		if (null != _popup) {
 			if (type == _popup.getPopupType()) {
 				return _popup;
+			} else if (_popup == _inline_popup) {
+				_popup.gameObject.SetActive(false);
 			} else {
 				_popup.close();
 			}
@@ -152,7 +154,12 @@ public class PopupManager
 	public static void dispatchFinishAllPopup(int endCode = 0) {
 		//コインストアから戻ってきた時に画面が暗い状態にならないように修正．
 		if (null != _popup) {
-			_popup.close();
+			if (_popup == _inline_popup) {
+				_popup.gameObject.SetActive(false);
+			} else {
+				_popup.close();
+			}
+			_popup = null;
 		}
 		if (afterClose != null) {
 			afterClose();
