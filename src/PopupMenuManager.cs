@@ -334,7 +334,7 @@ public class PopupMenuManager : MonoBehaviour
                 FENVELIX.Singleton<LoginStampPanelManager>.Instance.ViewLoginStamp(0, true, () => { Instance.Show(); });
                 break;
             default:
-                break;
+                return;
         }
         // The option window opens on top of the menu; every other entry hides the menu and reopens
         // it through its close callback.
