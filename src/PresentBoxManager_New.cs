@@ -602,8 +602,20 @@ public class PresentBoxManager_New : MonoBehaviour
     /// </summary>
     public void CloseEffectUpgradeCard()
     {
-        // Closing the animation early shows the result popup right away and unblocks the buttons.
-        OnEndGetPresentInfo();
+        // Closing the animation early runs the single-gift callback, or shows the result popup in
+        // claim-all mode, right away and unblocks the buttons.
+        if (!isGetAllReceived)
+        {
+            if (GetOnePresentCallback != null)
+            {
+                GetOnePresentCallback();
+                GetOnePresentCallback = null;
+            }
+        }
+        else
+        {
+            OnEndGetPresentInfo();
+        }
         isShowingRarityUp = false;
     }
 
