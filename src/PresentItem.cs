@@ -156,6 +156,7 @@ public class PresentItem : MonoBehaviour
         lblName.text = string.Empty;
         lblDate.text = string.Empty;
         rankSprite.spriteName = string.Empty;
+        imgItem.mainTexture = null;
         System.Array.ForEach(listStar, p => 
         {
             p.gameObject.SetActive(false);
