@@ -471,12 +471,9 @@ public class QuestManager : MonoBehaviour {
                 break; 
         }
 
-        // An existing entry is not replaced, so a limited-list refresh rebuilds the grid from the
-        // list stored first and ignores the new data.
-        if (!dictQuestInfo.ContainsKey(kindQuest))
-        {
-            dictQuestInfo.Add(kindQuest, questList);
-        }
+        // An existing entry is replaced, so a limited-list refresh rebuilds the grid from the
+        // new data.
+        dictQuestInfo[kindQuest] = questList;
         SetListQuestByKind(kindQuest);
     }
 
