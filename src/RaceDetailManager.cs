@@ -68,6 +68,7 @@ public class RaceDetailManager : BeforeRaceManager
     {
         // Race info stays hidden until the detail request returns; a null race leaves it hidden.
         raceInfoObj.SetActive(false);
+        isBattleRaceData = false;
         if(raceData != null)
         {
             this.raceData = raceData;
@@ -220,8 +221,11 @@ public class RaceDetailManager : BeforeRaceManager
             horseJoinRaceManager.isRaceDetailView = true;
             int face = listHorses[i].face;
 			
-            // face indexes listEmotionTexture directly here, so it must be below the texture
-            // count.
+            // Faces beyond the texture list fall back to the last texture, as in the battle list.
+            if (face >= listEmotionTexture.Count)
+            {
+                face = listEmotionTexture.Count - 1;
+            }
             Texture emotionTexture =  listEmotionTexture[face];
             horseJoinRaceManager.SetData(i + 1, listHorses[i], numHorse, emotionTexture, false);
 			
