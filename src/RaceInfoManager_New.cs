@@ -48,7 +48,7 @@ public class RaceInfoManager_New : MonoBehaviour
 	{
         Instance = this;
         // Fade and loading stay held until GetListHosreRace releases them; if the request fails,
-        // they are never released here.
+        // OnGetRace releases them.
         AutoFade.Prolong();                                                         //このステートでは一時的にフェードしたくない
         LoadingManager.SetCustomBlackness(1);
         LoadingManager.Instance.StartProlong();
@@ -81,10 +81,10 @@ public class RaceInfoManager_New : MonoBehaviour
 
         if (race.listPrize != null && race.listPrize.Count > 0)
         {
-            // The first prize is shown blue and the second purple; with exactly one prize,
-            // listPrize[1] throws.
+            // The first prize is shown blue and the second, if present, purple.
             string PrizeString = Utils.SetColor("3366cc", Utils.ConvertMoneyToOkuAndMan(int.Parse(race.listPrize[0].ToString())));
-            PrizeString += Utils.SetColor("9966ff", ("," + Utils.ConvertMoneyToOkuAndMan(int.Parse(race.listPrize[1].ToString()))));
+            if (race.listPrize.Count > 1)
+                PrizeString += Utils.SetColor("9966ff", ("," + Utils.ConvertMoneyToOkuAndMan(int.Parse(race.listPrize[1].ToString()))));
             for (int i = 2; i < race.listPrize.Count; ++i)
             {
                 PrizeString += ("," + Utils.ConvertMoneyToOkuAndMan(int.Parse(race.listPrize[i].ToString())));
@@ -137,6 +137,12 @@ public class RaceInfoManager_New : MonoBehaviour
             this.raceObject.SetRaceData(BeforeRaceData.race);
             GetListHosreRace(BeforeRaceData.listHorses);
             // The hardware back button closes this screen and returns to Stables.
+            ScriptBackButtonManager.AddLowestBackFunction("RaceDetail",CloseRaceDetail);
+        }
+        else
+        {
+            AutoFade.StartFadeOut();
+            LoadingManager.Instance.StopProlong();
             ScriptBackButtonManager.AddLowestBackFunction("RaceDetail",CloseRaceDetail);
         }
     }
@@ -220,8 +226,7 @@ public class RaceInfoManager_New : MonoBehaviour
                                                                     isClickCancelRace = false;
                                                                 })
                                                             );
-            // The yes path never resets the flag, so after a failed cancel request the dialog
-            // cannot be reopened.
+            // The yes path resets the flag only when the cancel request fails.
             isClickCancelRace = true;
         }
     }
@@ -233,10 +238,14 @@ public class RaceInfoManager_New : MonoBehaviour
 
     void OnRequestCancelRace(string errorCode, string errorMess, IDictionary data)
     {
-        // The screen closes only when the response has no "error" entry; failures are silent.
+        // The screen closes only when the response has no "error" entry; failures reset the flag.
         if (data != null && data["error"] == null)
         {
             this.CloseRaceDetail();
+        }
+        else
+        {
+            isClickCancelRace = false;
         }
     }
 }
