@@ -31,8 +31,7 @@ public class RaceRecordManager : MonoBehaviour
 
     void Start()
     {
-        // Unsubscribed only in FinishRecord. If this object is destroyed first, the handler stays
-        // attached.
+        // Unsubscribed in FinishRecord, or in OnDestroy if this object is destroyed first.
         GameBase.onGamePause += Instance_onGamePause;
 
         btnRecord.onClick = OnStartRecord;
@@ -48,6 +47,11 @@ public class RaceRecordManager : MonoBehaviour
                 }
             });
         }
+    }
+
+    void OnDestroy()
+    {
+        GameBase.onGamePause -= Instance_onGamePause;
     }
 
     void Instance_onGamePause(bool pauseStatus)
