@@ -590,8 +590,8 @@ public class RaceRegisterManager : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// No loading cleanup is done on error or null data here; only SetListJockeyInfo ends it,
-	/// through HideLoading.
+	/// On error or null data the loading overlay is ended here through HideLoading; otherwise
+	/// SetListJockeyInfo ends it.
 	/// </summary>
 	void GetListJockeyInfo(string errorCode, string errorMessage, List<JockeyEntity> data){
 		if (string.IsNullOrEmpty (errorCode)) {
@@ -599,9 +599,11 @@ public class RaceRegisterManager : MonoBehaviour {
 				SetListJockeyInfo(data);
 			} else {
 				Debug.Log ("Haven't jockey data");
+				StartCoroutine(HideLoading());
 			}
 		} else {
 			Debug.Log ("Error: " + errorCode);
+			StartCoroutine(HideLoading());
 		}
 	}
 
@@ -733,8 +735,8 @@ public class RaceRegisterManager : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// isConfirming lets a confirm key be sent only once. It is reset only when the call fails, so
-	/// one successful confirm blocks any later call on this instance.
+	/// isConfirming lets only one confirm call be in progress at a time. It is reset when the call
+	/// answers, on success and on failure alike.
 	/// </summary>
 	public void ConfirmAction(string confirm_key)	{
 		if(!isConfirming){
@@ -745,6 +747,7 @@ public class RaceRegisterManager : MonoBehaviour {
 	
 	void ConfirmActionInfo(string errorCode, string errorMessage, DataRow data){
 		if(string.IsNullOrEmpty(errorCode)){
+			isConfirming = false;
 			Debug.Log("Successful");
 		} else {
 			isConfirming = false;
