@@ -12,7 +12,7 @@ public class RaceRegisterSuccessful : MonoBehaviour
 
     public System.Action defaultOnPress = () =>
     {
-        MessageBoxCommon.Instance.Hide();
+        Instance.Hide();
     };
 
     /// <summary>
@@ -44,8 +44,7 @@ public class RaceRegisterSuccessful : MonoBehaviour
     {
         ScriptCameraPopup.Instance.AddToCamera(this.gameObject);
         StartCoroutine(FadeBackgroundIn());
-        // A null callback falls back to defaultOnPress, which hides MessageBoxCommon rather than
-        // this popup.
+        // A null callback falls back to defaultOnPress, which hides this popup.
         yesCenterButton.onClick = onYesButton == null ? defaultOnPress : onYesButton;
     }
 
