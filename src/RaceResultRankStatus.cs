@@ -168,10 +168,10 @@ public class RaceResultRankStatus : MonoBehaviour
                 // The step is 1/20 of the remaining gap with a minimum of 1, e.g. 100 to 0 moves
                 // 5, then 4.75, and so on; clamping ends exactly on the target.
                 float step_val = (floatOldVal - new_val) / 20;
-                if (step_val <= 1) step_val = 1;
-                // A clamp range of [new, old] assumes the value counts down; for a rise the two
-                // bounds swap.
-                floatOldVal = Mathf.Clamp(floatOldVal - step_val, new_val, old_val);
+                if (Mathf.Abs(step_val) <= 1) step_val = Mathf.Sign(step_val);
+                // The clamp range spans the old and new values in either order, so the value can
+                // count up or down.
+                floatOldVal = Mathf.Clamp(floatOldVal - step_val, Mathf.Min(new_val, old_val), Mathf.Max(new_val, old_val));
                 if (animationFlag)
                 {
                     labelAnim.text = Mathf.RoundToInt(floatOldVal).ToString();
@@ -224,8 +224,8 @@ public class RaceResultRankStatus : MonoBehaviour
             while (floatOldVal != new_val)
             {
                 float step_val = (floatOldVal - new_val) / 20;
-                if (step_val <= 1) step_val = 1;
-                floatOldVal = Mathf.Clamp(floatOldVal - step_val, new_val, old_val);
+                if (Mathf.Abs(step_val) <= 1) step_val = Mathf.Sign(step_val);
+                floatOldVal = Mathf.Clamp(floatOldVal - step_val, Mathf.Min(new_val, old_val), Mathf.Max(new_val, old_val));
                 if (animationFlag)
                 {
                     labelAnim.SetValueIncreasingDepth(Mathf.RoundToInt(floatOldVal), Define.PRE_ORDER_SPRITE_NAME);
