@@ -75,14 +75,16 @@ public class RankingItem : GUIButton
 
         if (chanceLbl != null)
         {
-            // A change of zero hides both the number and the arrow. They are never switched back
-            // on here, so a reused row stays hidden.
+            // A change of zero hides both the number and the arrow; a nonzero change shows them
+            // again, so a reused row displays its new change.
             if (officialRaceRankingEntity.change != 0)
             {
                 // The number shows the absolute change, and its colour marks the direction: yellow
                 // for up, blue for down.
                 chanceLbl.SetValue(Mathf.Abs(officialRaceRankingEntity.change), officialRaceRankingEntity.change > 0 ? PRE_CHANGEUP_SPRITE_NAME : PRE_CHANGEDOWN_SPRITE_NAME);
                 arrow.spriteName = officialRaceRankingEntity.change > 0 ? ARROWUP_SPRITE_NAME : ARROWDOWN_SPRITE_NAME;
+                chanceLbl.gameObject.SetActive(true);
+                arrow.gameObject.SetActive(true);
             }
             else
             {
