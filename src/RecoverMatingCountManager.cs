@@ -505,6 +505,18 @@ public class RecoverMatingCountManager : ListDataFilterAbstract
     /// </summary>
     void OnLoadListMaterial(string errorCode, string errorMessage, DataRow data)
     {
+        if (!string.IsNullOrEmpty(errorCode) || data == null)
+        {
+            if (null != this.blockFinger)
+            {
+                this.blockFinger.SetBlock(false);
+
+                GameObject.Destroy(blockFinger);
+            }
+
+            ListCarryHorseManager.Instance.CanSwipeHorseItem = true;
+        }
+
         if (string.IsNullOrEmpty(errorCode))
         {
             HorsePredictBreedEntity _horsePredictBreed = new HorsePredictBreedEntity();
