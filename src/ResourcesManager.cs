@@ -146,7 +146,7 @@ public class ResourcesManager : FENVELIX.Singleton<ResourcesManager>
         AssetAsynchronous asyncAsset = new AssetAsynchronous(res);
 
         //Resourcesフォルダになかったら「AssetBundle」フォルダ以下を調べる
-        if (res == null)
+        if (res == null || res.asset == null)
         {
             foreach (ResourceInfo item in ASSETS_BUNDLES)
             {
