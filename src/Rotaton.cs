@@ -24,15 +24,20 @@ public class Rotaton : MonoBehaviour {
 		gameObject.transform.localEulerAngles = this._rotation;
 	}
 
+	void OnDestroy(){
+		FingerGestures.OnDragMove -= OnDragMove;
+		FingerGestures.OnDragEnd -= OnDragEnd;
+	}
+
 	private void OnDragMove(Vector2 fingerPos, Vector2 delta){ 
 		_rotation.y -= delta.x * speed * Time.deltaTime;
 		gameObject.transform.localEulerAngles = this._rotation;
 	}
 
 	private void OnDragEnd(Vector2 fingerPos){
-		// Snaps to the nearest multiple of 120, for example a y of 130 gives step 1 and a target
+		// Snaps to the nearest 120-degree step offset by 60, for example a y of 130 gives step 1 and a target
 		// of 180.
-		int step = Mathf.RoundToInt(_rotation.y / 120);
+		int step = Mathf.RoundToInt((_rotation.y - 60) / 120);
 		_nextRotation = _rotation;
 		_nextRotation.y = step * 120 + 60;
 		_prevRotation = _rotation;
