@@ -126,7 +126,7 @@ public class ScripCancelRaceConfirm : MonoBehaviour {
 
     private void OnSuccessCallback(string errorCode, string errorMessage, System.Collections.IDictionary data)
     {
-        // Nothing happens on failure here, so the buttons stay disabled.
+        // On failure the dialog closes with its buttons enabled again.
         if (data != null && (bool)data["result"])
         {
             if (targetTime == 0)
@@ -154,6 +154,12 @@ public class ScripCancelRaceConfirm : MonoBehaviour {
             StableGUIManager.Instance.DisplayHorseInfo(DataManager.selectedHorse);
             NaviManager.Instance.Hide();
             NaviManager.Instance.Show(NaviState.GRAZING_SELECTION, NaviPatternType.PATTERN_10);
+        }
+        else
+        {
+            EnableAllButton();
+            this.gameObject.SetActive(false);
+            ScriptCameraPopup.Instance.BlurOff();
         }
     }
 
