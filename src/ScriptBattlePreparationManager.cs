@@ -113,10 +113,14 @@ public class ScriptBattlePreparationManager : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Assumes a successful response; error is not checked and a missing "track_list" or
+	/// On an error response the screen only fades out; a missing "track_list" or
 	/// "turf"/"dart" entry throws.
 	/// </summary>
 	private void OnGetUserBattleOptions(string error, string msg, IDictionary data){
+		if(!string.IsNullOrEmpty(error) || data == null){
+			AutoFade.StartFadeOut();
+			return;
+		}
 		IList trackList = data["track_list"] as IList ;
 		for(int i = 0 ;  i < trackList.Count ; i ++){
 			IDictionary track = trackList[i] as IDictionary ;
@@ -195,6 +199,7 @@ public class ScriptBattlePreparationManager : MonoBehaviour {
 	/// response's value is not used for display.
 	/// </summary>
 	private void OnGetRaceCreateResult(string error, string errorText, IDictionary data){
+		if(!string.IsNullOrEmpty(error) || data == null) return;
 		Debug.Log(Json.Serialize(data));
 		ScriptCameraPopup.Instance.AddToCamera(PanelNext.gameObject);
 		RaceEntity entity = Utils.GetObject<RaceEntity>((IDictionary)data);
@@ -304,9 +309,9 @@ public class ScriptBattlePreparationManager : MonoBehaviour {
 			break;
 		}
 		
-		// Start time is UtcNow plus the wait; e.g. index 2 at 10:00 UTC gives 13:00. The string
+		// Start time is local Now plus the wait; e.g. index 2 at 10:00 gives 13:00. The string
 		// has no year and uses the current culture's short time.
-		System.DateTime dateTime = System.DateTime.UtcNow;
+		System.DateTime dateTime = System.DateTime.Now;
 		switch(waitTimeOption.GetValue()){
 		case 0:
 			dateTime = dateTime.AddMinutes(30);
@@ -343,10 +348,9 @@ public class ScriptBattlePreparationManager : MonoBehaviour {
         // Wait time is sent offset by 2, so UI index 0 (30 minutes) becomes 2.
         int waitingTime = waitTimeOption.GetValue() + 2;
         
-        // Weather shifts down by one and both index 0 and 1 collapse to -1: index 0 gives -1,
-        // index 1 gives 0 then -1, index 3 gives 2.
+        // Weather shifts down by one: index 0 gives -1 (unspecified),
+        // index 1 gives 0, index 3 gives 2.
         int raceWeather = weatherOption.GetValue() - 1;
-	    if(raceWeather == 0) raceWeather = -1;
 	    
 	    int raceCondition = conditionOption.GetValue();
 	    // Ground index 0 is sent as -1; other indices pass unchanged.
