@@ -132,6 +132,8 @@ public class ScriptCalendarManager : MonoBehaviour {
 		if (week == 0) {
 			week = 4;
 			month--;
+			if (month == 0)
+				month = 12;
 		}
 
 		Texture monthTexture = ResourcesManager.Load<Texture> ("Textures/NumberCalendar/" + month + "L", true);
