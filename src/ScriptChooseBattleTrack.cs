@@ -66,7 +66,7 @@ public class ScriptChooseBattleTrack : MonoBehaviour {
         if(currentTarget != target){
             // A centered first child is pushed to index 1, e.g. with 5 children a drag to index 0
             // selects index 1.
-            if (target.transform.GetSiblingIndex() == 0 && Grid.transform.childCount >= 1)
+            if (target.transform.GetSiblingIndex() == 0 && Grid.transform.childCount >= 2)
             {
                 GetComponent<UIScrollView>().centerOnChild.CenterOn(Grid.GetChild(1));
 
