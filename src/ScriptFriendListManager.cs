@@ -98,9 +98,9 @@ public class ScriptFriendListManager : MonoBehaviour
     {
         if (instance == null)
         {
-            // The prefab is loaded first and Show is called again once it is ready, without the
-            // caller's callback, so a callback passed on the first call is lost.
-            ScriptLongLoadingManager.Instance.LoadPrefabQuick(Define.FRIENDLIST_PREFAB_RESOURCE_URL, () => Show());
+            // The prefab is loaded first and Show is called again once it is ready, passing the
+            // caller's callback along.
+            ScriptLongLoadingManager.Instance.LoadPrefabQuick(Define.FRIENDLIST_PREFAB_RESOURCE_URL, () => Show(_callback));
           
         }
         else
