@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using UnityEngine;
 
 // Token: 0x02000AFF RID: 2815
@@ -91,7 +92,9 @@ public class ScriptHorsePhotoBoothManager : MonoBehaviour
 	{
 		// The coroutine waits for the end of the frame before the render and ReadPixels.
 		yield return new WaitForEndOfFrame();
-		targetTexture.mainTexture = this.GetPhoto(entity);
+		Texture2D photo = this.GetPhoto(entity);
+		this.ReplacePhoto(targetTexture.mainTexture, photo);
+		targetTexture.mainTexture = photo;
 		yield break;
 	}
 
@@ -99,7 +102,9 @@ public class ScriptHorsePhotoBoothManager : MonoBehaviour
 	private IEnumerator SetHorseImage(HorseEntity entity, Material material)
 	{
 		yield return new WaitForEndOfFrame();
-		material.mainTexture = this.GetPhoto(entity);
+		Texture2D photo = this.GetPhoto(entity);
+		this.ReplacePhoto(material.mainTexture, photo);
+		material.mainTexture = photo;
 		yield break;
 	}
 
@@ -107,8 +112,19 @@ public class ScriptHorsePhotoBoothManager : MonoBehaviour
 	private IEnumerator SetHorseImage(HorseEntity entity, UITexture targetTexture, Vector2 cusRes)
 	{
 		yield return new WaitForEndOfFrame();
-		targetTexture.mainTexture = this.GetPhoto(entity, cusRes);
+		Texture2D photo = this.GetPhoto(entity, cusRes);
+		this.ReplacePhoto(targetTexture.mainTexture, photo);
+		targetTexture.mainTexture = photo;
 		yield break;
+	}
+
+	private void ReplacePhoto(Texture previous, Texture2D photo)
+	{
+		this.photos.Add(photo);
+		if (previous != null && previous != photo && this.photos.Remove(previous))
+		{
+			UnityEngine.Object.Destroy(previous);
+		}
 	}
 
 	// Token: 0x06004612 RID: 17938 RVA: 0x00222EB8 File Offset: 0x002212B8
@@ -174,4 +190,6 @@ public class ScriptHorsePhotoBoothManager : MonoBehaviour
 
 	// Token: 0x04004A5A RID: 19034
 	private static ScriptHorsePhotoBoothManager instance;
+
+	private HashSet<Texture> photos = new HashSet<Texture>();
 }
