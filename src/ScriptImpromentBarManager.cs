@@ -200,9 +200,10 @@ public class ScriptImpromentBarManager : MonoBehaviour
 			return;
 		}
 		this.extraIcon.spriteName = spriteName;
-		// x is the back bar width times slider2's value, for example 400 * 0.5 = 200. It is
+		// x is the point along the back bar at slider2's value, for example halfway for 0.5. It is
 		// written as a world position while y and z are kept.
-		Vector3 position = new Vector3(this.GroundBack.width * this.slider2.value, this.extraIcon.transform.position.y, this.extraIcon.transform.position.z);
+		Vector3[] corners = this.GroundBack.worldCorners;
+		Vector3 position = new Vector3(Mathf.Lerp(corners[0].x, corners[3].x, this.slider2.value), this.extraIcon.transform.position.y, this.extraIcon.transform.position.z);
 		this.extraIcon.transform.position = position;
 		this.extraIcon.gameObject.SetActive(true);
 	}

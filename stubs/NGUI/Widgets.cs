@@ -106,6 +106,22 @@ public class UIWidget : UIRect
 
     public Vector2 localSize { get { return new Vector2(mWidth, mHeight); } }
 
+    // Bottom-left, top-left, top-right and bottom-right, in world space, around the pivot.
+    public Vector3[] worldCorners
+    {
+        get
+        {
+            int p = (int)pivot;
+            float x0 = -mWidth * (p % 3) * 0.5f;
+            float y0 = -mHeight * (2 - p / 3) * 0.5f;
+            float x1 = x0 + mWidth;
+            float y1 = y0 + mHeight;
+            return new Vector3[] {
+                transform.TransformPoint(new Vector3(x0, y0, 0f)), transform.TransformPoint(new Vector3(x0, y1, 0f)),
+                transform.TransformPoint(new Vector3(x1, y1, 0f)), transform.TransformPoint(new Vector3(x1, y0, 0f)) };
+        }
+    }
+
     public void SetDimensions(int w, int h)
     {
         mWidth = Mathf.Max(0, w);
