@@ -961,6 +961,10 @@ public class ScriptLongLoadingManager : MonoBehaviour
     private IEnumerator ShowThemUp(Transform target, int width, float delay)
     {
         yield return new WaitForSeconds(delay);
+        while (Dissapearing)
+        {
+            yield return null;
+        }
         LoadingShow();
         if (!Showing && !Dissapearing)
         {
@@ -980,7 +984,7 @@ public class ScriptLongLoadingManager : MonoBehaviour
             int counter = target.childCount;
             // Same diagonal sweep as ShutThemDown, but it grows squares from zero, which
             // TurnAllOff has just set.
-            for (int i = 0; i < target.childCount / width * 2 && counter > 0; i++)
+            for (int i = 0; i < target.childCount / (width + 1) + width && counter > 0; i++)
             {
                 for (int j = 0; j <= i; j++)
                 {
