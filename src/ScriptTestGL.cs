@@ -22,9 +22,15 @@ public class ScriptTestGL : MonoBehaviour {
 
 		mesh.vertices = new Vector3[3]{new Vector3 (0, 0, 0), new Vector3 (100, 100, 100), new Vector3 (-10, 7, 1150)};
 
-		mesh.normals[1] = new Vector3 (0,0, -1);
+		Vector3[] normals = new Vector3[3];
 
-		mesh.normals [0] = new Vector3 (0, 0, 0);
+		normals[1] = new Vector3 (0,0, -1);
+
+		normals [0] = new Vector3 (0, 0, 0);
+
+		mesh.normals = normals;
+
+		mesh.triangles = new int[3]{0, 1, 2};
 
 		GetComponent<MeshFilter> ().mesh = mesh;
 
