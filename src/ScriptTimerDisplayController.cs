@@ -269,19 +269,18 @@ public class ScriptTimerDisplayController : MonoBehaviour
 			SetLayout (StdLayout.COUNTDOWN);
 			SetDisplayAnimation (AnimTriggerType.COUNTDOWN_HOUR);
 			suffixText.gameObject.SetActive (true);
-			On60MinLeft();
 		}else if(min > 60){
 			prefixText.text = prefix;
 			suffixText.text = sufHour;
 			SetLayout(StdLayout.COUNTDOWN);
 			SetDisplayAnimation (AnimTriggerType.COUNTDOWN_HOUR);
-			On60MinLeft();
 		}
 		else if (min > 0){
 			prefixText.text = prefix;
 			suffixText.text = sufMin;
 			SetLayout(StdLayout.COUNTDOWN);
 			SetDisplayAnimation (AnimTriggerType.COUNTDOWN_MIN);
+			On60MinLeft();
 		}
 		else if (OnTimeOut != null && animationMainObject.gameObject.activeSelf)
 		{
