@@ -24,10 +24,11 @@ public class ScriptToggleButton : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Only updates the visual; isSelected is left unchanged, so GetValue can disagree with what is
+	/// Updates isSelected and the visual, so GetValue matches what is
 	/// shown.
 	/// </summary>
 	public void SetSelected(bool b){
+		isSelected = b;
 		targetToggle.gameObject.SetActive (b);
 	}
 
