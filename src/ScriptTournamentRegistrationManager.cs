@@ -377,8 +377,8 @@ public class ScriptTournamentRegistrationManager : TournamentMultiHorse
                 }
                 else
                 {
-                    // Needs at least two rounds in the list, or the index is out of range.
-                    raceResultListToShow = tournamentData.resultList[tournamentData.resultList.Count - 2];
+                    // Takes the second-to-last round, or the only round when the list holds one.
+                    raceResultListToShow = tournamentData.resultList[Math.Max(tournamentData.resultList.Count - 2, 0)];
                     if (raceResultListToShow.start_datetime < 0)
                     {
                         raceResultListToShow = tournamentData.resultList[tournamentData.resultList.Count - 1];
@@ -595,13 +595,16 @@ public class ScriptTournamentRegistrationManager : TournamentMultiHorse
                     NextRoundTime.gameObject.SetActive(true);
 
                     // Unregistered players see the semifinal; Find returns null if there is none,
-                    // and the lines below then fail.
+                    // and the box then gets no data.
                     TournamentResultListEntity firstRaceResult = playerRegisteredHorse ? DataManager.CurrentTournamentTime.resultList[0] : DataManager.CurrentTournamentTime.resultList.Find(item => item.RoundType == TournamentResultListEntity.ROUNDTYPE.Semi);
-                    TournamentResultItemEntity resultItem = new TournamentResultItemEntity();
-                    resultItem.start_time = firstRaceResult.start_time;
-                    resultItem.round_type = firstRaceResult.round_type;
-                    resultItem.layer_index = firstRaceResult.layer_index;
-                    NextRoundTime.SetData(resultItem);
+                    if (firstRaceResult != null)
+                    {
+                        TournamentResultItemEntity resultItem = new TournamentResultItemEntity();
+                        resultItem.start_time = firstRaceResult.start_time;
+                        resultItem.round_type = firstRaceResult.round_type;
+                        resultItem.layer_index = firstRaceResult.layer_index;
+                        NextRoundTime.SetData(resultItem);
+                    }
                 }
                 else
                 {
@@ -642,7 +645,7 @@ public class ScriptTournamentRegistrationManager : TournamentMultiHorse
         // Names count down from a base of at least 10000, so all names have the same number of
         // digits and alphabetical order equals numeric order. Example: with 3 schedule items the
         // names are race10003, race10002 and so on.
-        int mIndex = DataManager.CurrentTournamentTime.ListSchedule.Count + 10000;
+        int mIndex = (data.ListSchedule != null ? data.ListSchedule.Count : 0) + 10000;
         if (data.ListSchedule != null)
         {
             GridResult.gameObject.SetActive(true);
@@ -699,10 +702,10 @@ public class ScriptTournamentRegistrationManager : TournamentMultiHorse
                 ++numRoundShow;
             }
 
-            // Adds the first not-started round as a preview row without a race button, but only
-            // when some rounds were listed.
-            if (numRoundShow > 0
-                && numRoundShow < data.ListSchedule.Count)
+            // Adds the first round not listed above as a preview row without a race button or
+            // result, but only when some rounds were listed.
+            bool previewAdded = numRoundShow > 0 && numRoundShow < data.ListSchedule.Count;
+            if (previewAdded)
             {
                 Transform raceItem = (Transform)Instantiate(RaceResultItemPrefab);
                 raceItem.SetParent(GridResult.transform);
@@ -722,9 +725,9 @@ public class ScriptTournamentRegistrationManager : TournamentMultiHorse
 
             if (numRoundShow > 0)
             {
-                // Enables viewing on the second-to-last row, the latest started round, since the
-                // last row is the preview. This assumes the preview row was added.
-                GridResult.transform.GetChild(GridResult.transform.childCount - 2).GetComponent<ScriptTournamentResultItem>().EnableViewRace();
+                // Enables viewing on the latest listed round: the second-to-last row when the
+                // preview row was added, otherwise the last row.
+                GridResult.transform.GetChild(GridResult.transform.childCount - (previewAdded ? 2 : 1)).GetComponent<ScriptTournamentResultItem>().EnableViewRace();
             }
         }
 
