@@ -893,6 +893,7 @@ public class ScriptTrainingAnimationManager : MonoBehaviour
 
 	private float timeScaleRatio = 0.01f;
 	private bool scenarioStarted = false;
+	private Coroutine endTimedAction = null;
 	void SetupHorses(List<HorseEntity> horseList)
 	{
 		//Set own horse
@@ -1415,6 +1416,11 @@ public class ScriptTrainingAnimationManager : MonoBehaviour
 	{
 		Debug.Log("END");
 		CancelInvoke();
+		if (endTimedAction != null)
+		{
+			StopCoroutine(endTimedAction);
+			endTimedAction = null;
+		}
 
 		if (EndAction != null)
 		{
@@ -1668,7 +1674,7 @@ public class ScriptTrainingAnimationManager : MonoBehaviour
 		{
 			StartCoroutine(TimedAction(ShowNewSkill, 1.35f));
 		}
-		StartCoroutine(TimedAction(End, 6.0f));
+		endTimedAction = StartCoroutine(TimedAction(End, 6.0f));
 	}
 
 	private IEnumerator TimedAction(System.Action action, float delay)
@@ -1700,31 +1706,37 @@ public class ScriptTrainingAnimationManager : MonoBehaviour
 		if (!string.IsNullOrEmpty(increasedHorseData.speed_rank))
 		{
 			CopyHorseStatsValueWithoutCAP(DataManager.selectedHorse.speed, increasedHorseData.speed);
+			DataManager.selectedHorse.speed = increasedHorseData.speed;
 		}
 
 		if (!string.IsNullOrEmpty(increasedHorseData.stamina_rank))
 		{
 			CopyHorseStatsValueWithoutCAP(DataManager.selectedHorse.stamina, increasedHorseData.stamina);
+			DataManager.selectedHorse.stamina = increasedHorseData.stamina;
 		}
 
 		if (!string.IsNullOrEmpty(increasedHorseData.power_rank))
 		{
 			CopyHorseStatsValueWithoutCAP(DataManager.selectedHorse.power, increasedHorseData.power);
+			DataManager.selectedHorse.power = increasedHorseData.power;
 		}
 
 		if (!string.IsNullOrEmpty(increasedHorseData.gate_rank))
 		{
 			CopyHorseStatsValueWithoutCAP(DataManager.selectedHorse.gate, increasedHorseData.gate);
+			DataManager.selectedHorse.gate = increasedHorseData.gate;
 		}
 
 		if (!string.IsNullOrEmpty(increasedHorseData.guts_rank))
 		{
 			CopyHorseStatsValueWithoutCAP(DataManager.selectedHorse.guts, increasedHorseData.guts);
+			DataManager.selectedHorse.guts = increasedHorseData.guts;
 		}
 
 		if (!string.IsNullOrEmpty(increasedHorseData.temper_rank))
 		{
 			CopyHorseStatsValueWithoutCAP(DataManager.selectedHorse.temper, increasedHorseData.temper);
+			DataManager.selectedHorse.temper = increasedHorseData.temper;
 		}
 
 		SetBonusStats();
