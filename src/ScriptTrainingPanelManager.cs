@@ -23,6 +23,10 @@ public class ScriptTrainingPanelManager : MonoBehaviour
     private UISprite titleSprite;
 
     private bool _isClosing = true;
+
+    private bool hasPanelEnd = false;
+    private float upperEndY;
+    private float belowEndY;
     
     [SerializeField]
     private float targetSize = 100;
@@ -74,8 +78,8 @@ public class ScriptTrainingPanelManager : MonoBehaviour
 
     /// <summary>
     /// Ignored when already open. StopAllCoroutines cancels an unfinished size change, so two never
-    /// run together. The end position is relative to the offsets at the moment the new change
-    /// starts.
+    /// run together. The end position is relative to the end position of the previous change,
+    /// whether or not that change finished.
     /// </summary>
     public void Open()
     {
@@ -114,9 +118,10 @@ public class ScriptTrainingPanelManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Moves the upper offset up and the lower offset down by targetSize over duration, and a
-    /// negative size reverses this. With 100 over 1.1 s that is about 90.9 per second. The last
-    /// frame can overshoot, so the offsets are then snapped to exactly start ± targetSize.
+    /// Moves the upper offset up and the lower offset down to targetSize past the previous end
+    /// position over duration, and a negative size reverses this. With 100 over 1.1 s that is about
+    /// 90.9 per second. The last frame can overshoot, so the offsets are then snapped to exactly
+    /// that end position.
     /// </summary>
     IEnumerator ChangePanelSize(float targetSize, float duration)
     {
@@ -133,17 +138,25 @@ public class ScriptTrainingPanelManager : MonoBehaviour
         }
 
         float timeLeft = duration;
-        float UY = panelUpper.clipOffset.y;
-        float BY = panelBelow.clipOffset.y;
+        if (!hasPanelEnd)
+        {
+            upperEndY = panelUpper.clipOffset.y;
+            belowEndY = panelBelow.clipOffset.y;
+            hasPanelEnd = true;
+        }
+        upperEndY += targetSize;
+        belowEndY -= targetSize;
+        float UY = upperEndY - panelUpper.clipOffset.y;
+        float BY = belowEndY - panelBelow.clipOffset.y;
         
         while (timeLeft >= 0f)
         {
             Vector2 upper = panelUpper.clipOffset;
-            upper.y += targetSize * Time.deltaTime / duration;
+            upper.y += UY * Time.deltaTime / duration;
             panelUpper.clipOffset = upper;
 
             Vector2 below = panelBelow.clipOffset;
-            below.y -= targetSize * Time.deltaTime / duration;
+            below.y += BY * Time.deltaTime / duration;
             panelBelow.clipOffset = below;
 
             timeLeft -= Time.deltaTime;
@@ -152,11 +165,11 @@ public class ScriptTrainingPanelManager : MonoBehaviour
         }
         
         Vector2 up = panelUpper.clipOffset;
-        up.y = targetSize + UY;
+        up.y = upperEndY;
         panelUpper.clipOffset = up;
 
         Vector2 down = panelBelow.clipOffset;
-        down.y = BY - targetSize;
+        down.y = belowEndY;
         panelBelow.clipOffset = down;
         
         // wait a moment then play event cutin
