@@ -160,20 +160,25 @@ public class ScriptTrainingPrepareManager : MonoBehaviour
 
     #region Callbacks
     /// <summary>
-    /// On an error code it returns early, so the training, recommend and back buttons disabled in
-    /// GetTrainingBonus stay disabled.
+    /// On an error code it enables the training, recommend and back buttons disabled in
+    /// GetTrainingBonus and returns early.
     /// </summary>
     private void OnGetTrainingBonusCallback(string errorCode, string errorMessage, IDictionary data)
     {
         if (!string.IsNullOrEmpty(errorCode))
+        {
+            TrainingButton.isEnabled = true;
+            RecommendedButton.isEnabled = true;
+            BackButton.isEnabled = true;
             return;
+        }
 
         if (data != null && data.Contains("training"))
         {
             Dictionary<int, IDictionary> dict = new Dictionary<int, IDictionary>();
             dict.Add(DataManager.selectedHorse.horse_id, data);
-            // Cached on every successful reply, so a cache hit adds another entry for the same
-            // horse.
+            // Cached on every successful reply, replacing any earlier entry for the same horse.
+            ClearCacheTrainingEffect(DataManager.selectedHorse.horse_id);
             listCachedTrainingEffect.Add(dict);
             DataManager.trainingBonus = data;
             ChooseTrack.SetBonusData(data["training"] as IDictionary, data["history"] as IList);
