@@ -28,8 +28,10 @@ public class SingletonMonoBehaviour<T> : MonoBehaviour where T : MonoBehaviour
 	
 	protected void Awake()
 	{
-		CheckInstance();
-		Init();
+		if( CheckInstance() )
+		{
+			Init();
+		}
 	}
 	
 	protected virtual void Init()
@@ -46,8 +48,7 @@ public class SingletonMonoBehaviour<T> : MonoBehaviour where T : MonoBehaviour
 		}
 		else
 		{
-			// A duplicate loses only this component, not its GameObject, and Init still runs on it
-			// afterwards.
+			// A duplicate loses only this component, not its GameObject.
 			Destroy(this);
 			return false;
 		}
