@@ -15,6 +15,7 @@ public class SortFilterManager : FENVELIX.FactoryPrefab<SortFilterManager>
 
     private Action<bool> _onInitCompleted;
     private Action _onChanged;
+    private bool _enableFilter = true, _enableSort = true;
 
     public event Action<bool> onSortFilterInitCompleted;
     public event Action onSortFilterChanged;
@@ -30,6 +31,8 @@ public class SortFilterManager : FENVELIX.FactoryPrefab<SortFilterManager>
         _onChanged = onChange;
 
         type = requestType;
+        _enableFilter = enableFilter;
+        _enableSort = enableSort;
         this.sortOption.gameObject.SetActive(enableSort);
         this.filterOption.gameObject.SetActive(enableFilter);
 
@@ -136,11 +139,11 @@ public class SortFilterManager : FENVELIX.FactoryPrefab<SortFilterManager>
                 }
             }
 
-            this.sortOption.gameObject.SetActive(entity.sort_option.Count > 0);
+            this.sortOption.gameObject.SetActive(_enableSort && entity.sort_option.Count > 0);
             this.sortOption.UpdateOption(entity);
 
             this.filterOption.SetTextFilter(entity.list_total_label, entity.list_total_unit);
-            this.filterOption.gameObject.SetActive(entity.filter_option.Count > 0);
+            this.filterOption.gameObject.SetActive(_enableFilter && entity.filter_option.Count > 0);
             this.filterOption.UpdateOption(entity);
         }
 
