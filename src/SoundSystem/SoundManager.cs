@@ -66,9 +66,9 @@ public class SoundManager : MonoBehaviour {
 
     void Awake()
     {
-        // Awake may run before the getter's initChannelList, so _list is still null until the
-        // getter finishes.
+        // Awake may run before the getter, so the channel list is set up here as well.
         _instance = this;
+        initChannelList();
 		DontDestroyOnLoad(gameObject);
     }
 
