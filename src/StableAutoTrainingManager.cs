@@ -160,6 +160,18 @@ public class StableAutoTrainingManager : MonoBehaviour
         var titleTween = TweenPosition.Begin(titleObject.gameObject, 0.2f, new Vector3(isSlideIn ? 0 : 1500, titleObject.transform.localPosition.y));
         titleTween.ignoreTimeScale = true;
         titleTween.method = isSlideIn ? UITweener.Method.EaseOut : UITweener.Method.EaseIn;
+        titleTween.onFinished.Clear();
+        if (!isSlideIn && list.Count == 0)
+        {
+            titleTween.onFinished.Add(new EventDelegate(() =>
+                {
+                    if (callback != null)
+                        callback();
+
+                    isShowing = false;
+                    gameObject.SetActive(false);
+                }));
+        }
 
         for (int i = 0; i < list.Count; i++)
         {
