@@ -129,6 +129,8 @@ public class StableManager : MonoBehaviour
 
     private bool isTrainingMode = false;
     private System.Collections.IDictionary facilityData = null;
+    private bool facilityResponded = false;
+    private bool chamberResponded = false;
     private FacilityEffectInfo chamberHouseEffectInfo;
 
     public int HorseCount
@@ -163,7 +165,7 @@ public class StableManager : MonoBehaviour
     {
         // The coroutine runs up to its first yield right away. It then waits for the two facility
         // responses requested by GetFacilityData a few lines below, so horses are only requested
-        // once both have arrived without error.
+        // once both have arrived.
         StartCoroutine(WaitToStartGetHorse());
 
         CurrentState = STABLE_GUI_STATE.Normal;
@@ -680,6 +682,7 @@ public class StableManager : MonoBehaviour
         ModuleHandler.API.Training.GetUserTrainingFacilitiesInfo(OnGetTrainingFacilitiesCallback);
         ModuleHandler.API.Farm.GetHouseEffect((int)FARM_HOUSE.CHAMBER, (errorCode, errorMessage, data) =>
         {
+            chamberResponded = true;
             if (string.IsNullOrEmpty(errorCode) && data != null)
             {
                 chamberHouseEffectInfo = data as FacilityEffectInfo;
@@ -692,7 +695,7 @@ public class StableManager : MonoBehaviour
         ScriptLongLoadingManager.Prolong();
         ScriptLongLoadingManager.Instance.LoadingShow();
 
-        while (facilityData == null || chamberHouseEffectInfo == null)
+        while (!facilityResponded || !chamberResponded)
         {
             yield return new WaitForEndOfFrame();
         }
@@ -706,6 +709,7 @@ public class StableManager : MonoBehaviour
     /// </summary>
     private void OnGetTrainingFacilitiesCallback(string errorCode, string errorMessage, System.Collections.IDictionary data)
     {
+        facilityResponded = true;
         if (string.IsNullOrEmpty(errorCode))
         {
             facilityData = data;
@@ -1393,7 +1397,7 @@ public class StableManager : MonoBehaviour
             currentNumberStables = 1;
             DataManager.onSelectedHorse = currentNumberStables - 1;
             DataManager.selectedHorse = horses[DataManager.onSelectedHorse];
-            movePosition.x = (float)2.2f * (currentNumberStables - 1);
+            movePosition.x = 14.66f + VIEW_CELL_WIDTH * (currentNumberStables - 1);
             iTween.MoveTo(targetCamera.gameObject, movePosition, secondToSwitch);
 
             HorseEntity horse = GetHorseInCell(currentNumberStables - 1);
@@ -1866,9 +1870,9 @@ public class StableManager : MonoBehaviour
     {
         if (receivedRecommendText)
         {
-            receivedRecommendText = false;
             if (!PopupManager.isShow)
             {
+                receivedRecommendText = false;
                 PopupManager.afterClose = null;
                 ManualNextTurn(NextTurnType.DEFAULT);
             }
@@ -1887,10 +1891,11 @@ public class StableManager : MonoBehaviour
     private void OnGetRecommendTextStable(string errorCode, string errorMessage, DataRow data)
     {
         Debug.Log("ON RECEIVED");
-        if (string.IsNullOrEmpty(errorCode))
+        if (!string.IsNullOrEmpty(errorCode))
         {
-            receivedRecommendText = true;
+            Debug.Log("Error: " + errorCode + "; Message: " + errorMessage);
         }
+        receivedRecommendText = true;
     }
 
     /// <summary>
