@@ -63,6 +63,8 @@ public class StableSubMenu : SubMenu
             // Handlers are assigned but never cleared. A greyed-out state relies on the disabled
             // UIButton rather than on a null onClick.
             this.btnSell.onClick = OnSellClick;
+            Utils.ChangeWidgetColor( this.btnSell.transform, Color.white, false);
+            this.btnSell.GetComponent<UIButton>().enabled = true;
 
             // 種付馬を持っているか
             if (    0 < DataManager.loginUserInfo.userStatus.owner_card_female
