@@ -528,7 +528,6 @@ public class StatsBarController : MonoBehaviour
 		}
 		((Component)this.bars[index].Arrow).gameObject.SetActive(true);
 		this.bars[index].BackGround.color = ColorCalculator.getColorInt(70, 60, 47);
-		this.bars[index].BarName.color = Color.white;
 		this.bars[index].GradeSprite.color = Color.white;
 	}
 
