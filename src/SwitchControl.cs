@@ -22,9 +22,10 @@ public class SwitchControl : MonoBehaviour {
 
     void OnEnable()
     {
+        UIEventListener.Get(btOn).onClick -= OnButtonClick;
         UIEventListener.Get(btOn).onClick += OnButtonClick;
-        // Listeners are added on every OnEnable and never taken off, so each re-enable adds
-        // another handler.
+        // Any earlier listener is taken off before adding, so each button holds one handler.
+        UIEventListener.Get(btOff).onClick -= OnButtonClick;
         UIEventListener.Get(btOff).onClick += OnButtonClick;
     }
 
