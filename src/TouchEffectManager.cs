@@ -86,6 +86,7 @@ public class TouchEffectManager : MonoBehaviour
 			// of its own.
 			UnityEngine.Object.DestroyImmediate(TouchEffectManager._instance.transform.parent.gameObject);
 		}
+		TouchEffectManager._instance = this;
 		UnityEngine.Object.DontDestroyOnLoad(base.gameObject);
 		UnityEngine.Object.DontDestroyOnLoad(this.cameraObj);
 	}
