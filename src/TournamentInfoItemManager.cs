@@ -102,7 +102,7 @@ public class TournamentInfoItemManager : GUIButton
             this.modeTour = BattleRaceTopView.TOURNAMENT_TOP_MODE.DISABLE_TOURNAMENT_TOP;
         }
 
-        if (this.tournamentData.registration_deadline_from_time <= 0)
+        if (!this.tournamentData.is_coming_soon && this.tournamentData.registration_deadline_from_time <= 0)
         {
             if (this.tournamentData.registration_deadline_to_time >= 0)
             {
