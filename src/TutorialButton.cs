@@ -132,10 +132,12 @@ public class TutorialButton : MonoBehaviour {
         }
         // The button is moved under the shared tutorial box, and its parent is kept so Hide can
         // put it back.
-        tutorialBox.transform.parent = transform.parent;
+        if (transform.parent != tutorialBox.transform) {
+            originalParent = transform.parent;
+        }
+        tutorialBox.transform.parent = originalParent;
         tutorialBox.transform.localPosition = Vector3.zero;
         tutorialBox.transform.localScale = Vector3.one;
-        originalParent = transform.parent;
         
         transform.parent = tutorialBox.transform;
         if (buttonWidget != null) {
@@ -191,9 +193,15 @@ public class TutorialButton : MonoBehaviour {
             GameObject.DestroyImmediate (tutorialBox);
         }
 
-        if (callback != null)
+        if (lastInstance == this)
         {
-            callback.Invoke();
+            lastInstance = null;
+        }
+        NaviManager.Callback cb = callback;
+        callback = null;
+        if (cb != null)
+        {
+            cb.Invoke();
         }
     }
 }
