@@ -219,7 +219,7 @@ public class TutorialControl : MonoBehaviour {
                 break;
             case TutorialPharse.COMPLETE:
 
-                callBack();
+                if (callBack != null) callBack();
 
                 break;
             default:
