@@ -411,10 +411,14 @@ public class CardSimpleViewGacha : MonoBehaviour {
 
     /// <summary>
     /// Retired horse path: loads the stable model, shows its skin, and hides the catch copy and
-    /// bloodline buttons. The response code is not checked.
+    /// bloodline buttons. An error code or missing data leaves the view hidden.
     /// </summary>
     private void OnGetData(string code, string message, DataRow data)
     {
+        if (!string.IsNullOrEmpty(code) || data == null)
+        {
+            return;
+        }
         LoadHorse();
         CheckTapToHorse();
         gameObject.SetActive(true);
@@ -697,10 +701,9 @@ public class GachaAnim_RaceHorse_CardAnimManager : MonoBehaviour {
     }
 
     private bool cardAnimPlaying() {
-        // Compares clip length in seconds against normalizedTime, which counts loops (1.0 = one
-        // full play). For a 2-second clip this stays true until normalizedTime passes 2, i.e. two
-        // plays.
-        return (cardAnimController.GetCurrentAnimatorStateInfo (0).length >
+        // normalizedTime counts loops (1.0 = one full play), so the clip is playing until it
+        // reaches 1, whatever the clip length in seconds.
+        return (1f >
                 cardAnimController.GetCurrentAnimatorStateInfo (0).normalizedTime);
     }
 
