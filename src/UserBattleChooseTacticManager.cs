@@ -34,9 +34,9 @@ public class UserBattleChooseTacticManager : MonoBehaviour
 			listTacticButton[1].transform.GetChild(0).GetComponent<UILabel>().color = Utils.GetColorByFrame(0);
 		}
 		else{
-			// Stores the 1-based value, one higher than the matching press handler stores; e.g.
-			// tactic 2 stores 2 but Tactic2Press stores 1.
-			DataManager.onChooseTactic = tactic ;
+			// Stores the 0-based value, matching what the press handler stores; e.g.
+			// tactic 2 stores 1, as Tactic2Press does.
+			DataManager.onChooseTactic = tactic - 1 ;
 			
 			Debug.Log("on tactic : " + DataManager.onChooseTactic);
 			listTacticButton[tactic - 1].transform.GetChild(1).gameObject.SetActive(true);
