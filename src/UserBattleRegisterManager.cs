@@ -82,10 +82,20 @@ public class UserBattleRegisterManager : MonoBehaviour {
 	protected bool isRegisterDone ;												// When Horse Register Done ! ---> continue step
 
 	/// <summary>
-	/// Page 1 is stored first, then later pages are appended as their responses arrive. Local
+	/// Page 1 is stored first, then later pages are appended in page order as their responses arrive. Local
 	/// paging slices this list.
 	/// </summary>
 	protected System.Collections.Generic.List<RaceEntity> listBattle = new System.Collections.Generic.List<RaceEntity> ();
+	// Later pages wait here until every earlier page has arrived. The request ids drop responses
+	// that belong to an older load.
+	private System.Collections.Generic.Dictionary<int, System.Collections.Generic.List<RaceEntity>> pendingBattlePages = new System.Collections.Generic.Dictionary<int, System.Collections.Generic.List<RaceEntity>> ();
+	private int nextBattlePage;
+	private int receivingBattlePage;
+	private int listBattleRequestId;
+	private System.Collections.Generic.Dictionary<int, System.Collections.Generic.List<HorseEntity>> pendingHorsePages = new System.Collections.Generic.Dictionary<int, System.Collections.Generic.List<HorseEntity>> ();
+	private int nextHorsePage;
+	private int receivingHorsePage;
+	private int horseListRequestId;
 	protected System.Collections.Generic.List<HorseEntity> listHorseSave = new System.Collections.Generic.List<HorseEntity> () ; 
 
 #region Init
@@ -325,6 +335,9 @@ public class UserBattleRegisterManager : MonoBehaviour {
 		if (string.IsNullOrEmpty(errorCode))
 		{
 			UserBattleRaceListEntity raceListData = (UserBattleRaceListEntity) data;
+			listBattleRequestId++;
+			pendingBattlePages.Clear();
+			nextBattlePage = 2;
 			// A fresh load resets the pager to page 1 before the buttons are updated.
 			currentPageOfListBattle = 1;
 			totalPageOfListBattle = raceListData.total_page;
@@ -370,7 +383,14 @@ public class UserBattleRegisterManager : MonoBehaviour {
 	/// <param name="pPage">P page.</param>
 	private void OnGetBattleByPage(int pPage)
 	{
-		ModuleHandler.API.UserBattle.GetUserBattleEntryRaceList (pPage, OnGetAllBattleRace);
+		int requestId = listBattleRequestId;
+		ModuleHandler.API.UserBattle.GetUserBattleEntryRaceList (pPage, (e, m, d) => {
+			if (requestId == listBattleRequestId)
+			{
+				receivingBattlePage = pPage;
+				OnGetAllBattleRace(e, m, d);
+			}
+		});
 	}
 	/// <summary>
 	/// The fowwlowing function will set list battle horse data beside while first page of list battle was loaded
@@ -390,8 +410,14 @@ public class UserBattleRegisterManager : MonoBehaviour {
 			}
 			else
 			{
-				// Appends only. Nothing is redrawn here.
-				listBattle.AddRange(raceListData.listUserBattleRaceEntity);
+				// Appends only, in page order. Nothing is redrawn here.
+				pendingBattlePages[receivingBattlePage] = raceListData.listUserBattleRaceEntity;
+				while (pendingBattlePages.ContainsKey(nextBattlePage))
+				{
+					listBattle.AddRange(pendingBattlePages[nextBattlePage]);
+					pendingBattlePages.Remove(nextBattlePage);
+					nextBattlePage++;
+				}
 			}
 		}
 		else
@@ -520,7 +546,14 @@ public class UserBattleRegisterManager : MonoBehaviour {
 	/// </summary>
 	private void GetListHorseSaveDataByPage(int raceID, int page)
 	{
-		ModuleHandler.API.UserBattle.GetListHorseSaveForRace(raceID, page , OnGetAllListOfHorseSaveForBattle);
+		int requestId = horseListRequestId;
+		ModuleHandler.API.UserBattle.GetListHorseSaveForRace(raceID, page , (e, m, d) => {
+			if (requestId == horseListRequestId)
+			{
+				receivingHorsePage = page;
+				OnGetAllListOfHorseSaveForBattle(e, m, d);
+			}
+		});
 	}
 	/// <summary>
 	/// after received battle race to do this (with all information) only first page
@@ -534,12 +567,17 @@ public class UserBattleRegisterManager : MonoBehaviour {
 		{
 			UserBattleHorseSaveEntity horseSaveData = (UserBattleHorseSaveEntity) data;
 			System.Collections.Generic.List<HorseEntity> listHorseSave = horseSaveData.listHorseSaveForBattle;
+			horseListRequestId++;
+			pendingHorsePages.Clear();
+			nextHorsePage = 2;
 			currentPageOfListHorse = 1 ;
 			totalPagePageOfListHorse = horseSaveData.total_page ;
 			ShowPageOfListHorse();
 			if (horseSaveData == null || listHorseSave.Count == 0)
 			{
 				Debug.Log("List of horse is null!!");
+				this.listHorseSave.Clear();
+				OnSetListHorseSaveForBattle(this.listHorseSave);
 			}
 			else
 			{
@@ -585,8 +623,14 @@ public class UserBattleRegisterManager : MonoBehaviour {
 			}
 			else
 			{
-				// Appends only. The visible page changes only through the pager buttons.
-				this.listHorseSave.AddRange (listHorseSave);
+				// Appends only, in page order. The visible page changes only through the pager buttons.
+				pendingHorsePages[receivingHorsePage] = listHorseSave;
+				while (pendingHorsePages.ContainsKey(nextHorsePage))
+				{
+					this.listHorseSave.AddRange (pendingHorsePages[nextHorsePage]);
+					pendingHorsePages.Remove(nextHorsePage);
+					nextHorsePage++;
+				}
 			}
 		}
 		else
@@ -680,10 +724,9 @@ public class UserBattleRegisterManager : MonoBehaviour {
 			lastIndex = firstIndex + (listBattle.Count - ((currentPageOfListBattle-1) * limitOfListBattle));
 		}
 		// gán list mới để hiển thị mỗi bách bi trên UI ( 5 bi )
-		for (int i=firstIndex; i < lastIndex; i ++)
+		for (int i=firstIndex; i < lastIndex && i < listBattle.Count; i ++)
 		{
-			// Needs every earlier page already appended to listBattle, or the index runs past the
-			// list.
+			// Stops at the end of listBattle while later pages are still loading.
 			newList.Add(listBattle[i]);
 		}
 		// Hiển thị
@@ -738,7 +781,7 @@ public class UserBattleRegisterManager : MonoBehaviour {
 
 		Debug.Log("first: " + firstIndex + "| last: " + lastIndex);
 		// gán list mới để hiển thị mỗi bách bi trên UI ( 5 bi )
-		for (int i=firstIndex; i < lastIndex; i ++)
+		for (int i=firstIndex; i < lastIndex && i < listHorseSave.Count; i ++)
 		{
 			newList.Add(listHorseSave[i]);
 		}
@@ -759,7 +802,7 @@ public class UserBattleRegisterManager : MonoBehaviour {
 	public void OnRegisterHorseWithBattleButtonPress()
 	{
 		// Both buttons stay disabled while the request chain runs, to block a second submit. They
-		// are re-enabled in ChangeToListBattleRace.
+		// are re-enabled in ChangeToListBattleRace, or when a request in the chain fails.
 		registerHorseWithBattleBtn.GetComponent<UIButton> ().isEnabled = false;
         backButtonInConfirmAndChooseTactic.GetComponent<UIButton>().isEnabled = false;
 		// Step 1: the server answers with a confirm_key instead of completing the entry.
@@ -784,6 +827,8 @@ public class UserBattleRegisterManager : MonoBehaviour {
 		else
 		{
 			Debug.Log("Error: " + errorCode);
+			registerHorseWithBattleBtn.GetComponent<UIButton>().isEnabled = true;
+			backButtonInConfirmAndChooseTactic.GetComponent<UIButton>().isEnabled = true;
 		}
 	}
 
@@ -814,6 +859,8 @@ public class UserBattleRegisterManager : MonoBehaviour {
 		else
 		{
 			Debug.Log ("Error, cannot confirm: " + errorCode);
+			registerHorseWithBattleBtn.GetComponent<UIButton>().isEnabled = true;
+			backButtonInConfirmAndChooseTactic.GetComponent<UIButton>().isEnabled = true;
 		}
 	}
 
