@@ -84,6 +84,8 @@ public class WindowsConfirmRecoveryManager : MonoBehaviour
 
 	public void SetConfirmPopupWindow(int needPointForRegen)
 	{
+		amountTicketRP = 0;
+		amountTicketRpLimit = 0;
 		for (int i = 0; i < DataManager.listUserItem.Count; i++)
 		{
 			if (Define.ITEM_ID_RACEPOINT == DataManager.listUserItem[i].item_id && 
@@ -255,6 +257,11 @@ public class WindowsConfirmRecoveryManager : MonoBehaviour
 		{
 			ModuleHandler.API.User.GetUserStatus(OnGetUserStatus);
 			ModuleHandler.API.User.GetUserAssets(null);
+			if(OnRecovered != null)
+			{
+				OnRecovered();
+				OnRecovered = null;
+			}
 		}
 		else
 		{
