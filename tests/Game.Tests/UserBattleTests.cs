@@ -155,6 +155,33 @@ public class UserBattleTests
     }
 
     [Fact]
+    public void TheSecondPageOfRacesForASavedHorseHoldsOnlyRacesItFits()
+    {
+        using (GameHarness game = new GameHarness())
+        {
+            JsonArray races = game.Server.World.Arr("battle_races");
+            for (int i = 1; i <= 10; i++)
+            {
+                JsonObject more = (JsonObject)races[0].DeepClone();
+                more["race_id"] = 820 + i;
+                more["race_name"] = i <= 5 ? "追加杯" + i : "牝馬杯" + (i - 5);
+                more["race_sex"] = i <= 5 ? "" : "牝馬限定";
+                races.Add(more);
+            }
+            OpenUserBattle(game);
+            game.Tap("btnHorseInfoView");
+            game.Scene("ChooseBattleByHorseSave");
+            game.Tap("セーブスター/registerBtn");
+            game.RunUntil(() => game.Find("追加杯4") != null, 300, "page 1");
+            Assert.Equal("2", Text(game, "lblTotalPageOfListBattle"));
+            game.Tap("nextPageOfListBattleBtn");
+            game.RunUntil(() => game.Find("追加杯5") != null && game.Find("追加杯4") == null, 300, "page 2");
+            // the saved colt does not meet the fillies-only races
+            Assert.Null(game.Find("牝馬杯1"));
+        }
+    }
+
+    [Fact]
     public void ASavedHorseEntersARaceItFitsAndThenHasNoneLeft()
     {
         using (GameHarness game = new GameHarness())
