@@ -225,6 +225,21 @@ public class RaceTests
         }
     }
 
+    // The first commentary line, the server's line at the gate, is typed out before the start.
+    [Fact]
+    public void TheGateCommentaryIsShownBeforeTheStart()
+    {
+        using (GameHarness game = new GameHarness())
+        {
+            game.LogIn();
+            ToTheRace(game);
+            game.RunUntil(() => game.Find("btFinish") != null, 300, "the loaded track");
+            game.Tap("btFinish");
+            game.RunUntil(() => game.Screen().Contains("各馬ゲートイン完了。"), 600, "the gate's commentary");
+            Assert.Equal(GameState.Waitting, GamePlay.Instance.CurrentState);
+        }
+    }
+
     // The race menu: the digest (at the gate) jumps to the last 400 m, replay puts the field back in the gate, result ends it.
     [Fact]
     public void TheMenuGoesToTheDigestReplayAndResult()
