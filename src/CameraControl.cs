@@ -92,7 +92,7 @@ public class CameraControl : CameraControllerBase
             {
                 // Lazily creates a host GameObject with this component on first access and runs
                 // Init once, so cam2origin keeps the preview camera's position from that moment.
-                instance = (new GameObject("CameraControl")).AddComponent<CameraControl>() as CameraControl;
+                instance = (new GameObject("CameraControl")).AddComponent<CameraControl>();
                 instance.Init();
             }
             return instance;
