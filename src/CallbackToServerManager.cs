@@ -128,7 +128,7 @@ public class CallbackToServerManager : Singleton<CallbackToServerManager>
 				// Mutes other popups while the animation plays. The confirm response clears
 				// this, and a successful one also loads GachaFinal.
 				PopupManager.ForceMute = true;
-				LunchGachaAnim.Instance.PlayOpenLunchGachaAnim(TextDefine.TEXT_LUNCH_GACHA_ANIM_OPEN_IN_FARM_OR_STABLE, new Action(this._OnHide), null, null);
+				LunchGachaAnim.Instance.PlayOpenLunchGachaAnim(TextDefine.TEXT_LUNCH_GACHA_ANIM_OPEN_IN_FARM_OR_STABLE, this._OnHide, null, null);
 			}
 		}
 	}
