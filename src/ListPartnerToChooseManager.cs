@@ -230,6 +230,11 @@ public class ListPartnerToChooseManager : ListDataFilterAbstract
                 Debug.Log("Data of list training partner is null");
             }
         }
+        else
+        {
+            AutoFade.StartFadeOut();
+            LoadingManager.Instance.StopProlong();
+        }
         // Unlocked on error too, so the back button is never left locked after a response.
         ScriptBackButtonManager.isLocked = false; //To prevent crash game again when the animation at scroll view isn't complete.
     }
