@@ -310,11 +310,15 @@ public class GameModel
     protected void GetItemBonus(IDictionary info)
     {
 
-        // The boss reward list is static and only replaced when its key is present; otherwise the
-        // previous race's list stays. The race reward list is emptied when its key is absent.
+        // Each reward list is static and emptied when its key is absent, so no earlier race's
+        // rewards show.
         if (info.Contains("won_boss_bonus"))
         {
             listBossReward = Utils.GetList<AfterRaceItemEntity>(info["won_boss_bonus"] as IList);
+        }
+        else
+        {
+            listBossReward = new List<AfterRaceItemEntity>();
         }
         if (info.Contains("first_won_bonus"))
         {
