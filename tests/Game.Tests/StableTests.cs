@@ -201,6 +201,23 @@ public class StableTests
     }
 
     [Fact]
+    public void WithNoFoodLeftTheFeedingScreenFinishesLoadingWithFeedingOff()
+    {
+        using (GameHarness game = new GameHarness())
+        {
+            game.LogIn();
+            TrainedForThisWeeksRace(game);
+            foreach (JsonObject item in game.Server.World.Arr("items").OfType<JsonObject>().Where(i => (int)i["type"] == 1))
+            {
+                item["amount"] = 0;
+            }
+            game.Load("Stables");
+            game.RunUntil(() => FeedingItemManager.isShowing, 1200, "the feeding screen");
+            game.RunUntil(() => !game.Find("FeedingItemManager/feedingButton").GetComponent<UIButton>().isEnabled && !AutoFade.Fading, 600, "the empty feed list shown with feeding off");
+        }
+    }
+
+    [Fact]
     public void TheHotSpringUsesATicketAndATurnPointAndRestsTheHorse()
     {
         using (GameHarness game = new GameHarness())
