@@ -240,6 +240,30 @@ public class HorseTests
         }
     }
 
+    [Fact]
+    public void BackAfterTheFoalsEntryIsCancelledReturnsToItsNaming()
+    {
+        using (GameHarness game = new GameHarness())
+        {
+            OpenListIn(game, LIST_CARRY_HORSE_MODE.ONLY_SHOW, ListCarryHorseManager.HORSE_KIND_TAB.FOAL);
+            game.Tap("HorseDetailItem");
+            game.Tap("btMate");
+            game.Scene("HorseInformationDetail");
+            game.RunUntil(() => Text(game, "foalEnterCageInfoObj/contentCharacter") == "まずはこの子の名前を決めましょう。", 600, "the naming");
+            game.Type("nameInput", "ミドリノホシ");
+            game.Tap("completeInputNameButton");
+            game.RunUntil(() => Text(game, "foalObj/lblHorseName") == "ミドリノホシ", 300, "the name taken");
+            game.Tap("btnAutoPickTrainingPartner");
+            game.RunUntil(() => game.Find("listPartnerSlot/lblPartnerName") != null, 300, "the partners");
+            game.Tap("okEnterCageButton");
+            game.Tap("cancelButton");
+
+            Engine.PressKey(KeyCode.Escape);
+            game.RunUntil(() => Text(game, "foalEnterCageInfoObj/contentCharacter") == "まずはこの子の名前を決めましょう。", 300, "the naming again");
+            Assert.Equal(FoalSelectPartner.OnCase.INPUT_NAME, FoalSelectPartner.Instance.onChooseCase);
+        }
+    }
+
     // The stable's race horse (ミドリノカゼ) opened in the detail screen as its detail button opens it.
     static void OpenRaceHorseDetail(GameHarness game)
     {
