@@ -63,10 +63,10 @@ public class PartnerSkillAndScenarioPopup : MonoBehaviour
 		}
 	}
 
-	private void Start()
+	private void Awake()
 	{
 		PartnerSkillAndScenarioPopup.instance = this;
-		// Start calls Hide, so an OnClose set before Start also runs once here.
+		// The popup starts hidden; Show makes it visible.
 		this.hideButton.onClick = new Action(this.Hide);
 		// The second hide button is optional here, but SetColliderPosition needs it.
 		if (null != this.hideButton2)
