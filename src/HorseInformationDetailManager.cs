@@ -1031,11 +1031,17 @@ public class HorseInformationDetailManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Copies the server's lock state back; the response is cast and read without checking the
-    /// error or null data.
+    /// Copies the server's lock state back; on an error the lock and its buttons return to the
+    /// state the server last confirmed.
     /// </summary>
     private void OnLockHorse(string error, string message, DataRow data)
     {
+        if (!string.IsNullOrEmpty(error) || data == null)
+        {
+            isLock = DataManager.selectedHorse.lock_temp;
+            CheckDisableSell();
+            return;
+        }
         HorseEntity horse = (HorseEntity)data;
         DataManager.selectedHorse.lock_temp = horse.lock_temp;
     }
