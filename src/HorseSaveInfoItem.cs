@@ -364,9 +364,9 @@ public class HorseSaveInfoItem : GUIButton
             lblJockeyName.text = horseSaveData.jockeyEntity.name;
             lblHorseSuitable.text = horseSaveData.jockeyEntity.influence.ToString();
 
-            // jockeySkill must hold at least one entry when a jockey is set.
-            lblJockeySkill.text = horseSaveData.jockeyEntity.jockeySkill[0].name;
-            lblJockeySkillLevel.text = horseSaveData.jockeyEntity.jockeySkill[0].level.ToString();
+            // Shows no data when the jockey has no skill.
+            lblJockeySkill.text = horseSaveData.jockeyEntity.jockeySkill.Count > 0 ? horseSaveData.jockeyEntity.jockeySkill[0].name : TextDefine.LABEL_NO_DATA;
+            lblJockeySkillLevel.text = horseSaveData.jockeyEntity.jockeySkill.Count > 0 ? horseSaveData.jockeyEntity.jockeySkill[0].level.ToString() : "-";
 
             for (int index = 0; index < listJockeySkillObj.Length; index++)
             {
