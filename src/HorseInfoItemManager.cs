@@ -902,7 +902,7 @@ public class HorseInfoItemManager : GUIButton
 
         if (horseData.horseSkills.Count > 0 && listSkillsObj.Length > 1)
         {
-            for (int i = 0; i < horseData.horseSkills.Count; i++)
+            for (int i = 0; i < horseData.horseSkills.Count && i < listSkillsObj.Length; i++)
             {
                 listSkillsObj[i].SetSkillData(horseData.horseSkills[i], false);
             }
