@@ -35,9 +35,8 @@ public class SkillPopup : Singleton<SkillPopup>
         if (horseData.horseSkills.Count > 0) 
         {
 
-            // Assumes horseSkills.Count does not exceed listSkillsObj.Length; more skills throw an
-            // index error.
-            for (int i = 0; i < horseData.horseSkills.Count; i++)
+            // Skills beyond the listSkillsObj entries are not shown.
+            for (int i = 0; i < horseData.horseSkills.Count && i < listSkillsObj.Length; i++)
             {
                 listSkillsObj[i].SetSkillData(horseData.horseSkills[i],false);
             }
