@@ -165,8 +165,8 @@ public class MattingItem_New : MonoBehaviour
 		if(horseData.horseSkills.Count > 0)
 		{
 			// Every slot is disabled first so unused slots stay empty. Skills are mapped to slots
-			// by index, so listSkills needs at least as many entries as horseSkills.
-			for( int i = 0; i < horseData.horseSkills.Count; i++)
+			// by index; skills beyond the listSkills entries are not shown.
+			for( int i = 0; i < horseData.horseSkills.Count && i < listSkills.Count; i++)
 			{
 				listSkills[i].SetSkillData(horseData.horseSkills[i], false);
 			}
