@@ -146,7 +146,7 @@ public class GachaResult_New : MonoBehaviour
 		}
 		if(horseData.horseSkills.Count > 0)
 		{
-			for(int i = 0; i < horseData.horseSkills.Count; i++)
+			for(int i = 0; i < horseData.horseSkills.Count && i < listSkills.Length; i++)
 			{
 				listSkills[i].SetSkillData(horseData.horseSkills[i],false);
 			}
