@@ -58,6 +58,18 @@ public class HorseTests
     }
 
     [Fact]
+    public void AFoalsRowShowsItsFirstPageAlone()
+    {
+        using (GameHarness game = new GameHarness())
+        {
+            OpenList(game);
+            HorseInfoItemManager row = Object.FindObjectsOfType<HorseInfoItemManager>().First(r => r.transform.parent.name == "gridOfListCarryHorse");
+            GameObject[] pages = (GameObject[])typeof(HorseInfoItemManager).GetField("infoPages", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(row);
+            Assert.Equal(new[] { HorseInfoPage.TeamPersonalTraining }, System.Enum.GetValues<HorseInfoPage>().Where(p => pages[(int)p].activeSelf));
+        }
+    }
+
+    [Fact]
     public void SimpleViewShowsTheCardAndLocksIt()
     {
         using (GameHarness game = new GameHarness())
