@@ -89,4 +89,34 @@ public class AccountTests
             Assert.Equal(token, (string)game.Server.World.User["token"]);
         }
     }
+
+    [Fact]
+    public void DecliningTheDevicesAccountInAReleaseBuildBringsBackTheStartButtonsWithoutTheGuestOne()
+    {
+        using (GameHarness game = new GameHarness())
+        {
+            System.Environment.SetEnvironmentVariable("GAME_RELEASE", "1");
+            try
+            {
+                game.Server.World.User["device_id"] = SystemInfo.deviceUniqueIdentifier;
+                game.Scene("Login", 6000);
+                game.RunUntil(() => IntroManager.Instance != null, 300, "IntroManager");
+                if (game.Find<PopupConfirmSetting>() != null)
+                {
+                    game.Tap("PopupConfirmSetting/okButton");
+                }
+                game.Tap("btnStart");
+                game.Tap("PopupAgreement/agreeButton", 600);
+                game.Tap("messageBoxYesNo/buttonNo", 600);
+                game.Frames(30);
+                game.Tap("messageBoxYesNo/buttonNo");
+                game.RunUntil(() => game.Find("btnStart") != null, 300, "the start buttons");
+                Assert.Null(game.Find("btnGuest"));
+            }
+            finally
+            {
+                System.Environment.SetEnvironmentVariable("GAME_RELEASE", null);
+            }
+        }
+    }
 }
