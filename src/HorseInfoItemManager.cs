@@ -1364,7 +1364,7 @@ public class HorseInfoItemManager : GUIButton
         for (int i = 0; i < pageIndices.Length; ++i)
         {
             infoPages[pageIndices[i]].transform.SetSiblingIndex(i);
-            infoPages[pageIndices[i]].transform.localPosition = new Vector3(0, -150 * i, 0);
+            infoPages[pageIndices[i]].transform.localPosition = new Vector3(0, -WIDTH_BETWEEN_INFO_OBJECT * i, 0);
             infoPages[pageIndices[i]].SetActive(true);
         }
         
