@@ -426,8 +426,9 @@ public class MatingManagar_New : MonoBehaviour
         }, delegate ()
         {
             MessageBoxCommon.Instance.Hide();
-            // Back is locked from the moment the request is sent until ProductionConnect unlocks
-            // it. This stops the player leaving the scene between the two server calls.
+            // Back is locked from the moment the request is sent until ProductionConnect or a
+            // failed call unlocks it. This stops the player leaving the scene between the two
+            // server calls.
             ScriptBackButtonManager.isLocked = true;
             this.RequestMating();
         }, delegate ()
@@ -446,7 +447,8 @@ public class MatingManagar_New : MonoBehaviour
 
     /// <summary>
     /// This handles the combination result. On success it stores the foal and then sends the
-    /// confirm call. On an error it does nothing, so the request button stays disabled.
+    /// confirm call. On an error it only releases the back lock, so the request button stays
+    /// disabled.
     /// </summary>
     private void SetHorseCombinationHorseInfo(string errorCode, string errorMessage, DataRow data)
     {
@@ -474,6 +476,10 @@ public class MatingManagar_New : MonoBehaviour
             // The lock overlay blocks swipes while the productions run. DelayHideHorse clears it
             // again.
             this.bgLock.gameObject.SetActive(true);
+        }
+        else
+        {
+            ScriptBackButtonManager.isLocked = false;
         }
     }
 
