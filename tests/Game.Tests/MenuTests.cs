@@ -153,6 +153,32 @@ public class MenuTests
         }
     }
 
+    // A rank viewed on the stamp panel opened from the menu keeps the menu's close callback.
+    [Fact]
+    public void LoginStampRankViewedFromTheMenuClosesBackToTheMenu()
+    {
+        using (GameHarness game = new GameHarness())
+        {
+            game.LogIn();
+            game.RunUntil(() => game.Find("LoginStampPanelManager/nextBtn") != null || game.Find("LoginStampPanelManager/popupBtn") != null, 600, "the stamp panel");
+            for (int i = 0; i < 10 && game.Find("LoginStampPanelManager/nextBtn") == null; i++)
+            {
+                game.Tap("LoginStampPanelManager/popupBtn");
+                game.Frames(60);
+            }
+            game.Tap("LoginStampPanelManager/nextBtn");
+            game.RunUntil(() => game.Find("LoginStampPanelManager") == null, 300, "the stamp panel closed");
+
+            OpenMenuItem(game, MenuItemType.login_stamp);
+            game.RunUntil(() => game.Find("LoginStampPanelManager/itemGrid/loginStampItem(Clone)") != null, 300, "the viewed stamp grid");
+            game.Tap("LoginStampPanelManager/rRankBtn");
+            game.Frames(30);
+            game.Tap("LoginStampPanelManager/nextBtn");
+            game.RunUntil(() => game.Find("LoginStampPanelManager") == null, 300, "the stamp panel closed");
+            Assert.NotNull(game.Find("menuList/layoutView"));
+        }
+    }
+
     [Fact]
     public void NewsListsPagesShowsDetailAndGoesBack()
     {
