@@ -128,6 +128,28 @@ public class HorseTests
         }
     }
 
+    // A sale the server refuses leaves OK working: once the card may be sold, OK sells it.
+    [Fact]
+    public void ARefusedSaleCanBeSentAgain()
+    {
+        using (GameHarness game = new GameHarness())
+        {
+            OpenList(game);
+            Breeding(game);
+            game.Tap("HorseDetailItem");
+            game.Tap("btSell");
+            game.Tap("okButton");
+            JsonObject card = game.Server.World.Find("horses", "id", 31);
+            card["lock_temp"] = true;
+            game.Tap("okButton");
+            game.RunUntil(() => game.Find("messageBoxSimple/textContent") != null, 300, "the error box");
+            game.Tap("MessageBoxCommon/buttonYes");
+            card["lock_temp"] = false;
+            game.Tap("okButton");
+            game.RunUntil(() => game.Server.World.Find("horses", "id", 31) == null, 300, "the card sold");
+        }
+    }
+
     [Fact]
     public void CardDetailShowsItsTabsAndLocksTheCard()
     {
