@@ -257,7 +257,6 @@ public class MediaPlayerWrapper : MonoBehaviour
 
 		_isEnd = true;
 		if( onEnd != null ){
-			_isEnd = true;	
 			onEnd();
 		} 
 
