@@ -746,11 +746,10 @@ public class RaceRegisterManager : MonoBehaviour {
 	}
 	
 	void ConfirmActionInfo(string errorCode, string errorMessage, DataRow data){
+		isConfirming = false;
 		if(string.IsNullOrEmpty(errorCode)){
-			isConfirming = false;
 			Debug.Log("Successful");
 		} else {
-			isConfirming = false;
 			Debug.Log ("Error : " + errorCode);
 		}
 	}
