@@ -1473,10 +1473,9 @@ public class ScreenActionEntity : DataRow
         {
             get
             {
-                // Checks first so that an unknown or misspelt actionName gives NONE instead of
-                // Enum.Parse throwing. The match is case-sensitive, and a null actionName will
-                // still throw in IsDefined.
-                if (Enum.IsDefined(typeof(EnumSceneAction), actionName))
+                // Checks first so that a missing, unknown or misspelt actionName gives NONE
+                // instead of throwing. The match is case-sensitive.
+                if (actionName != null && Enum.IsDefined(typeof(EnumSceneAction), actionName))
                 {
                     return (EnumSceneAction)Enum.Parse(typeof(EnumSceneAction), actionName);
                 }
