@@ -302,10 +302,9 @@ public class HttpError
                     	}
                     }
                     
-                    // error_code must be set whenever a dialog is shown, since Enum.IsDefined
-                    // throws on a null string. Only an exact, case-sensitive ErrorCode name
-                    // reaches the special cases below.
-                    if(Enum.IsDefined(typeof(ErrorCode), errorEntity.error_code)){
+                    // Only an exact, case-sensitive ErrorCode name reaches the special cases
+                    // below; a missing one skips them.
+                    if(errorEntity.error_code != null && Enum.IsDefined(typeof(ErrorCode), errorEntity.error_code)){
                     
                         switch ((ErrorCode)Enum.Parse(typeof(ErrorCode), errorEntity.error_code))
                         {
