@@ -698,8 +698,8 @@ public class ScriptLongLoadingManager : MonoBehaviour
             }
             // Squares are revealed along diagonals: step i touches every child at index i +
             // j*width for j up to i, which walks down and across the grid. The loop ends once
-            // every child has been scaled or the step count reaches childCount / width * 2.
-            for (int i = 0; i < target.childCount / width * 2 && counter > 0; i++)
+            // every child has been scaled or the step count reaches rows + columns - 1.
+            for (int i = 0; i < target.childCount / (width + 1) + width && counter > 0; i++)
             {
                 for (int j = 0; j <= i; j++)
                 {
