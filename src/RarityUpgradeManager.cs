@@ -631,6 +631,10 @@ public class RarityUpgradeManager : ListDataFilterAbstract
 
 			ListCarryHorseManager.Instance.GetSwipeAllInfoButton.GetComponent<UIButton>().isEnabled = listMaterialsData.Count > 0;
 		}
+		else
+		{
+			ListCarryHorseManager.Instance.CanSwipeHorseItem = true;
+		}
 	}
 
 	// コルーチンが終わった時、全部を操作する権限に変更する
