@@ -185,6 +185,18 @@ public class SocialTests
     }
 
     [Fact]
+    public void ClosingTheFriendsOpenedFromTheMenuShowsTheMenuAgain()
+    {
+        using (GameHarness game = new GameHarness())
+        {
+            game.LogIn();
+            MenuTests.OpenMenuItem(game, MenuItemType.friend);
+            game.Tap("FriendListPanel(Clone)/btnBack");
+            game.RunUntil(() => game.Find("menuList/layoutView") != null, 300, "the menu again");
+        }
+    }
+
+    [Fact]
     public void FriendSearchRefusesLongNamesAndReportsNoOne()
     {
         using (GameHarness game = new GameHarness())
