@@ -339,7 +339,7 @@ public class ScriptTournamentRegistrationManager : TournamentMultiHorse
                                 {
                                     if (raceResultListToShow != null && !raceResultListToShow.owner_joined)
                                     {
-                                        raceResultListToShow = raceResultListToShow = tournamentData.resultList[tournamentData.resultList.Count - 2];
+                                        raceResultListToShow = tournamentData.resultList[tournamentData.resultList.Count - 2];
 
                                     }
 
