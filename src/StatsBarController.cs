@@ -541,7 +541,10 @@ public class StatsBarController : MonoBehaviour
 		this.bars[index].GroundBack.color = white;
 		((Component)this.bars[index].Arrow).gameObject.SetActive(false);
 		this.bars[index].BackGround.color = new Color(0.2f, 0.2f, 0.2f, 1f);
-		this.bars[index].BarName.color = new Color(0.5f, 0.5f, 0.5f, 1f);
+		if (this.bars[index].BarName != null)
+		{
+			this.bars[index].BarName.color = new Color(0.5f, 0.5f, 0.5f, 1f);
+		}
 		white.a = 1f;
 		this.bars[index].GradeSprite.color = white;
 	}
