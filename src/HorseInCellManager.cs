@@ -85,9 +85,13 @@ public class HorseInCellManager : MonoBehaviour
 	public void SetData(List<HorseEntity> data, FacilityEffectInfo facilityInfo)
 	{
 		var newFacility = new List<EffectLevelInfo>();
-		foreach (var key in facilityInfo.data.Keys)
+		// Without the chamber's effect info every cell gets null level info.
+		if (facilityInfo != null)
 		{
-			newFacility.AddRange(facilityInfo.data[key]);
+			foreach (var key in facilityInfo.data.Keys)
+			{
+				newFacility.AddRange(facilityInfo.data[key]);
+			}
 		}
 		for (int i = 0; i < cellItems.Length; i++)
 		{
