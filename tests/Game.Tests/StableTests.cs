@@ -81,6 +81,26 @@ public class StableTests
     }
 
     [Fact]
+    public void TheStableShowsItsHorsesWhenTheChambersEffectInfoFails()
+    {
+        using (GameHarness game = new GameHarness())
+        {
+            game.LogIn();
+            var effect = GameServer.Routes.Table["facility/next_effect_info"];
+            GameServer.Routes.Table["facility/next_effect_info"] = r => GameServer.Reply.Error("CUS_SAMPLE_REFUSED", "できません。");
+            try
+            {
+                game.Load("Stables");
+                game.RunUntil(() => Text("HorseInfoPanel/nameLabel") == (string)Horse(game, 11)["name"], 1200, "the first horse's info");
+            }
+            finally
+            {
+                GameServer.Routes.Table["facility/next_effect_info"] = effect;
+            }
+        }
+    }
+
+    [Fact]
     public void TrainingOnATrackPlaysTheAnimationRaisesTheStatsAndReturnsToTheStable()
     {
         using (GameHarness game = new GameHarness())
