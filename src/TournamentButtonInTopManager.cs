@@ -180,7 +180,7 @@ public class TournamentButtonInTopManager : GUIButton
     /// <summary>
     /// Picks the mode from the server times. From &lt;= 0 means registration has opened; then a to
     /// time &gt;= 0 gives ENTRY. Otherwise an end time &gt;= 0 gives VIEW, a view end &gt; 0 gives
-    /// RESULT, and anything else gives VIEW_DONE. This overrides a coming soon flag.
+    /// RESULT, and anything else gives VIEW_DONE. A coming soon flag keeps COMING_SOON.
     /// </summary>
     public void SetTournamentTopMenuData(TournamentTimeEntity pTournamentData) {
         this.tournamentData = pTournamentData;
@@ -197,7 +197,7 @@ public class TournamentButtonInTopManager : GUIButton
 
         // With is_coming_soon false and from > 0, the mode stays DISABLE_TOURNAMENT_TOP and
         // nothing is shown.
-        if (this.tournamentData.registration_deadline_from_time <= 0)
+        if (!this.tournamentData.is_coming_soon && this.tournamentData.registration_deadline_from_time <= 0)
         {
             if (this.tournamentData.registration_deadline_to_time >= 0)
             {
