@@ -1746,11 +1746,8 @@ public class ScriptTrainingAnimationManager : MonoBehaviour
 	{
 		if (copyTo != null && copyFrom != null)
 		{
-			var temp = copyFrom;
-			temp.capRankText = copyTo.capRankText;
-			temp.capValue = copyTo.capValue;
-			copyFrom = temp;
-			copyTo = copyFrom;
+			copyFrom.capRankText = copyTo.capRankText;
+			copyFrom.capValue = copyTo.capValue;
 		}
 	}
 
