@@ -93,11 +93,11 @@ public class UILabelCustom : MonoBehaviour
     /// For example, 3.47 with "." gives "3", "." and "5", since 34.7 rounds to 35 and 35 % 10 is 5.
     /// </summary>
     public void SetValue(float value,string dec_symbol) {
-        int t = Mathf.RoundToInt(value*10);
-        int a = Mathf.Abs(t) / 10;                             //整数
-        int b = Mathf.Abs(t) % 10;                             //小数第一位
+        int tenths = Mathf.RoundToInt(value*10);
+        int a = Mathf.Abs(tenths) / 10;                        //整数
+        int b = Mathf.Abs(tenths) % 10;                        //小数第一位
 
-        label1.text = (t < 0 ? "-" : "") + a.ToString();
+        label1.text = (tenths < 0 ? "-" : "") + a.ToString();
         label2.text = dec_symbol;
         label3.text = b.ToString();
     }
