@@ -147,7 +147,7 @@ public class BalloonCustomComponent : MonoBehaviour
 					// Values above 999 show with a plus, e.g. 1500 shows "999+". Zero, negative or
 					// unparsable values hide the balloon.
 					bool flag = int.TryParse (text, out this.numberValue);
-					this.lblText.text = Mathf.Clamp (this.numberValue, 0, 999) + ((numberValue <= 999) ? string.Empty : "+");
+					this.lblText.text = Mathf.Clamp (this.numberValue, 0, MAX_BAGE_NUMBER_VALUE) + ((numberValue <= MAX_BAGE_NUMBER_VALUE) ? string.Empty : "+");
 					this.balloonObj.gameObject.SetActive (flag && this.numberValue > 0);
 				}
 				else

@@ -293,7 +293,7 @@ public class EventImageManager : FENVELIX.Singleton<EventImageManager>
 		{
 			// Only UI cameras on layer 5 are considered, skipping those under the long-loading
 			// screen or belonging to popups.
-			if (ui.gameObject.layer == 5)//Layer .2D UI
+			if (ui.gameObject.layer == DEFAULT_LAYER_UI)//Layer .2D UI
 			{
 				GameObject parentObj = NGUITools.GetRoot(ui.gameObject);
 				bool isScriptPopup = ui.GetComponent<ScriptCameraPopup>() != null || (ui.transform.parent != null && ui.transform.parent.GetComponent<AbstractPopup>() != null);
@@ -307,7 +307,7 @@ public class EventImageManager : FENVELIX.Singleton<EventImageManager>
 
 		// Falls back to NGUI's own lookup when no suitable camera was found.
 		if (null == camera)
-			camera = NGUITools.FindCameraForLayer(5);
+			camera = NGUITools.FindCameraForLayer(DEFAULT_LAYER_UI);
 	}
 
 	Transform CreateIcon(EventImageItemEntity item)

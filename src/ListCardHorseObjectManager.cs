@@ -12,7 +12,7 @@ public class ListCardHorseObjectManager : ListDataFilterAbstract
 {
     private const int NUMBER_ITEM_LOAD_MORE = 10;
     /// <summary>
-    /// 5 is the same layer that OnSwipe raycasts against with the mask (1 &lt;&lt; 5).
+    /// The layer that OnSwipe raycasts against.
     /// </summary>
     private const int LAYER_IN_EDITOR = 5;
     private const string backKey = "HorseSaveList";
@@ -615,7 +615,7 @@ public class ListCardHorseObjectManager : ListDataFilterAbstract
                 Ray ray = cameraObj.ScreenPointToRay(new Vector3(startPos.x, startPos.y, 0));
                 // Cast reaches 100 units on the UI layer only. Every hit is handled, so
                 // overlapping colliders each get the message.
-                RaycastHit[] hits = Physics.RaycastAll(ray, 100, (1 << 5));
+                RaycastHit[] hits = Physics.RaycastAll(ray, 100, (1 << LAYER_IN_EDITOR));
                 for (int i = 0; i < hits.Length; i++)
                 {
                     if (hits[i].collider.transform.name == "HorseSaveInfoItem")
@@ -634,7 +634,7 @@ public class ListCardHorseObjectManager : ListDataFilterAbstract
             if (cameraObj != null)
             {
                 Ray ray = cameraObj.ScreenPointToRay(new Vector3(startPos.x, startPos.y, 0));
-                RaycastHit[] hits = Physics.RaycastAll(ray, 100, (1 << 5));
+                RaycastHit[] hits = Physics.RaycastAll(ray, 100, (1 << LAYER_IN_EDITOR));
                 for (int i = 0; i < hits.Length; i++)
                 {
                     if (hits[i].collider.transform.name == "HorseSaveInfoItem")

@@ -51,9 +51,9 @@ public abstract class ScriptPagingPanelBase : MonoBehaviour {
     List<FriendEntity> GetPageData(int page)
     {
         List<FriendEntity> temp = new List<FriendEntity>();
-        for (int i = 0; page * 5 + i < listFriend.Count && i < 5; i++)
+        for (int i = 0; page * MAXIMUM_PER_PAGE + i < listFriend.Count && i < MAXIMUM_PER_PAGE; i++)
         {
-            temp.Add(listFriend[page * 5 + i]);
+            temp.Add(listFriend[page * MAXIMUM_PER_PAGE + i]);
         }
         return temp;
     }
