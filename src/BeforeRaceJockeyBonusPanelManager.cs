@@ -63,7 +63,7 @@ public class BeforeRaceJockeyBonusPanelManager : FENVELIX.Singleton<BeforeRaceJo
         }
 
         SetJockeySkill();
-        jockeyInfluenceValue.setNumber((int) Mathf.RoundToInt(entity.jockey.influence));
+        jockeyInfluenceValue.setNumber(Mathf.RoundToInt(entity.jockey.influence));
         jockeyInfluenceValue.setSimpleColor("2e8cdb");
     }
 

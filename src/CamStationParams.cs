@@ -102,7 +102,7 @@ public class CamStationParams : MonoBehaviour
             // The stopping point is counted too. From state 2, with points 3 and 4 skippable and 5
             // needed, the result is 3.
             stepCount++;
-            CamStationParams camStationParams = CameraObject.Instance.CameraPoints[(int)i].GetComponent<CamStationParams>();
+            CamStationParams camStationParams = CameraObject.Instance.CameraPoints[i].GetComponent<CamStationParams>();
             // Points without CamStationParams are counted but never stop the scan.
             if (camStationParams != null)
             {

@@ -121,7 +121,7 @@ public class DaylightManager : MonoBehaviour
     private int GetHourFromCurrentTime()
     {
         // Example: 25200 seconds / 3600 = 7, so 7:00; 68399 seconds gives hour 18.
-        return Mathf.FloorToInt((float)currentTime / 3600);
+        return Mathf.FloorToInt(currentTime / 3600);
     }
 
     private void UpdateToTextureNight()
@@ -151,7 +151,7 @@ public class DaylightManager : MonoBehaviour
         {
             // Between midnight and 5:00 the lerp runs 0 to 1 as t / 18000, moving _Color from
             // black back to white.
-            float lerp = (float)currentTime/ (hour5Time);
+            float lerp = currentTime/ (hour5Time);
             stockFarmMaterial.SetColor("_Color", Color.Lerp(Color.black, Color.white, lerp));
         }
     }

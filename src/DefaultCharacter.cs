@@ -32,7 +32,7 @@ public class DefaultCharacter : MonoBehaviour {
 	void Start () {
 		if (cacheImage != null)
 		{
-			mainTexture.mainTexture = (Texture)cacheImage;
+			mainTexture.mainTexture = cacheImage;
 			OnLoadComplete ();
 		}
 		else
@@ -42,7 +42,7 @@ public class DefaultCharacter : MonoBehaviour {
 				ModuleHandler.CacheImage.Load (null, DataManager.defaultUrlCharacter, delegate(Texture2D image, bool status, string message) {
 					if (status && image != null)
 					{
-						mainTexture.mainTexture = (Texture)(cacheImage = image);
+						mainTexture.mainTexture = (cacheImage = image);
 						OnLoadComplete();
 					}
 					else

@@ -165,14 +165,14 @@ public class GameOptionMenuManager : MonoBehaviour
     private void SettingButtonComponents()
     {
         //----バーボタンのスプライトとつまみ部分の設定.
-        GameObject barBgmVolumeSpriteObject = barBgmVolumeObject.transform.FindChild("gauge").gameObject as GameObject;
-        GameObject barBgmThumbObject = barBgmVolumeObject.transform.FindChild("thumb").gameObject as GameObject;
+        GameObject barBgmVolumeSpriteObject = barBgmVolumeObject.transform.FindChild("gauge").gameObject;
+        GameObject barBgmThumbObject = barBgmVolumeObject.transform.FindChild("thumb").gameObject;
 
         bgmGaugeSprite = barBgmVolumeSpriteObject.GetComponent<UISprite>();
         bgmThumbSprite = barBgmThumbObject.GetComponent<UISprite>();
 
-        GameObject barSeVolumeSpriteObject = barSeVolumeObject.transform.FindChild("gauge").gameObject as GameObject;
-        GameObject barSeThumbObject = barSeVolumeObject.transform.FindChild("thumb").gameObject as GameObject;
+        GameObject barSeVolumeSpriteObject = barSeVolumeObject.transform.FindChild("gauge").gameObject;
+        GameObject barSeThumbObject = barSeVolumeObject.transform.FindChild("thumb").gameObject;
 
         seGaugeSprite = barSeVolumeSpriteObject.GetComponent<UISprite>();
         seThumbSprite = barSeThumbObject.GetComponent<UISprite>();

@@ -680,7 +680,7 @@ public class ListItemForHorseManager : MonoBehaviour
 
 	private void CheckExpChange()
 	{
-		if ((double)newExpMating > 0.0)
+		if (newExpMating > 0.0)
 		{
 			if (confirmHorseBaseExpChangeProgress.value < newExpMating / 100f)
 			{

@@ -262,7 +262,7 @@ public class ReceivedRequestPanelManager : ScriptPagingPanelBase
             friendPanel.needRefresh = true;
 
             FriendEntity friendEntity = Utils.GetObject<FriendEntity>(data["data"] as IDictionary);
-            ((Component)manager.FriendListPanel).GetComponent<FriendPanelManager>()
+            manager.FriendListPanel.GetComponent<FriendPanelManager>()
                 .AddFriendEntityOffline(friendEntity);
             listFriend.Remove(friendEntity);
 
@@ -301,8 +301,8 @@ public class ReceivedRequestPanelManager : ScriptPagingPanelBase
         totalRecords = 0;
         UpdateTotalRecords();
 
-        ((Component)manager.SentPanel).GetComponent<SentFriendRequestPanelManager>().OnFullFriend();
-        ((Component)manager.FriendListPanel).GetComponent<FriendPanelManager>().ForceRefreshDataImmediately();
+        manager.SentPanel.GetComponent<SentFriendRequestPanelManager>().OnFullFriend();
+        manager.FriendListPanel.GetComponent<FriendPanelManager>().ForceRefreshDataImmediately();
     }
 
     /// <summary>

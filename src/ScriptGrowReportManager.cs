@@ -361,7 +361,7 @@ public class ScriptGrowReportManager : MonoBehaviour
         if (data.Contains("cap_growth"))
         {
             IDictionary listCap_growth = data["cap_growth"] as IDictionary;
-            int limit_speedStats = (int)(int)(long)listCap_growth["speed_cap_growth"];
+            int limit_speedStats = (int)(long)listCap_growth["speed_cap_growth"];
             int limit_staminaStats = (int)(long)listCap_growth["stamina_cap_growth"];
             int limit_gutsStats = (int)(long)listCap_growth["guts_cap_growth"];
             int limit_powerStats = (int)(long)listCap_growth["power_cap_growth"];

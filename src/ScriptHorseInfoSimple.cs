@@ -55,7 +55,7 @@ public class ScriptHorseInfoSimple : HorseInfoBase
 			{
 				// Slot i is lit only when i is below rankupStarNumber. Every slot is written each
 				// time, so stars from a previous horse never carry over.
-				if (i < (int)horseData.rankupStarNumber)
+				if (i < horseData.rankupStarNumber)
 				{
 					this.listStarRankUp[i].SetActive(true);
 				}

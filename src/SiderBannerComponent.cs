@@ -46,7 +46,7 @@ public class SiderBannerComponent : MonoBehaviour
 
     IEnumerator _DoSlideBanner(int direction = 0)
     {
-        var uiscrollView = gameObject.GetComponentInChildren<UIScrollView>() as UIScrollView;
+        var uiscrollView = gameObject.GetComponentInChildren<UIScrollView>();
         float cellWidth = gameObject.GetComponentInChildren<UIWrapContent>().itemSize;
 
         if (direction == 0)

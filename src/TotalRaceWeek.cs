@@ -46,7 +46,7 @@ public class TotalRaceWeek : MonoBehaviour {
 		lblFour.text = user.weekHistory.goalrank_ge_3.ToString();
 		lblFive.text = user.weekHistory.all_races.ToString();
 		// Rounded to three decimals, so 0.33333 shows as 0.333.
-		lblRate.text = System.Math.Round((double)user.weekHistory.win_percentage, 3).ToString(); 		 
+		lblRate.text = System.Math.Round(user.weekHistory.win_percentage, 3).ToString(); 		 
 		lblTotalG1.text = user.weekHistory.g1_race.ToString();
 		lblTotalG2.text = user.weekHistory.g2_race.ToString();
 		lblTotalG3.text = user.weekHistory.g3_race.ToString();

@@ -22,7 +22,7 @@ namespace FENVELIX.WelleVik.API
 
             // The raw reply is parsed by OnGetUserBattleEntryRaceList before the caller's callback
             // is run.
-            this.Request(data, new DelegateHttpReceive(this.OnGetUserBattleEntryRaceList), (DelegateHttpCallback)callback);
+            this.Request(data, new DelegateHttpReceive(this.OnGetUserBattleEntryRaceList), callback);
         }
 
         public void GetUserBattleStatus(DelegateHttpCallbackDictionary callback)
@@ -81,7 +81,7 @@ namespace FENVELIX.WelleVik.API
             data.Add("param1", raceID);
             data.Add("param2", page);
 
-            this.Request(data, new DelegateHttpReceive(this.OnGetListHorseSaveForRace), (DelegateHttpCallback)callback);
+            this.Request(data, new DelegateHttpReceive(this.OnGetListHorseSaveForRace), callback);
         }
 
         public void GetUserBattleViewRaceList(int page, DelegateHttpCallback callback)
@@ -94,7 +94,7 @@ namespace FENVELIX.WelleVik.API
 
             // The view list shares the entry-list parser, so both replies must have the same
             // shape.
-            this.Request(data, new DelegateHttpReceive(this.OnGetUserBattleEntryRaceList), (DelegateHttpCallback)callback);
+            this.Request(data, new DelegateHttpReceive(this.OnGetUserBattleEntryRaceList), callback);
         }
 
 
@@ -108,7 +108,7 @@ namespace FENVELIX.WelleVik.API
             data.Add("param2", horseID);
             data.Add("param3", tactic);
 
-            this.Request(data, new DelegateHttpReceive(this.OnRegisterHorseWithBattle), (DelegateHttpCallback)callback);
+            this.Request(data, new DelegateHttpReceive(this.OnRegisterHorseWithBattle), callback);
 
         }
 
@@ -120,7 +120,7 @@ namespace FENVELIX.WelleVik.API
             data.Add("function", "before_race");  
             data.Add("param1", raceID);
 
-            this.Request(data, new DelegateHttpReceive(this.OnGetBeforeBattleRace), (DelegateHttpCallback)callback);
+            this.Request(data, new DelegateHttpReceive(this.OnGetBeforeBattleRace), callback);
         }
 
         public void GetListUserHorseSave(int page, DelegateHttpCallback callback)
@@ -132,7 +132,7 @@ namespace FENVELIX.WelleVik.API
             data.Add("param1", page);
 
             // Reuses the race horse-save parser, so the reply needs the same "data" list.
-            this.Request(data, new DelegateHttpReceive(this.OnGetListHorseSaveForRace), (DelegateHttpCallback)callback);
+            this.Request(data, new DelegateHttpReceive(this.OnGetListHorseSaveForRace), callback);
         }
 
         public void GetListBattleRaceByHorseID(int horseID, int page, DelegateHttpCallback callback)
@@ -143,7 +143,7 @@ namespace FENVELIX.WelleVik.API
             // Unlike the other calls, page is param1 and the horse ID param2.
             data.Add("param1", page);
             data.Add("param2", horseID);
-            this.Request(data, new DelegateHttpReceive(this.OnGetUserBattleEntryRaceList), (DelegateHttpCallback)callback);
+            this.Request(data, new DelegateHttpReceive(this.OnGetUserBattleEntryRaceList), callback);
         }
 
         private void OnGetUserBattleEntryRaceList(IDictionary json, DelegateHttpCallback callback)
