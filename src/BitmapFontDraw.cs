@@ -56,15 +56,15 @@ void Start () {
 					Color currentpix = pixelsCurrent [i];
 					
 					float newAlpha = newpix.a;
-					float ashch_A = currentpix.a;
+					float currentAlpha = currentpix.a;
 					// Each colour is weighted by its own alpha and the alphas add up; over a clear
 					// pixel the new pixel stays unchanged.
-					var ashch_R = (ashch_A * currentpix.r + newAlpha * newpix.r);
-					var ashch_G = (ashch_A * currentpix.g + newAlpha * newpix.g);
-					var ashch_B = (ashch_A * currentpix.b + newAlpha * newpix.b);
+					var blendedR = (currentAlpha * currentpix.r + newAlpha * newpix.r);
+					var blendedG = (currentAlpha * currentpix.g + newAlpha * newpix.g);
+					var blendedB = (currentAlpha * currentpix.b + newAlpha * newpix.b);
 			
-					var ddd = ashch_A + newAlpha;
-					Color na = new Color (ashch_R, ashch_G, ashch_B, ddd);
+					var blendedAlpha = currentAlpha + newAlpha;
+					Color na = new Color (blendedR, blendedG, blendedB, blendedAlpha);
 					
 					newPixels [i] = na;
 					

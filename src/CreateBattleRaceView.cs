@@ -398,12 +398,12 @@ public class CreateBattleRaceView : MonoBehaviour {
 				lblSexLimitTitle.text = sexLimitOnChoose;
 			}
 		}
-        foreach (var lvImtOption in battleRaceOptionData.listRankLimitOption)
+        foreach (var rankLimitOption in battleRaceOptionData.listRankLimitOption)
         {
-            if (lvImtOption.key == battleRaceOptionData.defaultRankLimitIndex)
+            if (rankLimitOption.key == battleRaceOptionData.defaultRankLimitIndex)
             {
-                chooseRankLimitId = lvImtOption.key;
-                rankLimitOnChoose = lvImtOption.value;
+                chooseRankLimitId = rankLimitOption.key;
+                rankLimitOnChoose = rankLimitOption.value;
                 if (lblRankTitle != null)
                 {
                     lblRankTitle.text = rankLimitOnChoose;

@@ -345,24 +345,24 @@ public class ListItemForHorseManager : MonoBehaviour
 		{
 			for (int i = 0; i < count; i++)
 			{
-				GameObject gameObject = UnityEngine.Object.Instantiate(itemForHorseObject);
-				gameObject.name = "ItemForHorseObject";
-				gameObject.transform.parent = gridOfListItem.transform;
-				gameObject.transform.localScale = Vector3.one;
-				gameObject.transform.localPosition = Vector3.zero;
-				ItemForHorseObjectManager component = gameObject.GetComponent<ItemForHorseObjectManager>();
-				component.SetValue(listItem[i]);
+				GameObject itemObject = UnityEngine.Object.Instantiate(itemForHorseObject);
+				itemObject.name = "ItemForHorseObject";
+				itemObject.transform.parent = gridOfListItem.transform;
+				itemObject.transform.localScale = Vector3.one;
+				itemObject.transform.localPosition = Vector3.zero;
+				ItemForHorseObjectManager itemManager = itemObject.GetComponent<ItemForHorseObjectManager>();
+				itemManager.SetValue(listItem[i]);
 			}
 		}
 		else
 		{
-			GameObject gameObject2 = UnityEngine.Object.Instantiate(itemForHorseObject);
-			gameObject2.name = "ItemForHorseObject";
-			gameObject2.transform.parent = gridOfListItem.transform;
-			gameObject2.transform.localScale = Vector3.one;
-			gameObject2.transform.localPosition = Vector3.zero;
-			ItemForHorseObjectManager component2 = gameObject2.GetComponent<ItemForHorseObjectManager>();
-			component2.SetEmptyItem();
+			GameObject itemObject = UnityEngine.Object.Instantiate(itemForHorseObject);
+			itemObject.name = "ItemForHorseObject";
+			itemObject.transform.parent = gridOfListItem.transform;
+			itemObject.transform.localScale = Vector3.one;
+			itemObject.transform.localPosition = Vector3.zero;
+			ItemForHorseObjectManager itemManager = itemObject.GetComponent<ItemForHorseObjectManager>();
+			itemManager.SetEmptyItem();
 		}
 		gridOfListItem.Reposition();
 	}
@@ -377,7 +377,7 @@ public class ListItemForHorseManager : MonoBehaviour
 		confirmHorseBaseRank.spriteName = DataManager.selectedHorse.RankSprite;
 		Utils.MakePixelPerfect(confirmHorseBaseRank, 172f);
 		int i = 0;
-		for (int num = rankStarObj.Length; i < num; i++)
+		for (int starCount = rankStarObj.Length; i < starCount; i++)
 		{
 			if (i < DataManager.selectedHorse.rankupStarNumber)
 			{
@@ -491,7 +491,7 @@ public class ListItemForHorseManager : MonoBehaviour
 		lblHorseBaseName.text = DataManager.selectedHorse.name;
 		lblConfirmHorseBaseName.text = DataManager.selectedHorse.name;
 		int i = 0;
-		for (int num = rankStarObj.Length; i < num; i++)
+		for (int starCount = rankStarObj.Length; i < starCount; i++)
 		{
 			if (i < DataManager.selectedHorse.rankupStarNumber)
 			{
@@ -550,19 +550,19 @@ public class ListItemForHorseManager : MonoBehaviour
 			cancelConfirmButton.transform.localPosition = new Vector3(-150f, -350f, 0f);
 			confirmButton.transform.localPosition = new Vector3(150f, -350f, 0f);
 			itemOnChangeObj.transform.localPosition = new Vector3(0f, -180f, 0f);
-			int num = DataManager.selectedHorse.experience_point + itemOnChoose.experience_point;
+			int totalExp = DataManager.selectedHorse.experience_point + itemOnChoose.experience_point;
 			confirmHorseBaseExpProgress.value = (float)DataManager.selectedHorse.experience_point / 100f;
 			confirmHorseBaseExpChangeProgress.value = confirmHorseBaseExpProgress.value;
-			if (num >= 100)
+			if (totalExp >= 100)
 			{
-				int num2 = Mathf.FloorToInt(num / 100);
-				newCountBreeding = DataManager.selectedHorse.count_breeding + num2;
-				newExpMating = num - num2 * 100;
+				int countUp = Mathf.FloorToInt(totalExp / 100);
+				newCountBreeding = DataManager.selectedHorse.count_breeding + countUp;
+				newExpMating = totalExp - countUp * 100;
 			}
 			else
 			{
 				newCountBreeding = DataManager.selectedHorse.count_breeding;
-				newExpMating = num;
+				newExpMating = totalExp;
 			}
 			lblChangeContent.text = string.Format(TextDefine.MESSAGE_TITLE_USE_ITEM_MATING_FOR_HORSE, itemOnChoose.item_name, DataManager.selectedHorse.name);
 			isComplete = true;
@@ -634,16 +634,16 @@ public class ListItemForHorseManager : MonoBehaviour
 
 	private void EffectRankUp(UISprite spriteObj)
 	{
-		TweenColor component = spriteObj.GetComponent<TweenColor>();
-		if (component == null)
+		TweenColor tweenColor = spriteObj.GetComponent<TweenColor>();
+		if (tweenColor == null)
 		{
-			component = spriteObj.gameObject.AddComponent<TweenColor>();
+			tweenColor = spriteObj.gameObject.AddComponent<TweenColor>();
 		}
-		component.from = new Color(1f, 1f, 1f, 0.5f);
-		component.to = Color.white;
-		component.duration = 0.5f;
-		component.style = UITweener.Style.PingPong;
-		component.enabled = true;
+		tweenColor.from = new Color(1f, 1f, 1f, 0.5f);
+		tweenColor.to = Color.white;
+		tweenColor.duration = 0.5f;
+		tweenColor.style = UITweener.Style.PingPong;
+		tweenColor.enabled = true;
 	}
 
 	private void OnTapRarityUp()
@@ -657,15 +657,15 @@ public class ListItemForHorseManager : MonoBehaviour
 
 	private void CheckChangeCountBreeding()
 	{
-		int num = newCountBreeding - oldCountBreeding;
-		if (num == 0)
+		int countUp = newCountBreeding - oldCountBreeding;
+		if (countUp == 0)
 		{
-			num = 1;
-			confirmHorseBaseExpChangeProgress.value += speed * (float)num * Time.deltaTime;
+			countUp = 1;
+			confirmHorseBaseExpChangeProgress.value += speed * (float)countUp * Time.deltaTime;
 		}
 		else
 		{
-			confirmHorseBaseExpChangeProgress.value += speed * (float)num;
+			confirmHorseBaseExpChangeProgress.value += speed * (float)countUp;
 		}
 		if (confirmHorseBaseExpChangeProgress.value == 1f)
 		{

@@ -260,24 +260,24 @@ public class PartnerSkillAndScenarioPopup : MonoBehaviour
 			// Otherwise the highest characteristic at 3 picks the label, with 4 down to 1 giving 8
 			// down to 5; with none at 3 it is 5. For example, characteristic 2 at 3 and
 			// characteristic 4 at 1 gives 6.
-			int num = 5;
+			int kindScenario = 5;
 			if (scenarioData.characteristic_4_scenario == 3)
 			{
-				num = 8;
+				kindScenario = 8;
 			}
 			else if (scenarioData.characteristic_3_scenario == 3)
 			{
-				num = 7;
+				kindScenario = 7;
 			}
 			else if (scenarioData.characteristic_2_scenario == 3)
 			{
-				num = 6;
+				kindScenario = 6;
 			}
 			else if (scenarioData.characteristic_1_scenario == 3)
 			{
-				num = 5;
+				kindScenario = 5;
 			}
-			this.listScenarios[this.listScenarios.Length - 1].SetScenarioKindNormal(num);
+			this.listScenarios[this.listScenarios.Length - 1].SetScenarioKindNormal(kindScenario);
 		}
 	}
 }
