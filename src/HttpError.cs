@@ -130,7 +130,7 @@ public class HttpError
         {
             if (!string.IsNullOrEmpty(this.change_scene))
             {
-                // BUG-1204_[ALL][#7][GUI_新規]_「クエスト」画面へ強制移動するエラーが発生しました。
+                // Quest opens its list over the current scene instead of loading a scene.
                 if (this.change_scene != "Quest")
                 {
                     AutoFade.LoadLevel(this.change_scene);
