@@ -9,8 +9,8 @@ using System.Linq;
 /// </summary>
 public class OptionMultiFilterHorse:MonoBehaviour {
 	#region Varible
-	private const int POS_OF_HIDE = -320;
-	private const int POS_OF_SHOW = 1500;
+	private const int POS_OF_SHOW = -320;
+	private const int POS_OF_HIDE = 1500;
 
 	public event Action onChanged;
 	[SerializeField] private SortFilterManager sortFilterManager;
@@ -40,12 +40,10 @@ public class OptionMultiFilterHorse:MonoBehaviour {
 		gridOfListFitler.enabled = true;
 		gridOfListFitler.Reposition();
 		if(!filterMenuPress){
-			// Here POS_OF_HIDE is the open position and POS_OF_SHOW the closed one. The names run
-			// opposite to their use.
-			iTween.MoveTo(dropDownObj,iTween.Hash("y",POS_OF_HIDE,"islocal",true,"time",0.5f,"looptype","none","easetype","spring"));
+			iTween.MoveTo(dropDownObj,iTween.Hash("y",POS_OF_SHOW,"islocal",true,"time",0.5f,"looptype","none","easetype","spring"));
 			SetFilterStatus(true);
 		}else{
-			iTween.MoveTo(dropDownObj,iTween.Hash("y",POS_OF_SHOW,"islocal",true,"time",0.5f,"looptype","none","easetype","spring"));
+			iTween.MoveTo(dropDownObj,iTween.Hash("y",POS_OF_HIDE,"islocal",true,"time",0.5f,"looptype","none","easetype","spring"));
 			SetFilterStatus(false);
 		}
 	}
