@@ -87,40 +87,40 @@ public class CaptureTextureJockey : MonoBehaviour
 
     #region Method
 
-    Texture2D GetPhoto(int clothIndex , bool isHand  , int coth)
+    Texture2D GetPhoto(int clothIndex , bool isShirt  , int coth)
     {
-        return GetPhoto(clothIndex, resolution , isHand , coth);
+        return GetPhoto(clothIndex, resolution , isShirt , coth);
     }
 
-    public void GetPhoto(int clothIndex, UITexture targetTexture , bool isHand , UserStatusEntity userEntity , int coth)
+    public void GetPhoto(int clothIndex, UITexture targetTexture , bool isShirt , UserStatusEntity userEntity , int coth)
     {
         userData = userEntity;
-        StartCoroutine(SetHorseImage(clothIndex, targetTexture , isHand , coth));
+        StartCoroutine(SetHorseImage(clothIndex, targetTexture , isShirt , coth));
     }
 
-    void GetPhoto(int clothIndex, UITexture targetTexture, Vector2 cusRes , bool isHand , int coth)
+    void GetPhoto(int clothIndex, UITexture targetTexture, Vector2 cusRes , bool isShirt , int coth)
     {
-        StartCoroutine(SetHorseImage(clothIndex, targetTexture, cusRes , isHand , coth));
+        StartCoroutine(SetHorseImage(clothIndex, targetTexture, cusRes , isShirt , coth));
     }
     /// <summary>
     /// 画像を正確にセットするために、一拍遅らせる処理
     /// </summary>
-    IEnumerator SetHorseImage(int clothIndex, UITexture targetTexture , bool isHand , int coth)
+    IEnumerator SetHorseImage(int clothIndex, UITexture targetTexture , bool isShirt , int coth)
     {
         // 1フレームの終了を待機
         yield return new WaitForEndOfFrame();
         // 画像データの上書き
-        targetTexture.mainTexture = GetPhoto(clothIndex , isHand , coth);
+        targetTexture.mainTexture = GetPhoto(clothIndex , isShirt , coth);
     }
     /// <summary>
     /// 画像を正確にセットするために、一拍遅らせる処理
     /// </summary>
-    IEnumerator SetHorseImage(int clothIndex, UITexture targetTexture, Vector2 cusRes , bool isHand , int coth)
+    IEnumerator SetHorseImage(int clothIndex, UITexture targetTexture, Vector2 cusRes , bool isShirt , int coth)
     {
         // 1フレームの終了を待機
         yield return new WaitForEndOfFrame();
         // 画像データの上書き
-        targetTexture.mainTexture = GetPhoto(clothIndex,cusRes , isHand , coth);
+        targetTexture.mainTexture = GetPhoto(clothIndex,cusRes , isShirt , coth);
     }
 
     /// <summary>
@@ -128,12 +128,12 @@ public class CaptureTextureJockey : MonoBehaviour
     /// </summary>
     /// <param name="closePattern">Cloth index</param>
     /// <returns></returns>
-    Texture2D GetPhoto(int closePattern, Vector2 cusRes , bool isHand , int coth)
+    Texture2D GetPhoto(int closePattern, Vector2 cusRes , bool isShirt , int coth)
     {
         UpdateJockeyColor(userData);
-        // When isHand is true it calls UpdateJockey, and when false it calls UpdateJockeyHand.
+        // When isShirt is true it calls UpdateJockey, and when false it calls UpdateJockeyHand.
         // Both pass closePattern twice and coth last.
-        if (isHand) {
+        if (isShirt) {
             UpdateJockey (closePattern, closePattern , coth);
         } else {
             UpdateJockeyHand (closePattern, closePattern , coth);

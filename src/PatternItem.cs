@@ -24,10 +24,10 @@ public class PatternItem : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Shirt items are created with isHand true, which makes SetData pick shirt names; the last
+	/// Shirt items are created with isShirt true, which makes SetData pick shirt names; the last
 	/// argument is the sleeve pattern used in the preview.
 	/// </summary>
-	public static void CreateShirt (Transform parent,int index,bool isHand,UserStatusEntity userEntity,int hand) {
+	public static void CreateShirt (Transform parent,int index,bool isShirt,UserStatusEntity userEntity,int hand) {
 		GameObject item = (GameObject)Instantiate (ResourcesManager.Load ("Prefabs/Profile/PatternItem", true));
 		item.name = "PatternItem";
 		item.transform.parent = parent;
@@ -35,13 +35,13 @@ public class PatternItem : MonoBehaviour {
 		item.transform.localPosition = new Vector3 (0, 0, -1);
 		item.transform.localScale = Vector3.one;
 		PatternItem comp = item.GetComponent<PatternItem>(  );
-		comp.SetData (index,isHand, userEntity,hand);
+		comp.SetData (index,isShirt, userEntity,hand);
 	}
 	/// <summary>
-	/// Sleeve items are created with isHand false, so they get sleeve names; the last argument is
+	/// Sleeve items are created with isShirt false, so they get sleeve names; the last argument is
 	/// the shirt pattern.
 	/// </summary>
-	public static void CreateHand (Transform parent,int index,bool isHand,UserStatusEntity userEntity,int cloth) {
+	public static void CreateHand (Transform parent,int index,bool isShirt,UserStatusEntity userEntity,int cloth) {
 		GameObject item = (GameObject)Instantiate (ResourcesManager.Load ("Prefabs/Profile/PatternItem", true));
 		item.name = "PatternItem";
 		item.transform.parent = parent;
@@ -49,24 +49,24 @@ public class PatternItem : MonoBehaviour {
 		item.transform.localPosition = new Vector3 (0, 0, -1);
 		item.transform.localScale = Vector3.one;
 		PatternItem comp = item.GetComponent<PatternItem>(  );
-		comp.SetData (index,isHand, userEntity,cloth);
+		comp.SetData (index,isShirt, userEntity,cloth);
 	}
 
 	/// <summary>
 	/// index is 1-based; the label reads slot index-1, so item 1 shows name 0.
 	/// </summary>
-	private void SetData(int index,bool isHand,UserStatusEntity userEnity,int coth){
-		CaptureTextureJockey.Instance.GetPhoto (index, shirt, isHand,userEnity,coth);
+	private void SetData(int index,bool isShirt,UserStatusEntity userEnity,int coth){
+		CaptureTextureJockey.Instance.GetPhoto (index, shirt, isShirt,userEnity,coth);
 		// NGUI finds SelectPattern by name, so renaming that method breaks the click. Parameter
-		// order must match (index, isHand).
+		// order must match (index, isShirt).
 		EventDelegate eventSelectPattern = new EventDelegate (this, "SelectPattern");
 		eventSelectPattern.parameters [0].value = index;
-		eventSelectPattern.parameters [1].value = isHand;
+		eventSelectPattern.parameters [1].value = isShirt;
 		
 		// Clears listeners first so only one select handler stays on a reused button.
 		selectPattern.onClick.Clear (  );
 		selectPattern.onClick.Add (eventSelectPattern);
-		if (isHand) {
+		if (isShirt) {
 			SetNamePatternShirt (index);
 		} else {
 			SetNamePatternHand (index);
@@ -84,11 +84,10 @@ public class PatternItem : MonoBehaviour {
 	/// Index 1 is the plain choice: it stores 0 and repaints the base colour instead of applying a
 	/// pattern.
 	/// </summary>
-	private void SelectPattern(int index,bool isHand){
+	private void SelectPattern(int index,bool isShirt){
 		
 		if (index > 1) {
-			// Here isHand true means the shirt (body) pattern, despite the name.
-			if (isHand) {
+			if (isShirt) {
 				ProfileManager.Instance.UpdateJockeyPattern (PanelChangeJockeyColor.Instance.Jockey, index);
 				PanelChangeJockeyColor.Instance.Jockey_Pattern = index;
 				PanelChangeJockeyColor.Instance.getBodyPatternName.text = TextDefine.Jockey_Shirth[index -1];
@@ -99,7 +98,7 @@ public class PatternItem : MonoBehaviour {
 			}
 
 		} else {
-			if (isHand) {
+			if (isShirt) {
 				ProfileManager.Instance.updateBgcolor(PanelChangeJockeyColor.Instance.BgColor);
 				PanelChangeJockeyColor.Instance.Jockey_Pattern = 0;
 				ProfileManager.Instance.UpdateJockeyPattern (PanelChangeJockeyColor.Instance.Jockey,0);
