@@ -45,7 +45,7 @@ namespace FENVELIX.WelleVik.API
 		/// <summary>
 		/// APIハンドラーの実体.
 		/// </summary>
-		private NewsAPI __new;
+		private NewsAPI __news;
 
 		/// <summary>
 		/// APIハンドラーの実体.
@@ -258,13 +258,12 @@ namespace FENVELIX.WelleVik.API
 		{
 			get
 			{
-				// The field is named __new but holds the NewsAPI returned by News.
-				if(__new == null)
+				if(__news == null)
 				{
-					__new = new NewsAPI();
+					__news = new NewsAPI();
 				}
 
-				return __new;
+				return __news;
 			}
 		}
 
