@@ -37,25 +37,22 @@ public class UnderConstructionManager : MonoBehaviour {
 		}
 	}
 
-	/// <summary>
-	/// A value of true activates the objects, despite the parameter's name.
-	/// </summary>
-	private void SetStarEffect(bool isHide)
+	private void SetStarEffect(bool isShow)
 	{
 		if(starEffectObj != null)
-			starEffectObj.SetActive(isHide);
+			starEffectObj.SetActive(isShow);
 
 		if(starSpriteObj != null)
-			starSpriteObj.SetActive(isHide);
+			starSpriteObj.SetActive(isShow);
 	}
 
-	private void SetSmokeEffect(bool isHide)
+	private void SetSmokeEffect(bool isShow)
 	{
 		if(smokeEffectObj != null)
-			smokeEffectObj.SetActive(isHide);
+			smokeEffectObj.SetActive(isShow);
 
 		if(smokeSpritObj != null)
-			smokeSpritObj.SetActive(isHide);
+			smokeSpritObj.SetActive(isShow);
 	}
 
 }
