@@ -64,8 +64,7 @@ namespace FENVELIX.WelleVik.API{
 				
 				stallion = Utils.GetObject<StallionEntity> (objectdata);
 				// The same data object fills both the stallion fields and the nested horse data.
-				System.Collections.IDictionary horseData = objectdata;
-				stallion.horseData = Utils.GetObject<HorseEntity> (horseData);
+				stallion.horseData = Utils.GetObject<HorseEntity> (objectdata);
 				// confirm_key is taken from the top level of the reply, not from the data object,
 				// and is required there.
 				stallion.confirm_key = json["confirm_key"].ToString();
