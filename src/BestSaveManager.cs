@@ -28,8 +28,8 @@ public class BestSaveManager : MonoBehaviour
         // the selected horse.
         horseBest = DataManager.selectedHorse.ShallowCopy();
         // The preview shows the horse fully rested and at condition 10000.
-        horseBest.tired = 0;
-        horseBest.condition = 10000;
+        horseBest.tired = Define.BESTSAVE_TIRED;
+        horseBest.condition = Define.BESTSAVE_HEALTH;
 		horseDetailItem.SetHorseData (horseBest);
 		horseDetailItem.DisableRankObj ();
 		btnCancel.onClick = OnClickCancel;

@@ -39,7 +39,7 @@ public class PopupMoneyInfo : FactoryPrefab<PopupMoneyInfo>
 		gameObject.transform.position = HomeGUIManager.Instance.ScreenPointToWorld(screen);
 		gameObject.transform.localPosition += LOCAL_POSITION_OFFSET;
 		// E.g. 3 units gives 30000, passed to ConvertMoney for display.
-		lblMoney.text = Utils.ConvertMoney(parent.ProductNumber * 10000);
+		lblMoney.text = Utils.ConvertMoney(parent.ProductNumber * Define.ICHI_MAN);
 		objMax.SetActive(parent.ProductNumber == parent.MaxCollect);
 	}
 	

@@ -83,8 +83,8 @@ public class ScriptEndRaceBonusPanelManager : MonoBehaviour
 			smallNumberWin.text = value.ToString();
 		}else
 		{
-            bigNumberWin.text = (value / 10000).ToString();
-            smallNumberWin.text = (value % 10000).ToString();
+            bigNumberWin.text = (value / Define.ICHI_MAN).ToString();
+            smallNumberWin.text = (value % Define.ICHI_MAN).ToString();
 		}
 	}
 
