@@ -578,9 +578,9 @@ public static class Utils
             return "0";
         }
         long abs = Math.Abs(money);
-        long oku = abs / 100000000;
-        long man = abs % 100000000 / 10000;
-        long rest = abs % 10000;
+        long oku = abs / Define.OKU_YEN;
+        long man = abs % Define.OKU_YEN / Define.ICHI_MAN;
+        long rest = abs % Define.ICHI_MAN;
         StringBuilder text = new StringBuilder(money < 0 ? "-" : string.Empty);
         if (oku > 0)
         {
