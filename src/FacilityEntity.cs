@@ -318,29 +318,29 @@ public class FacilityEntity : DataRow
 		get {
 			switch(facility_type)
 			{
-				case 9:
+				case Define.facility_type.GRASS_TRAINING:
 					return TextDefine.LABEL_TRAINING_GRASS_TRACK ;
-				case 10:
+				case Define.facility_type.DIRT_TRAINING:
 					return TextDefine.LABEL_TRAINING_DIRT_TRACK ;
-				case 14:
+				case Define.facility_type.POLY_TRAINING:
 					return TextDefine.LABEL_TRAINING_POLY_TRACK ;
-				case 13:
+				case Define.facility_type.WOOD_TRAINING:
 					return TextDefine.LABEL_TRAINING_WOODCHIP_TRACK ;
-				case 11:
+				case Define.facility_type.GATE_TRAINING:
 					return TextDefine.LABEL_TRAINING_GATE_TRACK ;
-				case 12:
+				case Define.facility_type.SLOPE_TRAINING:
 					return TextDefine.LABEL_TRAINING_UPHILL_TRACK ;
-				case 20:
+				case Define.facility_type.FORREST_TRAINING:
 					return TextDefine.LABEL_TRAINING_FOREST_TRACK ;
-				case 18:
+				case Define.facility_type.TREADMILL_TRAINING:
 					return TextDefine.LABEL_TRAINING_TREADMILL_TRACK ;
-				case 19:
+				case Define.facility_type.WATERTREADMILL_TRAINING:
 					return TextDefine.LABEL_TRAINING_WATER_TREADMILL_TRACK ;
-				case 16:
+				case Define.facility_type.HEATED_POOL:
 					return TextDefine.LABEL_TRAINING_HEATED_POOL ;
-				case 17:
+				case Define.facility_type.OBSTACLE:
 					return TextDefine.LABEL_TRAINING_OBSTACLE ;
-				case 15:
+				case Define.facility_type.POOL_TRAINING:
 					return TextDefine.LABEL_TRAINING_POOL_TRACK ;
 				
 			}
@@ -354,20 +354,20 @@ public class FacilityEntity : DataRow
 			// Type 17 is not in this list, so it gets a label above but an empty sprite name.
 			switch(facility_type)
 			{
-				case 9:
-				case 10:
-				case 11:
-				case 12:
-				case 13:
-				case 14:
-				case 15:
-				case 16:
-				case 18:
-				case 19:
-				case 20:
-				case 1000:
-				case 1001:
-				case 1002:
+				case Define.facility_type.GRASS_TRAINING:
+				case Define.facility_type.DIRT_TRAINING:
+				case Define.facility_type.GATE_TRAINING:
+				case Define.facility_type.SLOPE_TRAINING:
+				case Define.facility_type.WOOD_TRAINING:
+				case Define.facility_type.POLY_TRAINING:
+				case Define.facility_type.POOL_TRAINING:
+				case Define.facility_type.HEATED_POOL:
+				case Define.facility_type.TREADMILL_TRAINING:
+				case Define.facility_type.WATERTREADMILL_TRAINING:
+				case Define.facility_type.FORREST_TRAINING:
+				case Define.facility_type.FOUR_WEEK_GRAZING:
+				case Define.facility_type.EIGTH_WEEK_GRAZING:
+				case Define.facility_type.ONSEN:
 					return "track" + facility_type;										
 			}
 			return string.Empty;
