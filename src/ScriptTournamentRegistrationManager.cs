@@ -896,7 +896,7 @@ public class ScriptTournamentRegistrationManager : TournamentMultiHorse
             // Cleared before the request; UpdateTimer then returns early until OnGetTournamentInfo
             // stores the new data, which keeps it from firing a second request.
             DataManager.CurrentTournamentTime = null;
-            GetTournamentInfo(DataManager.currentTournamentID, DataManager.currentTournamentLevel, null);
+            GetTournamentInfo(tournamentID, tournamentLevel, null);
         }
     }
 
