@@ -340,7 +340,7 @@ public class UserBattleRegisterManager : MonoBehaviour {
 			nextBattlePage = 2;
 			// A fresh load resets the pager to page 1 before the buttons are updated.
 			currentPageOfListBattle = 1;
-			totalPageOfListBattle = raceListData.total_page;
+			totalPageOfListBattle = raceListData == null ? 0 : raceListData.total_page;
 			ShowPageOfListBattle();
 			// With no races, the old rows are removed, but listBattle keeps its previous contents.
 			if (raceListData == null ||  raceListData.listUserBattleRaceEntity.Count == 0) 
@@ -566,12 +566,12 @@ public class UserBattleRegisterManager : MonoBehaviour {
 		if (string.IsNullOrEmpty(errorCode)) 
 		{
 			UserBattleHorseSaveEntity horseSaveData = (UserBattleHorseSaveEntity) data;
-			System.Collections.Generic.List<HorseEntity> listHorseSave = horseSaveData.listHorseSaveForBattle;
+			System.Collections.Generic.List<HorseEntity> listHorseSave = horseSaveData == null ? null : horseSaveData.listHorseSaveForBattle;
 			horseListRequestId++;
 			pendingHorsePages.Clear();
 			nextHorsePage = 2;
 			currentPageOfListHorse = 1 ;
-			totalPagePageOfListHorse = horseSaveData.total_page ;
+			totalPagePageOfListHorse = horseSaveData == null ? 0 : horseSaveData.total_page ;
 			ShowPageOfListHorse();
 			if (horseSaveData == null || listHorseSave.Count == 0)
 			{
@@ -615,7 +615,7 @@ public class UserBattleRegisterManager : MonoBehaviour {
 		if (string.IsNullOrEmpty(errorCode)) 
 		{
 			UserBattleHorseSaveEntity horseSaveData = (UserBattleHorseSaveEntity) data;
-			System.Collections.Generic.List<HorseEntity> listHorseSave = horseSaveData.listHorseSaveForBattle;
+			System.Collections.Generic.List<HorseEntity> listHorseSave = horseSaveData == null ? null : horseSaveData.listHorseSaveForBattle;
 			
 			if (horseSaveData == null || listHorseSave.Count == 0)
 			{
