@@ -660,8 +660,8 @@ public class BeforeRaceManager : MonoBehaviour
 
 	public void ConfirmAction(string confirm_key)
 	{
-		// isConfirming blocks a second confirm request while one is running; it is reset only on
-		// failure.
+		// isConfirming blocks a second confirm request while one is running; it is reset when the
+		// call answers.
 		if (!isConfirming)
 		{
 			isConfirming = true;
@@ -671,12 +671,12 @@ public class BeforeRaceManager : MonoBehaviour
 
 	private void ConfirmActionInfo(string errorCode, string errorMessage, DataRow data)
 	{
+		isConfirming = false;
 		if (string.IsNullOrEmpty(errorCode))
 		{
 			ModuleHandler.API.User.GetUserStatus(OnGetUserStatus);
 			return;
 		}
-		isConfirming = false;
 		Debug.Log("Error : " + errorCode);
 	}
 

@@ -210,8 +210,7 @@ public class WindowsConfirmRecoveryManager : MonoBehaviour
 
 	public void ConfirmAction(string confirm_key)
 	{
-		// Blocks repeat requests while one is pending; only a failed confirmation clears the flag,
-		// allowing a retry.
+		// Blocks repeat requests while one is pending; the answer clears the flag.
 		if (!isConfirming)
 		{
 			isConfirming = true;
@@ -221,13 +220,13 @@ public class WindowsConfirmRecoveryManager : MonoBehaviour
 
 	void ConfirmActionInfo(string errorCode, string errorMessage, DataRow data)
 	{
+		isConfirming = false;
 		if (String.IsNullOrEmpty(errorCode))
 		{
 			ModuleHandler.API.User.GetUserStatus(OnGetUserStatus);
 		}
 		else
 		{
-			isConfirming = false;
 			Debug.Log("Error : " + errorCode);
 		}
 	}
