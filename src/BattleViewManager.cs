@@ -341,7 +341,11 @@ public class BattleViewManager : MonoBehaviour {
 			
 			int faceOfHorseJoinBattle = listHorses[i].face;
 			
-			// face is used directly as an index, so it must lie within listEmotionTexture.
+			// Faces beyond the texture list fall back to the last texture.
+			if (faceOfHorseJoinBattle >= listEmotionTexture.Count)
+			{
+				faceOfHorseJoinBattle = listEmotionTexture.Count - 1;
+			}
 			Texture emotionOfHorseJoinBattle = listEmotionTexture[faceOfHorseJoinBattle];
 			
 			// Positions are 1-based; the total count is passed to every row.

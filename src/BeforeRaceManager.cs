@@ -479,8 +479,11 @@ public class BeforeRaceManager : MonoBehaviour
 			obj.localPosition = new Vector3(0f, -100 * j - 25, 0f);
 			HorseJoinRaceManager component = obj.GetComponent<HorseJoinRaceManager>();
 			int face = listHorses[j].face;
-			// The horse's face value indexes listEmotionTexture directly, so every face the server
-			// can send needs a texture at that index or this throws.
+			// Faces beyond the texture list fall back to the last texture.
+			if (face >= listEmotionTexture.Count)
+			{
+				face = listEmotionTexture.Count - 1;
+			}
 			Texture texture = listEmotionTexture[face];
 			component.SetData(j + 1, listHorses[j], count, texture, DataManager.isFromBattle);
 			component.Display();
