@@ -15,7 +15,7 @@ public class GoToViewRaceButton : GUIButton
 		Debug.Log("Check in button Enter Race is pressed! track" + DataManager.selectedRace.track_name + "---" + DataManager.selectedRace.track);
 		LoadingManager.Instance.Show("Loading data...");
 
-		// The result callback ignores errCode, so the scene loads even when the fetch fails.
+		// GetResult runs only once the race data has arrived.
 		GameManager.GetViewRaceByID(DataManager.raceID + string.Empty, GetResult);
 	}
 

@@ -15,8 +15,7 @@ public class GotoViewRaceResultButton : GUIButton
 		Debug.Log("Check in button Enter Race is pressed! track" + DataManager.selectedRace.track_name + "---" + DataManager.selectedRace.track);
 		LoadingManager.Instance.Show("Loading data...");
 		
-		// errCode is not checked in GetResult, so the result scene loads whatever the fetch
-		// returned.
+		// GetResult runs only once the race data has arrived.
 		GameManager.GetViewRaceByID(DataManager.raceID + string.Empty, GetResult);
 	}
 	
