@@ -95,7 +95,7 @@ public class PopupMenuManager : MonoBehaviour
 
         // The data-transfer button starts enabled and is disabled only when email_code_status is 2
         // and turn_new_email_code is false.
-        Debug.Log("User email: " + DataManager.loginUserInfo.usermail + " | " + DataManager.loginUserInfo.IsVerifyAccount());
+        Debug.Log("User email: " + DataManager.loginUserInfo.usermail + " | " + DataManager.loginUserInfo.IsUnverifiedAccount());
         btnDataTakeOver.isEnabled = true;
         // Any email_code_status other than 0, 1 or 2 leaves the register window's buttons as the
         // prefab set them.

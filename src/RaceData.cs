@@ -2478,11 +2478,9 @@ public class UserEntity : DataRow
     /// email_code_status = 1: メールアドレス確認済み
     /// email_code_status = 2: ｆｂから新規登録したユーザー
     /// </summary>
-    /// <returns><c>true</c> if this instance is verify account; otherwise, <c>false</c>.</returns>
-    public bool IsVerifyAccount()
+    /// <returns><c>false</c> if the mail address is confirmed (status 1); otherwise, <c>true</c>.</returns>
+    public bool IsUnverifiedAccount()
     {
-        // Contrary to the name, this returns false only when email_code_status is 1 (confirmed)
-        // and true for 0, 2 or any other value; callers depend on that inverted sense.
         if (this.email_code_status == 1) return false;
         return true;
     }
