@@ -45,6 +45,16 @@ public class ChooseBattleByHorseSaveManager : MonoBehaviour
     protected HorseEntity onChooseHorseData;
     protected List<RaceEntity> listBattle = new List<RaceEntity>();
     protected List<HorseEntity> listHorseSave = new List<HorseEntity>();
+    // Later pages wait here until every earlier page has arrived. The request id drops responses
+    // that belong to an older race load.
+    private Dictionary<int, List<RaceEntity>> pendingBattlePages = new Dictionary<int, List<RaceEntity>>();
+    private int nextBattlePage;
+    private int receivingBattlePage;
+    private int listBattleRequestId;
+    private Dictionary<int, List<HorseEntity>> pendingHorsePages = new Dictionary<int, List<HorseEntity>>();
+    // The horse list is loaded once, in Start, so its pages need no request id.
+    private int nextHorsePage = 2;
+    private int receivingHorsePage;
     protected bool isRegisterDone;
 
 
@@ -206,6 +216,9 @@ public class ChooseBattleByHorseSaveManager : MonoBehaviour
         if (string.IsNullOrEmpty(errorCode))
         {
             UserBattleRaceListEntity listEntity = (UserBattleRaceListEntity)data;
+            listBattleRequestId++;
+            pendingBattlePages.Clear();
+            nextBattlePage = 2;
 
             currentPageOfListBattle = 1;
             // A null entity counts as zero pages and reaches the no-race message below.
@@ -231,9 +244,8 @@ public class ChooseBattleByHorseSaveManager : MonoBehaviour
 
                 if (totalPageOfListBattle > 1)
                 {
-                    // Requests pages 2 to total_page in one burst. Each callback appends in
-                    // arrival order, so the local list order follows response order, not page
-                    // order.
+                    // Requests pages 2 to total_page in one burst. The callbacks append them in
+                    // page order, whatever order the responses arrive in.
                     for (int page = 2; page < totalPageOfListBattle + 1; page++)
                         OnGetBattleByPage(page);
                 }
@@ -256,12 +268,19 @@ public class ChooseBattleByHorseSaveManager : MonoBehaviour
     private void OnGetBattleByPage(int pPage)
     {
         // Like the page 1 request, this passes the chosen horse's id.
-        ModuleHandler.API.UserBattle.GetListBattleRaceByHorseID(onChooseHorseData.id, pPage, OnGetAllBattleRace);
+        int requestId = listBattleRequestId;
+        ModuleHandler.API.UserBattle.GetListBattleRaceByHorseID(onChooseHorseData.id, pPage, (e, m, d) => {
+            if (requestId == listBattleRequestId)
+            {
+                receivingBattlePage = pPage;
+                OnGetAllBattleRace(e, m, d);
+            }
+        });
     }
 
     /// <summary>
-    /// Appends one later page to listBattle without redrawing; it only shows when the player pages
-    /// there.
+    /// Appends later pages to listBattle in page order without redrawing; they only show when the
+    /// player pages there.
     /// </summary>
     private void OnGetAllBattleRace(string errorCode, string errorMessage, DataRow data)
     {
@@ -275,7 +294,13 @@ public class ChooseBattleByHorseSaveManager : MonoBehaviour
             else
             {
                 //get data success
-                listBattle.AddRange(listEntity.listUserBattleRaceEntity);
+                pendingBattlePages[receivingBattlePage] = listEntity.listUserBattleRaceEntity;
+                while (pendingBattlePages.ContainsKey(nextBattlePage))
+                {
+                    listBattle.AddRange(pendingBattlePages[nextBattlePage]);
+                    pendingBattlePages.Remove(nextBattlePage);
+                    nextBattlePage++;
+                }
             }
         }
         else
@@ -352,7 +377,10 @@ public class ChooseBattleByHorseSaveManager : MonoBehaviour
     #region Header
     void GetListHorseSaveDataByPage(int page)
     {
-        ModuleHandler.API.UserBattle.GetListUserHorseSave(page, OnGetAllListOfHorseSaveForBattle);
+        ModuleHandler.API.UserBattle.GetListUserHorseSave(page, (e, m, d) => {
+            receivingHorsePage = page;
+            OnGetAllListOfHorseSaveForBattle(e, m, d);
+        });
     }
 
     /// <summary>
@@ -397,7 +425,8 @@ public class ChooseBattleByHorseSaveManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Appends a later horse page without redrawing. Pages can arrive out of order.
+    /// Appends a later horse page without redrawing. Pages can arrive out of order, so they are
+    /// appended in page order.
     /// </summary>
     void OnGetAllListOfHorseSaveForBattle(string errorCode, string errorMessage, DataRow data)
     {
@@ -412,7 +441,13 @@ public class ChooseBattleByHorseSaveManager : MonoBehaviour
             else
             {
                 //get data success
-                listHorseSave.AddRange(listEntity);
+                pendingHorsePages[receivingHorsePage] = listEntity;
+                while (pendingHorsePages.ContainsKey(nextHorsePage))
+                {
+                    listHorseSave.AddRange(pendingHorsePages[nextHorsePage]);
+                    pendingHorsePages.Remove(nextHorsePage);
+                    nextHorsePage++;
+                }
             }
         }
         else
