@@ -49,12 +49,10 @@ public class ChooseBattleByHorseSaveManager : MonoBehaviour
     // that belong to an older race load.
     private Dictionary<int, List<RaceEntity>> pendingBattlePages = new Dictionary<int, List<RaceEntity>>();
     private int nextBattlePage;
-    private int receivingBattlePage;
     private int listBattleRequestId;
     private Dictionary<int, List<HorseEntity>> pendingHorsePages = new Dictionary<int, List<HorseEntity>>();
     // The horse list is loaded once, in Start, so its pages need no request id.
     private int nextHorsePage = 2;
-    private int receivingHorsePage;
     protected bool isRegisterDone;
 
 
@@ -272,8 +270,7 @@ public class ChooseBattleByHorseSaveManager : MonoBehaviour
         ModuleHandler.API.UserBattle.GetListBattleRaceByHorseID(onChooseHorseData.id, pPage, (e, m, d) => {
             if (requestId == listBattleRequestId)
             {
-                receivingBattlePage = pPage;
-                OnGetAllBattleRace(e, m, d);
+                OnGetAllBattleRace(pPage, e, m, d);
             }
         });
     }
@@ -282,7 +279,7 @@ public class ChooseBattleByHorseSaveManager : MonoBehaviour
     /// Appends later pages to listBattle in page order without redrawing; they only show when the
     /// player pages there.
     /// </summary>
-    private void OnGetAllBattleRace(string errorCode, string errorMessage, DataRow data)
+    private void OnGetAllBattleRace(int page, string errorCode, string errorMessage, DataRow data)
     {
         if (string.IsNullOrEmpty(errorCode))
         {
@@ -294,13 +291,7 @@ public class ChooseBattleByHorseSaveManager : MonoBehaviour
             else
             {
                 //get data success
-                pendingBattlePages[receivingBattlePage] = listEntity.listUserBattleRaceEntity;
-                while (pendingBattlePages.ContainsKey(nextBattlePage))
-                {
-                    listBattle.AddRange(pendingBattlePages[nextBattlePage]);
-                    pendingBattlePages.Remove(nextBattlePage);
-                    nextBattlePage++;
-                }
+                Utils.AddPageInOrder(pendingBattlePages, page, listEntity.listUserBattleRaceEntity, ref nextBattlePage, listBattle);
             }
         }
         else
@@ -377,10 +368,7 @@ public class ChooseBattleByHorseSaveManager : MonoBehaviour
     #region Header
     void GetListHorseSaveDataByPage(int page)
     {
-        ModuleHandler.API.UserBattle.GetListUserHorseSave(page, (e, m, d) => {
-            receivingHorsePage = page;
-            OnGetAllListOfHorseSaveForBattle(e, m, d);
-        });
+        ModuleHandler.API.UserBattle.GetListUserHorseSave(page, (e, m, d) => OnGetAllListOfHorseSaveForBattle(page, e, m, d));
     }
 
     /// <summary>
@@ -428,7 +416,7 @@ public class ChooseBattleByHorseSaveManager : MonoBehaviour
     /// Appends a later horse page without redrawing. Pages can arrive out of order, so they are
     /// appended in page order.
     /// </summary>
-    void OnGetAllListOfHorseSaveForBattle(string errorCode, string errorMessage, DataRow data)
+    void OnGetAllListOfHorseSaveForBattle(int page, string errorCode, string errorMessage, DataRow data)
     {
         if (string.IsNullOrEmpty(errorCode))
         {
@@ -441,13 +429,7 @@ public class ChooseBattleByHorseSaveManager : MonoBehaviour
             else
             {
                 //get data success
-                pendingHorsePages[receivingHorsePage] = listEntity;
-                while (pendingHorsePages.ContainsKey(nextHorsePage))
-                {
-                    listHorseSave.AddRange(pendingHorsePages[nextHorsePage]);
-                    pendingHorsePages.Remove(nextHorsePage);
-                    nextHorsePage++;
-                }
+                Utils.AddPageInOrder(pendingHorsePages, page, listEntity, ref nextHorsePage, listHorseSave);
             }
         }
         else

@@ -90,11 +90,9 @@ public class UserBattleRegisterManager : MonoBehaviour {
 	// that belong to an older load.
 	private System.Collections.Generic.Dictionary<int, System.Collections.Generic.List<RaceEntity>> pendingBattlePages = new System.Collections.Generic.Dictionary<int, System.Collections.Generic.List<RaceEntity>> ();
 	private int nextBattlePage;
-	private int receivingBattlePage;
 	private int listBattleRequestId;
 	private System.Collections.Generic.Dictionary<int, System.Collections.Generic.List<HorseEntity>> pendingHorsePages = new System.Collections.Generic.Dictionary<int, System.Collections.Generic.List<HorseEntity>> ();
 	private int nextHorsePage;
-	private int receivingHorsePage;
 	private int horseListRequestId;
 	protected System.Collections.Generic.List<HorseEntity> listHorseSave = new System.Collections.Generic.List<HorseEntity> () ; 
 
@@ -387,18 +385,18 @@ public class UserBattleRegisterManager : MonoBehaviour {
 		ModuleHandler.API.UserBattle.GetUserBattleEntryRaceList (pPage, (e, m, d) => {
 			if (requestId == listBattleRequestId)
 			{
-				receivingBattlePage = pPage;
-				OnGetAllBattleRace(e, m, d);
+				OnGetAllBattleRace(pPage, e, m, d);
 			}
 		});
 	}
 	/// <summary>
 	/// The fowwlowing function will set list battle horse data beside while first page of list battle was loaded
 	/// </summary>
+	/// <param name="page">The page this reply answers.</param>
 	/// <param name="errorCode">Error code.</param>
 	/// <param name="errorMessage">Error message.</param>
 	/// <param name="data">Data.</param>
-	private void OnGetAllBattleRace(string errorCode, string errorMessage, DataRow data)
+	private void OnGetAllBattleRace(int page, string errorCode, string errorMessage, DataRow data)
 	{
 		if (string.IsNullOrEmpty(errorCode)) 
 		{
@@ -411,13 +409,7 @@ public class UserBattleRegisterManager : MonoBehaviour {
 			else
 			{
 				// Appends only, in page order. Nothing is redrawn here.
-				pendingBattlePages[receivingBattlePage] = raceListData.listUserBattleRaceEntity;
-				while (pendingBattlePages.ContainsKey(nextBattlePage))
-				{
-					listBattle.AddRange(pendingBattlePages[nextBattlePage]);
-					pendingBattlePages.Remove(nextBattlePage);
-					nextBattlePage++;
-				}
+				Utils.AddPageInOrder(pendingBattlePages, page, raceListData.listUserBattleRaceEntity, ref nextBattlePage, listBattle);
 			}
 		}
 		else
@@ -550,8 +542,7 @@ public class UserBattleRegisterManager : MonoBehaviour {
 		ModuleHandler.API.UserBattle.GetListHorseSaveForRace(raceID, page , (e, m, d) => {
 			if (requestId == horseListRequestId)
 			{
-				receivingHorsePage = page;
-				OnGetAllListOfHorseSaveForBattle(e, m, d);
+				OnGetAllListOfHorseSaveForBattle(page, e, m, d);
 			}
 		});
 	}
@@ -607,10 +598,11 @@ public class UserBattleRegisterManager : MonoBehaviour {
 	/// <summary>
 	/// The following function using to get other data in the old page, and after that, if reload page will be shown
 	/// </summary>
+	/// <param name="page">The page this reply answers.</param>
 	/// <param name="errorCode">Error code.</param>
 	/// <param name="errorMessage">Error message.</param>
 	/// <param name="data">Data.</param>
-	void OnGetAllListOfHorseSaveForBattle(string errorCode, string errorMessage, DataRow data)
+	void OnGetAllListOfHorseSaveForBattle(int page, string errorCode, string errorMessage, DataRow data)
 	{
 		if (string.IsNullOrEmpty(errorCode)) 
 		{
@@ -624,13 +616,7 @@ public class UserBattleRegisterManager : MonoBehaviour {
 			else
 			{
 				// Appends only, in page order. The visible page changes only through the pager buttons.
-				pendingHorsePages[receivingHorsePage] = listHorseSave;
-				while (pendingHorsePages.ContainsKey(nextHorsePage))
-				{
-					this.listHorseSave.AddRange (pendingHorsePages[nextHorsePage]);
-					pendingHorsePages.Remove(nextHorsePage);
-					nextHorsePage++;
-				}
+				Utils.AddPageInOrder(pendingHorsePages, page, listHorseSave, ref nextHorsePage, this.listHorseSave);
 			}
 		}
 		else

@@ -46,6 +46,21 @@ public static class Utils
         return GetObject<T>(data);
     }
 
+    /// <summary>
+    /// Holds a later page until every page before it has arrived, then adds the waiting pages to
+    /// target in page order; nextPage is the first page not yet added.
+    /// </summary>
+    public static void AddPageInOrder<T>(Dictionary<int, List<T>> pendingPages, int page, List<T> items, ref int nextPage, List<T> target)
+    {
+        pendingPages[page] = items;
+        while (pendingPages.ContainsKey(nextPage))
+        {
+            target.AddRange(pendingPages[nextPage]);
+            pendingPages.Remove(nextPage);
+            nextPage++;
+        }
+    }
+
     public static List<T> GetList<T>(IList data)
     {
         List<T> result = new List<T>();
