@@ -99,13 +99,7 @@ public class AccountTests
             try
             {
                 game.Server.World.User["device_id"] = SystemInfo.deviceUniqueIdentifier;
-                game.Scene("Login", 6000);
-                game.RunUntil(() => IntroManager.Instance != null, 300, "IntroManager");
-                if (game.Find<PopupConfirmSetting>() != null)
-                {
-                    game.Tap("PopupConfirmSetting/okButton");
-                }
-                game.Tap("btnStart");
+                game.PressStart();
                 game.Tap("PopupAgreement/agreeButton", 600);
                 game.Tap("messageBoxYesNo/buttonNo", 600);
                 game.Frames(30);

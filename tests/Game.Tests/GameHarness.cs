@@ -108,13 +108,7 @@ public sealed class GameHarness : IDisposable
     public void LogIn(string landing = "Farm")
     {
         Server.World.User["device_id"] = SystemInfo.deviceUniqueIdentifier;
-        Scene("Login", 6000);
-        RunUntil(() => IntroManager.Instance != null, 300, "IntroManager");
-        if (Find<PopupConfirmSetting>() != null)
-        {
-            Tap("PopupConfirmSetting/okButton");
-        }
-        Tap("btnStart");
+        PressStart();
         // the agreement, and the prompt to log in with the account this device already has
         string[] prompts = { "PopupAgreement/agreeButton", "messageBoxYesNo/buttonYes" };
         for (int i = 0; i < 6000 && Application.loadedLevelName == "Login"; i++)
@@ -126,6 +120,18 @@ public sealed class GameHarness : IDisposable
             }
         }
         Scene(landing, 6000);
+    }
+
+    // The login screen, past the graphics-setting advice, to the start button's tap.
+    public void PressStart()
+    {
+        Scene("Login", 6000);
+        RunUntil(() => IntroManager.Instance != null, 300, "IntroManager");
+        if (Find<PopupConfirmSetting>() != null)
+        {
+            Tap("PopupConfirmSetting/okButton");
+        }
+        Tap("btnStart");
     }
 
     // The server goes down and comes back on the same address, with the same world.

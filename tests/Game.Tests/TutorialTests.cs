@@ -38,13 +38,7 @@ public class TutorialTests
     // A new device starts the tutorial: the first gacha with its draw button highlighted.
     static void StartNewDevice(GameHarness game)
     {
-        game.Scene("Login", 6000);
-        game.RunUntil(() => IntroManager.Instance != null, 300, "IntroManager");
-        if (game.Find<PopupConfirmSetting>() != null)
-        {
-            game.Tap("PopupConfirmSetting/okButton");
-        }
-        game.Tap("btnStart");
+        game.PressStart();
         game.Tap("PopupAgreement/agreeButton", 600);
         game.Scene("GachaFinal", 6000);
         Highlighted(game, "onceGachaBtn");
