@@ -187,6 +187,16 @@ public class HorseTests
         game.RunUntil(() => Rows().Length > 0, 600, "horse rows");
     }
 
+    // The foal's stable entry from its row, at the guide's request for a name.
+    static void OpenFoalNaming(GameHarness game)
+    {
+        OpenListIn(game, LIST_CARRY_HORSE_MODE.ONLY_SHOW, ListCarryHorseManager.HORSE_KIND_TAB.FOAL);
+        game.Tap("HorseDetailItem");
+        game.Tap("btMate");
+        game.Scene("HorseInformationDetail");
+        game.RunUntil(() => Text(game, "foalEnterCageInfoObj/contentCharacter") == "まずはこの子の名前を決めましょう。", 600, "the naming");
+    }
+
     static string Text(GameHarness game, string name)
     {
         return game.Find(name)?.GetComponent<UILabel>().text;
@@ -246,11 +256,7 @@ public class HorseTests
     {
         using (GameHarness game = new GameHarness())
         {
-            OpenListIn(game, LIST_CARRY_HORSE_MODE.ONLY_SHOW, ListCarryHorseManager.HORSE_KIND_TAB.FOAL);
-            game.Tap("HorseDetailItem");
-            game.Tap("btMate");
-            game.Scene("HorseInformationDetail");
-            game.RunUntil(() => Text(game, "foalEnterCageInfoObj/contentCharacter") == "まずはこの子の名前を決めましょう。", 600, "the naming");
+            OpenFoalNaming(game);
 
             game.Tap("completeInputNameButton");
             Assert.Equal("馬名を入力してください", Text(game, "messageBoxSimple/textContent"));
@@ -279,11 +285,7 @@ public class HorseTests
     {
         using (GameHarness game = new GameHarness())
         {
-            OpenListIn(game, LIST_CARRY_HORSE_MODE.ONLY_SHOW, ListCarryHorseManager.HORSE_KIND_TAB.FOAL);
-            game.Tap("HorseDetailItem");
-            game.Tap("btMate");
-            game.Scene("HorseInformationDetail");
-            game.RunUntil(() => Text(game, "foalEnterCageInfoObj/contentCharacter") == "まずはこの子の名前を決めましょう。", 600, "the naming");
+            OpenFoalNaming(game);
             game.Type("nameInput", "ミドリノホシ");
             game.Tap("completeInputNameButton");
             game.RunUntil(() => Text(game, "foalObj/lblHorseName") == "ミドリノホシ", 300, "the name taken");

@@ -8,21 +8,10 @@ using Xunit;
 [Collection("game")]
 public class MatingTests
 {
-    static void CloseLoginStamp(GameHarness game)
-    {
-        game.RunUntil(() => game.Find("LoginStampPanelManager/itemGrid/loginStampItem(Clone)") != null, 600, "the stamp panel");
-        for (int i = 0; i < 10 && game.Find("LoginStampPanelManager/nextBtn") == null; i++)
-        {
-            game.Tap("LoginStampPanelManager/popupBtn");
-        }
-        game.Tap("LoginStampPanelManager/nextBtn");
-        game.RunUntil(() => game.Find("LoginStampPanelManager") == null, 300, "the stamp panel closed");
-    }
-
     static void OpenMating(GameHarness game)
     {
         game.LogIn();
-        CloseLoginStamp(game);
+        TutorialTests.CloseLoginStamp(game);
         game.Tap("HomePopup/btnMating");
         game.Scene("Mating_New");
     }
@@ -134,7 +123,7 @@ public class MatingTests
         using (GameHarness game = new GameHarness())
         {
             game.LogIn();
-            CloseLoginStamp(game);
+            TutorialTests.CloseLoginStamp(game);
             AutoFade.LoadLevelQuick("GachaFinal");
             game.RunUntil(() => game.Find("GachaMenuObject0") != null, 600, "the gacha menu");
             game.Tap("btnBreedingSimulation");

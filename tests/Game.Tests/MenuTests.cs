@@ -160,14 +160,7 @@ public class MenuTests
         using (GameHarness game = new GameHarness())
         {
             game.LogIn();
-            game.RunUntil(() => game.Find("LoginStampPanelManager/nextBtn") != null || game.Find("LoginStampPanelManager/popupBtn") != null, 600, "the stamp panel");
-            for (int i = 0; i < 10 && game.Find("LoginStampPanelManager/nextBtn") == null; i++)
-            {
-                game.Tap("LoginStampPanelManager/popupBtn");
-                game.Frames(60);
-            }
-            game.Tap("LoginStampPanelManager/nextBtn");
-            game.RunUntil(() => game.Find("LoginStampPanelManager") == null, 300, "the stamp panel closed");
+            TutorialTests.CloseLoginStamp(game);
 
             OpenMenuItem(game, MenuItemType.login_stamp);
             game.RunUntil(() => game.Find("LoginStampPanelManager/itemGrid/loginStampItem(Clone)") != null, 300, "the viewed stamp grid");
