@@ -170,14 +170,19 @@ public class GameManager : MonoBehaviour
 
     /// <summary>
     /// The coroutine only fires the request and ends after one frame; the callback runs whenever
-    /// HttpRequest answers, and error and message are ignored.
+    /// HttpRequest answers with data. On an error reply, which HttpError has already shown, the
+    /// callback is skipped and the long loading overlay is switched off.
     /// </summary>
     private IEnumerator _Request(Dictionary<string, object> para, Action<IDictionary> callback,
         Dictionary<string, object> postData = null)
     {
         HttpRequest.Instance.Request(para, delegate (string error, string message, IDictionary dict)
         {
-            if (callback != null)
+            if (error != null)
+            {
+                ScriptLongLoadingManager.Instance.LoadingOff();
+            }
+            else if (callback != null)
             {
                 callback(dict);
             }

@@ -204,6 +204,24 @@ public class RaceTests
         }
     }
 
+    // The server refuses to run the race: its box shows over the before-race screen, and the long loading overlay is off.
+    [Fact]
+    public void ARefusedRaceShowsTheServersBoxWithoutTheLoadingOverlay()
+    {
+        using (GameHarness game = new GameHarness())
+        {
+            OpenBeforeRace(game);
+            var result = GameServer.Routes.Table["race/result"];
+            GameServer.Routes.Table["race/result"] = r => GameServer.Reply.Error("CUS_SAMPLE_REFUSED", "レースを開始できません。");
+            game.Tap("gotoRaceButton");
+            game.RunUntil(() => game.Screen().Contains("レースを開始できません。"), 300, "the error box");
+            GameServer.Routes.Table["race/result"] = result;
+            game.Frames(60);
+            Assert.False(ScriptLongLoadingManager.Instance.IsShowLoading);
+            Assert.Equal("BeforeRace", Application.loadedLevelName);
+        }
+    }
+
     // The race runs the server's distances per second: commentary by the second, the finish order is the goal order.
     [Fact]
     public void TheRaceReplaysTheServersRun()
