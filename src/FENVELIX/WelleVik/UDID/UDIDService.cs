@@ -1,3 +1,5 @@
+using UnityEngine;
+
 namespace FENVELIX.WelleVik.UDID
 {
     class UDIDService
@@ -6,8 +8,19 @@ namespace FENVELIX.WelleVik.UDID
 
         public UDIDService()
         {            
-            // Always wraps the Android implementation.
-            device = new UDIDAndroid();
+            // Wraps the implementation for the running platform: editor, iOS, else Android.
+            if (Application.isEditor)
+            {
+                device = new UDIDEditor();
+            }
+            else if (Application.platform == RuntimePlatform.IPhonePlayer)
+            {
+                device = new UDID_IOS();
+            }
+            else
+            {
+                device = new UDIDAndroid();
+            }
         }
 
         public bool IsInitialized
