@@ -1,3 +1,5 @@
+using UnityEngine;
+
 namespace FENVELIX.WelleVik.DeviceInfo
 {
     class DeviceInfoService : IDeviceInfo
@@ -6,8 +8,19 @@ namespace FENVELIX.WelleVik.DeviceInfo
 
         public DeviceInfoService()
         {            
-            // Always wraps the Android implementation, whatever the platform.
-            device = new DeviceInfoAndroid();
+            // Wraps the implementation for the running platform: editor, iOS, else Android.
+            if (Application.isEditor)
+            {
+                device = new DeviceInfoEditor();
+            }
+            else if (Application.platform == RuntimePlatform.IPhonePlayer)
+            {
+                device = new DeviceInfoIOS();
+            }
+            else
+            {
+                device = new DeviceInfoAndroid();
+            }
         }
 
         public string AddressMac
