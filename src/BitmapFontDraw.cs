@@ -57,14 +57,14 @@ void Start () {
 					
 					float newAlpha = newpix.a;
 					float currentAlpha = currentpix.a;
-					// Each colour is weighted by its own alpha and the alphas add up; over a clear
-					// pixel the new pixel stays unchanged.
+					// Each colour is weighted by its own alpha and divided by the summed alpha, which is
+					// capped at one; over a clear pixel the new pixel stays unchanged.
 					var blendedR = (currentAlpha * currentpix.r + newAlpha * newpix.r);
 					var blendedG = (currentAlpha * currentpix.g + newAlpha * newpix.g);
 					var blendedB = (currentAlpha * currentpix.b + newAlpha * newpix.b);
 			
 					var blendedAlpha = currentAlpha + newAlpha;
-					Color na = new Color (blendedR, blendedG, blendedB, blendedAlpha);
+					Color na = blendedAlpha > 0 ? new Color (blendedR / blendedAlpha, blendedG / blendedAlpha, blendedB / blendedAlpha, Mathf.Min (blendedAlpha, 1)) : newpix;
 					
 					newPixels [i] = na;
 					
