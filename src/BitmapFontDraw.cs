@@ -44,8 +44,9 @@ void Start () {
 		
 		int i = 0;
 		
-		// A letter whose right edge reaches the texture width is not drawn, only logged.
-		if (placementX + placementWidth < texture.width ) {
+		// A letter whose right edge reaches the texture width, or that falls below the bottom row,
+		// is not drawn, only logged.
+		if (placementX + placementWidth < texture.width && placementY >= 0) {
 			Color[] pixelsCurrent = texture.GetPixels (placementX, placementY, placementWidth, placementHeight);
 			
 			for (int h = 0; h < placementHeight; h++) {
