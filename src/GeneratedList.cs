@@ -250,10 +250,12 @@ class ShellGenerate : GenerateStrategy
             {
                 SpawnObject(parts[1], Vector3.one, 0, 0, ref top);
             }
-            // The part after the space is always split on '/' and drawn as a fraction, so it must
-            // contain a slash or arr[1] is out of range.
-            string[] parts2 = parts[1].Split('/');
-            GenSplashTemplate(parts2, new Vector3(0.65f, 0.65f, 0.65f), -0.35f, 0.2f, top);
+            else
+            {
+                // A part after the space that holds a slash is split on it and drawn as a fraction.
+                string[] parts2 = parts[1].Split('/');
+                GenSplashTemplate(parts2, new Vector3(0.65f, 0.65f, 0.65f), -0.35f, 0.2f, top);
+            }
             if (alignment == IText.Alignment.right)
             {
                 top = transform.GetChild(transform.childCount - 1).GetComponent<SpriteRenderer>();
