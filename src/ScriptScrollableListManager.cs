@@ -255,11 +255,10 @@ public class ScriptScrollableListManager : MonoBehaviour {
 	}
 	
 	public void SetCurrentValue(int index) {
-		selectedIndex = index;
-		// These reads happen before the range check below, so an index out of range throws here
-		// rather than reaching the fallback branch.
-		selectedValue = grid.transform.GetChild(index).GetComponent<ScriptScrollableListItem>().value;
-		selectedObject = grid.transform.GetChild(index).gameObject;
+		// An index past the last child selects the first child, as the fallback branch below does.
+		selectedIndex = index < grid.transform.childCount ? index : 0;
+		selectedValue = grid.transform.GetChild(selectedIndex).GetComponent<ScriptScrollableListItem>().value;
+		selectedObject = grid.transform.GetChild(selectedIndex).gameObject;
 		if(index < grid.transform.childCount) {
 			ListTurnOn();
 			scrollView.centerOnChild.CenterOn(grid.transform.GetChild(index));
