@@ -321,9 +321,7 @@ public class ScriptScrollableListManager : MonoBehaviour {
 	}
 	
 	public void Disable() {
-		// Passes selectedValue, not selectedIndex, as the child index, so this only picks the
-		// right child when an item's value equals its position.
-		Disable(selectedValue);
+		Disable(selectedIndex);
 	}
 	
 	public void Disable(int option) {
