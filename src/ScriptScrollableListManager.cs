@@ -59,6 +59,10 @@ public class ScriptScrollableListManager : MonoBehaviour {
 		// chance to set up its centring component.
 		Invoke("LateStart", 0.01f);
 	}
+	
+	void OnDestroy(){
+		FingerGestures.OnTap -= OnTapGesture;
+	}
 		
 	void LateStart(){
 		isActive = true;

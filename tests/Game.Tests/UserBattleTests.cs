@@ -97,6 +97,26 @@ public class UserBattleTests
     }
 
     [Fact]
+    public void TapsAfterLeavingWithTheDistanceListOpenDoNotReachTheLeftList()
+    {
+        using (GameHarness game = new GameHarness())
+        {
+            OpenUserBattle(game);
+            game.Tap("btnBattleCreate");
+            game.Scene("BattlePreparation");
+            game.RunUntil(() => game.Find("chooseRace/Grid/6/TextName") != null && game.Find<ScriptBattlePreparationManager>().chooseRace.currentTarget != null, 600, "the courses");
+            ScriptScrollableListManager list = game.Find<ScriptBattlePreparationManager>().chooseTrack;
+            game.Tap("chooseTrack");
+            game.Tap("ButtonPanel/btnBack");
+            game.Scene("UserBattle");
+            // the first tap after opening is swallowed, the second would close the list
+            FingerGestures.RaiseTap(Vector2.zero);
+            FingerGestures.RaiseTap(Vector2.zero);
+            Assert.True(list.grid.gameObject.activeSelf);
+        }
+    }
+
+    [Fact]
     public void RegisteringASavedHorseEntersItAndReturnsToTheRaceList()
     {
         using (GameHarness game = new GameHarness())
