@@ -42,6 +42,7 @@ public class RaceInfoManager_New : MonoBehaviour
     private WeekTitleInListRaceManager dateTimePanel;
     public RaceObjectManager raceObject;                      //レースのオブジェクトマネージャ
     private bool isClickCancelRace = false;
+    private string grassSpriteName = "layer_0053";
     private string dirtSpriteName = "Dirt";
 
 	void Start()
@@ -105,7 +106,7 @@ public class RaceInfoManager_New : MonoBehaviour
         if (race.ground == TextDefine.LABEL_TRAINING_DIRT_TRACK) {
             groundIcon.spriteName = dirtSpriteName;
         } else if (race.ground == TextDefine.LABEL_TRAINING_GRASS_TRACK) {
-            groundIcon.spriteName = dirtSpriteName;
+            groundIcon.spriteName = grassSpriteName;
         }
     }
 
