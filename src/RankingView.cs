@@ -273,9 +273,9 @@ public class RankingView : MonoBehaviour {
 		OfficialRaceRankingListEntity list = (OfficialRaceRankingListEntity)data;
 		if (list != null) {
 			this.InitializeRankingList(list);
+			this.CurrentRankView = list.rank;
+			this.CurrentRankLevelView = list.level;
 		}
-		this.CurrentRankView = list.rank;
-		this.CurrentRankLevelView = list.level;
 	}
 
 	public void GetRankingList() {
