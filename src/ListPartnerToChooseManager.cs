@@ -516,10 +516,11 @@ public class ListPartnerToChooseManager : ListDataFilterAbstract
     }
 
     /// <summary>
-    /// Undoes ShowSimpleViewHorseInfo; horseFoalObj is not turned back on here.
+    /// Undoes ShowSimpleViewHorseInfo.
     /// </summary>
     private void OnClickBackSimpleView()
     {
+        horseFoalObj.SetActive(true);
         horseInfoObj.SetActive(false);
         infoObj.SetActive(true);
         buttonsObj.SetActive(true);

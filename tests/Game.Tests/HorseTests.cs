@@ -281,6 +281,25 @@ public class HorseTests
     }
 
     [Fact]
+    public void BackFromAPartnersInfoShowsTheFoalAgain()
+    {
+        using (GameHarness game = new GameHarness())
+        {
+            OpenFoalNaming(game);
+            game.Type("nameInput", "ミドリノホシ");
+            game.Tap("completeInputNameButton");
+            game.RunUntil(() => Text(game, "foalObj/lblHorseName") == "ミドリノホシ", 300, "the name taken");
+            game.Tap("btnAutoPickTrainingPartner");
+            game.RunUntil(() => game.Find("listPartnerSlot/lblPartnerName") != null, 300, "the partners");
+            game.Tap("listPartnerSlot/avatarButton");
+            game.RunUntil(() => game.Find("horseInfoObj/HorseInfoSimple(Clone)") != null, 300, "the partner's info");
+            Engine.PressKey(KeyCode.Escape);
+            game.RunUntil(() => game.Find("horseInfoObj/HorseInfoSimple(Clone)") == null, 300, "the partner's info closed");
+            Assert.True(ListPartnerToChooseManager.Instance.transform.Find("horseFoalObj").gameObject.activeSelf);
+        }
+    }
+
+    [Fact]
     public void BackAfterTheFoalsEntryIsCancelledReturnsToItsNaming()
     {
         using (GameHarness game = new GameHarness())
