@@ -353,13 +353,13 @@ public class CreateBattleRaceView : MonoBehaviour {
 				if(!isHorseRaceOnTrack)
 				{
 					// Grass is preferred when the default ground equals the first ground option's
-					// key. If the track has no grass distances, it falls back to dirt.
+					// key. If the track has no distances on the preferred ground, it falls back to
+					// the other one.
 					bool isGrassNextChoose = battleRaceOptionData.defaultGroundIndex == battleRaceOptionData.listGroundOption[0].key;
-					// This value is overwritten by OnChooseGrass or OnChooseDirt below when they
-					// succeed. It stays only when the chosen ground has no distances.
+					// This value is overwritten by OnChooseGrass or OnChooseDirt below.
 					distanceOnChoose = isGrassNextChoose ? trackOption.defaultDistanceGrass : trackOption.defaultDistanceDirt;
 					lblDistanceTitle.text = distanceOnChoose + "m";
-					if(isGrassNextChoose && trackOption.listDistanceGrassOption.Count > 0)
+					if((isGrassNextChoose && trackOption.listDistanceGrassOption.Count > 0) || trackOption.listDistanceDirtOption.Count == 0)
 					{
 						OnChooseGrass();
 					}
@@ -574,7 +574,7 @@ public class CreateBattleRaceView : MonoBehaviour {
 				bool isGrassNextChoose = battleRaceOptionData.defaultGroundIndex == battleRaceOptionData.listGroundOption[0].key;
 				distanceOnChoose = isGrassNextChoose ? battleTrackOnChoose.defaultDistanceGrass : battleTrackOnChoose.defaultDistanceDirt;
 				lblDistanceTitle.text = distanceOnChoose + "m";
-				if(isGrassNextChoose && battleTrackOnChoose.listDistanceGrassOption.Count > 0)
+				if((isGrassNextChoose && battleTrackOnChoose.listDistanceGrassOption.Count > 0) || battleTrackOnChoose.listDistanceDirtOption.Count == 0)
 				{
 					OnChooseGrass();
 				}

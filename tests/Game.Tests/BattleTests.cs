@@ -97,6 +97,33 @@ public class BattleTests
     }
 
     [Fact]
+    public void DefaultDirtOnATrackWithOnlyGrassTakesGrassAndItsDistance()
+    {
+        var options = GameServer.Routes.Table["battle_race/create_race_options"];
+        GameServer.Routes.Table["battle_race/create_race_options"] = r =>
+        {
+            JsonObject o = (JsonObject)options(r);
+            o["ground"][2]["default"] = 2;
+            o["track_list"][0]["distance"].AsObject().Remove("2");
+            return o;
+        };
+        try
+        {
+            using (GameHarness game = new GameHarness())
+            {
+                OpenFreeBattles(game);
+                game.Tap("createBattleBtn");
+                game.RunUntil(() => game.Find("lblTrackTitle") != null && Text(game, "lblTrackTitle") == "東京", 300, "the create options");
+                Assert.Equal("1600m", Text(game, "lblDistanceTitle"));
+            }
+        }
+        finally
+        {
+            GameServer.Routes.Table["battle_race/create_race_options"] = options;
+        }
+    }
+
+    [Fact]
     public void ViewsAFreeBattleBeforeItsRaceAndComesBack()
     {
         using (GameHarness game = new GameHarness())
