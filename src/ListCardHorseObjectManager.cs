@@ -988,10 +988,7 @@ public class ListCardHorseObjectManager : ListDataFilterAbstract
                         ListBattleRaceView.Instance.DestroyAllItemHorseSaveInConfirmPopup();
                     }
                 }
-            }
-            else
-            {
-                if (BattleRaceTopView.Instance.OnChooseMode == BattleRaceTopView.ON_MODE.CREATE_OFFICIAL_RACE)
+                else if (BattleRaceTopView.Instance.OnChooseMode == BattleRaceTopView.ON_MODE.CREATE_OFFICIAL_RACE)
                 {
                     CreateBattleRaceView.Instance.DestroyAllChildInScrollViewShowListHorseConfirm();
                 }
