@@ -1173,11 +1173,11 @@ public class HorseInformationDetailManager : MonoBehaviour
             MessageBoxCommon.Instance.Show(MessageBoxCommon.MessageType.YES_NO, TextDefine.MESSAGE_RETIRE_HORSE
                 , () =>
                 {
-                    OnClickBreed();
                     MessageBoxCommon.Instance.Hide();
                 }
                 , () =>
                 {
+                    OnClickBreed();
                     MessageBoxCommon.Instance.Hide();
                 }
                 , null);
