@@ -721,11 +721,11 @@ public class RetireManager : GameBase
                 }
                 else if (DataManager.selectedHorse.Rarity == HorseEntity.RarityType.Normal)
                 {
-                    retireTextAnimator.SetTrigger("retire_rare");
+                    retireTextAnimator.SetTrigger("retire_normal");
                 }
                 else
                 {
-                    retireTextAnimator.SetTrigger("retire_normal");
+                    retireTextAnimator.SetTrigger("retire_rare");
                 }
             }
 

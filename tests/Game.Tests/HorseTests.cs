@@ -424,4 +424,24 @@ public class HorseTests
             game.Scene("Farm");
         }
     }
+
+    // A horse of normal rarity without a title, in the full ceremony, gets the normal retire text.
+    [Fact]
+    public void ANormalHorsesFullCeremonyShowsTheNormalRetireText()
+    {
+        using (GameHarness game = new GameHarness())
+        {
+            OpenRaceHorseDetail(game);
+            game.Tap("retireBtn");
+            game.Tap("messageBoxYesNo/buttonYes");
+            game.Scene("RetireCeremony");
+            DataManager.selectedHorse.flow = (int)RetireFlow.Full;
+            game.RunUntil(() => RetireManager.Instance?.curState == RetireState.Run1 && RetireModel.Instance.listRaceData != null, 600, "the race replayed");
+            game.Tap("btNext");
+            game.RunUntil(() => RetireManager.Instance.curState == RetireState.Scene3, 600, "the walk-off");
+            Animator text = ((GameObject)typeof(RetireManager).GetField("effectText", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(RetireManager.Instance)).GetComponent<Animator>();
+            game.RunUntil(() => text.IsTriggerSet("retire_normal") || text.IsTriggerSet("retire_rare"), 600, "the retire text");
+            Assert.True(text.IsTriggerSet("retire_normal"));
+        }
+    }
 }
