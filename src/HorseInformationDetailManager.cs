@@ -277,6 +277,7 @@ public class HorseInformationDetailManager : MonoBehaviour
         else
         {
             ScriptBackButtonManager.AddBackFunctionWithoutKey(OnBackToBefore);
+            backBtn.onClick = OnBackToBefore;
             // A card opened from within this screen: the current horse is kept in oldHorseData and
             // the card takes its place, and all action buttons are hidden except back.
             if (DataManager.selectedCardHorse != null && DataManager.selectedHorse != null)
@@ -885,7 +886,7 @@ public class HorseInformationDetailManager : MonoBehaviour
             AutoFade.LoadLevelQuick("ListCarryHorse");
         }else if (!DataManager.isFromViewPartnerInfo)
         {
-            if (horseData.Type == Define.HORSE_TYPE.FOAL || horseData.Type == Define.HORSE_TYPE.BLOOD_RETIRE)
+            if (horseData != null && (horseData.Type == Define.HORSE_TYPE.FOAL || horseData.Type == Define.HORSE_TYPE.BLOOD_RETIRE))
             {
                 DataManager.isFromFullDetail = true;
             }
@@ -940,7 +941,7 @@ public class HorseInformationDetailManager : MonoBehaviour
             {
                 // A saved horse viewed from the battle race sets the battle screen back to the
                 // simple view, or clears the pending register flag.
-                if (horseData.Type == Define.HORSE_TYPE.RACING_HORSE_SAVE && null != BattleRaceManager.Instance)
+                if (horseData != null && horseData.Type == Define.HORSE_TYPE.RACING_HORSE_SAVE && null != BattleRaceManager.Instance)
                 {
                     if(BattleRaceManager.Instance.OnChooseModeView == BattleRaceTopView.ON_MODE.VIEW_HORSE_SAVE_DETAIL_INFO)
                     {
@@ -961,7 +962,7 @@ public class HorseInformationDetailManager : MonoBehaviour
                     DataManager.isFromTournament = false;
                 }
             }
-            else if (horseData.Type == Define.HORSE_TYPE.RACING_HORSE)
+            else if (horseData != null && horseData.Type == Define.HORSE_TYPE.RACING_HORSE)
             {
                DataManager.isShowHorseDetail = false;
             }

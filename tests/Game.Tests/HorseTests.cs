@@ -444,4 +444,25 @@ public class HorseTests
             Assert.True(text.IsTriggerSet("retire_normal"));
         }
     }
+
+    // A detail request the server refuses: after its message the screen is free again and back returns to the stable.
+    [Fact]
+    public void ARefusedDetailRequestLeavesBackWorking()
+    {
+        using (GameHarness game = new GameHarness())
+        {
+            game.LogIn();
+            game.RunUntil(() => !ScriptLongLoadingManager.Instance.inTransition, 1200, "the farm loaded");
+            game.Tap("MenuHorseList");
+            game.RunUntil(() => Text(game, "HorseInfoPanel/nameLabel") == "ミドリノカゼ" && !ScriptLongLoadingManager.Instance.inTransition, 1200, "the stable");
+            game.Server.World.Arr("horses").Remove(game.Server.World.Find("horses", "id", 11));
+            game.Tap("detailHorseBtn");
+            game.Scene("HorseInformationDetail");
+            game.RunUntil(() => Text(game, "messageBoxSimple/textContent") == "馬が見つかりません。", 300, "the error box");
+            game.Tap("MessageBoxCommon/buttonYes");
+            game.RunUntil(() => !ScriptLongLoadingManager.Instance.inTransition, 300, "the loading over");
+            game.Tap("backBtn");
+            game.Scene("Stables");
+        }
+    }
 }
