@@ -197,6 +197,17 @@ public class HorseTests
         game.RunUntil(() => Text(game, "foalEnterCageInfoObj/contentCharacter") == "まずはこの子の名前を決めましょう。", 600, "the naming");
     }
 
+    // The foal named ミドリノホシ and its partners picked.
+    static void OpenFoalPartners(GameHarness game)
+    {
+        OpenFoalNaming(game);
+        game.Type("nameInput", "ミドリノホシ");
+        game.Tap("completeInputNameButton");
+        game.RunUntil(() => Text(game, "foalObj/lblHorseName") == "ミドリノホシ", 300, "the name taken");
+        game.Tap("btnAutoPickTrainingPartner");
+        game.RunUntil(() => game.Find("listPartnerSlot/lblPartnerName") != null, 300, "the partners");
+    }
+
     static string Text(GameHarness game, string name)
     {
         return game.Find(name)?.GetComponent<UILabel>().text;
@@ -285,12 +296,7 @@ public class HorseTests
     {
         using (GameHarness game = new GameHarness())
         {
-            OpenFoalNaming(game);
-            game.Type("nameInput", "ミドリノホシ");
-            game.Tap("completeInputNameButton");
-            game.RunUntil(() => Text(game, "foalObj/lblHorseName") == "ミドリノホシ", 300, "the name taken");
-            game.Tap("btnAutoPickTrainingPartner");
-            game.RunUntil(() => game.Find("listPartnerSlot/lblPartnerName") != null, 300, "the partners");
+            OpenFoalPartners(game);
             game.Tap("listPartnerSlot/avatarButton");
             game.RunUntil(() => game.Find("horseInfoObj/HorseInfoSimple(Clone)") != null, 300, "the partner's info");
             Engine.PressKey(KeyCode.Escape);
@@ -304,12 +310,7 @@ public class HorseTests
     {
         using (GameHarness game = new GameHarness())
         {
-            OpenFoalNaming(game);
-            game.Type("nameInput", "ミドリノホシ");
-            game.Tap("completeInputNameButton");
-            game.RunUntil(() => Text(game, "foalObj/lblHorseName") == "ミドリノホシ", 300, "the name taken");
-            game.Tap("btnAutoPickTrainingPartner");
-            game.RunUntil(() => game.Find("listPartnerSlot/lblPartnerName") != null, 300, "the partners");
+            OpenFoalPartners(game);
             game.Tap("okEnterCageButton");
             game.Tap("cancelButton");
 

@@ -15,6 +15,14 @@ public class UserBattleTests
         game.Scene("UserBattle");
     }
 
+    static void OpenBattlePreparation(GameHarness game)
+    {
+        OpenUserBattle(game);
+        game.Tap("btnBattleCreate");
+        game.Scene("BattlePreparation");
+        game.RunUntil(() => game.Find("chooseRace/Grid/6/TextName") != null && game.Find<ScriptBattlePreparationManager>().chooseRace.currentTarget != null, 600, "the courses");
+    }
+
     [Fact]
     public void TheMenuOpensItsScenesAndGoesBackToTheFarm()
     {
@@ -76,10 +84,7 @@ public class UserBattleTests
     {
         using (GameHarness game = new GameHarness())
         {
-            OpenUserBattle(game);
-            game.Tap("btnBattleCreate");
-            game.Scene("BattlePreparation");
-            game.RunUntil(() => game.Find("chooseRace/Grid/6/TextName") != null && game.Find<ScriptBattlePreparationManager>().chooseRace.currentTarget != null, 600, "the courses");
+            OpenBattlePreparation(game);
             game.Type("textInput", "みどり特別");
             game.Tap("sexLimitOption/牝馬限定");
             game.Tap("btnNext");
@@ -101,10 +106,7 @@ public class UserBattleTests
     {
         using (GameHarness game = new GameHarness())
         {
-            OpenUserBattle(game);
-            game.Tap("btnBattleCreate");
-            game.Scene("BattlePreparation");
-            game.RunUntil(() => game.Find("chooseRace/Grid/6/TextName") != null && game.Find<ScriptBattlePreparationManager>().chooseRace.currentTarget != null, 600, "the courses");
+            OpenBattlePreparation(game);
             ScriptScrollableListManager list = game.Find<ScriptBattlePreparationManager>().chooseTrack;
             game.Tap("chooseTrack");
             game.Tap("ButtonPanel/btnBack");
